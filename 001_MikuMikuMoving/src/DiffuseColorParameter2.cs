@@ -1,0 +1,58 @@
+using SlimDX.Direct3D9;
+
+namespace MikuMikuMoving
+{
+    /// <summary>
+    /// Same as the slot 1 diffuse parameter but for light slot 2.
+    /// </summary>
+    class DiffuseColorParameter2 : ColorParameter
+    {
+        public DiffuseColorParameter2(Effect effect, EffectHandle handle, ParameterDescription desc) : base(effect, handle, desc)
+        {
+            ColorType = MME_ColorType.Diffuse;
+        }
+
+        public override void Update(ModelObject parentEffect, ModelObject model, RenderData renderdata, PmxMaterial mat)
+        {
+            switch (ColorObject)
+            {
+                case MME_ColorObject.Light:
+                    // Characters read the diffuse colour, other models read the ambient colour,
+                    // and the debug string matches what was sent.
+                    if (model is Character)
+                    {
+                        if (Desc.Columns == 3)
+                        {
+                            Effect.SetValue(Handle, renderdata.renderpanel.lightDiffuse[2]);
+                        }
+                        else if (Desc.Columns == 4)
+                        {
+                            Effect.SetValue(Handle, new SlimDX.Color4(renderdata.renderpanel.lightDiffuse[2]));
+                        }
+                        if (MikuMikuEffect.Debugging)
+                        {
+                            ValueString = MikuMikuEffect.GetValueString(renderdata.renderpanel.lightDiffuse[2]);
+                        }
+                    }
+                    else
+                    {
+                        if (Desc.Columns == 3)
+                        {
+                            Effect.SetValue(Handle, renderdata.renderpanel.lightAmbient[2]);
+                        }
+                        else if (Desc.Columns == 4)
+                        {
+                            Effect.SetValue(Handle, new SlimDX.Color4(renderdata.renderpanel.lightAmbient[2]));
+                        }
+                        if (MikuMikuEffect.Debugging)
+                        {
+                            ValueString = MikuMikuEffect.GetValueString(renderdata.renderpanel.lightAmbient[2]);
+                        }
+                    }
+                    // SingleValue reads diffuse red whichever colour was sent.
+                    SingleValue = renderdata.renderpanel.lightDiffuse[2].Red;
+                    break;
+            }
+        }
+    }
+}

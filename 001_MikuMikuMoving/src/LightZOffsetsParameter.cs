@@ -1,0 +1,34 @@
+using SlimDX.Direct3D9;
+namespace MikuMikuMoving
+{
+    /// <summary>
+    /// MMMに追加された「LightZOffset」用のパラメータクラス
+    /// </summary>
+    class LightZOffsetsParameter : MMEParameter
+    {
+        public LightZOffsetsParameter(Effect effect, EffectHandle handle, ParameterDescription desc)
+            : base(effect, handle, desc)
+        {
+            // This class sets the same semantic type as the LightZFar parameter, though it writes
+            // lightZOffsets.
+            this.SemanticType = MME_SemanticType.MMM_LightZFar;
+        }
+
+        /// <summary>
+        /// 描画時に現在の値を反映するためのメソッド
+        /// </summary>
+        /// <param name="parentEffect">エフェクト本体</param>
+        /// <param name="model">描画対象</param>
+        /// <param name="renderdata">描画に必要な情報(カメラ情報や光源情報)</param>
+        /// <param name="mat">描画対象の材質情報(大抵はnull)</param>
+        public override void Update(ModelObject parentEffect, ModelObject model, RenderData renderdata, PmxMaterial mat)
+        {
+            // The whole lightZOffsets array is sent, one value per light.
+            this.Effect.SetValue(this.Handle, renderdata.lightZOffsets);
+            if (MikuMikuEffect.Debugging)
+            {
+                this.ValueString = MikuMikuEffect.GetValueString(renderdata.lightZOffsets);
+            }
+        }
+    }
+}

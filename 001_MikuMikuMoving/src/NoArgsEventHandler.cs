@@ -1,0 +1,7 @@
+namespace MikuMikuMoving
+{
+    /// <summary>
+    /// Callback shape for events that carry no data at all.
+    /// </summary>
+    internal delegate void NoArgsEventHandler();
+}

@@ -1,0 +1,12 @@
+namespace MikuMikuMoving
+{
+    /// <summary>
+    /// None is zero, so an unset field reads as None.
+    /// </summary>
+    internal enum PhysicsType
+    {
+        None,
+        Always,
+        PlayingOnly
+    }
+}

@@ -1,0 +1,32 @@
+using SlimDX;
+using SlimDX.Direct3D9;
+using MikuMikuPlugin;
+namespace MikuMikuMoving
+{
+    /// <summary>
+    /// Same as PositionParameter but for light 1. The camera case is identical, and
+    /// renderdata.light must have at least two entries.
+    /// </summary>
+    class PositionParameter1 : VectorParameter
+    {
+        public PositionParameter1(Effect effect, EffectHandle handle, ParameterDescription desc)
+            : base(effect, handle, desc)
+        {
+        }
+
+        protected override Vector3 GetVector(ModelObject model, RenderData renderdata, PmxMaterial mat)
+        {
+            switch (this.VectorObject)
+            {
+                case MME_VectorObject.Camera:
+                    this.SingleValue = renderdata.Camera.GlobalPosition.X;
+                    return renderdata.Camera.GlobalPosition;
+                case MME_VectorObject.Light:
+                    this.SingleValue = renderdata.light[1].ObjectPosition.X;
+                    return renderdata.light[1].ObjectPosition;
+                default:
+                    return Vector3.Zero;
+            }
+        }
+    }
+}

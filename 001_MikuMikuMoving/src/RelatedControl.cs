@@ -1,0 +1,16 @@
+using System.Windows.Forms;
+using DevExpress.XtraEditors;
+
+namespace MikuMikuMoving
+{
+    partial class RelatedControl : UserControl
+    {
+        /// <summary>
+        /// One dialog row: name, target model, target bone and interpolation checkbox.
+        /// </summary>
+        public RelatedControl()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace MikuMikuMoving
+{
+    /// <summary>
+    /// None is zero, so an unset field reads as None.
+    /// </summary>
+    internal enum ScrollBarOverType
+    {
+        None,
+        Scroll,
+        Left,
+        Right
+    }
+}

@@ -1,0 +1,10 @@
+namespace MikuMikuMoving
+{
+    using MikuMikuPlugin;
+    using System.Windows.Forms;
+
+    /// <summary>
+    /// Passes the plugin proxy together with the user control involved.
+    /// </summary>
+    internal delegate void UserControlHandler(PluginProxy proxy, System.Windows.Forms.UserControl ctrl);
+}
