@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
-using DevExpress.XtraEditors;
 
 namespace MikuMikuMoving
 {

@@ -691,7 +691,7 @@ namespace MikuMikuMoving
             {
                 // Nothing is drawn here when the whole-object effect has the Scene script class.
                 // In that case only that effect draws the object.
-                if (EntireEffect == null || (EntireEffect.ScriptClass & ObjectScriptClass.Scene) == 0)
+                if (EntireEffect == null || (EntireEffect.ScriptClass & MME_ScriptClass.Scene) == 0)
                 {
                     PmxMaterial mat0;
 
@@ -1001,7 +1001,7 @@ namespace MikuMikuMoving
                 parentEffect.effect.SetTexture(parentEffect.ObjectTexture, modelfile.Textures[mat.TextureIndex]);
                 p += 4;
             }
-            if (mat.SphereMode != SphereType.None && mat.SphereTextureIndex >= 0)
+            if (mat.SphereMode != SphereType.Disable && mat.SphereTextureIndex >= 0)
             {
                 if (mat.SphereMode == SphereType.Adding)
                     parentEffect.effect.SetValue(parentEffect.spadd, true);

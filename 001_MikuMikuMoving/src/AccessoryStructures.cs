@@ -1,8 +1,5 @@
 using System;
 
-using BulletSharp;
-using SlimDX;
-using SlimDX.Direct3D9;
 
 namespace MikuMikuMoving
 {

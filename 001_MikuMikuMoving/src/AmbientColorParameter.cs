@@ -41,7 +41,7 @@ namespace MikuMikuMoving
                         {
                             // PMD accessories send their diffuse RGB as the ambient colour, and
                             // other accessory files send the stored ambient.
-                            if ((model as Accessory).AccessoryFileType == AccessoryType.Pmd)
+                            if ((model as Accessory).AccessoryFileType == AccessoryFileType.Pmd)
                             {
                                 Effect.SetValue(Handle, new SlimDX.Color3(mat.Diffuse.Red, mat.Diffuse.Green, mat.Diffuse.Blue));
                             }
@@ -60,7 +60,7 @@ namespace MikuMikuMoving
                         {
                             // PMD accessories send the full diffuse with its alpha, and other
                             // files build a Color4 from 1 and the ambient channels.
-                            if ((model as Accessory).AccessoryFileType == AccessoryType.Pmd)
+                            if ((model as Accessory).AccessoryFileType == AccessoryFileType.Pmd)
                             {
                                 Effect.SetValue(Handle, mat.Diffuse);
                             }

@@ -1,6 +1,4 @@
 using DevExpress.XtraEditors;
-using DevExpress.XtraTreeList;
-using DevExpress.XtraTreeList.Nodes;
 using System;
 using System.Windows.Forms;
 

@@ -1174,7 +1174,7 @@ namespace MikuMikuMoving
         {
             get
             {
-                return SystemController.Language == LanguageType.Japanese ? "オーディオ" : "Audio";
+                return SystemController.Language == Language.ja ? "オーディオ" : "Audio";
             }
         }
         public int SplitterDistance

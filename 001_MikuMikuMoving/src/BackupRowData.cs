@@ -2,7 +2,6 @@ namespace MikuMikuMoving
 {
     using System;
 
-    using SlimDX;
 
     internal class BackupRowData
     {

@@ -1,7 +1,6 @@
 using System;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using Keys = System.Windows.Forms.Keys;
 using Cursor = System.Windows.Forms.Cursor;
 using Cursors = System.Windows.Forms.Cursors;

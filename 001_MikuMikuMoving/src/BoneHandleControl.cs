@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using SlimDX.Direct3D9;
 
 namespace MikuMikuMoving
 {

@@ -182,7 +182,7 @@ namespace MikuMikuMoving
 
             // Hidden bones get no device, line buffer or outline path, and their status object
             // keeps every draw, hit test and line update from touching those fields.
-            this.IsDraw = ((int)frame.Bone.BoneFlags & (int)BoneType.Visible) > 0;
+            this.IsDraw = ((int)frame.Bone.BoneFlags & (int)BoneType.Draw) > 0;
             if (this.IsDraw)
             {
                 device = _device;
@@ -196,7 +196,7 @@ namespace MikuMikuMoving
                     outlinepath = ikOutlinepath;
                     status = new RenderBoneMarkerControlStatus();
                 }
-                else if (((int)BoneFlags & (int)BoneType.FixedAxis) > 0)
+                else if (((int)BoneFlags & (int)BoneType.FixAxis) > 0)
                 {
                     ImageIndex = FixedAxisBone;
                     outlinepath = normalOutlinepath;
@@ -204,7 +204,7 @@ namespace MikuMikuMoving
                     // updated.
                     status = new NoLineRenderBoneMarkerControlStatus();
                 }
-                else if (((int)BoneFlags & (int)BoneType.Movable) > 0)
+                else if (((int)BoneFlags & (int)BoneType.XYZ) > 0)
                 {
                     ImageIndex = MoveBone;
                     outlinepath = ikOutlinepath;

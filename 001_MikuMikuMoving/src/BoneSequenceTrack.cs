@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
+using Matrix = SlimDX.Matrix;
 
-using DevExpress.XtraEditors;
 
 using SlimDX;
 

@@ -103,7 +103,7 @@ using MikuMikuMoving.Properties;
         {
             get
             {
-                if (SystemController.Language == Language.Japanese)
+                if (SystemController.Language == Language.ja)
                 {
                     return DisplayName;
                 }

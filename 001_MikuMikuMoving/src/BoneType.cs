@@ -1,7 +1,5 @@
 using System.Windows.Forms;
 
-using MikuMikuPlugin;
-using SlimDX;
 
 namespace MikuMikuMoving
 {
@@ -10,7 +8,7 @@ namespace MikuMikuMoving
     /// </summary>
     enum BoneType
     {
-
+        NONE = 0,
         /// <summary>
         /// When set, the bone links to a target by bone index rather than by offset.
         /// </summary>
@@ -24,6 +22,7 @@ namespace MikuMikuMoving
         IK_Child = 0x0040,
 
         Unvisible= 0x0080,
+        InhereLocalRotate = 0x0080,//PMX: ローカル付与
 
         InhereRotate  = 0x0100,//回転付与
         InhereXYZ = 0x0200,    //移動付与

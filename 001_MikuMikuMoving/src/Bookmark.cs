@@ -1,7 +1,6 @@
 namespace MikuMikuMoving
 {
 using System;
-using SlimDX;
 using System.Drawing;
 
     /// <summary>

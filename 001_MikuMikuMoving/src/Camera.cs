@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using SlimDX;
-using Keyboard = SlimDX.DirectInput.Keyboard;
 
 namespace MikuMikuMoving
 {
@@ -459,7 +458,7 @@ namespace MikuMikuMoving
         {
             get
             {
-                if (SystemController.Language == SystemController.Languages.Japanese)
+                if (SystemController.Language == Language.ja)
                     return "中心 X:" + cameramove.X.ToString("0.000") + " Y:" + cameramove.Y.ToString("0.000") + " Z:" + cameramove.Z.ToString("0.000") +
                         Environment.NewLine + "角度 X:" + (phi * 180 / System.Math.PI).ToString("0.0") +
                         " Y:" + ((theta * 180 / System.Math.PI) - 180).ToString("0.0") + " Z:" + (zangle * 180 / System.Math.PI).ToString("0.0") +

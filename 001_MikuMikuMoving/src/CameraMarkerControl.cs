@@ -1,4 +1,3 @@
-using SlimDX;
 using SlimDX.Direct3D9;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;

@@ -3,14 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using SlimDX;
 using SlimDX.Direct3D9;
-using MikuMikuPlugin;
 using System.Drawing;
 using System.Drawing.Text;
 using System.Reflection;
 using System.IO;
 using System.Windows.Forms;
-using Ionic.Zip;
-using FullMotionAttribute = MikuMikuPlugin.FullMotionAttribute;
 using System.Runtime.InteropServices;
 
 namespace MikuMikuMoving
@@ -704,7 +701,7 @@ namespace MikuMikuMoving
                         effect.SetTexture(data.ObjectTexture, modelfile.Textures[mat.TextureIndex]);
                         flag += 4;
                     }
-                    if (mat.SphereMode != SphereType.None && mat.SphereTextureIndex >= 0)
+                    if (mat.SphereMode != SphereType.Disable && mat.SphereTextureIndex >= 0)
                     {
                         if (mat.SphereMode == SphereType.Adding)
                             effect.SetValue(data.spadd, true);

@@ -26,7 +26,7 @@ namespace MikuMikuMoving
         /// This does not chain to the base constructor with arguments. ModelID is fixed at -1 and
         /// _modelid is not used.
         /// </summary>
-        public CameraPropertyData(int _modelid, long _frameNumber, bool _enable, bool _perspective, float _alpha, bool _enableeffect, bool _dynamicFov, float _dynamicFovRate, float _dynamicFovCoefficient, int _relatedModel, int _relatedBone)
+        public CameraPropertyData(int _modelid, long _frameNumber, bool _enable, bool _perspective, float _alpha, bool _enableeffect, bool _dynamicFov, float _dynamicFovRate, float _dynamicFovCoefficient, int _relatedModel = -1, int _relatedBone = -1)
         {
             this.ModelID = -1;
             this.Type = FrameItemType.AccessoryProperty;

@@ -5,7 +5,6 @@ using System.Drawing.Text;
 using System.Drawing.Drawing2D;
 
 using SlimDX;
-using MikuMikuPlugin;
 
 namespace MikuMikuMoving
 {

@@ -3,7 +3,6 @@ using SlimDX;
 using SlimDX.Direct3D9;
 using System.Drawing;
 using System.Windows.Forms;
-using MikuMikuPlugin;
 
 namespace MikuMikuMoving
 {

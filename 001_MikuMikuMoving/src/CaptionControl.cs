@@ -3,14 +3,13 @@ using System.Drawing;
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
+using Font = System.Drawing.Font;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 
 namespace MikuMikuMoving
 {
-    delegate void CaptionStringHandler(Graphics g, CaptionTextData str, int idx, PointF pos, SizeF size);
-
     internal class CaptionControl : ScreenControl
     {
         protected const float defaultFontSize = 20f;

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using System.Drawing.Text;
-using DevExpress.Utils.Menu;
 
 namespace MikuMikuMoving
 {
@@ -566,7 +565,7 @@ namespace MikuMikuMoving
         {
             get
             {
-                if (SystemController.Language == MikuMikuMoving.Language.Japanese)
+                if (SystemController.Language == Language.ja)
                 {
                     return "字幕";
                 }

@@ -76,14 +76,13 @@ namespace MikuMikuMoving
         {
             get
             {
-                LanguageType language = SystemController.Language;
+                Language language = SystemController.Language;
                 switch (language)
                 {
-                    case LanguageType.Japanese:
+                    case Language.ja:
                         return ("Track " + Index.ToString());
-                    case LanguageType.English_US:
+                    case Language.en:
                         return ("Track " + Index.ToString());
-                    case LanguageType.Chinese:
                     default:
                         return ("Track " + Index.ToString());
                 }

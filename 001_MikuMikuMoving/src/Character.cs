@@ -975,7 +975,7 @@ namespace MikuMikuMoving
                 for (int i = 0; i < modelfile.RigidBodies.Length; i++)
                     if (modelfile.RigidBodies[i].RelatedBoneIndex >= 0 &&
                         modelfile.RigidBodies[i].RelatedBoneIndex < modelfile.Bones.Length &&
-                        (modelfile.Bones[modelfile.RigidBodies[i].RelatedBoneIndex].BoneFlags & BoneFlags.PhysicsTransform) > 0)
+                        (modelfile.Bones[modelfile.RigidBodies[i].RelatedBoneIndex].BoneFlags & BoneType.TransformAfterPhysics) > 0)
                     {
                         // The combined matrix is set to identity before the user rotation and move
                         // are copied from the current motion values.
@@ -1047,7 +1047,7 @@ namespace MikuMikuMoving
             {
                 switch (modelfile.Bones[i].LinkDisplayType)
                 {
-                    case (BoneLinkDisplayType.Offset):
+                    case (BoneLinkDisplayType.PositionOffset):
                         // A zero link offset means no line is drawn to a child, marked by a zero
                         // location.
                         if (modelfile.Bones[i].LinkOffset != Vector3.Zero)//描画

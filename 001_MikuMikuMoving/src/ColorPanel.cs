@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.ComponentModel.Design;
 
-using MikuMikuPlugin;
 
 namespace MikuMikuMoving
 {

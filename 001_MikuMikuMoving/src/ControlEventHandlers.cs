@@ -5,6 +5,9 @@ namespace MikuMikuMoving
     /// </summary>
     internal delegate void BoneMarkerControlEventHandler(BoneMarkerControl ctrl);
 
+    /// <summary>
+    /// The KeyAssign passed to handlers holds the previous key and modifier.
+    /// </summary>
     internal delegate void KeyAssignEventHandler(KeyButton ctrl, KeyAssign assign);
 
     /// <summary>

@@ -69,7 +69,7 @@ using System.Drawing;
                         (controller.ObjectList[oid] as Character).UpdateBeforePhysics(controller.RenderPanel.physics, true);
                     }
                 }
-                if (controller.PhysicsType != PhysicsType.Disable)
+                if (controller.PhysicsType != PhysicsType.None)
                 {
                     controller.RenderPanel.physics.Reset(controller.settings.PhysicsSeed);
                 }

@@ -1,7 +1,6 @@
 using System;
 using SlimDX;
 using SlimDX.Direct3D9;
-using MikuMikuPlugin;
 namespace MikuMikuMoving
 {
     /// <summary>

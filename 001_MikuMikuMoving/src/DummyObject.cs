@@ -3,10 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using SlimDX;
-using SlimDX.Direct3D9;
-using BulletSharp;
 
-using MikuMikuPlugin;
 
 namespace MikuMikuMoving
 {

@@ -6,8 +6,6 @@ using System.Windows.Forms;
 
 using DevExpress.XtraTreeList.Nodes;
 
-using DirectShowLib;
-using MikuMikuPlugin;
 using DevExpress.XtraEditors;
 using System.IO;
 using MikuMikuMoving.Properties;
@@ -136,7 +134,7 @@ namespace MikuMikuMoving
                     {
                         var mat = ObjList[midx].modelfile.Materials[midx_];
 
-                        if (SystemController.Language == Language.Japanese || string.IsNullOrEmpty(mat.EnglishName))
+                        if (SystemController.Language == Language.ja || string.IsNullOrEmpty(mat.EnglishName))
                         {
                             mname = mat.Name;
                         }
@@ -147,7 +145,7 @@ namespace MikuMikuMoving
 
                         if (string.IsNullOrEmpty(mname))
                         {
-                            if (SystemController.Language == Language.Japanese)
+                            if (SystemController.Language == Language.ja)
                             {
                                 mname = "材質" + midx_.ToString();
                             }

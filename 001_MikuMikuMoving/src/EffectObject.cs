@@ -355,7 +355,7 @@ namespace MikuMikuMoving
 				// and hidden parameters are not pushed.
 				for (int i = 0; i < UIParameters.Count; i++)
 				{
-					if (UIParameters[i].UIType != ParameterUIType.Button && UIParameters[i].Visible)
+					if (UIParameters[i].UIType != UIType.Button && UIParameters[i].Visible)
 					{
 						switch (UIParameters[i].ValueType)
 						{
@@ -1192,7 +1192,7 @@ namespace MikuMikuMoving
 				}
 				else
 				{
-					if (SystemController.Language == MikuMikuUniverse.MmuLanguage.Japanese)
+					if (SystemController.Language == Language.ja)
 					{
 						return Name;
 					}

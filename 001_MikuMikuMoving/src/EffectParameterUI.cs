@@ -24,6 +24,83 @@ namespace MikuMikuMoving
         public MMEParameter Parameter { get; protected set; } = null;
 
         /// <summary>
+        /// Reads UIName, UIHelp, UIWidget, UIMin, UIMax and UIVisible. Only parameters with a
+        /// UIName or UIWidget annotation are shown; min and max default to 0 and 1.
+        /// </summary>
+        public EffectParameterUI(Effect effect, MMEParameter p)
+            : base(p.Name, GetValueType(p.Desc))
+        {
+            Parameter = p;
+            UIName = p.Name;
+            DefaultValue = GetValue(effect, p.Handle, ValueType);
+            bool hasUI = false;
+            for (int a = 0; a < p.Desc.Annotations; a++)
+            {
+                EffectHandle anno = effect.GetAnnotation(p.Handle, a);
+                switch (effect.GetParameterDescription(anno).Name.ToLower())
+                {
+                    case "uiname": UIName = effect.GetString(anno); hasUI = true; break;
+                    case "uihelp": Help = effect.GetString(anno); break;
+                    case "uiwidget":
+                        UIType t;
+                        if (Enum.TryParse(effect.GetString(anno), true, out t)) UIType = t;
+                        hasUI = true;
+                        break;
+                    case "uimin": MinValue = GetValue(effect, anno, ValueType); break;
+                    case "uimax": MaxValue = GetValue(effect, anno, ValueType); break;
+                    case "uivisible": Visible = effect.GetValue<bool>(anno); break;
+                }
+            }
+            Visible &= hasUI && ValueType != ParamValueType.None;
+            if (MinValue == null) MinValue = Typed(0f);
+            if (MaxValue == null) MaxValue = Typed(1f);
+            DecimalPlaces = Math.Max(Scale(MinValue), Math.Max(Scale(MaxValue), Scale(DefaultValue)));
+        }
+
+        private static ParamValueType GetValueType(ParameterDescription desc)
+        {
+            if (desc.Elements > 0 || desc.Rows > 1) return ParamValueType.None;
+            switch (desc.Type)
+            {
+                case ParameterType.Bool: return ParamValueType.Boolean;
+                case ParameterType.Int: return ParamValueType.Int;
+                case ParameterType.String: return ParamValueType.String;
+                case ParameterType.Float:
+                    switch (desc.Columns)
+                    {
+                        case 1: return ParamValueType.Float;
+                        case 2: return ParamValueType.Float2;
+                        case 3: return ParamValueType.Float3;
+                        case 4: return ParamValueType.Float4;
+                    }
+                    break;
+            }
+            return ParamValueType.None;
+        }
+
+        private object Typed(float v)
+        {
+            switch (ValueType)
+            {
+                case ParamValueType.Int: return (int)v;
+                case ParamValueType.Float: return v;
+                case ParamValueType.Float2: return new Vector2(v, v);
+                case ParamValueType.Float3: return new Vector3(v, v, v);
+                case ParamValueType.Float4: return new Vector4(v, v, v, v);
+            }
+            return null;
+        }
+
+        private int Scale(object v)
+        {
+            if (v is float) return GetScale(v);
+            if (v is Vector2) { Vector2 w = (Vector2)v; return Math.Max(GetScale(w.X), GetScale(w.Y)); }
+            if (v is Vector3) { Vector3 w = (Vector3)v; return Math.Max(GetScale(w.X), Math.Max(GetScale(w.Y), GetScale(w.Z))); }
+            if (v is Vector4) { Vector4 w = (Vector4)v; return Math.Max(Math.Max(GetScale(w.X), GetScale(w.Y)), Math.Max(GetScale(w.Z), GetScale(w.W))); }
+            return 0;
+        }
+
+        /// <summary>
         /// 指定の値まで表示できるよう、小数点有効桁数を決定
         /// </summary>
         /// <param name="price"></param>

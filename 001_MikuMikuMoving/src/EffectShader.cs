@@ -1,5 +1,5 @@
-using SlimDX;
 using SlimDX.Direct3D9;
+using Font = System.Drawing.Font;
 using MikuMikuMoving.Properties;
 using System;
 using System.Collections.Generic;

@@ -3,9 +3,7 @@ using System.Security.Permissions;
 using System.Windows.Forms.Design;
 using System.Windows.Forms;
 
-using DevExpress.Utils;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Controls;
 
 namespace MikuMikuMoving
 {

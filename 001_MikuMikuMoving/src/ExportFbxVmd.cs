@@ -1,4 +1,3 @@
-using FbxLib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -258,15 +257,15 @@ namespace MikuMikuMoving {
             // Records are sorted here because the file order is not relied on. Later code can then
             // assume ascending frames within each list.
             foreach (string k in ret.MotionData.Keys) {
-                ret.MotionData[k].Sort(new MotionFrameDataComparer_Frame());
+                ret.MotionData[k].Sort(new SequenceTrack<MotionFrameData>.FrameDataComparer_Frame());
             }
             foreach (string k in ret.MorphData.Keys) {
-                ret.MorphData[k].Sort(new MorphFrameDataComparer_Frame());
+                ret.MorphData[k].Sort(new SequenceTrack<MorphFrameData>.FrameDataComparer_Frame());
             }
-            cameradata.Sort(new CameraFrameDataComparer_Frame());
-            camerapropdata.Sort(new CameraPropertyDataComparer_Frame());
-            lightdata.Sort(new LightFrameDataComparer_Frame());
-            iklist.Sort(new IKPropertyDataComparer_Frame());
+            cameradata.Sort(new SequenceTrack<CameraFrameData>.FrameDataComparer_Frame());
+            camerapropdata.Sort(new SequenceTrack<CameraPropertyData>.FrameDataComparer_Frame());
+            lightdata.Sort(new SequenceTrack<LightFrameData>.FrameDataComparer_Frame());
+            iklist.Sort((a, b) => a.frameNumber.CompareTo(b.frameNumber));
 
             return ret;
         }
@@ -303,22 +302,22 @@ namespace MikuMikuMoving {
             // camerapropdata with a forward-only cursor, and that only works when both lists are
             // in ascending order.
             if (motiondata != null) {
-                motiondata.Sort(new MotionFrameDataComparer_Frame());
+                motiondata.Sort(new SequenceTrack<MotionFrameData>.FrameDataComparer_Frame());
             }
             if (morphdata != null) {
-                morphdata.Sort(new MorphFrameDataComparer_Frame());
+                morphdata.Sort(new SequenceTrack<MorphFrameData>.FrameDataComparer_Frame());
             }
             if (cameradata != null) {
-                cameradata.Sort(new CameraFrameDataComparer_Frame());
+                cameradata.Sort(new SequenceTrack<CameraFrameData>.FrameDataComparer_Frame());
             }
             if (camerapropdata != null) {
-                camerapropdata.Sort(new CameraPropertyDataComparer_Frame());
+                camerapropdata.Sort(new SequenceTrack<CameraPropertyData>.FrameDataComparer_Frame());
             }
             if (lightdata != null) {
-                lightdata.Sort(new LightFrameDataComparer_Frame());
+                lightdata.Sort(new SequenceTrack<LightFrameData>.FrameDataComparer_Frame());
             }
             if (propdata != null) {
-                propdata.Sort(new CharacterPropertyFrameDataComparer_Frame());
+                propdata.Sort(new SequenceTrack<CharacterPropertyData>.FrameDataComparer_Frame());
             }
             // FileMode.Create replaces any existing file.
             using (System.IO.FileStream fs = new System.IO.FileStream(fname, System.IO.FileMode.Create)) {

@@ -233,7 +233,7 @@ namespace MikuMikuMoving
                 // MaterialCount limits both drawing and hit testing. Eight includes the move
                 // handles 5-7. Five leaves only the rotation and centre subsets 0-4 for bones that
                 // cannot move.
-                MovableBone = (TargetBoneControl.BoneFlags & BoneFlags.MovableBone) > 0;
+                MovableBone = (TargetBoneControl.BoneFlags & BoneType.XYZ) > 0;
                 if (MovableBone)
                 {
                     MaterialCount = 8;

@@ -94,7 +94,7 @@ namespace MikuMikuMoving
                 // existing file of that name is overwritten and then deleted below.
                 using (FileStream tempFs = new FileStream(tmpFilePath, FileMode.Create, FileAccess.ReadWrite))
                 {
-                    if ((type & ResourceType.Compress) > 0)
+                    if ((type & ResourceType.Compressed) > 0)
                     {
                         // 解凍
                         Decompress(fs, tempFs, srcSize, destSize);
@@ -206,7 +206,7 @@ namespace MikuMikuMoving
         {
             // Entries are only stored compressed. Without the Compress flag nothing is written to
             // outputStream.
-            if ((rf.Type & ResourceType.Compress) > 0)
+            if ((rf.Type & ResourceType.Compressed) > 0)
             {
                 // 対応部分を解凍して指定された名前で保存する
                 inputStream.Seek(rf.Address, SeekOrigin.Begin);

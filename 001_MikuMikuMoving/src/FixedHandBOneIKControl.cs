@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using SlimDX;
 using SlimDX.Direct3D9;
 using System.Drawing.Drawing2D;
+using Matrix = SlimDX.Matrix;
 
 namespace MikuMikuMoving
 {

@@ -8,7 +8,6 @@ using System.Threading;
 using System.Globalization;
 using System.Reflection;
 using MikuMikuMoving;
-using DevExpress.Utils;
 using DevExpress.XtraBars;
 
 namespace MikuMikuMoving

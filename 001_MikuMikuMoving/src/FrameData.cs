@@ -2,7 +2,6 @@ namespace MikuMikuMoving
 {
     using System;
 
-    using SlimDX;
 
     /// <summary>
     /// Serializable so keys can be copied by serialization; any field added to a subclass must also

@@ -55,6 +55,7 @@ namespace MikuMikuMoving
         Bone = 1,
         Morph = 2,
         Property = 4,
+        All = Bone | Morph | Property,
     }
 
     internal delegate void FrameDataEventHandler(FrameData framedata);

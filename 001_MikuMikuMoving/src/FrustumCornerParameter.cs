@@ -11,7 +11,7 @@ namespace MikuMikuMoving
         public FrustumCornerParameter(Effect effect, EffectHandle handle, ParameterDescription desc)
             : base(effect, handle, desc)
         {
-            this.SemanticType = MikuMikuPlugin.MME_SemanticType.Special;
+            this.SemanticType = MME_SemanticType.Special;
         }
 
         public override void Update(ModelObject parentEffect, ModelObject model, RenderData renderdata, PmxMaterial mat)

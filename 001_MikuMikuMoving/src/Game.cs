@@ -1,7 +1,5 @@
 using System;
-using SlimDX;
 using SlimDX.Windows;
-using SlimDX.Direct3D9;
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.Drawing;

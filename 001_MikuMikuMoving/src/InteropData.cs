@@ -1,5 +1,4 @@
 using System.Drawing;
-using MikuMikuPlugin;
 using SlimDX;
 
 namespace MikuMikuMoving

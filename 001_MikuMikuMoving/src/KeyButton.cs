@@ -6,11 +6,6 @@ using System.Windows.Forms;
 namespace MikuMikuMoving
 {
 	/// <summary>
-	/// The KeyAssign passed to handlers holds the previous key and modifier.
-	/// </summary>
-	delegate void KeyAssignEventHandler(KeyButton ctrl, KeyAssign assign);
-
-	/// <summary>
 	/// A button that takes its caption from the last recognised key press with at most one
 	/// modifier, and reports each change to KeyAssignChanged.
 	/// </summary>

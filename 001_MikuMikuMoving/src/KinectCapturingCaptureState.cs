@@ -81,24 +81,24 @@ namespace MikuMikuMoving
                 // appended after startframe per sample.
                 int[] indices = new int[]
                 {
-                    motionsequence.motiondata[renderpanel.kinect.I_Center][0].GetFrameNumber(startframe) + 1,
-                    motionsequence.motiondata[renderpanel.kinect.I_UBody][0].GetFrameNumber(startframe) + 1,
-                    motionsequence.motiondata[renderpanel.kinect.I_LBody][0].GetFrameNumber(startframe) + 1,
-                    motionsequence.motiondata[renderpanel.kinect.I_Neck][0].GetFrameNumber(startframe) + 1,
-                    motionsequence.motiondata[renderpanel.kinect.I_Shoulder_L][0].GetFrameNumber(startframe) + 1,
-                    motionsequence.motiondata[renderpanel.kinect.I_Shoulder_R][0].GetFrameNumber(startframe) + 1,
-                    motionsequence.motiondata[renderpanel.kinect.I_Arm_L][0].GetFrameNumber(startframe) + 1,
-                    motionsequence.motiondata[renderpanel.kinect.I_Arm_R][0].GetFrameNumber(startframe) + 1,
-                    motionsequence.motiondata[renderpanel.kinect.I_Elbow_L][0].GetFrameNumber(startframe) + 1,
-                    motionsequence.motiondata[renderpanel.kinect.I_Elbow_R][0].GetFrameNumber(startframe) + 1,
-                    motionsequence.motiondata[renderpanel.kinect.I_Wrist_L][0].GetFrameNumber(startframe) + 1,
-                    motionsequence.motiondata[renderpanel.kinect.I_Wrist_R][0].GetFrameNumber(startframe) + 1,
-                    motionsequence.motiondata[renderpanel.kinect.I_LegIK_L][0].GetFrameNumber(startframe) + 1,
-                    motionsequence.motiondata[renderpanel.kinect.I_LegIK_R][0].GetFrameNumber(startframe) + 1,
-                    motionsequence.motiondata[renderpanel.kinect.I_Leg_L][0].GetFrameNumber(startframe) + 1,
-                    motionsequence.motiondata[renderpanel.kinect.I_Leg_R][0].GetFrameNumber(startframe) + 1,
-                    motionsequence.motiondata[renderpanel.kinect.I_Knee_L][0].GetFrameNumber(startframe) + 1,
-                    motionsequence.motiondata[renderpanel.kinect.I_Knee_R][0].GetFrameNumber(startframe) + 1,
+                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Center][0], startframe) + 1,
+                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_UBody][0], startframe) + 1,
+                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_LBody][0], startframe) + 1,
+                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Neck][0], startframe) + 1,
+                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Shoulder_L][0], startframe) + 1,
+                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Shoulder_R][0], startframe) + 1,
+                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Arm_L][0], startframe) + 1,
+                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Arm_R][0], startframe) + 1,
+                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Elbow_L][0], startframe) + 1,
+                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Elbow_R][0], startframe) + 1,
+                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Wrist_L][0], startframe) + 1,
+                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Wrist_R][0], startframe) + 1,
+                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_LegIK_L][0], startframe) + 1,
+                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_LegIK_R][0], startframe) + 1,
+                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Leg_L][0], startframe) + 1,
+                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Leg_R][0], startframe) + 1,
+                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Knee_L][0], startframe) + 1,
+                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Knee_R][0], startframe) + 1,
                 };
 
                 for (int i = 0; i < framecount && i < renderpanel.kinectDialog.ResultData.Length; i++)
@@ -156,7 +156,7 @@ namespace MikuMikuMoving
                 //全部登録しおわったらソートする
                 for (int i = 0; i < target.Bones.Length; i++)
                 {
-                    motionsequence.motiondata[i][0].Sort(new MotionFrameDataComparer_Frame());
+                    motionsequence.motiondata[i][0].Sort(new SequenceTrack<MotionFrameData>.FrameDataComparer_Frame());
                 }
 
                 wd.Hide();

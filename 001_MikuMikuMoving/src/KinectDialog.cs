@@ -7,7 +7,6 @@ using MikuMikuMoving.Properties;
 using DevExpress.Utils;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraEditors.Repository;
 using DevExpress.XtraTab;
 using SlimDX;
 

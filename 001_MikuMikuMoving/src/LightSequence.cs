@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using SlimDX;
-using SlimDX.Direct3D9;
-using MikuMikuPlugin;
-using MMM_VMDPlayer;
 
 namespace MikuMikuMoving{
     /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using SlimDX.Direct3D9;
-using SlimDX;
 
 namespace MikuMikuMoving
 {

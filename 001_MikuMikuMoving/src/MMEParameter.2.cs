@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using SlimDX.Direct3D9;
 using SlimDX;
-using DxMath;
 
 namespace MikuMikuMoving
 {

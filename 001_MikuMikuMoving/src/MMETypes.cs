@@ -94,6 +94,7 @@ namespace MikuMikuMoving
         None,
         Object,
         Scene,
+        SceneOrObject,
     }
 
     internal enum MME_ScriptOrder
@@ -160,6 +161,7 @@ namespace MikuMikuMoving
         AnimatedTexture,
         OffscreenRenderTarget,
         TextureValue,
+        Texture,
     }
 
     internal enum MME_VectorObject

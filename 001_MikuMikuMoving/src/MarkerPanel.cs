@@ -4,7 +4,6 @@ using System.ComponentModel.Design;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using SlimDX;
 
 #region cylelorScrollBar
 namespace MikuMikuMoving {
@@ -359,19 +358,6 @@ namespace MikuMikuMoving {
         private TimePanel timePanel;
 
         private int DrawHeight;
-    }
-
-    enum ScrollBarOverType {
-        Left,
-        Right,
-        Scroll,
-        None
-    }
-
-    enum ScrollBarControlType {
-        None,
-        MouseDrag,
-        Scroll
     }
 }
 #endregion

@@ -1,6 +1,4 @@
 using System.Windows.Forms;
-using DirectShowLib;
-using MikuMikuPlugin;
 
 namespace MikuMikuMoving
 {

@@ -240,7 +240,7 @@ namespace MikuMikuMoving
         }
 
         // Helper routine that defines the source clip
-        public static void AddMediaFile(IAMTimeline timeline, IAMTimelineObj track, MediaFile mf, long start, long end)
+        public static void AddMediaFile(IAMTimeline timeline, IAMTimelineTrack track, MediaFile mf, long start = 0, long end = long.MaxValue)
         {
             IAMTimelineObj pSourceObj;    // The clip
             DESError.ThrowExceptionForHR(timeline.CreateEmptyNode(out pSourceObj, TimelineMajorType.Source));

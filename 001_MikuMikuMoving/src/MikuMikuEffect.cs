@@ -5,9 +5,7 @@ using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
 
-using Color4 = SlimDX.Color4;
 using Color3 = SlimDX.Color3;
-using Viewport = SlimDX.Viewport;
 
 namespace MikuMikuMoving
 {

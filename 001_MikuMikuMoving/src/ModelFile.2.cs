@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using MikuMikuPlugin;
 
 namespace MikuMikuMoving
 {
@@ -8,6 +7,7 @@ namespace MikuMikuMoving
         XFile,
         MQO,
         FBX,
+        Pmd,
     }
 
     internal enum ModelObjectType

@@ -1466,7 +1466,7 @@ namespace MikuMikuMoving
             else modelfile.RelatedList.Add(null);
             for (int i = 0; i < modelfile.Bones.Length; i++)
             {
-                if ((modelfile.Bones[i].BoneFlags & BoneFlags.Related) > 0)
+                if ((modelfile.Bones[i].BoneFlags & BoneType.ParentTransform) > 0)
                 {
                     modelfile.RelatedList.Add(modelfile.Bones[i]);
                 }
@@ -2018,7 +2018,7 @@ namespace MikuMikuMoving
                     switch (RigidBodies[i].DynamicsType)
                     {
                         case DynamicsType.Dynamic:
-                        case DynamicsType.Alignment:
+                        case DynamicsType.StaticDynamic:
                             FrameList[RigidBodies[i].RelatedBoneIndex].PhysicsBone = !RigidBodies[i].NoRelatedBone;
                             FrameList[RigidBodies[i].RelatedBoneIndex].RelatedRigidBody = i;
                             break;
@@ -2225,7 +2225,7 @@ namespace MikuMikuMoving
                         Matrix col = physicsRigidbodies[i].MotionState.WorldTransform;
                         switch (RigidBodies[i].DynamicsType)
                         {
-                            case DynamicsType.Alignment:
+                            case DynamicsType.StaticDynamic:
                             case DynamicsType.Dynamic:
                                 physicsRigidbodies[i].Activate(true);
                                 if ((physicsRigidbodies[i].CollisionFlags & CollisionFlags.NoContactResponse) > 0)
@@ -2338,7 +2338,7 @@ namespace MikuMikuMoving
                     frame.CombinedMatrix = Matrix.Translation(-frame.Bone.Position) * mc * Matrix.Translation(frame.Bone.Position) * parentMat;
                 }
                 frame.UserRotation = Quaternion.RotationMatrix(mc);
-                if ((frame.Bone.BoneFlags & BoneFlags.PhysicsTransform) > 0)
+                if ((frame.Bone.BoneFlags & BoneType.TransformAfterPhysics) > 0)
                 {
                     frame.UserXYZ = frame.Position - Vector3.TransformCoordinate(frame.Bone.Position, parentMat);
                 }

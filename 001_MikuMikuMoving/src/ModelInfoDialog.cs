@@ -38,7 +38,7 @@ namespace MikuMikuMoving
                 englishTextBox.Text = "";
             }
 
-            if (SystemController.Language == SystemController.Language_.Japanese ||
+            if (SystemController.Language == Language.ja ||
                 String.IsNullOrEmpty(englishTextBox.Text.Trim()))
             {
                 modelInfoPageView.SelectedTabPage = japanesePageViewPage;

@@ -169,7 +169,7 @@ namespace MikuMikuMoving
                     return ChangedName;
                 }
 
-                return (SystemController.Language == EditorLanguageType.Japanese) ? Name : EnglishName;
+                return (SystemController.Language == Language.ja) ? Name : EnglishName;
             }
         }
 

@@ -1,4 +1,3 @@
-using SlimDX;
 
 using SlimDX.Direct3D9;
 

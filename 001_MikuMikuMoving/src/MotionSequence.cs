@@ -120,7 +120,7 @@ internal class MotionSequence : MikuMikuMoving.Sequencer, MikuMikuMoving.UndoEnt
       /// </summary>
       public override void InsertColumn(long frame, MikuMikuMoving.EditColumnType type) {
           int findex;
-          if (((type & MikuMikuMoving.EditColumnType.Motion) 
+          if (((type & MikuMikuMoving.EditColumnType.Bone) 
                       > 0)) {
               for (int idx = 0; (idx < this.motiondata.Length); idx = (idx + 1)) {
                   for (int sid = 0; (sid < this.motiondata[idx].Count); sid = (sid + 1)) {
@@ -173,7 +173,7 @@ internal class MotionSequence : MikuMikuMoving.Sequencer, MikuMikuMoving.UndoEnt
       /// </summary>
       public override void RemoveColumn(long frame, MikuMikuMoving.EditColumnType type) {
           int findex;
-          if (((type & MikuMikuMoving.EditColumnType.Motion) 
+          if (((type & MikuMikuMoving.EditColumnType.Bone) 
                       > 0)) {
               for (int idx = 0; (idx < this.motiondata.Length); idx = (idx + 1)) {
                   for (int sid = 0; (sid < this.motiondata[idx].Count); sid = (sid + 1)) {

@@ -1,6 +1,3 @@
-using SlimDX;
-using SlimDX.Direct3D9;
-using SlimDX.Direct3DCompiler;
 
 namespace MikuMikuMoving
 {

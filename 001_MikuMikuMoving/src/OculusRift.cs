@@ -1,7 +1,5 @@
-using DxDiag;
 using OVRSharp;
 using SlimDX;
-using SlimDX.DXGI;
 using System;
 
 namespace MikuMikuMoving

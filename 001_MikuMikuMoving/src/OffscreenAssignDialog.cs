@@ -7,8 +7,6 @@ using DevExpress.XtraEditors;
 
 using System.Text.RegularExpressions;
 
-using SlimDX;
-using SlimDX.Direct3D9;
 
 namespace MikuMikuMoving
 {
@@ -172,11 +170,11 @@ namespace MikuMikuMoving
                         images.Images.Add(ObjList[i].Thumbnail_Small);
                         node.StateImageIndex = images.Images.Count - 1;
                         bool nodedefault = false;
-                        for(int j=0;j< ObjList[i].modelfile.Materials.Length;j++)
+                        for(j=0;j< ObjList[i].modelfile.Materials.Length;j++)
                         {
                             PmxMaterial mat = ObjList[i].modelfile.Materials[j];
                             string matname;
-                            if (SystemController.Language == Language.Japanese || string.IsNullOrEmpty(mat.EnglishName))
+                            if (SystemController.Language == Language.ja || string.IsNullOrEmpty(mat.EnglishName))
                             {
                                 matname = mat.Name;
                             }
@@ -186,7 +184,7 @@ namespace MikuMikuMoving
                             }
                             if (string.IsNullOrEmpty(matname))
                             {
-                                if (SystemController.Language == Language.Japanese)
+                                if (SystemController.Language == Language.ja)
                                 {
                                     // Unnamed materials get a numbered label, e.g. material 3
                                     // becomes "Material3" or "材質3".

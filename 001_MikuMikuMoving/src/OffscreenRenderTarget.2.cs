@@ -1,8 +1,5 @@
 namespace MikuMikuMoving
 {
-    using Ionic.Zip;
-    using SlimDX;
-    using SlimDX.Direct3D9;
     using System.Drawing.Imaging;
 
     /// <summary>

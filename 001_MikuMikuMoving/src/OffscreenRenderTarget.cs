@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Text.RegularExpressions;
-using SlimDX;
 using SlimDX.Direct3D9;
 
 namespace MikuMikuMoving

@@ -12,7 +12,6 @@ using DevExpress.XtraEditors;
 
 using MikuMikuMoving;
 using MikuMikuMoving.Plugin;
-using MikuMikuPlugin;
 
 namespace MikuMikuMoving
 {
@@ -104,13 +103,13 @@ namespace MikuMikuMoving
             {
                 var pl = new PluginProxy(file);
                 // A file whose type is None is skipped and goes into no list.
-                if (pl.PluginType == MikuMikuPlugin.PluginType.None) continue;
+                if (pl.PluginType == PluginType.None) continue;
 
                 pl.ApplicationForm = this.Form;
 
-                if ((pl.PluginType & MikuMikuPlugin.PluginType.CanSaveFile) > 0) this.CanSavePluginList.Add(pl);
-                if ((pl.PluginType & MikuMikuPlugin.PluginType.HaveControl) > 0) this.HaveCtrlPluginList.Add(pl);
-                if ((pl.PluginType & MikuMikuPlugin.PluginType.Command) > 0)
+                if ((pl.PluginType & PluginType.Save) > 0) this.CanSavePluginList.Add(pl);
+                if ((pl.PluginType & PluginType.Control) > 0) this.HaveCtrlPluginList.Add(pl);
+                if ((pl.PluginType & PluginType.Command) > 0)
                 {
                     pl.Scene = new MikuMikuMoving.Plugin.Scene(this.Controller);
                     this.CommandPluginList.Add(pl);
@@ -118,7 +117,7 @@ namespace MikuMikuMoving
                 }
                 // Only resident add-ons get Initialize here. An add-on flagged as both Command and
                 // Resident has its Scene replaced by this second instance.
-                if ((pl.PluginType & MikuMikuPlugin.PluginType.Resident) > 0)
+                if ((pl.PluginType & PluginType.Resident) > 0)
                 {
                     pl.Scene = new MikuMikuMoving.Plugin.Scene(this.Controller);
                     this.ResidentPluginList.Add(pl);

@@ -231,7 +231,7 @@ namespace MikuMikuMoving
 
                 for ( int i = 0; i < boneCount; i++ )
                 {
-                    if ( ( result.Bones[ i ].BoneFlags & PmxBone.BoneFlag.HasFixedAxis ) > 0 )
+                    if ( ( result.Bones[ i ].BoneFlags & BoneType.FixAxis ) > 0 )
                     {
                         // The fixed axis runs from the link bone toward this bone. Bones whose
                         // link index is out of range keep their axis as read.
@@ -312,7 +312,7 @@ namespace MikuMikuMoving
                         morph_base_index = i;
                         result.MorphBase = new PmxMorphBase( result.Morphs[ i ], vertices );
                     }
-                    if ( result.Morphs[ i ].PanelType != PanelType.Base && result.Morphs[ i ].PanelType != PanelType.Reserved )
+                    if ( result.Morphs[ i ].PanelType != PanelType.Base && result.Morphs[ i ].PanelType != PanelType.None )
                     {
                         result.ValidMorphList.Add( i );
                     }
@@ -705,7 +705,7 @@ namespace MikuMikuMoving
                 // A frame is reset to its bind pose unless physics currently drives it. A
                 // physics-driven frame is one with a related non-static rigid body that has a
                 // related bone, while physics is enabled globally and for this model.
-                if ( !RenderPanel.EnablePhysics || !EnablePhysics || DisabledPhysicsFromSize || FrameList[ i ].RelatedRigidBody <= -1 || RigidBodies[ FrameList[ i ].RelatedRigidBody ].DynamicsType == PmxRigidBody.PmxRigidBodyDynamicsType.Static || RigidBodies[ FrameList[ i ].RelatedRigidBody ].NoRelatedBone )
+                if ( !RenderPanel.EnablePhysics || !EnablePhysics || DisabledPhysicsFromSize || FrameList[ i ].RelatedRigidBody <= -1 || RigidBodies[ FrameList[ i ].RelatedRigidBody ].DynamicsType == DynamicsType.Static || RigidBodies[ FrameList[ i ].RelatedRigidBody ].NoRelatedBone )
                 {
                     FrameList[ i ].InitFrameMatrix();
                 }
@@ -718,7 +718,7 @@ namespace MikuMikuMoving
                 // The inherent-rotation rate is applied as a Slerp from identity when it is below
                 // 1. Above 1, the angle is scaled instead. Example: a rate of 2 doubles the source
                 // bone's rotation angle.
-                if ( ( Bones[ i ].BoneFlags & PmxBone.BoneFlag.HasInherentRotation ) > 0 && ( ( Bones[ i ].BoneFlags & PmxBone.BoneFlag.HasInherentRotation ) > 0 ) && Bones[ i ].InhereBoneIndex >= 0 )
+                if ( ( Bones[ i ].BoneFlags & BoneType.InhereRotate ) > 0 && ( ( Bones[ i ].BoneFlags & BoneType.InhereRotate ) > 0 ) && Bones[ i ].InhereBoneIndex >= 0 )
                 {
                     inheresq[ i ] = motionlist[ Bones[ i ].InhereBoneIndex ].Quaternion;	//一旦内部変数に保持
                     if ( Bones[ i ].InhereRate < 1.0f )
@@ -736,7 +736,7 @@ namespace MikuMikuMoving
             // be longer than FrameList.
             for ( int i = 0; i < motionlist.Length; i++ )
             {
-                if ( !RenderPanel.EnablePhysics || !EnablePhysics || DisabledPhysicsFromSize || FrameList[ i ].RelatedRigidBody <= -1 || RigidBodies[ FrameList[ i ].RelatedRigidBody ].DynamicsType == PmxRigidBody.PmxRigidBodyDynamicsType.Static || RigidBodies[ FrameList[ i ].RelatedRigidBody ].NoRelatedBone )
+                if ( !RenderPanel.EnablePhysics || !EnablePhysics || DisabledPhysicsFromSize || FrameList[ i ].RelatedRigidBody <= -1 || RigidBodies[ FrameList[ i ].RelatedRigidBody ].DynamicsType == DynamicsType.Static || RigidBodies[ FrameList[ i ].RelatedRigidBody ].NoRelatedBone )
                 {
                     FrameList[ i ].SetUserMotion( motionlist[ i ].Quaternion * inheresq[ i ], motionlist[ i ].Move );
                 }
@@ -753,7 +753,7 @@ namespace MikuMikuMoving
                 // because the cast result is used without a null check.
                 if ( cpd.ikEnableList[ i ] )
                 {
-                    if ( !RenderPanel.EnablePhysics || !EnablePhysics || DisabledPhysicsFromSize || !cpd.physics || IKList[ i ].NextFrame.Frame.RelatedRigidBody <= -1 || RigidBodies[ IKList[ i ].NextFrame.Frame.RelatedRigidBody ].DynamicsType == PmxRigidBody.PmxRigidBodyDynamicsType.Static || RigidBodies[ IKList[ i ].NextFrame.Frame.RelatedRigidBody ].NoRelatedBone )
+                    if ( !RenderPanel.EnablePhysics || !EnablePhysics || DisabledPhysicsFromSize || !cpd.physics || IKList[ i ].NextFrame.Frame.RelatedRigidBody <= -1 || RigidBodies[ IKList[ i ].NextFrame.Frame.RelatedRigidBody ].DynamicsType == DynamicsType.Static || RigidBodies[ IKList[ i ].NextFrame.Frame.RelatedRigidBody ].NoRelatedBone )
                     {
                         IKList[ i ].EndFrame.Frame.IKmat_local = Matrix.RotationQuaternion( IKList[ i ].EndFrame.Frame.UserRotation );
                         IKList[ i ].EndFrame.Frame.IKmat = Matrix.Translation( -IKList[ i ].EndFrame.Frame.Bone.Position ) * IKList[ i ].EndFrame.Frame.IKmat_local * Matrix.Translation( IKList[ i ].EndFrame.Frame.Bone.Position );
@@ -880,7 +880,7 @@ namespace MikuMikuMoving
 
             // Siblings flagged as IK-influenced are updated only when the target is an IK target.
             // Past the end frame, recursion into siblings and children stops.
-            if ( frame.Sibling != null && ( frame.Sibling.Bone.BoneFlags & PmxBone.BoneFlag.PmdIKInfluenced ) > 0 && ( target.Bone.BoneFlags & PmxBone.BoneFlag.PmdIKTarget ) > 0 )
+            if ( frame.Sibling != null && ( frame.Sibling.Bone.BoneFlags & BoneType.IK_Child ) > 0 && ( target.Bone.BoneFlags & BoneType.LinkTargetByBoneIndex ) > 0 )
             {
                 UpdateIKChildMatrix( frame.Sibling, matrix, mat_normal, endframe, target );
             }
@@ -930,7 +930,7 @@ namespace MikuMikuMoving
                 {
                     matrix = relatedBonesMatrices[ RootFrameIndex ].CombinedMatrix;
                     parentrotate = relatedBonesMatrices[ RootFrameIndex ].RotateMatrix;
-                    scalemat = relatedBonesMatrices[ RootFrameIndex ].ScaleMatrix;
+                    scalemat = Matrix.Scaling( relatedBonesMatrices[ RootFrameIndex ].Scale, relatedBonesMatrices[ RootFrameIndex ].Scale, relatedBonesMatrices[ RootFrameIndex ].Scale );
                 }
 
                 scalemat = Matrix.Scaling( scale, scale, scale );

@@ -1,9 +1,6 @@
 using System.Windows.Forms;
 
-using MikuMikuPlugin;
-using SlimDX.Direct3D9;
 
-using SlimDX;
 
 namespace MikuMikuMoving
 {

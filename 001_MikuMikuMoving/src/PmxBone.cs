@@ -31,11 +31,11 @@ namespace MikuMikuMoving
         public Vector3 LinkOffset;
         /// <summary>[接続先の表示方法[BoneIndexの場合]]接続先ボーンIndex</summary>
         public int LinkBoneIndex;
-        /// <summary>[BoneType.PartialAdd/BoneType.LinkedAddの場合]付与親ボーンIndex</summary>
+        /// <summary>[BoneType.InhereRotate/BoneType.InhereXYZの場合]付与親ボーンIndex</summary>
         public int InhereBoneIndex;
-        /// <summary>[BoneType.PartialAdd/BoneType.LinkedAddの場合]付与率</summary>
+        /// <summary>[BoneType.InhereRotate/BoneType.InhereXYZの場合]付与率</summary>
         public float InhereRate;
-        /// <summary>[BoneType.FixedAxisの場合の捩り軸ベクトル</summary>
+        /// <summary>[BoneType.FixAxisの場合の捩り軸ベクトル</summary>
         public Vector3 Axis;
         /// <summary>[BoneType.LocalAxisがONの場合のX軸ベクトル</summary>
         public Vector3 XAxis;
@@ -43,7 +43,7 @@ namespace MikuMikuMoving
         public Vector3 YAxis;
         /// <summary>[BoneType.LocalAxisがONの場合のZ軸ベクトル</summary>
         public Vector3 ZAxis;
-        /// <summary>[BoneType.DeformOuterParentがONの場合の外部親ボーンキー値</summary>
+        /// <summary>[BoneType.ParentTransformがONの場合の外部親ボーンキー値</summary>
         public int Key;
         /// <summary>IK</summary>
         public PmxIK IK;
@@ -53,7 +53,7 @@ namespace MikuMikuMoving
         {
             get
             {
-                if (SystemController.Language == LanguageType.Japanese || EnglishName == null || string.IsNullOrEmpty(EnglishName.Trim()))
+                if (SystemController.Language == Language.ja || EnglishName == null || string.IsNullOrEmpty(EnglishName.Trim()))
                     return Name;
                 else
                     return EnglishName;
@@ -94,23 +94,23 @@ namespace MikuMikuMoving
             switch (buf[24])
             {
                 case 0:
-                    BoneFlags = BoneType.Rotate | BoneType.Visible;
+                    BoneFlags = BoneType.Rotate | BoneType.Draw;
                     break;
 
                 case 1:
-                    BoneFlags = BoneType.Rotate | BoneType.LinkedMove | BoneType.Visible;
+                    BoneFlags = BoneType.Rotate | BoneType.XYZ | BoneType.Draw;
                     break;
 
                 case 2:
-                    BoneFlags = BoneType.Rotate | BoneType.LinkedMove | BoneType.Visible | BoneType.IK;
+                    BoneFlags = BoneType.Rotate | BoneType.XYZ | BoneType.Draw | BoneType.IK;
                     break;
 
                 case 4:
-                    BoneFlags = BoneType.Rotate | BoneType.Visible | BoneType.AffectedByIK;
+                    BoneFlags = BoneType.Rotate | BoneType.Draw | BoneType.IK_Child;
                     break;
 
                 case 5:
-                    BoneFlags = BoneType.Rotate | BoneType.Visible | BoneType.PartialAdd;
+                    BoneFlags = BoneType.Rotate | BoneType.Draw | BoneType.InhereRotate;
                     InhereRate = 1.0f;
                     break;
 
@@ -123,17 +123,17 @@ namespace MikuMikuMoving
                     break;
 
                 case 8:
-                    BoneFlags = BoneType.Rotate | BoneType.Visible | BoneType.FixedAxis;
+                    BoneFlags = BoneType.Rotate | BoneType.Draw | BoneType.FixAxis;
                     break;
 
                 case 9:
-                    BoneFlags = BoneType.Rotate | BoneType.PartialAdd;
+                    BoneFlags = BoneType.Rotate | BoneType.InhereRotate;
                     InhereRate = InhereBoneIndex / 100.0f;
                     InhereBoneIndex = LinkBoneIndex;
                     break;
 
                 default:
-                    BoneFlags = BoneType.Rotate | BoneType.Visible;
+                    BoneFlags = BoneType.Rotate | BoneType.Draw;
                     break;
             }
 
@@ -181,7 +181,7 @@ namespace MikuMikuMoving
                 return;
             TransformRank = BitConverter.ToInt32(buf, 0);
             BoneFlags = (BoneType)BitConverter.ToInt16(buf, 4);
-            TransformAfterPhysics = (BoneFlags & BoneType.AffectedByPhysicsTransform) > 0;
+            TransformAfterPhysics = (BoneFlags & BoneType.TransformAfterPhysics) > 0;
 
             // [Pmxボーン接続先の表示方法の指定]が0:オフセット、1:ボーン指定
             if ((BoneFlags & BoneType.LinkTargetByBoneIndex) > 0)
@@ -200,16 +200,16 @@ namespace MikuMikuMoving
                 LinkBoneIndex = -1;
             }
 
-            // [BoneType.PartialAdd又はBoneType.LinkedAdd]が
+            // [BoneType.InhereRotate又はBoneType.InhereXYZ]が
             // オンの場合、回転付与か移動付与の付与親と付与率
-            if ((BoneFlags & (BoneType.PartialAdd | BoneType.LinkedAdd)) > 0)
+            if ((BoneFlags & (BoneType.InhereRotate | BoneType.InhereXYZ)) > 0)
             {
                 if (fs.Read(buf, 0, boneidxsize + 4) < boneidxsize + 4)
                     return;
                 InhereBoneIndex = ic(buf, 0);
                 InhereRate = BitConverter.ToSingle(buf, boneidxsize);
             }
-            if ((BoneFlags & BoneType.FixedAxis) > 0)
+            if ((BoneFlags & BoneType.FixAxis) > 0)
             {
                 if (fs.Read(buf, 0, 12) < 12)
                     return;
@@ -223,7 +223,7 @@ namespace MikuMikuMoving
                 XAxis = new Vector3(BitConverter.ToSingle(buf, 0), BitConverter.ToSingle(buf, 4), BitConverter.ToSingle(buf, 8));
                 ZAxis = new Vector3(BitConverter.ToSingle(buf, 12), BitConverter.ToSingle(buf, 16), BitConverter.ToSingle(buf, 20));
             }
-            if ((BoneFlags & BoneType.DeformOuterParentEnabled) > 0)
+            if ((BoneFlags & BoneType.ParentTransform) > 0)
             {
                 if (fs.Read(buf, 0, 4) < 4)
                     return;
@@ -241,7 +241,7 @@ namespace MikuMikuMoving
             this.Index = _index;
             this.Name=_name;
             this.EnglishName = _engname;
-            this.BoneFlags = BoneType.Rotate | BoneType.LinkedMove | BoneType.Visible;
+            this.BoneFlags = BoneType.Rotate | BoneType.XYZ | BoneType.Draw;
             this.Position=Vector3.Zero;
             this.Parent=0;
             this.TransformRank=0;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
-using SlimDX;
 
 namespace MikuMikuMoving
 {
@@ -80,7 +79,7 @@ namespace MikuMikuMoving
         {
             get
             {
-                if (SystemController.Language == LanguageType.Japanese || string.IsNullOrEmpty(EnglishName))
+                if (SystemController.Language == Language.ja || string.IsNullOrEmpty(EnglishName))
                     return Name;
                 else
                     return EnglishName;

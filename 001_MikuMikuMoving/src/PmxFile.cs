@@ -24,14 +24,14 @@ namespace MikuMikuMoving
         {
             for (int i = 0; i < this.FrameList.Length; i++)
             {
-                if (((!RenderPanel.EnablePhysics || !this.EnablePhysics) || (this.DisabledPhysicsFromSize || (this.FrameList[i].RelatedRigidBody < 0))) || (((this.RigidBodies[this.FrameList[i].RelatedRigidBody].DynamicsType == DynamicsType.STATIC) || this.RigidBodies[this.FrameList[i].RelatedRigidBody].NoRelatedBone)))
+                if (((!RenderPanel.EnablePhysics || !this.EnablePhysics) || (this.DisabledPhysicsFromSize || (this.FrameList[i].RelatedRigidBody < 0))) || (((this.RigidBodies[this.FrameList[i].RelatedRigidBody].DynamicsType == DynamicsType.Static) || this.RigidBodies[this.FrameList[i].RelatedRigidBody].NoRelatedBone)))
                 {
                     this.FrameList[i].InitFrameMatrix();
                 }
             }
             for (int j = 0; j < motionlist.Length; j++)
             {
-                if (((!RenderPanel.EnablePhysics || !this.EnablePhysics) || (this.DisabledPhysicsFromSize || (this.FrameList[j].RelatedRigidBody < 0))) || (((this.RigidBodies[this.FrameList[j].RelatedRigidBody].DynamicsType == DynamicsType.STATIC) || this.RigidBodies[this.FrameList[j].RelatedRigidBody].NoRelatedBone)))
+                if (((!RenderPanel.EnablePhysics || !this.EnablePhysics) || (this.DisabledPhysicsFromSize || (this.FrameList[j].RelatedRigidBody < 0))) || (((this.RigidBodies[this.FrameList[j].RelatedRigidBody].DynamicsType == DynamicsType.Static) || this.RigidBodies[this.FrameList[j].RelatedRigidBody].NoRelatedBone)))
                 {
                     this.FrameList[j].SetUserMotion(motionlist[j].Quaternion, motionlist[j].Move);
                 }
@@ -212,7 +212,7 @@ namespace MikuMikuMoving
             Quaternion quaternion = Quaternion.Identity;
             if (node.Frame != null)
             {
-                if ((((node.Frame.Bone.BoneFlags & BoneType.TransformAfterPhysics) > BoneType.NONE) || !RenderPanel.EnablePhysics || !this.EnablePhysics || this.DisabledPhysicsFromSize) || ((node.Frame.RelatedRigidBody < 0) || (this.RigidBodies[node.Frame.RelatedRigidBody].DynamicsType == DynamicsType.STATIC) || this.RigidBodies[node.Frame.RelatedRigidBody].NoRelatedBone))
+                if ((((node.Frame.Bone.BoneFlags & BoneType.TransformAfterPhysics) > BoneType.NONE) || !RenderPanel.EnablePhysics || !this.EnablePhysics || this.DisabledPhysicsFromSize) || ((node.Frame.RelatedRigidBody < 0) || (this.RigidBodies[node.Frame.RelatedRigidBody].DynamicsType == DynamicsType.Static) || this.RigidBodies[node.Frame.RelatedRigidBody].NoRelatedBone))
                 {
                     if ((node.Frame.Bone.BoneFlags & BoneType.InhereRotate) > BoneType.NONE)
                     {
@@ -283,10 +283,10 @@ namespace MikuMikuMoving
             if (node.Frame != null)
             {
                 move = node.Frame.Move;
-                if ((((node.Frame.Bone.BoneFlags & BoneType.TransformAfterPhysics) > BoneType.NONE) || !RenderPanel.EnablePhysics || !this.EnablePhysics || this.DisabledPhysicsFromSize) || ((node.Frame.RelatedRigidBody < 0) || (this.RigidBodies[node.Frame.RelatedRigidBody].DynamicsType == DynamicsType.STATIC) || this.RigidBodies[node.Frame.RelatedRigidBody].NoRelatedBone))
+                if ((((node.Frame.Bone.BoneFlags & BoneType.TransformAfterPhysics) > BoneType.NONE) || !RenderPanel.EnablePhysics || !this.EnablePhysics || this.DisabledPhysicsFromSize) || ((node.Frame.RelatedRigidBody < 0) || (this.RigidBodies[node.Frame.RelatedRigidBody].DynamicsType == DynamicsType.Static) || this.RigidBodies[node.Frame.RelatedRigidBody].NoRelatedBone))
                 {
                     vector2 = node.Frame.UserXYZ + node.Frame.MorphXYZ;
-                    if ((node.Frame.Bone.BoneFlags & BoneType.InhereMove) > BoneType.NONE)
+                    if ((node.Frame.Bone.BoneFlags & BoneType.InhereXYZ) > BoneType.NONE)
                     {
                         node.Frame.InhereXYZ = vector * node.Frame.Bone.InhereRate;
                         if ((node.Frame.Bone.BoneFlags & BoneType.InhereLocalRotate) > BoneType.NONE)
@@ -803,7 +803,7 @@ namespace MikuMikuMoving
                 if (frame.Bone.IK != null)
                 {
                     int ikListIndex = frame.Bone.IK.IKListIndex;
-                    if (prop.ikEnableList[ikListIndex] && ((((this.IKList[ikListIndex].NextFrame.Frame.RelatedRigidBody < 0) || !RenderPanel.EnablePhysics) || (!this.EnablePhysics || this.DisabledPhysicsFromSize)) || ((!prop.physics || (this.RigidBodies[this.IKList[ikListIndex].NextFrame.Frame.RelatedRigidBody].DynamicsType == DynamicsType.STATIC)) || this.RigidBodies[this.IKList[ikListIndex].NextFrame.Frame.RelatedRigidBody].NoRelatedBone)))
+                    if (prop.ikEnableList[ikListIndex] && ((((this.IKList[ikListIndex].NextFrame.Frame.RelatedRigidBody < 0) || !RenderPanel.EnablePhysics) || (!this.EnablePhysics || this.DisabledPhysicsFromSize)) || ((!prop.physics || (this.RigidBodies[this.IKList[ikListIndex].NextFrame.Frame.RelatedRigidBody].DynamicsType == DynamicsType.Static)) || this.RigidBodies[this.IKList[ikListIndex].NextFrame.Frame.RelatedRigidBody].NoRelatedBone)))
                     {
                         this.IKList[ikListIndex].EndFrame.Frame.IKmat_local = Matrix.RotationQuaternion(this.IKList[ikListIndex].EndFrame.Frame.UserRotation);
                         this.IKList[ikListIndex].EndFrame.Frame.IKmat = ((Matrix.Translation(-this.IKList[ikListIndex].EndFrame.Frame.Bone.Position) * this.IKList[ikListIndex].EndFrame.Frame.IKmat_local) * Matrix.Translation(this.IKList[ikListIndex].EndFrame.Frame.Bone.Position));
@@ -926,7 +926,7 @@ namespace MikuMikuMoving
                         frame.InherehRotation = left;
                     }
                 }
-                if ((frame.Bone.BoneFlags & BoneType.InhereMove) > BoneType.NONE)
+                if ((frame.Bone.BoneFlags & BoneType.InhereXYZ) > BoneType.NONE)
                 {
                     frame.InhereXYZ = frame2.UserXYZ + frame2.InhereXYZ;
                 }
@@ -944,7 +944,7 @@ namespace MikuMikuMoving
             if (frame.Bone.IK != null)
             {
                 int index = frame.Bone.IK.IKListIndex;
-                if (prop.ikEnableList[index] && ((((this.IKList[index].NextFrame.Frame.RelatedRigidBody < 0) || !RenderPanel.EnablePhysics) || (!this.EnablePhysics || this.DisabledPhysicsFromSize)) || ((!prop.physics || (this.RigidBodies[this.IKList[index].NextFrame.Frame.RelatedRigidBody].DynamicsType == DynamicsType.STATIC)) || this.RigidBodies[this.IKList[index].NextFrame.Frame.RelatedRigidBody].NoRelatedBone)))
+                if (prop.ikEnableList[index] && ((((this.IKList[index].NextFrame.Frame.RelatedRigidBody < 0) || !RenderPanel.EnablePhysics) || (!this.EnablePhysics || this.DisabledPhysicsFromSize)) || ((!prop.physics || (this.RigidBodies[this.IKList[index].NextFrame.Frame.RelatedRigidBody].DynamicsType == DynamicsType.Static)) || this.RigidBodies[this.IKList[index].NextFrame.Frame.RelatedRigidBody].NoRelatedBone)))
                 {
                     this.UpdateMatrixProcess(this.IKList[index].EndFrame.Frame, prop);
                     for (PmxIKFrameChild child = this.IKList[index].NextFrame; child != null; child = child.NextFrame)
@@ -1008,7 +1008,7 @@ namespace MikuMikuMoving
             {
                 if (data.ikEnableList[i])
                 {
-                    if ((((this.IKList[i].NextFrame.Frame.RelatedRigidBody < 0) || !RenderPanel.EnablePhysics) || (!this.EnablePhysics || this.DisabledPhysicsFromSize)) || ((!data.physics || (this.RigidBodies[this.IKList[i].NextFrame.Frame.RelatedRigidBody].DynamicsType == DynamicsType.STATIC)) || this.RigidBodies[this.IKList[i].NextFrame.Frame.RelatedRigidBody].NoRelatedBone))
+                    if ((((this.IKList[i].NextFrame.Frame.RelatedRigidBody < 0) || !RenderPanel.EnablePhysics) || (!this.EnablePhysics || this.DisabledPhysicsFromSize)) || ((!data.physics || (this.RigidBodies[this.IKList[i].NextFrame.Frame.RelatedRigidBody].DynamicsType == DynamicsType.Static)) || this.RigidBodies[this.IKList[i].NextFrame.Frame.RelatedRigidBody].NoRelatedBone))
                     {
                         this.IKList[i].EndFrame.Frame.IKmat_local = Matrix.RotationQuaternion(this.IKList[i].EndFrame.Frame.UserRotation);
                         this.IKList[i].EndFrame.Frame.IKmat = ((Matrix.Translation(-this.IKList[i].EndFrame.Frame.Bone.Position) * this.IKList[i].EndFrame.Frame.IKmat_local) * Matrix.Translation(this.IKList[i].EndFrame.Frame.Bone.Position));
@@ -1035,7 +1035,7 @@ namespace MikuMikuMoving
                 return false;
             }
             Vector3 vector3 = Vector3.Cross(left, right);
-            if ((ikframe.Frame.Bone.BoneFlags & BoneType.IKRotateLimit) > BoneType.NONE)
+            if ((ikframe.Frame.Bone.BoneFlags & BoneType.FixAxis) > BoneType.NONE)
             {
                 Vector3 axis = Vector3.Normalize(Vector3.TransformCoordinate(ikframe.Frame.Bone.Axis, ikframe.Frame.ParentFrame.mat_normal));
                 Matrix matrix = Matrix.LookAtLH(axis, Vector3.Zero, Vector3.UnitY);
@@ -1279,7 +1279,7 @@ namespace MikuMikuMoving
             frame.CombinedMatrix = (frame.IKmat * matrix);
             frame.mat_normal = (frame.IKmat_local * mat_normal);
             frame.IKFlag = true;
-            if (((frame.Sibling != null) && ((frame.Sibling.Bone.BoneFlags & BoneType.TransformAffect) > BoneType.NONE)) && ((target.Bone.BoneFlags & BoneType.InhereLocalRotate) > BoneType.NONE))
+            if (((frame.Sibling != null) && ((frame.Sibling.Bone.BoneFlags & BoneType.IK_Child) > BoneType.NONE)) && ((target.Bone.BoneFlags & BoneType.LinkTargetByBoneIndex) > BoneType.NONE))
             {
                 this.UpdateIKChildMatrix(frame.Sibling, matrix, mat_normal, endframe, target);
             }
@@ -1404,7 +1404,7 @@ namespace MikuMikuMoving
             dictionary.Clear();
             for (int num3 = 0; num3 < this.FrameList.Length; num3++)
             {
-                if (((this.Bones[num3].BoneFlags & BoneType.InhereMove) > BoneType.NONE) && (this.Bones[num3].InhereBoneIndex >= 0))
+                if (((this.Bones[num3].BoneFlags & BoneType.InhereXYZ) > BoneType.NONE) && (this.Bones[num3].InhereBoneIndex >= 0))
                 {
                     PmxFrameTreeNode node2;
                     if (dictionary.ContainsKey(this.FrameList[num3].Bone.InhereBoneIndex))

@@ -3,9 +3,6 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using SlimDX;
-using SlimDX.Direct3D9;
-using SlimDX.Windows;
-using BulletSharp;
 
 
 namespace MikuMikuMoving
@@ -222,7 +219,7 @@ namespace MikuMikuMoving
         public int ClusterCount; // クラスター数
         public float Mass; // 重量
         public float CollisionMargin; // 衝突Margin
-        public SoftBody.AeroModel AeroModel; // 空力モデル
+        public AeroModel AeroModel; // 空力モデル
         public PmxMeshContainer Palette; // モデル
         public float VCF;
         public float DP;
@@ -332,7 +329,7 @@ namespace MikuMikuMoving
             this.ClusterCount = BitConverter.ToInt32(buffer, 4);
             this.Mass = BitConverter.ToSingle(buffer, 8);
             this.CollisionMargin = BitConverter.ToSingle(buffer, 12);
-            this.AeroModel = (SoftBody.AeroModel)BitConverter.ToInt32(buffer, 16);
+            this.AeroModel = (AeroModel)BitConverter.ToInt32(buffer, 16);
 
             if (fs.Read(buffer, 0, (12 * 4)) < (12 * 4))
             {

@@ -1,5 +1,3 @@
-using SlimDX;
-using SlimDX.Direct3D9;
 
 namespace MikuMikuMoving
 {

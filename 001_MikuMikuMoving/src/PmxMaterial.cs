@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.IO;
 using SlimDX;
-using SlimDX.Direct3D9;
 
 namespace MikuMikuMoving
 {

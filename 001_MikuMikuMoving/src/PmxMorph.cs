@@ -19,7 +19,7 @@ namespace MikuMikuMoving
         {
             get
             {
-                if(SystemController.Language == LanguageId.Japanese ||
+                if(SystemController.Language == Language.ja ||
                     String.IsNullOrEmpty(this.EnglishName))
                 {
                     return this.Name;

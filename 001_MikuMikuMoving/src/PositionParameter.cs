@@ -1,6 +1,5 @@
 using SlimDX;
 using SlimDX.Direct3D9;
-using MikuMikuPlugin;
 namespace MikuMikuMoving
 {
     /// <summary>

@@ -1,9 +1,4 @@
 using Microsoft.Win32;
-using SlimDX;
-using SlimDX.D3DCompiler;
-using SlimDX.Direct3D9;
-using SlimDX.Windows;
-using SlimDX.DirectInput;
 
 namespace MikuMikuMoving
 {

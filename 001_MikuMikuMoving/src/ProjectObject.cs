@@ -1,4 +1,3 @@
-using SlimDX;
 
 namespace MikuMikuMoving
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SlimDX;
 using System.Linq;
 
 namespace MikuMikuMoving
@@ -36,8 +35,8 @@ namespace MikuMikuMoving
 
         public override void InsertColumn(long frame, EditColumnType type)
         {
-            //インポートの場合はインサートする
-            if ((type & (EditColumnType.Import)) == 0) return;
+            //プロパティ列の場合はインサートする
+            if ((type & (EditColumnType.Property)) == 0) return;
 
             // The shifting rules are the same as in LightSequence.InsertColumn. propdatalist[i]
             // needs the list to be non-empty with a key at or before frame.
@@ -72,7 +71,7 @@ namespace MikuMikuMoving
         public override void RemoveColumn(long frame, EditColumnType type)
         {
             //インポートの場合は削除する
-            if ((type & (EditColumnType.Import)) == 0) return;
+            if ((type & (EditColumnType.Property)) == 0) return;
 
             //全てのフレームをフレーム番号の昇順に処理し
             int i = GetFrameNumber(propdatalist, frame);

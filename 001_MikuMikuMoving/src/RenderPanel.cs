@@ -8,7 +8,6 @@ using System.IO;
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using BulletSharp;
 
 namespace MikuMikuMoving
@@ -479,12 +478,12 @@ namespace MikuMikuMoving
             // to 16-bit. A8R8G8B8 is the marker meaning "no float target", and code elsewhere
             // compares against it to skip soft shadows.
             if (direct3D.CheckDeviceFormat(adapterInformation.Adapter, devType, adapterInformation.CurrentDisplayMode.Format,
-                Usage.RenderTarget, ResourceType.Texture, Format.A32B32G32R32F))
+                Usage.RenderTarget, SlimDX.Direct3D9.ResourceType.Texture, Format.A32B32G32R32F))
             {
                 FloatingTextureFormat = Format.A32B32G32R32F;
             }
             else if (direct3D.CheckDeviceFormat(adapterInformation.Adapter, devType, adapterInformation.CurrentDisplayMode.Format,
-                Usage.RenderTarget, ResourceType.Texture, Format.A16B16G16R16F))
+                Usage.RenderTarget, SlimDX.Direct3D9.ResourceType.Texture, Format.A16B16G16R16F))
             {
                 FloatingTextureFormat = Format.A16B16G16R16F;
             }
@@ -541,7 +540,7 @@ namespace MikuMikuMoving
             //Zバッファのフォーマットを決める
             //深さ+ステンシルに対応
             if (direct3D.CheckDeviceFormat(adapterInformation.Adapter, devType, adapterInformation.CurrentDisplayMode.Format,
-                Usage.DepthStencil, ResourceType.Surface, Format.D24S8))
+                Usage.DepthStencil, SlimDX.Direct3D9.ResourceType.Surface, Format.D24S8))
             {
                 DepthFormat = Format.D24S8;
             }
@@ -1469,7 +1468,7 @@ namespace MikuMikuMoving
         {
             if (boneHandle.TargetBoneControl != null)
             {
-                if ((boneHandle.TargetBoneControl.BoneFlags & BoneType.Move) > 0)
+                if ((boneHandle.TargetBoneControl.BoneFlags & BoneType.XYZ) > 0)
                 {
                     // The world matrix is centred on the position at mouse-down, so p4 and p5 are
                     // relative to that point.
@@ -1530,7 +1529,7 @@ namespace MikuMikuMoving
                     // Walks up the parents past bones that cannot rotate, have a fixed axis or are
                     // hidden. A result of −1 means there is no usable ancestor.
                     while (refindex >= 0 && ((ActiveModel.Bones[refindex].BoneFlags & BoneType.Rotate) == 0 ||
-                        (ActiveModel.Bones[refindex].BoneFlags & BoneType.FixedAxis) > 0 ||
+                        (ActiveModel.Bones[refindex].BoneFlags & BoneType.FixAxis) > 0 ||
                         (ActiveModel.Bones[refindex].BoneFlags & BoneType.Draw) == 0))
                     {
                         refindex = ActiveModel.Bones[refindex].Parent;
@@ -2188,7 +2187,7 @@ namespace MikuMikuMoving
                     {
                         int refindex = ActiveModel.Bones[ActiveModel.lastSelectBoneIndex].Parent;
                         while (refindex >= 0 && ((ActiveModel.Bones[refindex].BoneFlags & BoneType.Rotate) == 0 ||
-                            (ActiveModel.Bones[refindex].BoneFlags & BoneType.FixedAxis) > 0 ||
+                            (ActiveModel.Bones[refindex].BoneFlags & BoneType.FixAxis) > 0 ||
                             (ActiveModel.Bones[refindex].BoneFlags & BoneType.Draw) == 0))
                         {
                             refindex = ActiveModel.Bones[refindex].Parent;
@@ -2266,7 +2265,7 @@ namespace MikuMikuMoving
                 {
                     int refindex = ActiveModel.Bones[ActiveModel.lastSelectBoneIndex].Parent;
                     while (refindex >= 0 && ((ActiveModel.Bones[refindex].BoneFlags & BoneType.Rotate) == 0 ||
-                        (ActiveModel.Bones[refindex].BoneFlags & BoneType.FixedAxis) > 0 ||
+                        (ActiveModel.Bones[refindex].BoneFlags & BoneType.FixAxis) > 0 ||
                         (ActiveModel.Bones[refindex].BoneFlags & BoneType.Draw) == 0))
                     {
                         refindex = ActiveModel.Bones[refindex].Parent;
@@ -2358,7 +2357,7 @@ namespace MikuMikuMoving
                 // Fixed-axis bones only turn about their own axis. They ignore the given
                 // quaternion except as a signal that there is a rotation, and otherwise stay at
                 // identity.
-                if ((ActiveModel.Bones[boneindex].BoneFlags & BoneType.FixedAxis) > 0)
+                if ((ActiveModel.Bones[boneindex].BoneFlags & BoneType.FixAxis) > 0)
                 {
                     if (ActiveModel.Bones[boneindex].Axis != Vector3.Zero && !quaternion.IsIdentity)
                     {
@@ -2376,7 +2375,7 @@ namespace MikuMikuMoving
 
                     if (boneHandle.TargetBoneControl != null
                         && boneHandle.TargetBoneControl.Frame.Bone.Index != boneindex
-                        && (ActiveModel.modelfile.Bones[boneindex].BoneFlags & BoneType.Move) > 0)
+                        && (ActiveModel.modelfile.Bones[boneindex].BoneFlags & BoneType.XYZ) > 0)
                     {
                         //リンクボーン修正
                         if (!quaternion.IsIdentity)
@@ -3554,7 +3553,7 @@ namespace MikuMikuMoving
                         if (ActiveModel.bonemarkercontrols[i].Selected && ActiveModel.bonemarkercontrols[i].Frame != null)
                         {
                             enX &= (ActiveModel.bonemarkercontrols[i].Frame.Bone.BoneFlags & BoneType.Rotate) > 0;
-                            enXYZ |= (ActiveModel.bonemarkercontrols[i].Frame.Bone.BoneFlags & BoneType.Move) > 0;
+                            enXYZ |= (ActiveModel.bonemarkercontrols[i].Frame.Bone.BoneFlags & BoneType.XYZ) > 0;
                             UpdateXYZControl &= ((ActiveModel.bonemarkercontrols[i].Frame.Bone.BoneFlags & BoneType.XYZ) == 0 &&
                                 ((ActiveModel.bonemarkercontrols[i].Frame.Bone.BoneFlags & BoneType.Rotate) > 0));
                             bmc = ActiveModel.bonemarkercontrols[i];
@@ -3966,7 +3965,7 @@ namespace MikuMikuMoving
         /// </summary>
         public void EnableColorCompensation(bool update)
         {
-            bool enable = (int)filterObject.propSequence.Propdata.FilterType > (int)ColorCompensationFilterType.None;
+            bool enable = (int)filterObject.propSequence.Propdata.FilterType > (int)FilterType.None;
 
             if (ColorCompensation != enable || !enable && ColorCompTexture == null || update ||
                 cameralist.Count > 1)

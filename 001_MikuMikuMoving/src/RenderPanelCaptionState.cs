@@ -1,9 +1,6 @@
 using System.Drawing;
-using SlimDX;
 using SlimDX.Direct3D9;
 using System.Windows.Forms;
-using MikuMikuPlugin;
-using MikuMikuMoving.Designer;
 
 namespace MikuMikuMoving
 {

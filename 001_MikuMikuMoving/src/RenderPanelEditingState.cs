@@ -5,7 +5,6 @@ using System.Linq;
 using SlimDX.Direct3D9;
 using SlimDX;
 using System.Windows.Forms;
-using VectorUtility;
 
 namespace MikuMikuMoving
 {
@@ -688,7 +687,7 @@ namespace MikuMikuMoving
                             // full speed from where it stands.
                             if (renderpanel.modifiers > 0)
                             {
-                                renderpanel.modifiers = ConsoleModifiers.None;
+                                renderpanel.modifiers = 0;
                                 renderpanel.mouseDown3DPos = base3DPos;
                                 renderpanel.base3DPos = control.TargetPosition + control.Offset;
                                 renderpanel.TempMotionStart();
@@ -824,7 +823,7 @@ namespace MikuMikuMoving
                         }
                         else if (renderpanel.modifiers > 0)
                         {
-                            renderpanel.modifiers = ConsoleModifiers.None;
+                            renderpanel.modifiers = 0;
                             renderpanel.mouseDownPos = p;
                             renderpanel.TempCameraStart();
                         }
@@ -941,7 +940,7 @@ namespace MikuMikuMoving
                     renderpanel.activeControl.OnMouseClick(e);
                 }
                 renderpanel.activeControl.OnMouseUp(e);
-                renderpanel.modifiers = ConsoleModifiers.None;
+                renderpanel.modifiers = 0;
                 if (renderpanel.activeControl.ControlType == ScreenControlType.Motion)
                 {
                     renderpanel.OnSetCurrentUndo();

@@ -3,7 +3,6 @@ using System.Drawing;
 using SlimDX;
 using SlimDX.Direct3D9;
 
-using MikuMikuPlugin;
 
 namespace MikuMikuMoving
 {

@@ -6,11 +6,7 @@ using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
 
-using BulletSharp;
-using MikuMikuPlugin;
-using Neuron.Tasks;
 
-using OculusRift;
 
 namespace MikuMikuMoving
 {
@@ -401,7 +397,7 @@ namespace MikuMikuMoving
                         renderpanel.TempCamera(Vector3.Zero,
                             new Vector3((pos.Y - renderpanel.mouseDownPos.Y) / 12.0f,
                             -(pos.X - renderpanel.mouseDownPos.X) / 12.0f, 0.0f),
-                            Vector3.Zero, MMDFiles.BoneAxisMode.Local);
+                            Vector3.Zero, BoneAxisMode.Local);
                         break;
 
                     case EditorActionType.Move:
@@ -419,13 +415,13 @@ namespace MikuMikuMoving
                         renderpanel.TempCamera(new Vector3(
                             (pos.X - renderpanel.mouseDownPos.X) * factor,
                             -(pos.Y - renderpanel.mouseDownPos.Y) * factor, 0.0f),
-                            Vector3.Zero, Vector3.Zero, MMDFiles.BoneAxisMode.Local);
+                            Vector3.Zero, Vector3.Zero, BoneAxisMode.Local);
 
                         break;
 
                     case EditorActionType.ShiftMove:
                         renderpanel.TempCamera(new Vector3(pos.X - renderpanel.mouseDownPos.X, pos.Y - renderpanel.mouseDownPos.Y, 0.0f),
-                            Vector3.Zero, Vector3.Zero, MMDFiles.BoneAxisMode.Local);
+                            Vector3.Zero, Vector3.Zero, BoneAxisMode.Local);
                         // ShiftMove resets the origin after each move, so each call applies only
                         // the delta since the last event, in raw pixels.
                         renderpanel.mouseDownPos = pos;

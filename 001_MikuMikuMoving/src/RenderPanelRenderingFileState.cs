@@ -1,11 +1,8 @@
 using System;
 using System.Windows.Forms;
 
-using SlimDX;
 using SlimDX.Direct3D9;
 
-using BulletSharp;
-using MikuMikuPlugin;
 
 namespace MikuMikuMoving
 {
@@ -27,7 +24,7 @@ namespace MikuMikuMoving
             // Caption selections are cleared so selection marks do not appear in exported frames.
             renderpanel.CaptionManager.ClearAllSelections();
 
-            MikuMikuMoving.Motion.MotionSequence.EnableSpline = true;
+            MotionSequence.EnableSpline = true;
         }
 
         public override void End(RenderPanel renderpanel)

@@ -6,8 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
-using MikuMikuPlugin;
 
 #pragma warning disable CS1591 // 缺少对公共可见类型或成员的 XML 注释
 
@@ -507,7 +505,7 @@ namespace MikuMikuMoving
                     // A colour filter or a blend sends the main view into the colour-compensation
                     // texture, which FliterRender then reads. Here renderender is always false, so
                     // in this branch only the filter counts.
-                    bool rff = renderpanel.filterObject.propSequence.Propdata.FilterType != MMDFilterType.None;
+                    bool rff = renderpanel.filterObject.propSequence.Propdata.FilterType != FilterType.None;
                     MMESurface s = null;
                     Surface peffectRenderTarget = null, peffectDepthStencil = null, oldRenderTarget = null, oldDepthStencil = null;
                     if (rff || renderender)
@@ -587,7 +585,7 @@ namespace MikuMikuMoving
             {//不使用多相机时
                 // The filter runs only when a filter type is set and the colour effect is alive.
                 // Otherwise the scene drawn straight to the back buffer stays as it is.
-                if (renderpanel.filterObject.propSequence.Propdata.FilterType != MMDFilterType.None && 
+                if (renderpanel.filterObject.propSequence.Propdata.FilterType != FilterType.None && 
                 renderpanel.ColorCompEffect != null && renderpanel.ColorCompEffect.Disposed == false)
                 {
                     FliterRender(renderpanel);
@@ -699,7 +697,7 @@ namespace MikuMikuMoving
             // The pass index is a bit sum: tone 1, contrast 2, posterize 4, fade 8, HSV 16.
             // Contrast with fade gives pass 10, so the effect must hold a pass for every
             // combination in use.
-            if ((prop.FilterType & MMDFilterType.ToneCorrect) > 0)
+            if ((prop.FilterType & FilterType.ToneCurve) > 0)
             {
                 pass += 1;
                 // Without tone curve values, the tone pass uses whatever toneCurve was last set.
@@ -708,21 +706,21 @@ namespace MikuMikuMoving
                     renderpanel.ColorCompEffect.SetValue("toneCurve", renderpanel.filterObject.propSequence.Propdata.ToneCurveValues);
                 }
             }
-            if ((prop.FilterType & MMDFilterType.Contrast) > 0)
+            if ((prop.FilterType & FilterType.Contrast) > 0)
             {
                 pass += 2;
             }
-            if ((prop.FilterType & MMDFilterType.Posterize) > 0)
+            if ((prop.FilterType & FilterType.Posterize) > 0)
             {
                 pass += 4;
             }
-            if ((prop.FilterType & MMDFilterType.Fade) > 0)
+            if ((prop.FilterType & FilterType.Fade) > 0)
             {
                 pass += 8;
                 renderpanel.ColorCompEffect.SetValue("fadeColor", renderpanel.filterObject.propSequence.Propdata.FadeColor);
                 renderpanel.ColorCompEffect.SetValue("fadeValue", renderpanel.filterObject.propSequence.Propdata.FadeValue);
             }
-            if ((prop.FilterType & MMDFilterType.HSV) > 0)
+            if ((prop.FilterType & FilterType.HLS) > 0)
             {
                 pass += 16;
                 renderpanel.ColorCompEffect.SetValue("hsvValue", new Vector3(renderpanel.filterObject.propSequence.Propdata.HValue,

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MikuMikuPlugin;
 using SlimDX.Direct3D9;
-using SlimDX;
 
 namespace MikuMikuMoving
 {

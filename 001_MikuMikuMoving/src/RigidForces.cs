@@ -1,8 +1,6 @@
-using MikuMikuPlugin;
 using MikuMikuMoving;
 using BulletSharp;
 using SlimDX;
-using SlimDX.Direct3D9;
 
 namespace MikuMikuMoving
 {

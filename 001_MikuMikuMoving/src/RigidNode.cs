@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using MikuMikuMoving;
-using MikuMikuPlugin;
 
 namespace MikuMikuMoving
 {

@@ -1,6 +1,5 @@
 namespace MikuMikuMoving
 {
-    using SlimDX.Direct3D9;
 
     internal delegate void ScreenControlEventHandler(ScreenControl control);
 

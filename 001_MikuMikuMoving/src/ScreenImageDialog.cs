@@ -1,14 +1,8 @@
 using System;
 using System.IO;
-using SlimDX;
-using SlimDX.Direct3D9;
 using System.Windows.Forms;
-using DevExpress.XtraTab;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Grid;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraEditors.Repository;
 
 namespace MikuMikuMoving
 {

@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using Keys = System.Windows.Forms.Keys;
 using Cursor = System.Windows.Forms.Cursor;
 using Cursors = System.Windows.Forms.Cursors;

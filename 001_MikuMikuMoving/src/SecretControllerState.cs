@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using SlimDX;
-using SlimDX.Direct3D9;
 using System.IO;
 using System.Windows.Forms;
 using System.Reflection;

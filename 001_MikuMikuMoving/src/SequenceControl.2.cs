@@ -1,7 +1,5 @@
 namespace MikuMikuMoving
 {
-    using SlimDX;
-    using SlimDX.Direct3D9;
     using System.Drawing.Imaging;
     using System.Windows.Forms;
 

@@ -663,7 +663,7 @@ namespace MikuMikuMoving
                 // uses the English name, unless that name is null, empty or only whitespace, in
                 // which case it falls back to DisplayName. A name of "  " therefore counts as
                 // missing.
-                return (SystemController.Language == MMMLanguage.Japanese || DisplayEnglishName == null || string.IsNullOrEmpty(DisplayEnglishName.Trim())) ? DisplayName : DisplayEnglishName;
+                return (SystemController.Language == Language.ja || DisplayEnglishName == null || string.IsNullOrEmpty(DisplayEnglishName.Trim())) ? DisplayName : DisplayEnglishName;
             }
         }
     }

@@ -1,6 +1,5 @@
 namespace MikuMikuMoving
 {
-    using DevExpress.XtraBars;
     using DevExpress.XtraEditors;
     using System;
     using System.Collections.Generic;

@@ -997,7 +997,7 @@ namespace MikuMikuMoving
         /// Orders by frame number alone; List.Sort is unstable, so keys on the same frame may swap
         /// places.
         /// </summary>
-        private class FrameDataComparer_Frame : IComparer<Type>
+        internal class FrameDataComparer_Frame : IComparer<Type>
         {
             public int Compare( Type d1, Type d2 )
             {

@@ -1,6 +1,4 @@
-using FbxLib;
 using MikuMikuMoving.Properties;
-using MikuMikuPlugin;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -257,7 +255,7 @@ namespace MikuMikuMoving
                 ClipA = ClipB;
                 ClipB = tmp;
 
-                int tmpi = Link.SequenceA;
+                MotionSequence tmpi = Link.SequenceA;
                 Link.SequenceA = Link.SequenceB;
                 Link.SequenceB = tmpi;
             }

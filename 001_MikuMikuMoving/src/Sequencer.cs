@@ -5,8 +5,6 @@ using System.Drawing;
 
 namespace MikuMikuMoving
 {
-    public delegate void FrameDataHandler(int modelid, int boneindex, int stageindex, FrameData fdata);
-
     abstract class Sequencer
     {
         #region メンバ変数 -----------
@@ -499,7 +497,7 @@ namespace MikuMikuMoving
 
         #region イベント関連
 
-        public virtual void OnAddFrameData(FrameData framedata, int bidx, int sidx)
+        public virtual void OnAddFrameData(FrameData framedata, int bidx = 0, int sidx = 0)
         {
             if (AddFrameData != null)
             {
@@ -507,7 +505,7 @@ namespace MikuMikuMoving
             }
         }
 
-        public virtual void OnRemoveFrameData(FrameData framedata, int bidx, int sidx)
+        public virtual void OnRemoveFrameData(FrameData framedata, int bidx = 0, int sidx = 0)
         {
             if (RemoveFrameData != null)
             {

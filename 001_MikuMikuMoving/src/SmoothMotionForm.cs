@@ -4,7 +4,6 @@ namespace MikuMikuMoving
     using DevExpress.XtraEditors;
     using DevExpress.XtraEditors.Controls;
     using DevExpress.XtraEditors.Mask;
-    using DevExpress.XtraEditors.Repository;
     using SlimDX;
     using System;
     using System.Collections.Generic;

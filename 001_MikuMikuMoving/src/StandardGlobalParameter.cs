@@ -1,5 +1,4 @@
 using System;
-using SlimDX;
 using SlimDX.Direct3D9;
 
 namespace MikuMikuMoving
@@ -14,7 +13,7 @@ namespace MikuMikuMoving
         /// reference.
         /// </summary>
         new public string ScriptOutput { get; protected set; }       // スクリプトから
-        new public MME_ScriptClass ScriptClass { get; protected set; } = MME_ScriptClass.Unknown;  // スクリプトから
+        new public MME_ScriptClass ScriptClass { get; protected set; } = MME_ScriptClass.None;  // スクリプトから
         new public MME_ScriptOrder ScriptOrder { get; protected set; } = MME_ScriptOrder.Standard;  // スクリプトから
 
         // 標準

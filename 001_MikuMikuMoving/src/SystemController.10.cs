@@ -1,11 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using SlimDX.Direct3D9;
-using SlimDX;
-using Ionic.Zip;
-using DxMath;
-using DevExpress.XtraEditors;
 using System.Diagnostics;
 using System.Threading;
 

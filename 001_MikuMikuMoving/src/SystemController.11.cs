@@ -5,11 +5,9 @@ using System.Windows.Forms.VisualStyles;
 using System.Threading;
 using System.Windows.Forms;
 using System.IO;
-using DevExpress.XtraEditors;
 using SlimDX;
 using MikuMikuPlugin;
 using MikuMikuMoving.Plugin;
-using Ionic.Zip;
 
 namespace MikuMikuMoving
 {
@@ -667,7 +665,7 @@ namespace MikuMikuMoving
                     if ((RenderPanel.SequenceMode == SequenceMode.Camera && !noseek) || (!(ObjectList[key] is CameraObject) && !(ObjectList[key] is LightObject)))
                     {
                         ObjectList[key].Seek(markerPanel.MarkerPosition);
-                        ObjectList[key].UpdateBeforePhysics(RenderPanel.physics, forced: true);
+                        ObjectList[key].UpdateBeforePhysics(RenderPanel.physics, update: true);
                         ObjectList[key].ClearTempMotions();
                     }
                     else
@@ -744,7 +742,7 @@ namespace MikuMikuMoving
                     // when forced. Stepping a single frame keeps the simulation running on.
                     if (seek > 1 || this.ForceInitRigids)
                     {
-                        (ObjectList[key] as Character).InitializeRigids(keepRotation: false);
+                        (ObjectList[key] as Character).InitializeRigids(withSoftBody: false);
                     }
                 }
             }

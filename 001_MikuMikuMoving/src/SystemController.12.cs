@@ -4,8 +4,6 @@ using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
 
-using SlimDX;
-using Bullet = BulletSharp;
 
 namespace MikuMikuMoving
 {

@@ -3,14 +3,7 @@ using System.Web;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Collections.Generic;
-using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraTreeList;
-using BulletSharp;
-using OculusRift;
 
-using DxMath;
-using MikuMikuPlugin;
 
 using MikuMikuMoving.Properties;
 
@@ -288,10 +281,10 @@ namespace MikuMikuMoving
 
                         // Rotation interpolation applies only to rotatable bones, and the X/Y/Z
                         // buttons only to movable bones.
-                        rInterpolRadioBtn.Enabled = (this.ActiveObject.Bones[track.BoneIndex].BoneFlags & BoneType.Rotateable) > 0;
-                        xInterpolRadioBtn.Enabled = (this.ActiveObject.Bones[track.BoneIndex].BoneFlags & BoneType.Moveable) > 0;
-                        yInterpolRadioBtn.Enabled = (this.ActiveObject.Bones[track.BoneIndex].BoneFlags & BoneType.Moveable) > 0;
-                        zInterpolRadioBtn.Enabled = (this.ActiveObject.Bones[track.BoneIndex].BoneFlags & BoneType.Moveable) > 0;
+                        rInterpolRadioBtn.Enabled = (this.ActiveObject.Bones[track.BoneIndex].BoneFlags & BoneType.Rotate) > 0;
+                        xInterpolRadioBtn.Enabled = (this.ActiveObject.Bones[track.BoneIndex].BoneFlags & BoneType.XYZ) > 0;
+                        yInterpolRadioBtn.Enabled = (this.ActiveObject.Bones[track.BoneIndex].BoneFlags & BoneType.XYZ) > 0;
+                        zInterpolRadioBtn.Enabled = (this.ActiveObject.Bones[track.BoneIndex].BoneFlags & BoneType.XYZ) > 0;
 
                         // The checked button is kept when it is still enabled for this bone. If it
                         // is now disabled it is unchecked and the curve panel shows nothing
@@ -510,7 +503,7 @@ namespace MikuMikuMoving
                                                         // with the bones already seen.
                                                         boneflags &= bonetype;
 
-                                                        if (((int)bonetype & (int)BoneType.Rotateable) > 0)
+                                                        if (((int)bonetype & (int)BoneType.Rotate) > 0)
                                                         {
                                                             // Each key is compared with the previously seen key,
                                                             // not with the first one. A frame-0 key has no
@@ -522,7 +515,7 @@ namespace MikuMikuMoving
                                                             this.rInterop.AddInteropValue(rvalue);
                                                         }
 
-                                                        if (((int)bonetype & (int)BoneType.Moveable) > 0)
+                                                        if (((int)bonetype & (int)BoneType.XYZ) > 0)
                                                         {
                                                             if (!first)
                                                             {
@@ -634,14 +627,14 @@ namespace MikuMikuMoving
                 // A channel is enabled only when at least one bone key is selected and every
                 // selected bone supports it. One fixed bone in the selection disables rotation for
                 // all of them.
-                this.rInterop.Enable = ((int)boneflags & (int)BoneType.Rotateable) > 0 && motioncount > 0;
+                this.rInterop.Enable = ((int)boneflags & (int)BoneType.Rotate) > 0 && motioncount > 0;
                 this.rInterop.ControllerEnable = ctrlable_r;
 
-                this.xInterop.Enable = ((int)boneflags & (int)BoneType.Moveable) > 0 && motioncount > 0;
+                this.xInterop.Enable = ((int)boneflags & (int)BoneType.XYZ) > 0 && motioncount > 0;
                 this.xInterop.ControllerEnable = ctrlable_x;
-                this.yInterop.Enable = ((int)boneflags & (int)BoneType.Moveable) > 0 && motioncount > 0;
+                this.yInterop.Enable = ((int)boneflags & (int)BoneType.XYZ) > 0 && motioncount > 0;
                 this.yInterop.ControllerEnable = ctrlable_y;
-                this.zInterop.Enable = ((int)boneflags & (int)BoneType.Moveable) > 0 && motioncount > 0;
+                this.zInterop.Enable = ((int)boneflags & (int)BoneType.XYZ) > 0 && motioncount > 0;
                 this.zInterop.ControllerEnable = ctrlable_z;
 
                 this.morphInterop.Enable = morphcount > 0;

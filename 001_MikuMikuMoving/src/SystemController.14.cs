@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using SlimDX;
-using SlimDX.Direct3D9;
 using System.Runtime.Serialization.Formatters.Binary;
 
-using calreNex.Drawing;
 
 namespace MikuMikuMoving
 {
@@ -79,9 +77,9 @@ namespace MikuMikuMoving
                     {
                         foreach (FrameItemType type in clipdata[i].motiondata.data[frame].Keys)
                         {
-                            if (type == FrameItemType.BoneFrame || type == FrameItemType.AdditionalBoneFrame)
+                            if (type == FrameItemType.Bone)
                             {
-                                // Only bone and additional-bone frames are pasted. Other frame
+                                // Only bone frames are pasted. Other frame
                                 // item types in the copied data are skipped.
                                 newclip.PasteMotionData(type, clipdata[i].motiondata.data[frame][type], true, 0);
                                 if (clipdata[i].layerNameList != null)
@@ -935,7 +933,7 @@ namespace MikuMikuMoving
         {
             switch (Language)
             {
-                case MikuMikuMoving.Language.Japanese:
+                case Language.ja:
                     {
                         this.framelabel.Text = Properties.Resources.FrameLabelText;
                         break;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MikuMikuPlugin;
 using System.Windows.Forms;
 using SlimDX;
 using System.IO;

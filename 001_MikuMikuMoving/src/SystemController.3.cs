@@ -3,13 +3,8 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.IO;
 using System.Drawing;
-using SlimDX;
 using SlimDX.Direct3D9;
-using BulletSharp;
 using System.Collections.Concurrent;
-using Ionic.Zlib;
-using Ionic.Zip;
-using Ionic.Crc;
 
 namespace MikuMikuMoving
 {

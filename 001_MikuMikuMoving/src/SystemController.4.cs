@@ -1,16 +1,9 @@
 using System;
-using SlimDX;
-using SlimDXDevice = SlimDX.Direct3D9.Device;
 using System.Windows.Forms;
-using SlimDX.Direct3D9;
-using SlimDX.Windows;
-using SlimDX.DirectInput;
 using System.Collections.Generic;
 using System.Drawing;
-using BulletSharp;
 using System.Text;
 using System.IO;
-using OculusRift;
 using Ionic.Zip;
 using MikuMikuMoving.Properties;
 

@@ -1,13 +1,9 @@
 using System;
 using System.Collections.Generic;
-using DevExpress.XtraBars;
-using DevExpress.XtraTreeList;
-using SlimDX;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Windows.Forms;
-using MikuMikuMoving.PMDEditor;
 
 namespace MikuMikuMoving
 {
@@ -591,7 +587,7 @@ namespace MikuMikuMoving
                     MvdFile.LoadMvdFile(stream, namelist, this.markerPanel.MarkerPosition, false, out delay);
                     UpdateBoneStageTracks(this.CameraObject);
                 }
-                else if (this.RenderPanel.SequenceMode == SequenceMode.Main)
+                else if (this.RenderPanel.SequenceMode == SequenceMode.Edit)
                 {
                     // The marker position is kept here and written back after the clip tracks are
                     // rebuilt, because opening the motion clip below can move the marker.

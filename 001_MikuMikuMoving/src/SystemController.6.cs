@@ -407,7 +407,7 @@ namespace MikuMikuMoving
 
                                                     // Keys are appended out of order above, so the list
                                                     // is re-sorted by frame after every write.
-                                                    motion.morphdata[morphIndex].Sort(new MorphFrameDataComparer_Frame());
+                                                    motion.morphdata[morphIndex].Sort(new SequenceTrack<MorphFrameData>.FrameDataComparer_Frame());
                                                 }
                                             }
                                         }
@@ -515,7 +515,7 @@ namespace MikuMikuMoving
                                 motion.OnAddFrameData(frame, morphIndex, 0);
                             }
 
-                            motion.morphdata[morphIndex].Sort(new MorphFrameDataComparer_Frame());
+                            motion.morphdata[morphIndex].Sort(new SequenceTrack<MorphFrameData>.FrameDataComparer_Frame());
                         }
                     }
                 }

@@ -2,19 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using SlimDX;
-using SlimDX.Direct3D9;
 using System.Linq;
-using DevExpress.XtraTreeList;
-using DevExpress.XtraBars;
-using DevExpress.XtraBars.Ribbon;
-using DevExpress.XtraBars.Docking;
-using MikuMikuPlugin;
-using DevExpress.XtraEditors;
-using Nodes = MikuMikuMoving.TopSelectHelperNodes;
-using Ionic.Zip;
-using DxMath;
-using BulletSharp;
 using System.Security;
 
 namespace MikuMikuMoving

@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
 using SlimDX;
-using Plugin;
 using System.Windows.Forms;
-using DirectShowLib;
 using System.Drawing;
 using System.Resources;
-using DevExpress.XtraEditors.Repository;
 using System.Drawing.Drawing2D;
-using MikuMikuPhysics;
+using Matrix = SlimDX.Matrix;
 using MikuMikuMoving.Properties;
-using MikuMikuMoving.Localize.Localize.main;
 
 namespace MikuMikuMoving
 {
@@ -413,7 +409,7 @@ namespace MikuMikuMoving
                             // Axis-limited bones rotate only about their fixed axis. The three
                             // entered angles are added into one angle, for example X=0.1, Y=0.2,
                             // Z=0 gives 0.3 rad. A zero axis gives no rotation.
-                            if ((ActiveObject.Bones[j].BoneFlags & BoneType.Axis) > 0)
+                            if ((ActiveObject.Bones[j].BoneFlags & BoneType.FixAxis) > 0)
                             {
                                 if (ActiveObject.Bones[j].Axis != Vector3.Zero)
                                 {

@@ -1,14 +1,5 @@
-using DevExpress.Data.Filtering;
-using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
-using DevExpress.XtraTreeList;
-using DevExpress.XtraTreeList.Columns;
-using DevExpress.XtraTreeList.Nodes;
-using DxMath;
-using Ionic.Zlib;
 using Microsoft.Win32;
-using MikuMikuMoving.UndoRedoCommand;
-using Neuron;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -20,7 +11,6 @@ using System.Text;
 using System.Windows.Forms;
 using Point = System.Drawing.Point;
 using Rectangle = System.Drawing.Rectangle;
-using SlimDX;
 
 namespace MikuMikuMoving
 {

@@ -1,6 +1,5 @@
 namespace MikuMikuMoving
 {
-    using SlimDX;
     using System.Drawing.Imaging;
 
     /// <summary>

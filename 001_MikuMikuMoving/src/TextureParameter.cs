@@ -50,7 +50,7 @@ namespace MikuMikuMoving
         new public bool Disposed { get; protected set; } = false;
 
         new public string ScriptOutput { get; protected set; }
-        new public MME_ScriptClass ScriptClass { get; protected set; } = MME_ScriptClass.Unknown;
+        new public MME_ScriptClass ScriptClass { get; protected set; } = MME_ScriptClass.None;
         new public MME_ScriptOrder ScriptOrder { get; protected set; } = MME_ScriptOrder.Standard;
         new public bool TextureValueTexture { get; set; } = false;
 

@@ -20,7 +20,7 @@ namespace MikuMikuMoving
             : base(effect, handle, desc)
         {
             texParam = null;
-            this.SemanticType = MikuMikuPlugin.MME_SemanticType.TextureValue;
+            this.SemanticType = MME_SemanticType.TextureValue;
             // Only float4 arrays get a buffer; for other shapes Values stays null and the TexParam
             // setter ignores any texture.
             if (desc.Columns == 4)

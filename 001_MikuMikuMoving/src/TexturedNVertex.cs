@@ -1,10 +1,8 @@
 using SlimDX;
-using SlimDX.Direct3D9;
 using System.Collections.Concurrent;
 
 
 namespace MikuMikuMoving {
-	using DebugAPI = MikuMikuPlugin.DebugAPI;
 
 	/// <summary>
 	/// Properties are declared in the order Position, Normal, Texture. The constructor takes

@@ -1,5 +1,4 @@
 using System;
-using SlimDX;
 using SlimDX.Direct3D9;
 namespace MikuMikuMoving
 {
@@ -13,7 +12,7 @@ namespace MikuMikuMoving
         public TimeParameter(Effect effect, EffectHandle handle, ParameterDescription desc)
             : base(effect, handle, desc)
         {
-            this.SemanticType = MikuMikuPlugin.MME_SemanticType.Time;
+            this.SemanticType = MME_SemanticType.Time;
         }
 
         /// <summary>

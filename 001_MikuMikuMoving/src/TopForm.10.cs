@@ -2,11 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Resources;
 using System.Windows.Forms;
-using MikuMikuPlugin;
-using DevExpress.LookAndFeel;
 using System.Drawing;
-using DevExpress.XtraBars.Ribbon.ViewInfo;
-using DevExpress.XtraEditors.ViewInfo;
 using DevExpress.XtraEditors;
 
 namespace MikuMikuMoving
@@ -87,7 +83,7 @@ namespace MikuMikuMoving
                 Updating = true;
                 // Only Japanese is guarded against being reapplied when it is already the current
                 // language; the English handler always reapplies.
-                if (SystemController.Language != LanguageReletedCode.JAPANESE)
+                if (SystemController.Language != Language.ja)
                 {
                     ChangeLanguage("ja");
                 }
@@ -162,7 +158,7 @@ namespace MikuMikuMoving
         private void onlineHelpButtonElement_Click(object sender, System.EventArgs e)
         {
             // Every language other than Japanese gets the English manual.
-            if(SystemController.Language == LanguageReletedCode.JAPANESE)
+            if(SystemController.Language == Language.ja)
                 Process.Start("https://help.example/manual/ja");
             else
                 Process.Start("https://help.example/manual/en");

@@ -4,25 +4,7 @@ using System.Windows.Forms;
 using System.Threading;
 using System.IO;
 using System.Xml;
-using DevExpress.LookAndFeel;
-using DevExpress.XtraBars;
-using DevExpress.XtraEditors;
 using DevExpress.XtraBars.Ribbon;
-using DevExpress.XtraBars.Docking;
-using DevExpress.XtraBars.Ribbon.ViewInfo;
-using DevExpress.XtraEditors.Controls;
-using DevExpress.Skins;
-using DevExpress.XtraTreeList;
-using DevExpress.XtraTreeList.Nodes;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraGrid.Views.Base;
-using DevExpress.XtraEditors.ButtonPanel;
-using SlimDX;
-using SlimDX.Direct3D11;
-using SlimDX.DXGI;
-using SlimDX.D3DCompiler;
-using Ionic.Zlib;
 
 namespace MikuMikuMoving
 {

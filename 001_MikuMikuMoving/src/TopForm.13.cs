@@ -5,10 +5,6 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Windows.Forms;
 using Microsoft.CSharp;
-using MikuMikuPlugin;
-using SlimDX;
-using SlimDX.Direct3D9;
-using SlimDX.Windows;
 
 namespace MikuMikuMoving
 {

@@ -7,13 +7,9 @@ using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraEditors;
 using System.IO;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Grid.ViewInfo;
 using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraBars.Docking;
 using System.Reflection;
 using SlimDX;
-using DevExpress.XtraTreeList.Nodes;
 namespace MikuMikuMoving
 {
     /// <summary>

@@ -4,26 +4,6 @@ using System.Drawing;
 using System.Text;
 using System.Collections.Generic;
 using Microsoft.Win32;
-using BulletSharp;
-using BulletSharp.SoftBody;
-using SlimDX.Direct3D9;
-using SlimDX.DirectWrite;
-using DevExpress.XtraBars;
-using DevExpress.XtraBars.Ribbon;
-using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraGrid;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.XtraGrid.Views.Grid.ViewInfo;
-using DevExpress.XtraTreeList;
-using DevExpress.XtraTreeList.Nodes;
-using DevExpress.XtraTreeList.ViewInfo;
-using DevExpress.Utils;
-using DevExpress.XtraTab;
-using DevExpress.XtraGrid.Views.Base;
-using DevExpress.XtraEditors.Registrator;
 
 /// <summary>
 /// メインフォーム

@@ -1,15 +1,10 @@
-using DevExpress.XtraBars;
 using DevExpress.XtraBars.Ribbon;
-using DevExpress.XtraBars.Ribbon.ViewInfo;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using DxMath;
-using ISCore.MME;
-using ISSkinner;
 
 namespace MikuMikuMoving
 {

@@ -1,25 +1,8 @@
 using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
-using Neuron.Tools;
-using DevExpress.XtraBars;
-using DevExpress.XtraBars.Docking;
-using DevExpress.XtraBars.Ribbon;
-using DevExpress.XtraEditors;
-using DevExpress.XtraGrid.Views;
-using DevExpress.XtraTab;
-using SlimDX;
-using SlimDX.Direct3D9;
-using SlimDX.Windows;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraEditors.Repository;
-using Ionic.Zip;
-using Neuron.Neuron;
-using Device = SlimDX.Direct3D9.Device;
 using IClipboardDataObject = System.Windows.Forms.IDataObject;
 using Path = System.IO.Path;
-using Texture = SlimDX.Direct3D9.Texture;
 
 namespace MikuMikuMoving
 {

@@ -4,7 +4,6 @@ namespace MikuMikuMoving {
     using System.Windows.Forms;
     using DevExpress.XtraBars.Ribbon;
     using DevExpress.XtraEditors.Controls;
-    using DevExpress.XtraSplashScreen;
 
 
     internal partial class TopForm : RibbonForm, IMessageFilter {

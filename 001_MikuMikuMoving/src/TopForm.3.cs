@@ -1,24 +1,14 @@
 using System;
 using System.Windows.Forms;
 using SlimDX;
-using SlimDX.Direct3D9;
 using System.Drawing;
-using DevExpress.Utils;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraTreeList;
-using DevExpress.XtraTreeList.Nodes;
-using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraBars.Ribbon;
 using System.Runtime.CompilerServices;
-using DevExpress.XtraGrid.Columns;
 using System.Timers;
 using System.Xml.Serialization;
-using OculusRift;
 using System.Linq;
-using DevExpress.XtraBars;
 using System.Security.Cryptography;
-using DevExpress.XtraEditors.Repository;
 
 namespace MikuMikuMoving
 {
@@ -45,7 +35,7 @@ namespace MikuMikuMoving
 
 					// Position is editable only for a bone flagged Translatable. Otherwise the
 					// fields are blanked and disabled.
-					if (boneTrack.BoneIndex < model.Bones.Length && (model.Bones[boneTrack.BoneIndex].BoneFlags & BoneFlag.Translatable) > 0)
+					if (boneTrack.BoneIndex < model.Bones.Length && (model.Bones[boneTrack.BoneIndex].BoneFlags & BoneType.XYZ) > 0)
 					{
 						Vector3 pos = model.modelfile.FrameList[boneTrack.BoneIndex].Position; // モデル位置
 						// When the first related entry names a model and a bone (both IDs 0 or
@@ -95,7 +85,7 @@ namespace MikuMikuMoving
 
 
 					// Rotation is editable only for a bone flagged Rotatable.
-					if ((model.Bones[boneTrack.BoneIndex].BoneFlags & BoneFlag.Rotatable) > 0)
+					if ((model.Bones[boneTrack.BoneIndex].BoneFlags & BoneType.Rotate) > 0)
 					{
 						// The angles come back in radians and are shown in degrees, so PI/2 shows
 						// 90.
@@ -477,9 +467,9 @@ namespace MikuMikuMoving
             {
                 // If no camera key is selected, the index stays 0 and the first key is shown.
                 int selectIndex = 0;
-                for (int i = 0; i < camera.CurrentSequence.StageCount[(int)TimelineLayers.CameraMotion]; i++)
+                for (int i = 0; i < camera.CurrentSequence.StageCount[0]; i++)
                 {
-                    if (camera.CurrentSequence.GetBoneSelect((int)TimelineLayers.CameraMotion, i) == true)
+                    if (camera.CurrentSequence.GetBoneSelect(0, i) == true)
                     {
                         selectIndex = i;
                         break;
@@ -487,7 +477,7 @@ namespace MikuMikuMoving
                 }
                 if (selectIndex >= 0)
                 {
-                    MotionData data = camera.CurrentSequence.GetCurrentMotion((int)TimelineLayers.CameraMotion, selectIndex);
+                    MotionData data = camera.CurrentSequence.GetCurrentMotion(0, selectIndex);
                     camXPosSpinEditor.Value = GetSpinEditorValue(camXPosSpinEditor, (decimal)data.Move.X);
                     camYPosSpinEditor.Value = GetSpinEditorValue(camYPosSpinEditor, (decimal)data.Move.Y);
                     camZPosSpinEditor.Value = GetSpinEditorValue(camZPosSpinEditor, (decimal)data.Move.Z);
@@ -576,7 +566,7 @@ namespace MikuMikuMoving
                 FilterPropertyData data = obj.propSequence.Propdata;
                 filterInterpolCheckBox.Checked = data.Interpolation;
                 // FilterType is a flag set, and each check box shows one bit of it.
-                colorCompensationCheckBox.Checked = (data.FilterType & FilterType.Tone) > 0;
+                colorCompensationCheckBox.Checked = (data.FilterType & FilterType.ToneCurve) > 0;
 
                 // The panel's points are cleared first so that the curve matches the data exactly,
                 // with no leftovers from the previous filter. UpdateCurve runs once, after all

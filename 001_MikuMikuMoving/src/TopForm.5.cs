@@ -4,34 +4,13 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 
-using MMDFileParser;
-using MMDFileParser.MotionPlayer;
-using MMDFileParser.EffectPlayer;
-using MMDFileParser.PMDModelParser;
 
-using DevExpress.XtraTreeList;
-using DevExpress.XtraTreeList.Nodes;
-using DevExpress.XtraTreeList.Columns;
-using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraTreeList.Handler;
-using DevExpress.XtraTreeList.Menu;
 using DevExpress.XtraEditors;
-using DevExpress.XtraEditors.SpinEditors;
-using DevExpress.Utils;
-using DevExpress.Utils.Menu;
-using DevExpress.Utils.Drawing;
-using DevExpress.XtraEditors.ViewInfo;
-using DevExpress.Skins;
 
-using MikuMikuPlugin;
-using MikuMikuMoving.Localization;
 using MikuMikuMoving.Properties;
-using Neuron.Controller;
 
 using SlimDX;
-using SlimDX.Direct3D9;
 
-using DirectShowLib;
 
 namespace MikuMikuMoving
 {

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 
 using MikuMikuMoving.Properties;
 
-using MikuMikuPlugin;
 
 namespace MikuMikuMoving {
     internal partial class TopForm : DevExpress.XtraBars.Ribbon.RibbonForm , IMessageFilter {
@@ -224,7 +223,7 @@ namespace MikuMikuMoving {
             // 目 -- eye
             if (morphList[PanelType.Eyes].Count > 0) {
                 eyeMorphGroupBox.Enabled = true;
-                mval = seq2.GetMorph(morphList[PanelType.Eyes][morphEyeDropDownList.SelectedIndex].Index, seq2.Position).weight;
+                mval = seq2.GetMorph(morphList[PanelType.Eyes][morphEyeDropDownList.SelectedIndex].Index, (long)seq2.Position).weight;
                 eyeMorphTrackBar.Value = (int)(mval * 100.0f);
                 eyeMorphSpinEdit.Value = (decimal)mval;
             } else {
@@ -238,7 +237,7 @@ namespace MikuMikuMoving {
             // 口 -- mouth
             if (morphList[PanelType.Mouse].Count > 0) {
                 mouseMorphGroupBox.Enabled = true;
-                mval = seq2.GetMorph(morphList[PanelType.Mouse][morphMouseDropDownList.SelectedIndex].Index, seq2.Position).weight;
+                mval = seq2.GetMorph(morphList[PanelType.Mouse][morphMouseDropDownList.SelectedIndex].Index, (long)seq2.Position).weight;
                 mouseMorphTrackBar.Value = (int)(mval * 100.0f);
                 mouseMorphSpinEdit.Value = (decimal)mval;
             } else {
@@ -250,7 +249,7 @@ namespace MikuMikuMoving {
             // 眉 -- brow
             if (morphList[PanelType.Brow].Count > 0) {
                 browMorphGroupBox.Enabled = true;
-                mval = seq2.GetMorph(morphList[PanelType.Brow][morphBrowDropDownList.SelectedIndex].Index, seq2.Position).weight;
+                mval = seq2.GetMorph(morphList[PanelType.Brow][morphBrowDropDownList.SelectedIndex].Index, (long)seq2.Position).weight;
                 browMorphTrackBar.Value = (int)(mval * 100.0f);
                 browMorphSpinEdit.Value = (decimal)mval;
             } else {
@@ -262,7 +261,7 @@ namespace MikuMikuMoving {
             // 他 -- etcetera
             if (morphList[PanelType.Etc].Count > 0) {
                 etcMorphGroupBox.Enabled = true;
-                mval = seq2.GetMorph(morphList[PanelType.Etc][morphEtcDropDownList.SelectedIndex].Index, seq2.Position).weight;
+                mval = seq2.GetMorph(morphList[PanelType.Etc][morphEtcDropDownList.SelectedIndex].Index, (long)seq2.Position).weight;
                 etcMorphTrackBar.Value = (int)(mval * 100.0f);
                 etcMorphSpinEdit.Value = (decimal)mval;
             } else {

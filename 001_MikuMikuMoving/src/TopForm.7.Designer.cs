@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using System;
-using DevExpress.XtraEditors;
 
 namespace MikuMikuMoving
 {

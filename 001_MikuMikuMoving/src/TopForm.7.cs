@@ -7,14 +7,8 @@ using DevExpress.XtraEditors;
 using DevExpress.XtraBars;
 
 using SlimDX;
-using SlimDX.Direct3D9;
 using DevExpress.XtraBars.Ribbon;
-using DevExpress.Skins;
-using DevExpress.LookAndFeel;
 using DevExpress.XtraTab;
-using DevExpress.XtraBars.Docking;
-using DevExpress.XtraGrid.Columns;
-using DevExpress.XtraGrid.Views.Grid;
 using System.Threading;
 
 namespace MikuMikuMoving

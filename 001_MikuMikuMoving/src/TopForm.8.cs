@@ -5,11 +5,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using SlimDX;
-using SlimDX.Windows;
-using SlimDX.Direct3D9;
-using DX = SlimDX.Direct3D9;
 using System.IO.Compression;
-using MikuMikuPlugin;
 
 namespace MikuMikuMoving
 {
@@ -825,7 +821,7 @@ namespace MikuMikuMoving
                     -1, 0, camEnableCheckBox.Checked, camPerspectiveCheckBox.Checked, alpha, camEffectCheckBox.Checked, dynamicFovCheckBox.Checked,
                     (float)(dfRateSpinEditor.Value / 50.0M + 0.1M), (float)(dfCoefficientSpinEditor.Value / 20.0M), -1, -1);
 
-                CameraInfo newcam = Controller.Camera.Clone();
+                Camera newcam = Controller.Camera.Clone();
                 // No bone selected means the camera has no parent link, and the data is applied
                 // with both IDs set to -1.
                 if (this.camRelatedBoneDropDownList.SelectedIndex < 0)

@@ -4,28 +4,11 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Linq;
 
-using BulletSharp;
 using DevExpress.LookAndFeel;
-using DevExpress.Utils;
 using DevExpress.XtraBars.Ribbon;
-using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraEditors.Repository;
-using DevExpress.XtraTreeList;
-using DevExpress.XtraTreeList.Nodes;
-using Ionic.Zip;
-using MikuMikuMoving.EffekseerManager;
-using MikuMikuMoving.Exports;
-using MikuMikuMoving.Imports;
-using MikuMikuMoving.Operations;
 using MikuMikuMoving.Properties;
-using Neuron.Core;
-using Neuron.Core.Meta;
-using Neuron.Core.Objects;
-using Neuron.Modules.SkyDrive;
-using OculusRift;
 using SlimDX;
-using SlimDX.Direct3D9;
 
 namespace MikuMikuMoving
 {

@@ -7,15 +7,9 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
-using DevExpress.Data;
 using DevExpress.XtraEditors;
 using DevExpress.XtraEditors.Controls;
-using DevExpress.XtraTreeList;
-using DevExpress.XtraTreeList.Columns;
-using DevExpress.XtraTreeList.Nodes;
 using MikuMikuMoving.Properties;
-using MikuMikuPlugin;
-using SlimDX;
 using SlimDX.Direct3D9;
 using System.Web;
 using System.Media;
@@ -450,7 +444,7 @@ namespace MikuMikuMoving
 				// Updating stays set while the toggles are checked, so their change handlers do
 				// not treat this as a user request to switch language.
 				Updating = true;
-				if (SystemController.Language == EnumLanguage.Ja)
+				if (SystemController.Language == Language.ja)
 				{
 					langJaToggleButtonElement.Checked = true;
 					langEnToggleButtonElement.Checked = false;

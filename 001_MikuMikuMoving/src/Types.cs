@@ -76,6 +76,8 @@ namespace MikuMikuMoving
         HLS = 4,
         GrayScale = 8,
         Sepia = 16,
+        Contrast = 32,
+        Posterize = 64,
     }
 
     internal enum KinectDriverType

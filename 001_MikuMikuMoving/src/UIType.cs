@@ -16,6 +16,8 @@ namespace MikuMikuMoving
         String,
         Texture,
         Direction,
-        Checkbox
+        Checkbox,
+        Object,
+        Button
     }
 }

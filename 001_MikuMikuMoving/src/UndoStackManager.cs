@@ -1,6 +1,5 @@
 namespace MikuMikuMoving
 {
-    using Neuron.Core.Meta;
     using System.Runtime.CompilerServices;
     using System.Windows.Forms;
 

@@ -1,6 +1,5 @@
 namespace MikuMikuMoving
 {
-    using MikuMikuPlugin;
     using System.Windows.Forms;
 
     /// <summary>

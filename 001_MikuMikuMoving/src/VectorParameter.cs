@@ -1,7 +1,6 @@
 using System;
 using SlimDX;
 using SlimDX.Direct3D9;
-using MikuMikuPlugin;
 namespace MikuMikuMoving
 {
     /// <summary>
@@ -15,7 +14,7 @@ namespace MikuMikuMoving
         public VectorParameter(Effect effect, EffectHandle handle, ParameterDescription desc)
             : base(effect, handle, desc)
         {
-            this.SemanticType = MikuMikuPlugin.MME_SemanticType.Vector;
+            this.SemanticType = MME_SemanticType.Vector;
             this.Columns = desc.Columns;
         }
 

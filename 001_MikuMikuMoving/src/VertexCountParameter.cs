@@ -1,4 +1,3 @@
-using SlimDX;
 using SlimDX.Direct3D9;
 namespace MikuMikuMoving
 {
@@ -10,7 +9,7 @@ namespace MikuMikuMoving
         public VertexCountParameter(Effect effect, EffectHandle handle, ParameterDescription desc)
             : base(effect, handle, desc)
         {
-            this.SemanticType = MikuMikuPlugin.MME_SemanticType.Special;
+            this.SemanticType = MME_SemanticType.Special;
         }
 
         public override void Update(ModelObject parentEffect, ModelObject model, RenderData renderdata, PmxMaterial mat)

@@ -1,4 +1,3 @@
-using SlimDX;
 using SlimDX.Direct3D9;
 namespace MikuMikuMoving
 {
@@ -11,7 +10,7 @@ namespace MikuMikuMoving
         public VertexIndexOffsetParameter(Effect effect, EffectHandle handle, ParameterDescription desc)
             : base(effect, handle, desc)
         {
-            this.SemanticType = MikuMikuPlugin.MME_SemanticType.MMM_VertexIndexOffset;
+            this.SemanticType = MME_SemanticType.MMM_VertexIndexOffset;
         }
 
         public override void Update(ModelObject parentEffect, ModelObject model, RenderData renderdata, PmxMaterial mat)

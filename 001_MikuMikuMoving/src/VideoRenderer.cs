@@ -1,10 +1,7 @@
 using DirectShowLib;
 using DirectShowLib.DES;
-using DirectShowLib.SBE;
-using FbxLib;
 using SlimDX;
 using SlimDX.Direct3D9;
-using SlimDX.Windows;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -1,6 +1,5 @@
 using System;
 using System.Runtime.InteropServices;
-using DirectShowLib.DES;
 using SlimDX.Direct3D9;
 
 namespace MikuMikuMoving
@@ -147,7 +146,7 @@ namespace MikuMikuMoving
 							result = sampleGrabber.GetCurrentBuffer( ref buffersize, bufferPointer );
 							DirectShowLib.DsError.ThrowExceptionForHR( result );
 
-							DataRectangle rect = Texture.LockRectangle( 0, LockFlags.None );
+							SlimDX.DataRectangle rect = Texture.LockRectangle( 0, LockFlags.None );
 							// The grabbed image is bottom-up, so rows are reversed. With Height
 							// 480, texture row 0 takes buffer row 479.
 							for ( int i = 0; i < Height; i++ )

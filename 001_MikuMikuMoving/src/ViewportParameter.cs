@@ -10,7 +10,7 @@ namespace MikuMikuMoving
         public ViewportParameter(Effect effect, EffectHandle handle, ParameterDescription desc)
             : base(effect, handle, desc)
         {
-            this.SemanticType = MikuMikuPlugin.MME_SemanticType.ViewPort;
+            this.SemanticType = MME_SemanticType.ViewPort;
         }
 
         public override void Update(ModelObject parentEffect, ModelObject model, RenderData renderdata, PmxMaterial mat)

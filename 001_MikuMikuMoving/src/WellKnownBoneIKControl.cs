@@ -4,6 +4,7 @@ using SlimDX;
 using SlimDX.Direct3D9;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using Matrix = SlimDX.Matrix;
 
 namespace MikuMikuMoving
 {
@@ -472,7 +473,7 @@ namespace MikuMikuMoving
         {
             get
             {
-                if (SystemController.Language == LanguageType.Japanese)
+                if (SystemController.Language == Language.ja)
                     return Name;
                 else
                     return EnglishName;

@@ -1,7 +1,5 @@
 namespace MikuMikuMoving
 {
-    using MikuMikuPlugin;
-    using SlimDX;
     using SlimDX.Direct3D9;
 
     /// <summary>

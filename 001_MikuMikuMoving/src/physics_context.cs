@@ -289,7 +289,7 @@ namespace MikuMikuMoving
 			body.SetTotalMass(data.Mass);
 			body.CollisionShape.Margin = data.CollisionMargin;
 			body.Cfg.Collisions |= FCollisions.VFSS;
-			body.Cfg.AeroModel = data.AeroModel;
+			body.Cfg.AeroModel = (BulletSharp.SoftBody.AeroModel)data.AeroModel;
 			body.Cfg.VCF = data.VCF;
 			body.Cfg.DP = data.DP;
 			body.Cfg.DG = data.DG;
@@ -315,7 +315,7 @@ namespace MikuMikuMoving
 
 			// The material is appended before bending constraints are built so those links use it.
 			Material m = body.AppendMaterial();
-			if ((data.bitFlag & SoftBodyBitFlag.BendingConstraint) > 0)
+			if ((data.bitFlag & SoftBodyFlag.BLink) > 0)
 			{
 				body.GenerateBendingConstraints(data.BLinkDistance, m);
 			}
@@ -323,13 +323,13 @@ namespace MikuMikuMoving
 			m.Ast = data.AST;
 			m.Vst = data.VST;
 
-			if ((data.bitFlag & SoftBodyBitFlag.ClusterCollisionDetect) > 0)
+			if ((data.bitFlag & SoftBodyFlag.Cluster) > 0)
 			{
 				body.GenerateClusters(data.ClusterCount);
 				body.Cfg.Collisions |= FCollisions.ClRS | FCollisions.ClSS;
 			}
 
-			if ((data.bitFlag & SoftBodyBitFlag.RandomizeConstraints) > 0)
+			if ((data.bitFlag & SoftBodyFlag.Linked) > 0)
 			{
 				body.RandomizeConstraints();
 			}

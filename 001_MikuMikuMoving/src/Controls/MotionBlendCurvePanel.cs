@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Collections.Generic;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using MikuMikuPlugin;
 
 namespace MikuMikuMoving.Controls
 {

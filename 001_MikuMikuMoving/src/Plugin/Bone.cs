@@ -53,7 +53,7 @@ namespace MikuMikuMoving.Plugin
             get
             {
                 // Reads the current motion of layer 0 of the active sequence for this bone.
-                MMM64.MotionData mdata = Controller.ObjectList[ModelID].CurrentSequence.motionvalues[BoneID];
+                MikuMikuMoving.MotionData mdata = Controller.ObjectList[ModelID].CurrentSequence.motionvalues[BoneID];
                 return new MikuMikuPlugin.MotionData(CommonAPI.ConvertTo(mdata.Move), CommonAPI.ConvertTo(mdata.Quaternion));
             }
             set
@@ -61,7 +61,7 @@ namespace MikuMikuMoving.Plugin
                 // Writes a temporary motion to layer 0, then reruns the pre-physics update so that
                 // reads after this see the new pose.
                 Controller.ObjectList[ModelID].SetTemporaryMotion(BoneID, 0, 
-                    new MMM64.MotionData(CommonAPI.ConvertTo(value.Move), CommonAPI.ConvertTo(value.Rotation), 0.0f));
+                    new MikuMikuMoving.MotionData(CommonAPI.ConvertTo(value.Move), CommonAPI.ConvertTo(value.Rotation), 0.0f));
                 Controller.ObjectList[ModelID].UpdateBeforePhysics(Controller.RenderPanel.physics, true);
             }
         }
@@ -131,9 +131,9 @@ namespace MikuMikuMoving.Plugin
         {
             get { return Controller.ObjectList[ModelID].Bones[BoneID].Key; }
         }
-        public BoneType BoneFlags
+        public MikuMikuPlugin.BoneType BoneFlags
         {
-            get { return Controller.ObjectList[ModelID].Bones[BoneID].BoneFlags; }
+            get { return (MikuMikuPlugin.BoneType)Controller.ObjectList[ModelID].Bones[BoneID].BoneFlags; }
         }
 
         public Vector3 LocalAxisX

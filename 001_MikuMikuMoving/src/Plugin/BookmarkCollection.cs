@@ -20,7 +20,7 @@ namespace MikuMikuMoving.Plugin
             Controller = _controller;
         }
 
-        public void AddBookmark(Bookmark bookmark)
+        public void AddBookmark(MikuMikuPlugin.Bookmark bookmark)
         {
             int index = 0;
             // Moves past every bookmark at or before the new frame, so index lands on the first

@@ -76,11 +76,11 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].position);
+                return CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].position);
             }
             set
             {
-                (Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].position = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].position = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -92,11 +92,11 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].rotate);
+                return CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].rotate);
             }
             set
             {
-                (Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].rotate = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].rotate = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -156,12 +156,12 @@ namespace MikuMikuMoving.Plugin
             {
                 // The ten curve properties below each map one A or B point for movement, rotation,
                 // distance or field of view.
-                return Plugin.CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopMoveA);
+                return CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopMoveA);
             }
 
             set
             {
-                (Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopMoveA = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopMoveA = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -172,12 +172,12 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopMoveB);
+                return CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopMoveB);
             }
 
             set
             {
-                (Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopMoveB = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopMoveB = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -188,12 +188,12 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopRoteA);
+                return CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopRoteA);
             }
 
             set
             {
-                (Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopRoteA = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopRoteA = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -204,12 +204,12 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopRoteB);
+                return CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopRoteB);
             }
 
             set
             {
-                (Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopRoteB = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopRoteB = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -220,12 +220,12 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopDistA);
+                return CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopDistA);
             }
 
             set
             {
-                (Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopDistA = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopDistA = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -236,12 +236,12 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopDistB);
+                return CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopDistB);
             }
 
             set
             {
-                (Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopDistB = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopDistB = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -252,12 +252,12 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopFovA);
+                return CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopFovA);
             }
 
             set
             {
-                (Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopFovA = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopFovA = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -268,12 +268,12 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopFovB);
+                return CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopFovB);
             }
 
             set
             {
-                (Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopFovB = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.CameraObject.CurrentSequence as CameraSequence).motiondata[0][LayerID][Index].interopFovB = CommonAPI.ConvertTo(value);
             }
         }
     }

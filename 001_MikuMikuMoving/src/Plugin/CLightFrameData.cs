@@ -76,11 +76,11 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].position);
+                return CommonAPI.ConvertTo((Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].position);
             }
             set
             {
-                (Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].position = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].position = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -92,11 +92,11 @@ namespace MikuMikuMoving.Plugin
             get
             {
                 // Colour passes through ConvertToColor in both directions.
-                return Plugin.CommonAPI.ConvertToColor((Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].color);
+                return CommonAPI.ConvertToColor((Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].color);
             }
             set
             {
-                (Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].color = Plugin.CommonAPI.ConvertToColor(value);
+                (Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].color = CommonAPI.ConvertToColor(value);
             }
         }
 
@@ -107,12 +107,12 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].interopPosA);
+                return CommonAPI.ConvertTo((Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].interopPosA);
             }
 
             set
             {
-                (Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].interopPosA = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].interopPosA = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -123,12 +123,12 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].interopPosB);
+                return CommonAPI.ConvertTo((Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].interopPosB);
             }
 
             set
             {
-                (Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].interopPosB = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].interopPosB = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -139,12 +139,12 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].interopColorA);
+                return CommonAPI.ConvertTo((Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].interopColorA);
             }
 
             set
             {
-                (Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].interopColorA = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].interopColorA = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -155,12 +155,12 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].interopColorB);
+                return CommonAPI.ConvertTo((Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].interopColorB);
             }
 
             set
             {
-                (Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].interopColorB = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].interopColorB = CommonAPI.ConvertTo(value);
             }
         }
     }

@@ -168,11 +168,11 @@ namespace MikuMikuMoving.Plugin
             get
             {
                 // Edge colour uses ConvertToColor rather than ConvertTo, in both directions.
-                return Plugin.CommonAPI.ConvertToColor((Controller.ObjectList[ModelID] as Character).propSequence.propdatalist[Index].edgeColor);
+                return CommonAPI.ConvertToColor((Controller.ObjectList[ModelID] as Character).propSequence.propdatalist[Index].edgeColor);
             }
             set
             {
-                (Controller.ObjectList[ModelID] as Character).propSequence.propdatalist[Index].edgeColor = Plugin.CommonAPI.ConvertToColor(value);
+                (Controller.ObjectList[ModelID] as Character).propSequence.propdatalist[Index].edgeColor = CommonAPI.ConvertToColor(value);
             }
         }
 

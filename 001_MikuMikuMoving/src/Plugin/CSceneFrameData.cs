@@ -106,11 +106,11 @@ namespace MikuMikuMoving.Plugin
             {
                 // The direction and the strength are stored apart; setting one leaves the other
                 // unchanged.
-                return Plugin.CommonAPI.ConvertTo(Controller.ProjectObject.propSequence.propdatalist[Index].GravityVector);
+                return CommonAPI.ConvertTo(Controller.ProjectObject.propSequence.propdatalist[Index].GravityVector);
             }
             set
             {
-                Controller.ProjectObject.propSequence.propdatalist[Index].GravityVector = Plugin.CommonAPI.ConvertTo(value);
+                Controller.ProjectObject.propSequence.propdatalist[Index].GravityVector = CommonAPI.ConvertTo(value);
             }
         }
 

@@ -87,7 +87,7 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                MMM64.MotionData mdata = CameraObj.CurrentSequence.motionvalues[0];
+                MikuMikuMoving.MotionData mdata = CameraObj.CurrentSequence.motionvalues[0];
                 // Only X, Y and Z of the stored quaternion are used as the angle, and ValueA and
                 // ValueB carry radius and field of view.
                 return new CameraMotionData(CommonAPI.ConvertTo(mdata.Move),
@@ -96,7 +96,7 @@ namespace MikuMikuMoving.Plugin
             }
             set
             {
-                (CameraObj.CurrentSequence as MMM64.CameraSequence).motionvalues[0] = new MMM64.MotionData(
+                (CameraObj.CurrentSequence as MikuMikuMoving.CameraSequence).motionvalues[0] = new MikuMikuMoving.MotionData(
                         CommonAPI.ConvertTo(value.Position),
                         new SlimDX.Quaternion(value.Angle.X, value.Angle.Y, value.Angle.Z, 1.0f),
                         SlimDX.Vector3.Zero, value.Radius, value.Fov);
@@ -126,14 +126,14 @@ namespace MikuMikuMoving.Plugin
             get { return new CameraLayerCollection(Controller, ID); }
         }
 
-        public void InsertColumn(long frameposition, EditColumnType columnType)
+        public void InsertColumn(long frameposition, MikuMikuPlugin.EditColumnType columnType)
         {
-            Controller.InsertColumn(CameraObj, frameposition, columnType);
+            Controller.InsertColumn(CameraObj, frameposition, (EditColumnType)columnType);
         }
 
-        public void RemoveColumn(long frameposition, EditColumnType columnType)
+        public void RemoveColumn(long frameposition, MikuMikuPlugin.EditColumnType columnType)
         {
-            Controller.RemoveColumn(CameraObj, frameposition, columnType);
+            Controller.RemoveColumn(CameraObj, frameposition, (EditColumnType)columnType);
         }
     }
 }

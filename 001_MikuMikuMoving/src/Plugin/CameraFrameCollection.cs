@@ -24,37 +24,37 @@ namespace MikuMikuMoving.Plugin
             LayerID = _layerID;
         }
 
-        public List<CameraFrameData> GetKeyFrames()
+        public List<MikuMikuPlugin.CameraFrameData> GetKeyFrames()
         {
-            List<CameraFrameData> ret = new List<CameraFrameData>();
-            for (int i = 0; i < (Controller.CameraObject.CurrentSequence as MMM64.CameraSequence).motiondata[0][LayerID].Count; i++)
+            List<MikuMikuPlugin.CameraFrameData> ret = new List<MikuMikuPlugin.CameraFrameData>();
+            for (int i = 0; i < (Controller.CameraObject.CurrentSequence as MikuMikuMoving.CameraSequence).motiondata[0][LayerID].Count; i++)
             {
-                ret.Add(CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as MMM64.CameraSequence).motiondata[0][LayerID][i]));
+                ret.Add(CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as MikuMikuMoving.CameraSequence).motiondata[0][LayerID][i]));
             }
             return ret;
         }
 
-        public List<CameraFrameData> GetSelectedKeyFrames()
+        public List<MikuMikuPlugin.CameraFrameData> GetSelectedKeyFrames()
         {
-            List<CameraFrameData> ret = new List<CameraFrameData>();
-            for (int i = 0; i < (Controller.CameraObject.CurrentSequence as MMM64.CameraSequence).motiondata[0][LayerID].Count; i++)
+            List<MikuMikuPlugin.CameraFrameData> ret = new List<MikuMikuPlugin.CameraFrameData>();
+            for (int i = 0; i < (Controller.CameraObject.CurrentSequence as MikuMikuMoving.CameraSequence).motiondata[0][LayerID].Count; i++)
             {
-                if ((Controller.CameraObject.CurrentSequence as MMM64.CameraSequence).motiondata[0][LayerID][i].Selected)
+                if ((Controller.CameraObject.CurrentSequence as MikuMikuMoving.CameraSequence).motiondata[0][LayerID][i].Selected)
                 {
-                    ret.Add(CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as MMM64.CameraSequence).motiondata[0][LayerID][i]));
+                    ret.Add(CommonAPI.ConvertTo((Controller.CameraObject.CurrentSequence as MikuMikuMoving.CameraSequence).motiondata[0][LayerID][i]));
                 }
             }
             return ret;
         }
 
-        public CameraFrameData GetFrame(long frameNumber)
+        public MikuMikuPlugin.CameraFrameData GetFrame(long frameNumber)
         {
             // Asks the sequence for the motion at this frame and casts the result to a camera
             // frame.
-            return CommonAPI.ConvertTo((MMM64.CameraFrameData)Controller.CameraObject.CurrentSequence.GetMotion(0, LayerID, frameNumber));
+            return CommonAPI.ConvertTo((MikuMikuMoving.CameraFrameData)Controller.CameraObject.CurrentSequence.GetMotion(0, LayerID, frameNumber));
         }
 
-        public void AddKeyFrame(CameraFrameData fdata)
+        public void AddKeyFrame(MikuMikuPlugin.CameraFrameData fdata)
         {
             // After any change to key frames, the open sequence panel, when there is one, rebuilds
             // its selected list.
@@ -62,7 +62,7 @@ namespace MikuMikuMoving.Plugin
             if (Controller.ActiveSequencePanel != null) Controller.ActiveSequencePanel.UpdateSelectedList();
         }
 
-        public void AddKeyFrame(List<CameraFrameData> framelist)
+        public void AddKeyFrame(List<MikuMikuPlugin.CameraFrameData> framelist)
         {
             for (int i = 0; i < framelist.Count; i++)
             {
@@ -78,7 +78,7 @@ namespace MikuMikuMoving.Plugin
             if (Controller.ActiveSequencePanel != null) Controller.ActiveSequencePanel.UpdateSelectedList();
         }
 
-        public void ReplaceAllKeyFrames(List<CameraFrameData> framelist)
+        public void ReplaceAllKeyFrames(List<MikuMikuPlugin.CameraFrameData> framelist)
         {
             // Sorts the caller's list in place, so the caller sees the new order, before the layer
             // is cleared and refilled in ascending frame order.
@@ -94,7 +94,7 @@ namespace MikuMikuMoving.Plugin
 
         public IEnumerator<ICameraFrameData> GetEnumerator()
         {
-            for (int i = 0; i < (Controller.CameraObject.CurrentSequence as MMM64.CameraSequence).motiondata[0][LayerID].Count; i++)
+            for (int i = 0; i < (Controller.CameraObject.CurrentSequence as MikuMikuMoving.CameraSequence).motiondata[0][LayerID].Count; i++)
             {
                 yield return new CCameraFrameData(Controller, CameraID, LayerID, i); 
             }
@@ -108,7 +108,7 @@ namespace MikuMikuMoving.Plugin
         public int Count
         {
             get { 
-                return (Controller.CameraObject.CurrentSequence as MMM64.CameraSequence).motiondata[0][LayerID].Count; 
+                return (Controller.CameraObject.CurrentSequence as MikuMikuMoving.CameraSequence).motiondata[0][LayerID].Count; 
             }
         }
 
@@ -116,7 +116,7 @@ namespace MikuMikuMoving.Plugin
         {
             get {
                 // An index outside the key list returns null.
-                if (index >= 0 && index < (Controller.CameraObject.CurrentSequence as MMM64.CameraSequence).motiondata[0][LayerID].Count)
+                if (index >= 0 && index < (Controller.CameraObject.CurrentSequence as MikuMikuMoving.CameraSequence).motiondata[0][LayerID].Count)
                 {
                     return new CCameraFrameData(Controller, CameraID, LayerID, index);
                 }
@@ -143,9 +143,9 @@ namespace MikuMikuMoving.Plugin
 
         public IEnumerator<ICameraFrameData> GetEnumerator()
         {
-            for (int i = 0; i < (Controller.CameraObject.CurrentSequence as MMM64.CameraSequence).motiondata[0][LayerID].Count; i++)
+            for (int i = 0; i < (Controller.CameraObject.CurrentSequence as MikuMikuMoving.CameraSequence).motiondata[0][LayerID].Count; i++)
             {
-                if ((Controller.CameraObject.CurrentSequence as MMM64.CameraSequence).motiondata[0][LayerID][i].Selected)
+                if ((Controller.CameraObject.CurrentSequence as MikuMikuMoving.CameraSequence).motiondata[0][LayerID][i].Selected)
                     yield return new CCameraFrameData(Controller, CameraID, LayerID, i);
 
             }

@@ -65,14 +65,14 @@ namespace MikuMikuMoving.Plugin
         {
             get {
                 // Reads the layer's own motion at channel 0.
-                MMM64.MotionData mdata = Controller.CameraObject.GetCurrentMotion(0, LayerID);
+                MikuMikuMoving.MotionData mdata = Controller.CameraObject.GetCurrentMotion(0, LayerID);
                 return new CameraMotionData(CommonAPI.ConvertTo(mdata.Move),
                     new Vector3(mdata.Quaternion.X, mdata.Quaternion.Y, mdata.Quaternion.Z),
                     mdata.ValueA, mdata.ValueB);
             }
             set
             {
-                Controller.CameraObject.SetTemporaryMotion(0, LayerID, new MMM64.MotionData(
+                Controller.CameraObject.SetTemporaryMotion(0, LayerID, new MikuMikuMoving.MotionData(
                         CommonAPI.ConvertTo(value.Position),
                         new SlimDX.Quaternion(value.Angle.X, value.Angle.Y, value.Angle.Z, 1.0f),
                         SlimDX.Vector3.Zero, value.Radius, value.Fov));
@@ -86,7 +86,7 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return (Controller.CameraObject.CurrentSequence as MMM64.CameraSequence).stageNames[0][LayerID];
+                return (Controller.CameraObject.CurrentSequence as MikuMikuMoving.CameraSequence).stageNames[0][LayerID];
             }
             set
             {

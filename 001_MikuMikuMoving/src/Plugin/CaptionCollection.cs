@@ -18,9 +18,9 @@ namespace MikuMikuMoving.Plugin
             Controller = _controller;
         }
 
-        public List<Caption> GetCaptions()
+        public List<MikuMikuPlugin.Caption> GetCaptions()
         {
-            List<Caption> ret = new List<Caption>();
+            List<MikuMikuPlugin.Caption> ret = new List<MikuMikuPlugin.Caption>();
             for (int i = 0; i < Controller.CaptionManager.CaptionList.Count; i++)
             {
                 ret.Add(CommonAPI.ConvertTo(i, Controller.CaptionManager.CaptionList[i]));
@@ -28,9 +28,9 @@ namespace MikuMikuMoving.Plugin
             return ret;
         }
 
-        public List<Caption> GetSelectedCaptions()
+        public List<MikuMikuPlugin.Caption> GetSelectedCaptions()
         {
-            List<Caption> ret = new List<Caption>();
+            List<MikuMikuPlugin.Caption> ret = new List<MikuMikuPlugin.Caption>();
             for (int i = 0; i < Controller.CaptionManager.CaptionList.Count; i++)
             {
                 if (Controller.CaptionManager.CaptionList[i].Selected)
@@ -41,7 +41,7 @@ namespace MikuMikuMoving.Plugin
             return ret;
         }
 
-        public int AddCaption(Caption caption)
+        public int AddCaption(MikuMikuPlugin.Caption caption)
         {
             Controller.AddCaption(CommonAPI.ConvertTo(Controller, caption));
             // Assumes the caption just added sits last in the list and returns that index.
@@ -55,13 +55,13 @@ namespace MikuMikuMoving.Plugin
             Controller.CaptionManager.RemoveCaption(index);
         }
 
-        public void ReplaceAllCaptions(List<Caption> captionlist)
+        public void ReplaceAllCaptions(List<MikuMikuPlugin.Caption> captionlist)
         {
             // All existing captions are removed before the new list is added in its given order;
             // an empty list leaves no captions.
             Controller.CaptionManager.RemoveAllCaptions();
-            MMM64.CaptionData mdata;
-            foreach (Caption caption in captionlist)
+            MikuMikuMoving.CaptionData mdata;
+            foreach (MikuMikuPlugin.Caption caption in captionlist)
             {
                 mdata = CommonAPI.ConvertTo(Controller, caption);
                 Controller.AddCaption(mdata);

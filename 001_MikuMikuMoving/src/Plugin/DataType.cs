@@ -87,11 +87,11 @@
             public MikuMikuPlugin.SelectedMotionLayerCollection SelectedLayers {
                 get { return new SelectedMotionLayerCollection(Controller, ID, 0); }
             }
-            public void InsertColumn(long frameposition, EditColumnType columnType) {
-                Controller.InsertColumn(Controller.ObjectList[ID], frameposition, columnType);
+            public void InsertColumn(long frameposition, MikuMikuPlugin.EditColumnType columnType) {
+                Controller.InsertColumn(Controller.ObjectList[ID], frameposition, (EditColumnType)columnType);
             }
-            public void RemoveColumn(long frameposition, EditColumnType columnType) {
-                Controller.RemoveColumn(Controller.ObjectList[ID], frameposition, columnType);
+            public void RemoveColumn(long frameposition, MikuMikuPlugin.EditColumnType columnType) {
+                Controller.RemoveColumn(Controller.ObjectList[ID], frameposition, (EditColumnType)columnType);
             }
         }
     

@@ -96,7 +96,7 @@ namespace MikuMikuMoving.Plugin
             get {
                 // Picks the Japanese name under the Japanese UI language and the English name in
                 // every other case.
-                if (SystemController.Language == EnumLanguage.Japanese)
+                if (SystemController.Language == Language.ja)
                 {
                     return Controller.ObjectList[ModelID].modelfile.DisplayFrames[FrameID].Name;
                 }
@@ -130,7 +130,7 @@ namespace MikuMikuMoving.Plugin
             {
                 // Items of other types are skipped, so the number yielded can be below
                 // Items.Count.
-                if (Controller.ObjectList[ModelID].modelfile.DisplayFrames[FrameID].Items[i].Type == MMMCommon.FrameItemType.Bone)
+                if (Controller.ObjectList[ModelID].modelfile.DisplayFrames[FrameID].Items[i].Type == FrameItemType.Bone)
                 {
                     yield return new Bone(Controller, ModelID, Controller.ObjectList[ModelID].modelfile.DisplayFrames[FrameID].Items[i].Index);
                 }
@@ -162,7 +162,7 @@ namespace MikuMikuMoving.Plugin
         {
             for (int i = 0; i < Controller.ObjectList[ModelID].modelfile.DisplayFrames[FrameID].Items.Count; i++)
             {
-                if (Controller.ObjectList[ModelID].modelfile.DisplayFrames[FrameID].Items[i].Type == MMMCommon.FrameItemType.Morph)
+                if (Controller.ObjectList[ModelID].modelfile.DisplayFrames[FrameID].Items[i].Type == FrameItemType.Morph)
                 {
                     yield return new Morph(Controller, ModelID, Controller.ObjectList[ModelID].modelfile.DisplayFrames[FrameID].Items[i].Index);
                 }

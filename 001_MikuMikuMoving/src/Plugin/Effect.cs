@@ -96,7 +96,7 @@ namespace MikuMikuMoving.Plugin
         {
             // The object is resolved by ID at call time, so an ID no longer in ObjectList throws
             // here.
-            Controller.InsertColumn(Controller.ObjectList[ID], frameposition, columnType);
+            Controller.InsertColumn(Controller.ObjectList[ID], frameposition, (EditColumnType)columnType);
         }
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace MikuMikuMoving.Plugin
         /// <param name="columnType">増減をAllまたは、SingleKeyFrameで指定します</param>
         public void RemoveColumn(long frameposition, MikuMikuPlugin.EditColumnType columnType)
         {
-            Controller.RemoveColumn(Controller.ObjectList[ID], frameposition, columnType);
+            Controller.RemoveColumn(Controller.ObjectList[ID], frameposition, (EditColumnType)columnType);
         }
     }
 }

@@ -3,7 +3,6 @@ using SlimDX;
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using MMPCore;
 
 namespace MikuMikuMoving.Plugin
 {

@@ -1,6 +1,5 @@
 using MikuMikuPlugin;
 using SlimDX;
-using MMPCore;
 
 namespace MikuMikuMoving.Plugin
 {
@@ -65,10 +64,10 @@ namespace MikuMikuMoving.Plugin
             get { return Controller.ObjectList[ModelID].modelfile.Morphs[MorphID].DisplayName; }
         }
         public MikuMikuPlugin.MorphType MorphType {
-            get { return Controller.ObjectList[ModelID].modelfile.Morphs[MorphID].MorphType; }
+            get { return (MikuMikuPlugin.MorphType)Controller.ObjectList[ModelID].modelfile.Morphs[MorphID].MorphType; }
         }
         public MikuMikuPlugin.PanelType PanelType {
-            get { return Controller.ObjectList[ModelID].modelfile.Morphs[MorphID].PanelType; }
+            get { return (MikuMikuPlugin.PanelType)Controller.ObjectList[ModelID].modelfile.Morphs[MorphID].PanelType; }
         }
     }
 }

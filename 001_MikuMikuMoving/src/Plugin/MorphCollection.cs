@@ -2,7 +2,6 @@ using MikuMikuPlugin;
 using SlimDX;
 using System.Collections.Generic;
 using System.Collections;
-using MMPCore;
 
 namespace MikuMikuMoving.Plugin
 {

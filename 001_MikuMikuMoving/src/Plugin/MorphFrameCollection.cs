@@ -3,7 +3,6 @@ using SlimDX;
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using MMPCore;
 
 namespace MikuMikuMoving.Plugin
 {
@@ -48,14 +47,14 @@ namespace MikuMikuMoving.Plugin
         /// is tagged with the morph's name.
         /// </summary>
         public void AddKeyFrame(MikuMikuPlugin.MorphFrameData fdata) {
-            Sequencer.AddSort<MMPCore.MorphFrameData>((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).morphdata[MorphID], CommonAPI.ConvertTo(fdata, Controller.ObjectList[ModelID].modelfile.Morphs[MorphID].Name));
+            Sequencer.AddSort<MikuMikuMoving.MorphFrameData>((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).morphdata[MorphID], CommonAPI.ConvertTo(fdata, Controller.ObjectList[ModelID].modelfile.Morphs[MorphID].Name));
             if (Controller.ActiveSequencePanel != null) {
                 Controller.ActiveSequencePanel.UpdateSelectedList();
             }
         }
         public void AddKeyFrame(List<MikuMikuPlugin.MorphFrameData> framelist) {
             for (int i = 0; i < framelist.Count; i++) {
-                Sequencer.AddSort<MMPCore.MorphFrameData>((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).morphdata[MorphID], CommonAPI.ConvertTo(framelist[i], Controller.ObjectList[ModelID].modelfile.Morphs[MorphID].Name));
+                Sequencer.AddSort<MikuMikuMoving.MorphFrameData>((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).morphdata[MorphID], CommonAPI.ConvertTo(framelist[i], Controller.ObjectList[ModelID].modelfile.Morphs[MorphID].Name));
             }
             if (Controller.ActiveSequencePanel != null) {
                 Controller.ActiveSequencePanel.UpdateSelectedList();
@@ -89,7 +88,7 @@ namespace MikuMikuMoving.Plugin
             MotionSequence motseq = Controller.ObjectList[ModelID].CurrentSequence as MotionSequence;
 
             // A negative index means no keyframe exists at this frame, and the call does nothing.
-            int frame_i = Sequencer.GetSameFrameIndex<MMPCore.MorphFrameData>(motseq.morphdata[MorphID], frameNumber);
+            int frame_i = Sequencer.GetSameFrameIndex<MikuMikuMoving.MorphFrameData>(motseq.morphdata[MorphID], frameNumber);
             if (frame_i >= 0) {
                 if (frame_i > 0) {
                     motseq.OnRemoveFrameData(motseq.morphdata[MorphID][frame_i], MorphID, 0);
@@ -97,7 +96,7 @@ namespace MikuMikuMoving.Plugin
                 }
                 else if (frame_i == 0) {
                     motseq.OnRemoveFrameData(motseq.morphdata[MorphID][frame_i], MorphID, 0);
-                    motseq.morphdata[MorphID][frame_i] = new MMPCore.MorphFrameData(motseq.morphdata[MorphID][0].boneName,0,0);
+                    motseq.morphdata[MorphID][frame_i] = new MikuMikuMoving.MorphFrameData(motseq.morphdata[MorphID][0].boneName,0,0);
                     motseq.OnAddFrameData(motseq.morphdata[MorphID][frame_i], MorphID, 0);
                 }
                 // The timeline is refreshed after either branch, but only when a keyframe was

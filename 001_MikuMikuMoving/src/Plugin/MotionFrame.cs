@@ -90,11 +90,11 @@ namespace MikuMikuMoving.Plugin
             {
                 // Position and rotation pass through CommonAPI.ConvertTo in both directions to
                 // move between DxMath types and the internal ones.
-                return Plugin.CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].position);
+                return CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].position);
             }
             set
             {
-                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].position = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].position = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -105,11 +105,11 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].quaternion);
+                return CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].quaternion);
             }
             set
             {
-                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].quaternion = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].quaternion = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -122,12 +122,12 @@ namespace MikuMikuMoving.Plugin
             {
                 // The eight curve properties below differ only in which stored point they map, A
                 // and B per X, Y, Z and rotation channel.
-                return Plugin.CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolXA);
+                return CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolXA);
             }
 
             set
             {
-                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolXA = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolXA = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -138,12 +138,12 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolXB);
+                return CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolXB);
             }
 
             set
             {
-                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolXB = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolXB = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -154,12 +154,12 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolYA);
+                return CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolYA);
             }
 
             set
             {
-                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolYA = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolYA = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -170,12 +170,12 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolYB);
+                return CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolYB);
             }
 
             set
             {
-                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolYB = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolYB = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -186,12 +186,12 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolZA);
+                return CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolZA);
             }
 
             set
             {
-                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolZA = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolZA = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -202,12 +202,12 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolZB);
+                return CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolZB);
             }
 
             set
             {
-                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolZB = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolZB = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -218,12 +218,12 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolRA);
+                return CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolRA);
             }
 
             set
             {
-                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolRA = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolRA = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -234,12 +234,12 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolRB);
+                return CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolRB);
             }
 
             set
             {
-                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolRB = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).motiondata[BoneID][LayerID][Index].interpolRB = CommonAPI.ConvertTo(value);
             }
         }
     }
@@ -334,12 +334,12 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).morphdata[MorphID][Index].interpolA);
+                return CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).morphdata[MorphID][Index].interpolA);
             }
 
             set
             {
-                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).morphdata[MorphID][Index].interpolA = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).morphdata[MorphID][Index].interpolA = CommonAPI.ConvertTo(value);
             }
         }
 
@@ -350,12 +350,12 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                return Plugin.CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).morphdata[MorphID][Index].interpolB);
+                return CommonAPI.ConvertTo((Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).morphdata[MorphID][Index].interpolB);
             }
 
             set
             {
-                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).morphdata[MorphID][Index].interpolB = Plugin.CommonAPI.ConvertTo(value);
+                (Controller.ObjectList[ModelID].CurrentSequence as MotionSequence).morphdata[MorphID][Index].interpolB = CommonAPI.ConvertTo(value);
             }
         }
     }

@@ -3,7 +3,6 @@ using SlimDX;
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using MMPCore;
 
 namespace MikuMikuMoving.Plugin
 {
@@ -42,11 +41,11 @@ namespace MikuMikuMoving.Plugin
             return framelist;
         }
         /// <summary>
-        /// The cast assumes GetMotion returns an MMPCore.MotionFrameData; a different type makes
+        /// The cast assumes GetMotion returns an MikuMikuMoving.MotionFrameData; a different type makes
         /// the cast throw.
         /// </summary>
         public MikuMikuPlugin.MotionFrameData GetFrame(long frameNumber) {
-            return CommonAPI.ConvertTo((MMPCore.MotionFrameData)Controller.ObjectList[ModelID].CurrentSequence.GetMotion(BoneID, LayerID, frameNumber));
+            return CommonAPI.ConvertTo((MikuMikuMoving.MotionFrameData)Controller.ObjectList[ModelID].CurrentSequence.GetMotion(BoneID, LayerID, frameNumber));
         }
 
         /// <summary>

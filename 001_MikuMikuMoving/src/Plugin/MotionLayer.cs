@@ -1,6 +1,5 @@
 using MikuMikuPlugin;
 using SlimDX;
-using MMPCore;
 
 namespace MikuMikuMoving.Plugin
 {
@@ -37,13 +36,13 @@ namespace MikuMikuMoving.Plugin
 
         public MikuMikuPlugin.MotionData CurrentLocalMotion {
             get {
-                MMPCore.MotionData mdata = Controller.ObjectList[ModelID].GetCurrentMotion(BoneID, LayerID);
+                MikuMikuMoving.MotionData mdata = Controller.ObjectList[ModelID].GetCurrentMotion(BoneID, LayerID);
                 return new MikuMikuPlugin.MotionData(CommonAPI.ConvertTo(mdata.Move), CommonAPI.ConvertTo(mdata.Quaternion));
             }
             // Setting applies a temporary motion rather than a keyframe. The model is updated
             // before physics straight after, so the pose shows without a timeline change.
             set {
-                Controller.ObjectList[ModelID].SetTemporaryMotion(BoneID, LayerID, new MMPCore.MotionData(CommonAPI.ConvertTo(value.Move), CommonAPI.ConvertTo(value.Rotation), 0.0f));
+                Controller.ObjectList[ModelID].SetTemporaryMotion(BoneID, LayerID, new MikuMikuMoving.MotionData(CommonAPI.ConvertTo(value.Move), CommonAPI.ConvertTo(value.Rotation), 0.0f));
                 Controller.ObjectList[ModelID].UpdateBeforePhysics(Controller.RenderPanel.physics, true);
             }
         }

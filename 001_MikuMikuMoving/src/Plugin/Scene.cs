@@ -403,7 +403,7 @@ namespace MikuMikuMoving.Plugin
         /// </summary>
         public SceneFrameData GetFrame(long frameNumber)
         {
-            return CommonAPI.ConvertTo(Controller.ProjectObject.propSequence.GetProperty(frameNumber));
+            return CommonAPI.ConvertTo((ProjectPropertyData)Controller.ProjectObject.propSequence.GetProperty(frameNumber));
         }
         /// <summary>
         /// Track 0, item 0 addresses the scene property sequence. The sequence panel's selection

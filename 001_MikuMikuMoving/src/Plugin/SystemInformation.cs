@@ -34,9 +34,9 @@ namespace MikuMikuMoving.Plugin
         /// <summary>
         /// Exposed under a different name from the setting it reads, AxisControlPosition.
         /// </summary>
-        public ScreenDock BoneOperationControlDock
+        public MikuMikuPlugin.ScreenDock BoneOperationControlDock
         {
-            get { return Controller.settings.AxisControlPosition; }
+            get { return (MikuMikuPlugin.ScreenDock)Controller.settings.AxisControlPosition; }
         }
         public bool SaveSystemMemory
         {

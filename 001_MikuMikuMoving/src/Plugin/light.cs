@@ -75,7 +75,7 @@ namespace MikuMikuMoving.Plugin
             get
             {
                 // Only the first motion value of the current sequence is exposed.
-                MikuMikuMoving.Plugin.MotionData cmd = this.Controller.RenderPanel.lightlist[this.ID].CurrentSequence.motionvalues[0];
+                MikuMikuMoving.MotionData cmd = this.Controller.RenderPanel.lightlist[this.ID].CurrentSequence.motionvalues[0];
 
                 // The light's colour is stored in the X, Y and Z of the motion's quaternion, so
                 // those three components are read back as the colour vector.
@@ -87,7 +87,7 @@ namespace MikuMikuMoving.Plugin
             {
                 // The colour goes into the quaternion's X, Y and Z with W fixed at 1. This writes
                 // a temporary motion, not a keyframe, so it is not saved in the timeline.
-                this.Controller.RenderPanel.lightlist[this.ID].SetTemporaryMotion(0, 0, new MikuMikuMoving.Plugin.MotionData(CommonAPI.ConvertTo(value.Position),
+                this.Controller.RenderPanel.lightlist[this.ID].SetTemporaryMotion(0, 0, new MikuMikuMoving.MotionData(CommonAPI.ConvertTo(value.Position),
                     new Quaternion(value.Color.X, value.Color.Y, value.Color.Z, 1.0f), Vector3.Zero, 0.0f, 0.0f));
 
                 // Flags the controller that a plugin changed the light, so the new temporary
@@ -118,12 +118,12 @@ namespace MikuMikuMoving.Plugin
         /// </summary>
         public void InsertColumn(long frameposition, MikuMikuPlugin.EditColumnType columnType)
         {
-            this.Controller.InsertColumn(this.Controller.RenderPanel.lightlist[ID], frameposition, columnType);
+            this.Controller.InsertColumn(this.Controller.RenderPanel.lightlist[ID], frameposition, (EditColumnType)columnType);
         }
 
         public void RemoveColumn(long frameposition, MikuMikuPlugin.EditColumnType columnType)
         {
-            this.Controller.RemoveColumn(this.Controller.RenderPanel.lightlist[ID], frameposition, columnType);
+            this.Controller.RemoveColumn(this.Controller.RenderPanel.lightlist[ID], frameposition, (EditColumnType)columnType);
         }
     }
 
@@ -149,9 +149,9 @@ namespace MikuMikuMoving.Plugin
             List<MikuMikuPlugin.LightFrameData> list = new List<MikuMikuPlugin.LightFrameData>();
             // The loop bound comes from CurrentSequence, but each item is read from sequence.
             // These only match when the current sequence is that same sequence.
-            for (int i = 0; i < (this.Controller.RenderPanel.lightlist[LightID].CurrentSequence as MikuMikuMoving.Plugin.LightSequence).motiondata[0][LayerID].Count; i++)
+            for (int i = 0; i < (this.Controller.RenderPanel.lightlist[LightID].CurrentSequence as MikuMikuMoving.LightSequence).motiondata[0][LayerID].Count; i++)
             {
-                list.Add(CommonAPI.ConvertTo((this.Controller.RenderPanel.lightlist[LightID].sequence as MikuMikuMoving.Plugin.LightSequence).motiondata[0][LayerID][i]));
+                list.Add(CommonAPI.ConvertTo((this.Controller.RenderPanel.lightlist[LightID].sequence as MikuMikuMoving.LightSequence).motiondata[0][LayerID][i]));
             }
             return list;
         }
@@ -159,11 +159,11 @@ namespace MikuMikuMoving.Plugin
         public List<MikuMikuPlugin.LightFrameData> GetSelectedKeyFrames()
         {
             List<MikuMikuPlugin.LightFrameData> list = new List<MikuMikuPlugin.LightFrameData>();
-            for (int i = 0; i < (this.Controller.RenderPanel.lightlist[LightID].CurrentSequence as MikuMikuMoving.Plugin.LightSequence).motiondata[0][LayerID].Count; i++)
+            for (int i = 0; i < (this.Controller.RenderPanel.lightlist[LightID].CurrentSequence as MikuMikuMoving.LightSequence).motiondata[0][LayerID].Count; i++)
             {
-                if ((this.Controller.RenderPanel.lightlist[LightID].CurrentSequence as MikuMikuMoving.Plugin.LightSequence).motiondata[0][LayerID][i].Selected)
+                if ((this.Controller.RenderPanel.lightlist[LightID].CurrentSequence as MikuMikuMoving.LightSequence).motiondata[0][LayerID][i].Selected)
                 {
-                    list.Add(CommonAPI.ConvertTo((this.Controller.RenderPanel.lightlist[LightID].CurrentSequence as MikuMikuMoving.Plugin.LightSequence).motiondata[0][LayerID][i]));
+                    list.Add(CommonAPI.ConvertTo((this.Controller.RenderPanel.lightlist[LightID].CurrentSequence as MikuMikuMoving.LightSequence).motiondata[0][LayerID][i]));
                 }
             }
             return list;
@@ -248,7 +248,7 @@ namespace MikuMikuMoving.Plugin
 
         public IEnumerator<MikuMikuPlugin.ILightFrameData> GetEnumerator()
         {
-            for (int i = 0; i < (this.Controller.RenderPanel.lightlist[LightID].CurrentSequence as MikuMikuMoving.Plugin.LightSequence).motiondata[0][LayerID].Count; i++)
+            for (int i = 0; i < (this.Controller.RenderPanel.lightlist[LightID].CurrentSequence as MikuMikuMoving.LightSequence).motiondata[0][LayerID].Count; i++)
             {
                 // Yields wrappers that hold a keyframe index, not a copy. Each one reads the layer
                 // at that index when accessed.
@@ -262,14 +262,14 @@ namespace MikuMikuMoving.Plugin
 
         public int Count
         {
-            get { return (this.Controller.RenderPanel.lightlist[LightID].CurrentSequence as MikuMikuMoving.Plugin.LightSequence).motiondata[0][LayerID].Count; }
+            get { return (this.Controller.RenderPanel.lightlist[LightID].CurrentSequence as MikuMikuMoving.LightSequence).motiondata[0][LayerID].Count; }
         }
 
         public MikuMikuPlugin.ILightFrameData this[int index]
         {
             get
             {
-                if (index >= 0 && index < (this.Controller.RenderPanel.lightlist[LightID].CurrentSequence as MikuMikuMoving.Plugin.LightSequence).motiondata[0][LayerID].Count)
+                if (index >= 0 && index < (this.Controller.RenderPanel.lightlist[LightID].CurrentSequence as MikuMikuMoving.LightSequence).motiondata[0][LayerID].Count)
                 {
                     return new CLightFrameData(this.Controller, this.LightID, this.LayerID, index);
                 }
@@ -297,9 +297,9 @@ namespace MikuMikuMoving.Plugin
 
         public IEnumerator<MikuMikuPlugin.ILightFrameData> GetEnumerator()
         {
-            for (int i = 0; i < (this.Controller.RenderPanel.lightlist[LightID].CurrentSequence as MikuMikuMoving.Plugin.LightSequence).motiondata[0][LayerID].Count; i++)
+            for (int i = 0; i < (this.Controller.RenderPanel.lightlist[LightID].CurrentSequence as MikuMikuMoving.LightSequence).motiondata[0][LayerID].Count; i++)
             {
-                if ((this.Controller.RenderPanel.lightlist[LightID].CurrentSequence as MikuMikuMoving.Plugin.LightSequence).motiondata[0][LayerID][i].Selected)
+                if ((this.Controller.RenderPanel.lightlist[LightID].CurrentSequence as MikuMikuMoving.LightSequence).motiondata[0][LayerID][i].Selected)
                 {
                     yield return new CLightFrameData(this.Controller, LightID, LayerID, i);
                 }

@@ -87,7 +87,7 @@ namespace MikuMikuMoving.Plugin
         {
             get
             {
-                if (SystemController.Language == MMEnums.Language.Japanese)
+                if (SystemController.Language == Language.ja)
                 {
                     return this.Controller.ObjectList[ModelID].modelfile.Materials[MaterialID].Name;
                 }

@@ -143,12 +143,12 @@ namespace MikuMikuMoving.Plugin
         /// </summary>
         public void InsertColumn(long frameposition, MikuMikuPlugin.EditColumnType columnType)
         {
-            this.Controller.InsertColumn(this.Controller.ObjectList[ID], frameposition, columnType);
+            this.Controller.InsertColumn(this.Controller.ObjectList[ID], frameposition, (EditColumnType)columnType);
         }
 
         public void RemoveColumn(long frameposition, MikuMikuPlugin.EditColumnType columnType)
         {
-            this.Controller.RemoveColumn(this.Controller.ObjectList[ID], frameposition, columnType);
+            this.Controller.RemoveColumn(this.Controller.ObjectList[ID], frameposition, (EditColumnType)columnType);
         }
     }
 

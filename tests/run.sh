@@ -1,0 +1,20 @@
+#!/usr/bin/env bash
+# Builds every project of the solution and runs the tests under Mono, inside Xvfb when no display is set.
+set -euo pipefail
+cd "$(dirname "$0")/.."
+dotnet build MikuMikuMoving.slnx -c Release -v q -nologo
+runner="$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48" -name xunit.console.exe | head -1)"
+out=tests/MikuMikuMoving.Tests/bin/Release
+export MONO_IOMAP=all
+cmd=(mono "$runner" "$out/MikuMikuMoving.Tests.dll" -noshadow -parallel none -xml "$out/results.xml")
+if [ -z "${DISPLAY:-}" ]; then cmd=(xvfb-run -a -s "-screen 0 1600x1000x24" "${cmd[@]}"); fi
+set +e; "${cmd[@]}"; rc=$?; set -e
+python3 - "$out/results.xml" <<'PY'
+import sys, xml.etree.ElementTree as ET
+try: r = ET.parse(sys.argv[1]).getroot()
+except Exception: print("0 passed, 1 failed"); sys.exit(0)
+p = sum(int(a.get("passed", 0)) for a in r.iter("assembly")); f = sum(int(a.get("failed", 0)) + int(a.get("errors", 0)) for a in r.iter("assembly"))
+s = sum(int(a.get("skipped", 0)) for a in r.iter("assembly"))
+print(f"{p} passed, {f} failed" + (f", {s} skipped" if s else ""))
+PY
+exit $rc
