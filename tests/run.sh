@@ -2,11 +2,17 @@
 # Builds every project of the solution and runs the tests under Mono, inside Xvfb when no display is set.
 set -euo pipefail
 cd "$(dirname "$0")/.."
-dotnet build MikuMikuMoving.slnx -c Release -v q -nologo
-runner="$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48" -name xunit.console.exe | head -1)"
-out=tests/MikuMikuMoving.Tests/bin/Release
+# ART=<folder> builds into that artifacts folder instead (several builds side by side); extra arguments go to the runner.
+if [ -n "${ART:-}" ]; then
+  dotnet build MikuMikuMoving.slnx -c Release -v q -nologo -clp:ErrorsOnly --artifacts-path "$ART"
+  out="$ART/bin/MikuMikuMoving.Tests/release"
+else
+  dotnet build MikuMikuMoving.slnx -c Release -v q -nologo -clp:ErrorsOnly
+  out=tests/MikuMikuMoving.Tests/bin/Release
+fi
+runner="$out/xunit.console.exe"
 export MONO_IOMAP=all
-cmd=(mono "$runner" "$out/MikuMikuMoving.Tests.dll" -noshadow -parallel none -xml "$out/results.xml")
+cmd=(mono "$runner" "$out/MikuMikuMoving.Tests.dll" -noshadow -noappdomain -parallel none -xml "$out/results.xml" "$@")
 if [ -z "${DISPLAY:-}" ]; then cmd=(xvfb-run -a -s "-screen 0 1600x1000x24" "${cmd[@]}"); fi
 set +e; "${cmd[@]}"; rc=$?; set -e
 python3 - "$out/results.xml" <<'PY'

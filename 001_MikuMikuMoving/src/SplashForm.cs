@@ -236,6 +236,8 @@ namespace MikuMikuMoving
 
         static void Application_Idle(object sender, EventArgs e)
         {
+            // Mono raises Application.Idle for every thread's loop; only the caller's thread counts.
+            if (Thread.CurrentThread == _thread) return;
             lock (syncObject)
             {
                 try

@@ -514,7 +514,7 @@ namespace MikuMikuMoving
             {
                 // Families with no Regular style are left out of the font list and of the
                 // drop-down.
-                if (f.IsStyleAvailable(System.Drawing.FontStyle.Regular))
+                if (f.IsStyleAvailable(System.Drawing.FontStyle.Regular) && !fontFamilyDic.ContainsKey(f.Name))
                 {
                     var fontdata = new FontData();
                     fontdata.Family = f;
@@ -524,8 +524,7 @@ namespace MikuMikuMoving
                     fontdata.Underline = f.IsStyleAvailable(System.Drawing.FontStyle.Underline);
 
                     fontlist.Add(fontdata);
-                    // Dictionary.Add throws on a duplicate key, so this relies on installed family
-                    // names being unique.
+                    // Mono may list a family name more than once; only the first is kept.
                     fontFamilyDic.Add(f.Name, f);
                     fontDropDownList.Properties.Items.Add(f.Name);
                 }

@@ -35,6 +35,7 @@ namespace DevExpress.XtraEditors
 	public class BaseControl : Control
 	{
 		string toolTip = ""; bool showToolTips = true;
+		public BaseControl() { SetStyle(ControlStyles.SupportsTransparentBackColor, true); }
 		public string ToolTip { get => toolTip; set { toolTip = value ?? ""; UpdateToolTip(); } }
 		public bool ShowToolTips { get => showToolTips; set { showToolTips = value; UpdateToolTip(); } }
 		public SuperToolTip SuperTip { get; set; }

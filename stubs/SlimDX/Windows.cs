@@ -22,9 +22,10 @@ namespace SlimDX.Windows
 		public static void Run(Form form, MainLoop mainLoop)
 		{
 			bool running = false;
+			System.Threading.Thread owner = System.Threading.Thread.CurrentThread;
 			void Step()
 			{
-				if (running || form.IsDisposed) return;
+				if (running || form.IsDisposed || System.Threading.Thread.CurrentThread != owner) return;
 				running = true;
 				try { do mainLoop(); while (!form.IsDisposed && QueueEmpty()); }
 				finally { running = false; }

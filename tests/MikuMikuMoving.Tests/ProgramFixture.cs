@@ -1,0 +1,91 @@
+using System;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace MikuMikuMoving.Tests
+{
+    /// <summary>
+    /// Starts the program as Program.Main does (Game creates SystemController and TopForm and runs the frame loop)
+    /// on its own UI thread, once for all tests of the collection, and closes it at the end.
+    /// </summary>
+    public sealed class ProgramFixture : IDisposable
+    {
+        readonly Thread ui;
+        readonly ManualResetEventSlim shown = new ManualResetEventSlim();
+        Exception startError;
+        internal Game Game;
+        internal SystemController Controller => Game.Controller;
+        internal TopForm Window => Game.Window;
+        public int Frames;
+
+        public ProgramFixture()
+        {
+            ui = new Thread(() =>
+            {
+                try
+                {
+                    Game = new Game();
+                    Window.Shown += (s, e) => shown.Set();
+                    Application.Idle += (s, e) => Frames++;
+                    Game.Run();
+                }
+                catch (Exception ex) { startError = ex; shown.Set(); }
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            ui.Start();
+            if (!shown.Wait(TimeSpan.FromMinutes(2))) throw new TimeoutException("the main window did not open");
+            if (startError != null) throw new InvalidOperationException("start failed", startError);
+        }
+
+        /// <summary>Runs f on the program's UI thread, as a click or key handler would run.</summary>
+        public T Ui<T>(Func<T> f) => (T)Window.Invoke(f);
+        public void Ui(Action a) => Window.Invoke(a);
+
+        /// <summary>
+        /// Runs open on the UI thread as a click would, waits for a visible modal form that matches (by type name, e.g.
+        /// "MessageBoxForm" or "RenameNormalDialog"), runs answer on it on the UI thread, and waits until open returns.
+        /// </summary>
+        public void WithDialog(Action open, string formTypeName, Action<Form> answer)
+        {
+            var done = new ManualResetEventSlim();
+            Exception error = null;
+            Window.BeginInvoke(new Action(() => { try { open(); } catch (Exception ex) { error = ex; } finally { done.Set(); } }));
+            for (int i = 0; i < 1000 && !done.IsSet; i++)
+            {
+                Form f = Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && x.GetType().Name == formTypeName));
+                if (f != null) { Ui(() => answer(f)); break; }
+                Thread.Sleep(20);
+            }
+            if (!done.Wait(TimeSpan.FromSeconds(60))) throw new TimeoutException(formTypeName + " did not close");
+            if (error != null) throw new InvalidOperationException("the action failed", error);
+        }
+
+        /// <summary>Back to an empty project, as File > New does once the user has confirmed.</summary>
+        public void NewProject() => Ui(() => Controller.NewFile(null));
+
+        /// <summary>Lets the frame loop run until n more idle passes have gone by.</summary>
+        public void WaitFrames(int n)
+        {
+            int end = Frames + n;
+            for (int i = 0; i < 500 && Frames < end; i++) Thread.Sleep(10);
+        }
+
+        public void Dispose()
+        {
+            if (Game != null && ui.IsAlive)
+            {
+                // Closing asks whether to save the project first; the answer is No, as a user ending a test run.
+                try { WithDialog(() => Window.Close(), "MessageBoxForm", f => f.DialogResult = DialogResult.No); }
+                catch (InvalidOperationException) { } // the window is gone once the answer closed it
+
+                ui.Join(TimeSpan.FromMinutes(1));
+            }
+        }
+    }
+
+    [CollectionDefinition("program")]
+    public class ProgramCollection : ICollectionFixture<ProgramFixture> { }
+}

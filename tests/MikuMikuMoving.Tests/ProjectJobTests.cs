@@ -1,0 +1,190 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+using Xunit;
+
+namespace MikuMikuMoving.Tests
+{
+    [Collection("program")]
+    public class ProjectJobTests
+    {
+        readonly ProgramFixture p;
+        public ProjectJobTests(ProgramFixture p) { this.p = p; }
+
+        const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        static readonly string ExeDir = AppDomain.CurrentDomain.BaseDirectory;
+        static FieldInfo Field(Type t, string name) => t.GetField(name, All) ?? Field(t.BaseType, name);
+        static T F<T>(object o, string name) => (T)Field(o.GetType(), name).GetValue(o);
+        static object Call(object o, string name, params object[] a) => o.GetType().GetMethod(name, All).Invoke(o, a);
+        static Action<Form> Answer(DialogResult r) => f => f.DialogResult = r;
+
+        // The program is started from its own folder, where it looks for Backup\ and _recovery.mpj.
+        static void InExeFolder(Action a)
+        {
+            string old = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = ExeDir;
+            try { a(); } finally { Environment.CurrentDirectory = old; }
+        }
+
+        /// <summary>Answers Mono's file dialog as a user would: types the path and presses Open/Save.</summary>
+        void FileDialog(Action open, string path) => p.WithDialog(open, "DialogForm", f =>
+        {
+            object d = F<object>(f, "owner");
+            F<ComboBox>(d, "fileNameComboBox").Text = path;
+            F<Button>(d, "openSaveButton").PerformClick();
+        });
+
+        /// <summary>A model with the test motion (TestData.Pmx + Vmd), as the user opens them.</summary>
+        Character Scene(string dir)
+        {
+            p.NewProject();
+            Character c = null;
+            p.WithDialog(() => c = (Character)p.Controller.OpenModelFile(p.Window, TestData.Pmx(dir)), "ModelInfoDialog", Answer(DialogResult.OK));
+            p.Ui(() => p.Controller.ImportVmdFile(TestData.Vmd(dir), null));
+            return c;
+        }
+
+        /// <summary>The models of the scene with their files and every key frame (bone frames with height, morph frames with weight).</summary>
+        string Dump() => p.Ui(() => string.Join("\n", p.Controller.ObjectList.Values.OfType<Character>().Select(c =>
+        {
+            var s = (MotionSequence)c.CurrentSequence;
+            return c.modelfile.FileName + ": " + string.Join(" ", s.motiondata.Select((b, i) => c.Bones[i].Name + string.Join(",", b[0].Select(k => k.frameNumber + "@" + k.position.Y)))) +
+                " " + string.Join(" ", s.morphdata.Select(m => string.Join(",", m.Select(k => k.frameNumber + "@" + k.weight))));
+        })));
+
+        [Fact]
+        public void J01_NewProjectAsksFirstThenClearsTheScene()
+        {
+            Scene(TestData.NewFolder());
+            var item = F<BarItem>(p.Window, "newBackstageViewButtonItem");
+            p.WithDialog(() => item.PerformClick(), "MessageBoxForm", Answer(DialogResult.Cancel));
+            Assert.Single(p.Ui(() => p.Controller.ObjectList.Values.OfType<Character>()));
+            p.WithDialog(() => item.PerformClick(), "MessageBoxForm", Answer(DialogResult.OK));
+            p.Ui(() =>
+            {
+                Assert.Empty(p.Controller.ObjectList.Values.OfType<Character>());
+                Assert.Null(p.Controller.ActiveObject);
+                Assert.True(p.Controller.settings.NewProject);
+            });
+        }
+
+        [Fact]
+        public void J02_J04_SaveAsThenOpenGivesTheSameScene()
+        {
+            string dir = TestData.NewFolder(), file = Path.Combine(TestData.NewFolder(), "scene.mpj");
+            Scene(dir);
+            string before = Dump();
+            FileDialog(() => F<BarItem>(p.Window, "saveBarButtonItem").PerformClick(), file);
+            p.Ui(() =>
+            {
+                Assert.Equal(file, p.Controller.settings.SavedFileName);
+                Assert.False(p.Controller.Changed);
+                Assert.Equal(Path.GetDirectoryName(file), p.Controller.settings.RecentProjectFolders.Last());
+            });
+            p.NewProject();
+            Assert.Equal("", Dump());
+            // The Open page's button opens an OpenFileDialog; the recent-folder entry starts it in the saved folder.
+            FileDialog(() => p.Controller.Load(p.Window), file);
+            Assert.Equal(before, Dump());
+            Assert.Contains(Path.Combine(dir, "model.pmx"), before);
+            Assert.Contains("頭0@0,10@1", before);
+            Assert.False(p.Ui(() => p.Controller.Changed));
+        }
+
+        [Fact]
+        public void J03_SaveWritesTheOpenProjectWithoutAsking()
+        {
+            string dir = TestData.NewFolder(), file = Path.Combine(dir, "scene.mpj");
+            Character c = Scene(dir);
+            p.Ui(() => SaveFile.Save(file, p.Controller));
+            p.Ui(() => p.Controller.LoadProjectFile(file));
+            c = p.Ui(() => p.Controller.ObjectList.Values.OfType<Character>().Single());
+            p.Ui(() => { p.Controller.ActiveObject = c; p.Controller.ImportVmdFile(TestData.Vmd(dir), null); });
+            Assert.True(p.Ui(() => p.Controller.Changed));
+            string edited = Dump();
+            p.Ui(() => F<BarItem>(p.Window, "saveBarButtonItem").PerformClick());
+            Assert.False(p.Ui(() => p.Controller.Changed));
+            p.NewProject();
+            p.Ui(() => p.Controller.LoadProjectFile(file));
+            Assert.Equal(edited, Dump());
+        }
+
+        [Fact]
+        public void J05_J06_BackupTimerWritesBackupThatOpensAsNewProject()
+        {
+            string backup = Path.Combine(ExeDir, "Backup");
+            if (Directory.Exists(backup)) Directory.Delete(backup, true);
+            Scene(TestData.NewFolder());
+            string before = Dump();
+            Settings s = p.Ui(() => p.Controller.settings);
+            var ended = new ManualResetEventSlim();
+            EventHandler end = (o, e) => ended.Set();
+            p.Controller.EndAutoSave += end;
+            try
+            {
+                p.Ui(() =>
+                {
+                    s.AutoBackup = true;
+                    p.Controller.UpdateSettings(s, false);
+                    F<System.Windows.Forms.Timer>(p.Controller, "autoSaveTimer").Interval = 100;
+                });
+                Assert.True(ended.Wait(TimeSpan.FromSeconds(20)));
+            }
+            finally
+            {
+                p.Controller.EndAutoSave -= end;
+                p.Ui(() => p.Controller.UpdateSettings(s, false));
+            }
+            Assert.True(File.Exists(Path.Combine(backup, "backup00.mpj")));
+            p.NewProject();
+            InExeFolder(() => p.Ui(() => F<DevExpress.XtraBars.Ribbon.RibbonControl>(p.Window, "mainRibbon").ShowApplicationButtonContentControl()));
+            p.Ui(() =>
+            {
+                var grid = F<Control>(p.Window, "mainGridControl").Controls.OfType<DataGridView>().Single();
+                grid.ClearSelection();
+                grid.Rows[0].Selected = true;
+                F<Button>(p.Window, "openBackupFileButton").PerformClick();
+            });
+            Assert.Equal(before, Dump());
+            Assert.True(p.Ui(() => p.Controller.Changed && p.Controller.settings.NewProject));
+        }
+
+        [Fact]
+        public void J06_AutoSaveFillsFreeSlotsThenReusesTheOldest()
+        {
+            string backup = Path.Combine(ExeDir, "Backup");
+            if (Directory.Exists(backup)) Directory.Delete(backup, true);
+            p.NewProject();
+            Func<int, string> slot = i => Path.Combine(backup, "backup0" + i + ".mpj");
+            for (int i = 0; i < 3; i++)
+            {
+                p.Ui(() => p.Controller.AutoSave());
+                File.SetLastWriteTime(slot(i), DateTime.Now.AddHours(-3 + i));
+            }
+            Assert.Equal(3, Directory.GetFiles(backup).Length);
+            File.SetLastWriteTime(slot(0), DateTime.Now.AddHours(-1));
+            p.Ui(() => p.Controller.AutoSave());
+            Assert.True(File.GetLastWriteTime(slot(1)) > DateTime.Now.AddMinutes(-1));
+            Assert.Equal(3, Directory.GetFiles(backup).Length);
+        }
+
+        [Fact]
+        public void J07_AbortInErrorDialogSavesRecoveryOfferedAtNextStart()
+        {
+            string recovery = Path.Combine(ExeDir, "_recovery.mpj");
+            Scene(TestData.NewFolder());
+            string before = Dump();
+            p.WithDialog(() => cylelorError.ShowErrorMessage(p.Window, new InvalidOperationException("test")), "cylelorError", Answer(DialogResult.Abort));
+            Assert.True(File.Exists(recovery));
+            p.NewProject();
+            InExeFolder(() => p.WithDialog(() => p.Controller.CheckExistRecoveryProject(p.Window), "MessageBoxForm", Answer(DialogResult.Yes)));
+            Assert.Equal(before, Dump());
+            Assert.False(File.Exists(recovery));
+        }
+    }
+}
