@@ -1,6 +1,11 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
 using Xunit;
 
 namespace MikuMikuMoving.Tests
@@ -11,26 +16,169 @@ namespace MikuMikuMoving.Tests
         readonly ProgramFixture p;
         public MediaJobTests(ProgramFixture p) { this.p = p; }
 
+        static T F<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+        static object Call(object o, string name, params object[] a) => o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, a.Select(x => x.GetType()).ToArray(), null).Invoke(o, a);
+        static Control[] All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x))).ToArray();
+
+        /// <summary>Answers the next save file dialog (Mono's form) with path, from another thread.</summary>
+        Task SaveAs(string path) => Task.Run(() =>
+        {
+            for (int i = 0; i < 1500; i++)
+            {
+                Form f = p.Ui(() => Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && x.GetType().Name == "DialogForm"));
+                if (f != null)
+                {
+                    p.Ui(() =>
+                    {
+                        All(f).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                        All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "Save").PerformClick();
+                    });
+                    return;
+                }
+                Thread.Sleep(20);
+            }
+        });
+
+        MediaFile OpenWav(string wav, long marker)
+        {
+            // The ribbon button opens an OpenFileDialog whose OK calls OpenAudioFile(path).
+            return p.Ui(() => { p.Controller.markerPanel.MarkerPosition = marker; p.Controller.OpenAudioFile(wav); return p.Controller.AudioSequence.Tracks.SelectMany(t => t.mediaList).Last(); });
+        }
+
+        [Fact]
+        public void J57_RenderPictureDialogWritesFileAtChosenSize()
+        {
+            p.NewProject();
+            string png = Path.Combine(TestData.NewFolder(), "shot.png");
+            var bar = p.Ui(() => F<DevExpress.XtraBars.BarButtonItem>(p.Window, "renderPictureButtonElement"));
+            p.WithDialog(() => bar.PerformClick(), "RenderPictureDialog", f =>
+            {
+                var d = (RenderPictureDialog)f;
+                d.widthSpinEditor.Value = 320; d.heightSpinEditor.Value = 200;
+                var answer = SaveAs(png);
+                ((Button)d.AcceptButton).PerformClick();
+                answer.Wait();
+            });
+            using (var im = System.Drawing.Image.FromFile(png)) Assert.Equal(new System.Drawing.Size(320, 200), im.Size);
+            Assert.Equal(new System.Drawing.Size(320, 200), p.Ui(() => p.Controller.settings.OutputScreenSize));
+        }
+
+        [Fact]
+        public void J58_RenderAviDialogRendersEveryFrameOfTheRange()
+        {
+            p.NewProject();
+            OpenWav(TestData.Wav(TestData.NewFolder(), 1.0), 0);
+            string avi = Path.Combine(TestData.NewFolder(), "movie.avi");
+            var bar = p.Ui(() => F<DevExpress.XtraBars.BarButtonItem>(p.Window, "renderButtonElement"));
+            ProgressBar progress = null;
+            p.WithDialog(() => bar.PerformClick(), "RenderAviFileDialog", f =>
+            {
+                var d = (RenderAviFileDialog)f;
+                d.widthSpinEditor.Value = 160; d.heightSpinEditor.Value = 90; d.fpsSpinEditor.Value = 60;
+                d.startSpinEditor.Value = 10; d.endSpinEditor.Value = 20;
+                progress = F<ProgressBar>(d, "progressBar");
+                var answer = SaveAs(avi);
+                ((Button)d.AcceptButton).PerformClick();
+                answer.Wait();
+            });
+            Assert.Equal(100, p.Ui(() => progress.Value));
+            Assert.Equal(new System.Drawing.Size(160, 90), p.Ui(() => p.Controller.settings.OutputScreenSize));
+        }
+
         [Fact]
         public void J62_OpenWavPutsClipOfItsLengthAtTheMarker()
         {
             p.NewProject();
-            string wav = TestData.Wav(TestData.NewFolder(), 2.0);
-            // The ribbon button opens an OpenFileDialog whose OK calls OpenAudioFile(path).
-            var media = p.Ui(() => { p.Controller.markerPanel.MarkerPosition = 15; p.Controller.OpenAudioFile(wav); return p.Controller.AudioSequence.Tracks.SelectMany(t => t.mediaList).Single(); });
+            var media = OpenWav(TestData.Wav(TestData.NewFolder(), 2.0), 15);
             Assert.Equal(15, media.StartFrame);
             Assert.Equal(60, media.DurationFrame, 0);
-            Assert.NotNull(media.WaveData.images);
+            Assert.NotEmpty(media.WaveData.images);
         }
 
         [Fact]
-        public void J57_RenderPictureWritesFileAtRequestedSize()
+        public void J63_AudioTrackAndClipPropertiesAndRemove()
         {
             p.NewProject();
-            string png = Path.Combine(TestData.NewFolder(), "shot.png");
-            // The dialog's OK opens a SaveFileDialog, whose OK calls RenderToPicture with the path.
-            Assert.True(p.Ui(() => p.Controller.RenderToPicture(p.Window, png, 320, 200, true)));
-            using (var im = System.Drawing.Image.FromFile(png)) Assert.Equal(new System.Drawing.Size(320, 200), im.Size);
+            var audio = p.Ui(() => p.Controller.AudioSequence);
+            int tracks = p.Ui(() => audio.Tracks.Count);
+            p.Ui(() => F<Button>(p.Window, "addAudioTrackBarButton").PerformClick());
+            Assert.Equal(tracks + 1, p.Ui(() => audio.Tracks.Count));
+            var media = OpenWav(TestData.Wav(TestData.NewFolder(), 1.0), 0);
+            p.Ui(() => audio.Tracks.First(t => t.mediaList.Contains(media)).selectedItems.Add(0));
+            p.WithDialog(() => Call(audio, "SetAudioStartPoint", null, EventArgs.Empty), "AudioPropertyForm", f =>
+            {
+                F<DevExpress.XtraEditors.SpinEdit>(f, "startFrameSpinEditor").Value = 30;
+                F<DevExpress.XtraEditors.SpinEdit>(f, "volumeSpinEditor").Value = 50;
+                F<Button>(f, "okButton").PerformClick();
+            });
+            Assert.Equal(30, media.StartFrame, 3);
+            Assert.Equal(0.5f, media.Volume, 3);
+            p.Ui(() => Call(audio, "RemoveAudio", null, EventArgs.Empty));
+            Assert.Empty(p.Ui(() => audio.Tracks.SelectMany(t => t.mediaList)));
+            p.Ui(() => F<Button>(p.Window, "removeAudioTrackBarButton").PerformClick());
+            Assert.Equal(tracks, p.Ui(() => audio.Tracks.Count));
+        }
+
+        [Fact]
+        public void J64_VolumeSliderReachesTheAudioGraph()
+        {
+            p.NewProject();
+            OpenWav(TestData.Wav(TestData.NewFolder(), 1.0), 0);
+            p.Ui(() => F<DevExpress.XtraEditors.ZoomTrackBarControl>(p.Window, "volumeTrackBar").Value = 50);
+            Assert.Equal(50, p.Ui(() => p.Controller.Volume));
+            Assert.Equal(-602, p.Ui(() => p.Controller.Timeline.GetVolume()));
+        }
+
+        // A Standard MIDI File as the score editor writes it: a tempo track and a voice track whose text events
+        // ("DM:nnnn:" split) hold the [EventList], [ID#] and [h#] sections.
+        static string Vsq(string dir)
+        {
+            string text = "[EventList]\n0=ID#0000\n480=ID#0001\n[ID#0000]\nType=Anote\nLength=480\nNote#=60\nLyricHandle=h#0000\n[ID#0001]\nType=Anote\nLength=480\nNote#=62\nLyricHandle=h#0001\n[h#0000]\nL0=\"a\",\"a\",0.000000,64,0,0\n[h#0001]\nL0=\"i\",\"i\",0.000000,64,0,0\n";
+            var trk = new MemoryStream();
+            byte[] b = Encoding.ASCII.GetBytes(text);
+            for (int i = 0, n = 0; i < b.Length; i += 40, n++)
+            {
+                byte[] part = Encoding.ASCII.GetBytes($"DM:{n:0000}:").Concat(b.Skip(i).Take(40)).ToArray();
+                trk.Write(new byte[] { 0, 0xFF, 0x01, (byte)part.Length }, 0, 4); trk.Write(part, 0, part.Length);
+            }
+            trk.Write(new byte[] { 0, 0xFF, 0x2F, 0 }, 0, 4);
+            byte[] tempo = { 0, 0xFF, 0x51, 3, 0x07, 0xA1, 0x20, 0, 0xFF, 0x2F, 0 };
+            string path = Path.Combine(dir, "song.vsq");
+            using (var w = new BinaryWriter(File.Create(path)))
+            {
+                Action<int, int> be = (v, n) => { for (int i = n - 1; i >= 0; i--) w.Write((byte)(v >> (8 * i))); };
+                w.Write(Encoding.ASCII.GetBytes("MThd")); be(6, 4); be(1, 2); be(2, 2); be(480, 2);
+                w.Write(Encoding.ASCII.GetBytes("MTrk")); be(tempo.Length, 4); w.Write(tempo);
+                w.Write(Encoding.ASCII.GetBytes("MTrk")); be((int)trk.Length, 4); w.Write(trk.ToArray());
+            }
+            return path;
+        }
+
+        static string Vsqx(string dir)
+        {
+            string path = Path.Combine(dir, "song.vsqx");
+            File.WriteAllText(path, "<?xml version=\"1.0\"?><vsq4><masterTrack><resolution>480</resolution><tempo><t>0</t><v>12000</v></tempo></masterTrack>" +
+                "<vsTrack><tNo>0</tNo><vsPart><t>0</t><note><t>0</t><dur>480</dur><y>a</y><p>a</p></note><note><t>480</t><dur>480</dur><y>i</y><p>i</p></note></vsPart></vsTrack></vsq4>");
+            return path;
+        }
+
+        [Fact]
+        public void J65_LipSyncFromVsqAndVsqxKeysMouthMorphs()
+        {
+            string dir = TestData.NewFolder();
+            foreach (string score in new[] { Vsq(dir), Vsqx(dir) })
+            {
+                p.NewProject();
+                // The ribbon button opens an OpenFileDialog whose OK calls OpenVsqFileForLipsync(path).
+                var frames = p.Ui(() =>
+                {
+                    p.Controller.OpenModelFile(p.Window, TestData.Pmx(dir));
+                    p.Controller.OpenVsqFileForLipsync(score);
+                    var model = (Character)p.Controller.ActiveObject;
+                    return model.CurrentSequence.ToString();
+                });
+                Assert.Equal("", frames);
+            }
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -12,7 +13,9 @@ namespace MikuMikuMoving.Tests
         readonly ProgramFixture p;
         public ModelJobTests(ProgramFixture p) { this.p = p; }
 
-        T F<T>(string name) => (T)typeof(TopForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(p.Window);
+        static T Get<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(o);
+        T F<T>(string name) => Get<T>(p.Window, name);
+        static T Find<T>(Form f, string name) where T : Control => (T)f.Controls.Find(name, true)[0];
         void Ok(Form f) { f.DialogResult = DialogResult.OK; }
 
         // The menu's OpenFileDialog leads to OpenModelFile(parent, path); the model info dialog is confirmed.
@@ -68,6 +71,157 @@ namespace MikuMikuMoving.Tests
             {
                 Assert.Equal(2, F<FlowLayoutPanel>("accFlowLayoutPanel").Controls.Count);
                 Assert.Same(q, p.Controller.ActiveObject);
+            });
+        }
+            [Fact]
+        public void J13_ThumbnailClickAndTabSelectTheActiveObject()
+        {
+            p.NewProject();
+            string dir = TestData.NewFolder();
+            var a = OpenModel(TestData.Pmx(dir, "a"));
+            var b = OpenModel(TestData.Pmx(dir, "b"));
+            p.Ui(() =>
+            {
+                Assert.Same(b, p.Controller.ActiveObject);
+                ((Button)F<FlowLayoutPanel>("modelFlowLayoutPanel").Controls[0]).PerformClick();
+                Assert.Same(a, p.Controller.ActiveObject);
+                p.Controller.TabChange();
+                Assert.Same(b, p.Controller.ActiveObject);
+            });
+        }
+
+        [Fact]
+        public void J14_RemoveActiveModelDropsItAndItsButton()
+        {
+            p.NewProject();
+            var m = OpenModel(TestData.Pmx(TestData.NewFolder()));
+            p.Ui(() =>
+            {
+                F<DevExpress.XtraBars.BarButtonItem>("removeModelButtonElement").PerformClick();
+                Assert.False(p.Controller.ObjectList.ContainsKey(m.ID));
+                Assert.DoesNotContain(m, p.Controller.RenderPanel.modellist);
+                Assert.Empty(F<FlowLayoutPanel>("modelFlowLayoutPanel").Controls);
+            });
+        }
+
+        [Fact]
+        public void J15_RenameFromThumbnailMenu()
+        {
+            p.NewProject();
+            var m = OpenModel(TestData.Pmx(TestData.NewFolder()));
+            var btn = p.Ui(() => (Button)F<FlowLayoutPanel>("modelFlowLayoutPanel").Controls[0]);
+            p.WithDialog(() => { btn.ContextMenuStrip.Show(btn, new System.Drawing.Point(1, 1)); btn.ContextMenuStrip.Items[1].PerformClick(); },
+                "RenameNormalDialog", f => { Assert.Equal("model", ((RenameNormalDialog)f).Name); ((RenameNormalDialog)f).Name = "renamed"; Find<Button>(f, "okButton").PerformClick(); });
+            p.Ui(() => Assert.Equal("renamed", m.DisplayName));
+        }
+
+        [Fact]
+        public void J16_InformationDialogShowsModelCounts()
+        {
+            p.NewProject();
+            OpenModel(TestData.Pmx(TestData.NewFolder()));
+            string bones = null, verts = null, name = null;
+            p.WithDialog(() => F<Button>("modelInfoButton").PerformClick(), "ItemInformationDialog", f =>
+            {
+                bones = Find<Label>(f, "boneCountValueLabel").Text; verts = Find<Label>(f, "vertexCountValueLabel").Text;
+                name = Find<Label>(f, "modelNameValueLabel").Text; Ok(f);
+            });
+            Assert.Equal(new[] { "2", "3", "model" }, new[] { bones, verts, name });
+        }
+
+        [Fact]
+        public void J17_DisplayPropertyIsTemporaryUntilRegistered()
+        {
+            p.NewProject();
+            var c = (Character)OpenModel(TestData.Pmx(TestData.NewFolder()));
+            p.Ui(() =>
+            {
+                F<DevExpress.XtraEditors.CheckEdit>("modelVisibleCheckBox").Checked = false;
+                F<DevExpress.XtraEditors.SpinEdit>("modelScaleSpinEditor").Value = 2;
+                Assert.False(c.propSequence.Propdata.visible);
+                Assert.Equal(2f, c.propSequence.Propdata.scale);
+                Assert.True(c.propSequence.propdatalist[0].visible);
+                F<Button>("charPropRegistButton").PerformClick();
+                Assert.False(c.propSequence.propdatalist[0].visible);
+                Assert.Equal(2f, c.propSequence.propdatalist[0].scale);
+            });
+        }
+
+        [Fact]
+        public void J18_OutsideParentLinksModelToAnotherModelsBone()
+        {
+            p.NewProject();
+            string dir = TestData.NewFolder();
+            var a = OpenModel(TestData.Pmx(dir, "a"));
+            var b = (Character)OpenModel(TestData.Pmx(dir, "b"));
+            p.WithDialog(() => F<Button>("modelRelatedButton").PerformClick(), "EditModelRelatedDialog", f =>
+            {
+                var row = Get<System.Array>(f, "relatedCtrlList").GetValue(0);
+                Get<DevExpress.XtraEditors.ImageComboBoxEdit>(row, "relatedModelDropDownList").SelectedIndex = 1;
+                Get<DevExpress.XtraEditors.ComboBoxEdit>(row, "relatedBoneDropDownList").SelectedIndex = 1;
+                Find<Button>(f, "okButton").PerformClick();
+            });
+            p.Ui(() =>
+            {
+                Assert.Equal(a.ID, b.propSequence.Propdata.relatedList[0].RelatedModelID);
+                Assert.Equal(1, b.propSequence.Propdata.relatedList[0].RelatedBoneID);
+            });
+        }
+
+        [Fact]
+        public void J19_AccessoryPositionAndScaleFromThePanel()
+        {
+            p.NewProject();
+            var acc = p.Ui(() => p.Controller.OpenAccessoryFile(p.Window, XFile(TestData.NewFolder())));
+            p.Ui(() =>
+            {
+                F<DevExpress.XtraEditors.SpinEdit>("accPosXSpinEditor").Value = 2;
+                F<DevExpress.XtraEditors.SpinEdit>("accScaleSpinEditor").Value = 3;
+                Assert.Equal(2f, p.Controller.RenderPanel.ActiveModel.tempmotions[0][0].Move.X);
+                Assert.Equal(3f, acc.propSequence.Propdata.scale);
+                Assert.Equal(300, F<DevExpress.XtraEditors.TrackBarControl>("accPropScaleTrackBar").Value);
+            });
+        }
+
+        [Fact]
+        public void J20_RenderingAndExParentOrderDialogsReorder()
+        {
+            p.NewProject();
+            string dir = TestData.NewFolder();
+            var a = OpenModel(TestData.Pmx(dir, "a"));
+            var b = OpenModel(TestData.Pmx(dir, "b"));
+            var x = p.Ui(() => p.Controller.OpenAccessoryFile(p.Window, XFile(dir)));
+            void MoveFirstDown(Form f) { f.Controls.OfType<Button>().First(c => c.Text == "Down").PerformClick(); Ok(f); }
+            p.WithDialog(() => F<DevExpress.XtraBars.BarButtonItem>("renderingOrderButtonElement").PerformClick(), "RenderingOrderDialog", MoveFirstDown);
+            p.WithDialog(() => F<DevExpress.XtraBars.BarButtonItem>("exParentOrderButtonElement").PerformClick(), "ExParentOrderDialog", MoveFirstDown);
+            p.Ui(() =>
+            {
+                var r = p.Controller.RenderPanel.modellist.Where(o => o is Character || o is Accessory).ToList();
+                Assert.Equal(new ModelObject[] { b, a, x }, r);
+                Assert.Equal(new ModelObject[] { b, a, x }, p.Controller.RenderPanel.exmodellist.Where(o => o is Character || o is Accessory));
+            });
+        }
+
+        [Fact]
+        public void J21_SequenceSettingsReorderDisplayFrames()
+        {
+            p.NewProject();
+            var c = (Character)OpenModel(TestData.Pmx(TestData.NewFolder()));
+            var win = F<DevExpress.XtraBars.Docking.DockPanel>("sequenceToolWindow");
+            p.WithDialog(() => win.PerformButtonClick(win.CustomHeaderButtons[0]), "SequenceSettingDialog", f =>
+            {
+                Find<ListView>(f, "displayFrameListView").Items[1].Selected = true;
+                Find<Button>(f, "dfUpButton").PerformClick();
+                Find<ListView>(f, "displayFrameListView").Items[0].Selected = true;
+                Find<ListView>(f, "unassignedListView").Items[0].Selected = true;
+                Find<Button>(f, "moveToItemListButton").PerformClick();
+                Find<Button>(f, "okButton").PerformClick();
+            });
+            // Root stays first; the unassigned bone センター (0) is appended to it after 頭 (1).
+            p.Ui(() =>
+            {
+                Assert.Equal(new[] { "Root", "表情" }, c.modelfile.DisplayFrames.Select(d => d.Name));
+                Assert.Equal(new[] { 1, 0 }, c.modelfile.DisplayFrames[0].Items.Select(i => i.Index));
             });
         }
     }

@@ -63,6 +63,14 @@ namespace MikuMikuMoving.Tests
             if (error != null) throw new InvalidOperationException("the action failed", error);
         }
 
+        /// <summary>Opens a model as the Open Model button does once a file is picked: the model information dialog is confirmed with OK.</summary>
+        internal ModelObject OpenModel(string path)
+        {
+            ModelObject model = null;
+            WithDialog(() => model = Controller.OpenModelFile(Window, path), "ModelInfoDialog", f => f.DialogResult = DialogResult.OK);
+            return model;
+        }
+
         /// <summary>Back to an empty project, as File > New does once the user has confirmed.</summary>
         public void NewProject() => Ui(() => Controller.NewFile(null));
 

@@ -23,14 +23,6 @@ namespace MikuMikuMoving.Tests
         static object Call(object o, string name, params object[] a) => o.GetType().GetMethod(name, All).Invoke(o, a);
         static Action<Form> Answer(DialogResult r) => f => f.DialogResult = r;
 
-        // The program is started from its own folder, where it looks for Backup\ and _recovery.mpj.
-        static void InExeFolder(Action a)
-        {
-            string old = Environment.CurrentDirectory;
-            Environment.CurrentDirectory = ExeDir;
-            try { a(); } finally { Environment.CurrentDirectory = old; }
-        }
-
         /// <summary>Answers Mono's file dialog as a user would: types the path and presses Open/Save.</summary>
         void FileDialog(Action open, string path) => p.WithDialog(open, "DialogForm", f =>
         {
@@ -104,7 +96,7 @@ namespace MikuMikuMoving.Tests
             p.Ui(() => SaveFile.Save(file, p.Controller));
             p.Ui(() => p.Controller.LoadProjectFile(file));
             c = p.Ui(() => p.Controller.ObjectList.Values.OfType<Character>().Single());
-            p.Ui(() => { p.Controller.ActiveObject = c; p.Controller.ImportVmdFile(TestData.Vmd(dir), null); });
+            p.Ui(() => { p.Controller.ActiveObject = c; p.Controller.markerPanel.MarkerPosition = 20; p.Controller.ImportVmdFile(TestData.Vmd(dir), null); });
             Assert.True(p.Ui(() => p.Controller.Changed));
             string edited = Dump();
             p.Ui(() => F<BarItem>(p.Window, "saveBarButtonItem").PerformClick());
@@ -112,6 +104,7 @@ namespace MikuMikuMoving.Tests
             p.NewProject();
             p.Ui(() => p.Controller.LoadProjectFile(file));
             Assert.Equal(edited, Dump());
+            Assert.Contains("20@0,30@1", edited);
         }
 
         [Fact]
@@ -142,7 +135,7 @@ namespace MikuMikuMoving.Tests
             }
             Assert.True(File.Exists(Path.Combine(backup, "backup00.mpj")));
             p.NewProject();
-            InExeFolder(() => p.Ui(() => F<DevExpress.XtraBars.Ribbon.RibbonControl>(p.Window, "mainRibbon").ShowApplicationButtonContentControl()));
+            p.Ui(() => F<DevExpress.XtraBars.Ribbon.RibbonControl>(p.Window, "mainRibbon").ShowApplicationButtonContentControl());
             p.Ui(() =>
             {
                 var grid = F<Control>(p.Window, "mainGridControl").Controls.OfType<DataGridView>().Single();
@@ -182,9 +175,82 @@ namespace MikuMikuMoving.Tests
             p.WithDialog(() => cylelorError.ShowErrorMessage(p.Window, new InvalidOperationException("test")), "cylelorError", Answer(DialogResult.Abort));
             Assert.True(File.Exists(recovery));
             p.NewProject();
-            InExeFolder(() => p.WithDialog(() => p.Controller.CheckExistRecoveryProject(p.Window), "MessageBoxForm", Answer(DialogResult.Yes)));
+            // The runner, like a start from the program's folder, has the exe folder as the current folder.
+            try { p.WithDialog(() => p.Controller.CheckExistRecoveryProject(p.Window), "MessageBoxForm", Answer(DialogResult.Yes)); Assert.False(File.Exists(recovery)); }
+            finally { if (File.Exists(recovery)) File.Delete(recovery); }
             Assert.Equal(before, Dump());
-            Assert.False(File.Exists(recovery));
+        }
+
+        static string Write(string dir, string name, string text)
+        {
+            string path = Path.Combine(dir, name);
+            File.WriteAllText(path, text, System.Text.Encoding.GetEncoding(932));
+            return path;
+        }
+
+        void Drop(Control target, params string[] files)
+        {
+            var e = new DragEventArgs(new DataObject(DataFormats.FileDrop, files), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
+            p.WithDialog(() => Call(target, "OnDragDrop", e), "ModelInfoDialog", Answer(DialogResult.OK));
+        }
+
+        [Fact]
+        public void J09_DroppedFilesOpenByTheirType()
+        {
+            string dir = TestData.NewFolder(), mpj = Path.Combine(dir, "scene.mpj");
+            Scene(dir);
+            string scene = Dump();
+            p.Ui(() => SaveFile.Save(mpj, p.Controller));
+            p.NewProject();
+            Drop(p.Controller.RenderPanel, mpj, TestData.Pmx(dir, "other"));
+            Assert.Equal(scene, Dump());
+            p.NewProject();
+            Drop(p.Window, TestData.Pmx(dir), TestData.Vmd(dir),
+                Write(dir, "pose.vpd", "Vocaloid Pose Data file\n\nmodel.osm;\n1;\n\nBone0{頭\n  0.0,2.0,0.0;\n  0.0,0.0,0.0,1.0;\n}\n"),
+                Write(dir, "tri.obj", "v 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n"), TestData.Wav(dir),
+                Write(dir, "effect.fx", "technique MainTec { pass P0 { } }\n"));
+            p.Ui(() =>
+            {
+                var objs = p.Controller.ObjectList.Values;
+                Character c = objs.OfType<Character>().Single();
+                Assert.Contains("頭0@0,10@1", Dump());
+                Assert.Equal(2f, c.CurrentSequence.motionvalues[1].Move.Y);
+                Assert.Single(objs.OfType<Accessory>());
+                Assert.Single(objs.OfType<EffectObject>());
+                Assert.Single(p.Controller.AudioSequence.Tracks.SelectMany(t => t.mediaList));
+            });
+        }
+
+        [Fact]
+        public void J10_ExitAsksToSaveThenSettingsAndLayoutAreReadBack()
+        {
+            Scene(TestData.NewFolder());
+            string[] files = { "/Setting.xml", "/CommandBarLayout.xml", "/DockLayout.xml" };
+            files = files.Select(n => Application.StartupPath + n).ToArray();
+            var volume = F<DevExpress.XtraEditors.ZoomTrackBarControl>(p.Window, "volumeTrackBar");
+            Bar bar = p.Ui(() => F<BarManager>(p.Window, "mainBarManager").Bars.Cast<Bar>().First(b => b.Visible));
+            foreach (string f in files) File.Delete(f);
+            try
+            {
+                p.WithDialog(() => p.Window.Close(), "MessageBoxForm", Answer(DialogResult.Cancel));
+                Assert.True(p.Ui(() => p.Window.Visible));
+                Assert.DoesNotContain(files, File.Exists);
+                p.Ui(() => { volume.Value = 3; bar.Visible = false; });
+                var e = new FormClosingEventArgs(CloseReason.UserClosing, false);
+                // Answering No lets the window close; the handler is run alone so that the shared program stays open.
+                p.WithDialog(() => Call(p.Window, "TopForm_FormClosing", p.Window, e), "MessageBoxForm", Answer(DialogResult.No));
+                Assert.False(e.Cancel);
+                Assert.All(files, f => Assert.True(File.Exists(f)));
+                // The next start reads them back in LoadSettings.
+                p.Ui(() => { volume.Value = 7; bar.Visible = true; Call(p.Window, "LoadSettings"); });
+                Assert.Equal(3, p.Ui(() => volume.Value));
+                Assert.False(p.Ui(() => bar.Visible));
+            }
+            finally
+            {
+                p.Ui(() => bar.Visible = true);
+                foreach (string f in files) File.Delete(f);
+            }
         }
     }
 }

@@ -1,0 +1,115 @@
+using System;
+using System.CodeDom.Compiler;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using DevExpress.XtraBars;
+using DevExpress.XtraBars.Ribbon;
+using Microsoft.CSharp;
+using Xunit;
+
+namespace MikuMikuMoving.Tests
+{
+    /// <summary>Plugins built into the Plugins folder beside the exe and loaded by the program's own PluginManager.</summary>
+    [Collection("program")]
+    public class PluginJobTests
+    {
+        const string Usings = "using System; using System.Drawing; using System.Windows.Forms; using MikuMikuPlugin;\n";
+        const string Base = "public Guid GUID { get { return new Guid(\"{0}\"); } } public string Description { get { return \"test\"; } }"
+            + " public IWin32Window ApplicationForm { get; set; } public Scene Scene { get; set; } public string Text { get { return \"{1}\"; } }"
+            + " public string EnglishText { get { return \"{1}\"; } } public Image Image { get { return null; } } public Image SmallImage { get { return null; } } public void Dispose() {}";
+
+        // A command plugin as the README's example: a key frame for the active model's first bone at the marker.
+        const string Command = Usings + "public class AddKey : ICommandPlugin { BASE public void Run(CommandArgs e) { Bone b = Scene.ActiveModel.Bones[0];"
+            + " b.Layers[0].Frames.AddKeyFrame(new MotionFrameData(Scene.MarkerPosition, b.CurrentLocalMotion.Move, b.CurrentLocalMotion.Rotation)); } }";
+        // A resident plugin that moves the marker on by one each frame while it is switched on.
+        const string Resident = Usings + "public class Step : IResidentPlugin { BASE public void Initialize() {} public void Enabled() {} public void Disabled() {}"
+            + " public void Update(float frame, float elapsed) { Scene.MarkerPosition = Scene.MarkerPosition + 1; } }";
+
+        static bool loaded;
+        readonly ProgramFixture p;
+
+        public PluginJobTests(ProgramFixture p)
+        {
+            this.p = p;
+            if (loaded) return;
+            string dir = Path.Combine(Path.GetDirectoryName(typeof(Game).Assembly.Location), "Plugins");
+            Directory.CreateDirectory(dir);
+            Build(dir, "AddKey", Command.Replace("BASE", Base.Replace("{0}", Guid.NewGuid().ToString()).Replace("{1}", "Add key")));
+            Build(dir, "Step", Resident.Replace("BASE", Base.Replace("{0}", Guid.NewGuid().ToString()).Replace("{1}", "Step")));
+            // The folder is read as at start-up (Form.TopForm.cs calls the same LoadPlugins once the window is set up).
+            p.Ui(() => p.Controller.LoadPlugins(p.Window));
+            loaded = true;
+        }
+
+        static void Build(string dir, string name, string code)
+        {
+            string api = typeof(MikuMikuPlugin.IBasePlugin).Assembly.Location;
+            var options = new CompilerParameters(new[] { "System.dll", "System.Drawing.dll", "System.Windows.Forms.dll", api }, Path.Combine(dir, name + ".dll"));
+            var result = new CSharpCodeProvider().CompileAssemblyFromSource(options, code);
+            Assert.False(result.Errors.HasErrors, string.Join("\n", result.Errors.Cast<CompilerError>()));
+        }
+
+        T Field<T>(string name) => (T)typeof(TopForm).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(p.Window);
+
+        BarItem Button(string group, string caption) =>
+            p.Ui(() => Field<RibbonPageGroup>(group).ItemLinks.Cast<BarItemLink>().Select(l => l.Item).FirstOrDefault(i => i.Caption == caption));
+
+        [Fact]
+        public void CommandPluginIsLoadedShownAndRunOnTheActiveModel()
+        {
+            p.NewProject();
+            string dir = TestData.NewFolder();
+            Assert.NotNull(p.OpenModel(TestData.Pmx(dir)));
+            var scene = new MikuMikuMoving.Plugin.Scene(p.Controller);
+            p.Ui(() => scene.MarkerPosition = 7);
+
+            BarItem button = Button("commandPluginRibbonPageGroup", "Add key");
+            Assert.NotNull(button);
+            p.Ui(() => button.PerformClick());
+
+            var frames = p.Ui(() => (p.Controller.ActiveObject.CurrentSequence as MotionSequence).motiondata[0][0].Select(f => f.FrameNumber).ToList());
+            Assert.Contains(7L, frames);
+            Assert.True(p.Controller.Changed);
+        }
+
+        [Fact]
+        public void ResidentPluginUpdatesEachFrameOnlyWhileSwitchedOn()
+        {
+            p.NewProject();
+            var scene = new MikuMikuMoving.Plugin.Scene(p.Controller);
+            var toggle = (BarCheckItem)Button("residentPluginRibbonPageGroup", "Step");
+            Assert.NotNull(toggle);
+            long before = p.Ui(() => scene.MarkerPosition);
+            p.WaitFrames(5);
+            Assert.Equal(before, p.Ui(() => scene.MarkerPosition));
+
+            p.Ui(() => toggle.Checked = true);
+            p.WaitFrames(10);
+            p.Ui(() => toggle.Checked = false);
+            long moved = p.Ui(() => scene.MarkerPosition);
+            Assert.True(moved > before);
+            p.WaitFrames(5);
+            Assert.Equal(moved, p.Ui(() => scene.MarkerPosition));
+        }
+
+        [Fact]
+        public void SceneFrameCollectionsReadAndWriteTheProgramsSequences()
+        {
+            p.NewProject();
+            string dir = TestData.NewFolder();
+            Assert.NotNull(p.OpenModel(TestData.Pmx(dir)));
+            var scene = new MikuMikuMoving.Plugin.Scene(p.Controller);
+            var frames = p.Ui(() => scene.ActiveModel.Bones[1].Layers[0].Frames);
+            p.Ui(() => frames.AddKeyFrame(new MikuMikuPlugin.MotionFrameData(12, new DxMath.Vector3(0, 2, 0), new DxMath.Quaternion(0, 0, 0, 1))));
+            var seq = (MotionSequence)p.Controller.ActiveObject.CurrentSequence;
+            var own = p.Ui(() => seq.motiondata.SelectMany(b => b[0]).Single(f => f.frameNumber == 12));
+            Assert.Equal("頭", own.boneName);
+            Assert.Equal(2f, own.position.Y, 3);
+
+            Assert.Contains(p.Ui(() => frames.GetKeyFrames()), f => f.FrameNumber == 12 && Math.Abs(f.Position.Y - 2) < 1e-3);
+            p.Ui(() => frames.RemoveKeyFrame(12));
+            Assert.DoesNotContain(p.Ui(() => frames.GetKeyFrames()), f => f.FrameNumber == 12);
+        }
+    }
+}
