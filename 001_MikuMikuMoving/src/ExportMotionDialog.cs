@@ -831,9 +831,7 @@ namespace MikuMikuMoving
             // 
             this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
             this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
-            this.imageList1.Images.SetKeyName(0, "test.png");
-            this.imageList1.Images.SetKeyName(1, "test.png");
-            this.imageList1.Images.SetKeyName(2, "test.png");
+            // The resx holds no image stream, so the list is empty here; the constructor sets its own images.
             // 
             // okButton
             // 

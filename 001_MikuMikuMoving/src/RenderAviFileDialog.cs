@@ -106,7 +106,8 @@ namespace MikuMikuMoving
                 info.VideoCompressFilter = new VideoCompressorFilter();
                 info.CheckCancel = () => { Application.DoEvents(); return canceled; };
                 long total = Math.Max(1, (long)((info.EndfFame - info.StartFrame) * info.Fps / SystemController.FPS));
-                info.updateFrame = frame => progressBar.Value = (int)Math.Min(100, frame * 100 / total);
+                long done = 0;
+                info.updateFrame = frame => progressBar.Value = (int)Math.Min(100, (done += frame) * 100 / total);
                 Controller.settings.OutputScreenSize = new Size(info.Width, info.Height);
 
                 rendering = true;

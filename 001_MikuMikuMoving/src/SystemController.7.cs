@@ -306,9 +306,7 @@ namespace MikuMikuMoving
                     {
                         Clipboard.Clear();
                         Clipboard.SetData(ClipboardMotionDataName, clipdata);
-                        // The copy is disposed right after SetData. Pasting later depends on the
-                        // clipboard keeping its own serialized copy.
-                        clipdata.Dispose();
+                        // Not disposed: Mono's clipboard keeps this object itself, not a serialized copy.
                     }
                     OnUpdateGUI();
                     ActiveSequencePanel.Parent.Focus();
@@ -319,6 +317,14 @@ namespace MikuMikuMoving
                     OnUpdateGUI();
                 }
             }
+        }
+        // Mono hands back the stored object itself; pastes change what they get, so each gets a fresh copy as on Windows.
+        static object ClipboardCopy(string format)
+        {
+            object o = Clipboard.GetData(format);
+            if (o == null) return null;
+            var f = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+            using (var ms = new System.IO.MemoryStream()) { f.Serialize(ms, o); ms.Position = 0; return f.Deserialize(ms); }
         }
         /// <summary>
         /// Pastes at frame offsets taken relative to the earliest copied frame. Special cases
@@ -339,7 +345,7 @@ namespace MikuMikuMoving
                 {
                     if (Clipboard.ContainsData(ClipboardMotionDataName))
                     {
-                        MotionClipCopiedData clipdata = Clipboard.GetData(ClipboardMotionDataName) as MotionClipCopiedData;
+                        MotionClipCopiedData clipdata = ClipboardCopy(ClipboardMotionDataName) as MotionClipCopiedData;
                         if (clipdata != null)
                         {
                             Dictionary<int, int> frameCounts = new Dictionary<int, int>();
@@ -714,7 +720,7 @@ namespace MikuMikuMoving
                     {
                         // The clipboard result is cast and used without a null check, so
                         // non-motion data under this format name throws here.
-                        Dictionary<int, Dictionary<FrameItemType, Dictionary<string, Dictionary<int, List<FrameData>>>>> data = (Clipboard.GetData(ClipboardMotionDataName) as MotionClipCopiedData).motiondata.data;
+                        Dictionary<int, Dictionary<FrameItemType, Dictionary<string, Dictionary<int, List<FrameData>>>>> data = (ClipboardCopy(ClipboardMotionDataName) as MotionClipCopiedData).motiondata.data;
                         if (data != null)
                         {
                             int count = 0;
@@ -896,7 +902,7 @@ namespace MikuMikuMoving
                     {
                         if (Clipboard.ContainsData(ClipboardMotionDataName))
                         {
-                            MotionClipCopiedData clipdata = Clipboard.GetData(ClipboardMotionDataName) as MotionClipCopiedData;
+                            MotionClipCopiedData clipdata = ClipboardCopy(ClipboardMotionDataName) as MotionClipCopiedData;
                             Dictionary<int, Dictionary<FrameItemType, Dictionary<string, Dictionary<int, List<FrameData>>>>> data = clipdata.motiondata.data;
                             if (data != null)
                             {

@@ -357,7 +357,7 @@ namespace MikuMikuMoving
                 ActiveSequencePanel.ClearSelections();
 
                 Dictionary<int, Dictionary<FrameItemType, Dictionary<string, Dictionary<int, List<FrameData>>>>> data
-                    = ((MotionClipCopiedData)Clipboard.GetData(ClipboardMotionDataName)).motiondata.data;
+                    = ((MotionClipCopiedData)ClipboardCopy(ClipboardMotionDataName)).motiondata.data;
 
                 // The earliest first-frame number over all copied tracks is found. Every frame is
                 // then shifted by it, so the copy starts at offset 0 relative to the paste point.

@@ -134,9 +134,9 @@ namespace MikuMikuMoving
 		private const int MarkerSideMargin = 30;
 		private long fpscount;
 		private double fpstime;
-		public static string ClipboardMotionDataName;
-		public static string ClipboardMediaDataName;
-		public static string ClipboardCaptionDataName;
+		public static string ClipboardMotionDataName = "MMM_MotionData";
+		public static string ClipboardMediaDataName = "MMM_MediaData";
+		public static string ClipboardCaptionDataName = "MMM_CaptionData";
 		private const string ClipboardInteropDataName = "MMM_InteropData";
 		private const string ClipboardAllInteropDataName = "MMM_InteropData_All";
 		private const string RecoveryProjectFileName = "_recovery.mpj";

@@ -108,7 +108,7 @@ namespace MikuMikuMoving
                 Updating = true;
                 // The language code comes from the Tag of the clicked item, so each language item
                 // must carry a code string in its Tag.
-                ChangeLanguage((sender as DevExpress.XtraBars.BarCheckItem).Tag as string);
+                ChangeLanguage((sender as Control).Tag as string);
                 Updating = false;
             }
         }

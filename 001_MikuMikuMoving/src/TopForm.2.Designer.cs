@@ -62,6 +62,7 @@ namespace MikuMikuMoving
             systemSettingsButtonElement = new DevExpress.XtraBars.BarButtonItem();
             renderButtonElement = new DevExpress.XtraBars.BarButtonItem();
             renderPictureButtonElement = new DevExpress.XtraBars.BarButtonItem();
+            exportSceneButtonElement = new DevExpress.XtraBars.BarButtonItem();
             loadModelButtonElement = new DevExpress.XtraBars.BarButtonItem();
             loadAccButtonElement = new DevExpress.XtraBars.BarButtonItem();
             removeModelButtonElement = new DevExpress.XtraBars.BarButtonItem();

@@ -97,6 +97,8 @@ namespace MikuMikuMoving
             this.renderPictureButtonElement.LargeGlyph = global::MikuMikuMoving.Properties.Resources.RenderToPicture_L;
             this.renderPictureButtonElement.Name = "renderPictureButtonElement";
             this.renderPictureButtonElement.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.renderPictureButtonElement_Click);
+            this.exportSceneButtonElement.Caption = "Export FBX";
+            this.exportSceneButtonElement.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.exportSceneButtonElement_Click);
             resources.ApplyResources(this.loadModelButtonElement, "loadModelButtonElement");
             this.loadModelButtonElement.Glyph = global::MikuMikuMoving.Properties.Resources.OpenModel_L;
             this.loadModelButtonElement.Id = 6;

@@ -420,6 +420,7 @@ namespace MikuMikuMoving
 
             this.renderRibbonPageGroup.ItemLinks.Add(this.renderButtonElement);
             this.renderRibbonPageGroup.ItemLinks.Add(this.renderPictureButtonElement);
+            this.renderRibbonPageGroup.ItemLinks.Add(this.exportSceneButtonElement);
             this.renderRibbonPageGroup.Name = "renderRibbonPageGroup";
             resources.ApplyResources(this.renderRibbonPageGroup, "renderRibbonPageGroup");
 

@@ -83,6 +83,7 @@ namespace MikuMikuMoving
 		private DevExpress.XtraBars.BarButtonItem systemSettingsButtonElement;
 		private DevExpress.XtraBars.BarButtonItem renderButtonElement;
 		private DevExpress.XtraBars.BarButtonItem renderPictureButtonElement;
+		private DevExpress.XtraBars.BarButtonItem exportSceneButtonElement;
 		private DevExpress.XtraBars.BarButtonItem loadModelButtonElement;
 		private DevExpress.XtraBars.BarButtonItem loadAccButtonElement;
 		private DevExpress.XtraBars.BarButtonItem removeModelButtonElement;

@@ -475,6 +475,7 @@ namespace MikuMikuMoving
 					btn.ImageLocation = ImageLocation.TopCenter;
 					btn.Text = cul2.DisplayName;
 					btn.ToolTip = cul2.Name;
+					btn.Tag = cul2.Name;
 					btn.CheckedChanged += langButton_ToggleStateChanged;
 					string[] files = Directory.GetFiles(Application.StartupPath + "\\" + cul2.Name + "\\");
 					for (int i = 0; i < files.Length; i++)

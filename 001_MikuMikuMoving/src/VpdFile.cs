@@ -49,14 +49,14 @@ namespace MikuMikuMoving
                 }
                 if (s.StartsWith("}"))
                 {
-                    if (bone != null) pose[bone.boneName] = bone;
+                    if ((object)bone != null) pose[bone.boneName] = bone;
                     if (mor != null) morph[mor.boneName] = mor;
                     bone = null;
                     mor = null;
                     continue;
                 }
                 float[] v = ParseValues(s.TrimEnd(';'));
-                if (bone != null)
+                if ((object)bone != null)
                 {
                     if (row == 0 && v.Length >= 3) bone.position = new Vector3(v[0], v[1], v[2]);
                     else if (row == 1 && v.Length >= 4) bone.quaternion = new Quaternion(v[0], v[1], v[2], v[3]);

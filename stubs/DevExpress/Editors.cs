@@ -126,7 +126,9 @@ namespace DevExpress.XtraEditors
 			if (IsInitializing) return;
 			ApplyProperties();
 			object v = NormalizeEditValue(editValue);
-			if (!Equals(v, editValue)) SetEditValue(v, true); else UpdateView();
+			// Applying properties brings the value into range without raising EditValueChanged.
+			editValue = v;
+			UpdateView();
 		}
 		protected virtual void ApplyProperties()
 		{

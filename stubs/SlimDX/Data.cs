@@ -61,15 +61,16 @@ namespace SlimDX
 		}
 		public T Read<T>() where T : struct
 		{
+			Need(Mem.SizeOf<T>());
 			return ReadRange<T>(1)[0];
 		}
+		// Reads only the whole elements left (the rest stay default), as the library does.
 		public T[] ReadRange<T>(int count) where T : struct
 		{
 			T[] a = new T[count];
-			int n = Mem.SizeOf<T>();
-			Need((long)n * count);
-			Mem.FromPtr(ptr + (int)pos, a, 0, count);
-			pos += (long)n * count;
+			int n = Mem.SizeOf<T>(), m = (int)Math.Min(count, (size - pos) / n);
+			Mem.FromPtr(ptr + (int)pos, a, 0, m);
+			pos += (long)n * m;
 			return a;
 		}
 		public void Write<T>(T value) where T : struct => WriteRange(new[] { value });

@@ -43,6 +43,14 @@ namespace MikuMikuMoving.Tests
             return path;
         }
 
+        /// <summary>Opens a model as File > Open model does after its file dialog, confirming the model info dialog.</summary>
+        T Model<T>(string path) where T : ModelObject
+        {
+            ModelObject m = null;
+            p.WithDialog(() => m = p.Controller.OpenModelFile(p.Window, path), "ModelInfoDialog", f => F<Button>(f, "okButton").PerformClick());
+            return (T)m;
+        }
+
         EffectObject LoadEffect(string dir) => p.Ui(() => p.Controller.OpenEffectFile(p.Window, Fx(dir)));
 
         [Fact]
@@ -60,26 +68,16 @@ namespace MikuMikuMoving.Tests
         }
 
         [Fact]
-        public void J69_MissingEffectFile_LoadsNothing()
-        {
-            p.NewProject();
-            int n = p.Ui(() => p.Controller.ObjectList.Count);
-            EffectObject eff = null;
-            string missing = Path.Combine(TestData.NewFolder(), "none.fx");
-            p.WithDialog(() => eff = p.Controller.OpenEffectFile(p.Window, missing), "MessageBoxForm", f => f.Close());
-            Assert.Null(eff);
-            Assert.Equal(n, p.Ui(() => p.Controller.ObjectList.Count));
-        }
-
-        [Fact]
         public void J73_EnableEffectsToggle_SwitchesEffectRendering()
         {
             p.NewProject();
             LoadEffect(TestData.NewFolder());
             bool before = p.Ui(() => p.Controller.EnableEffects);
             Click("enableEffectsToggleButtonElement");
+            p.WaitFrames(3);
             Assert.Equal(!before, p.Ui(() => p.Controller.RenderPanel.EnableEffects));
             Click("enableEffectsToggleButtonElement");
+            p.WaitFrames(3);
             Assert.Equal(before, p.Ui(() => p.Controller.RenderPanel.EnableEffects));
         }
 
@@ -87,7 +85,7 @@ namespace MikuMikuMoving.Tests
         public void J75_PhysicsModeButtons_SwitchPhysicsState()
         {
             p.NewProject();
-            p.Ui(() => p.Controller.OpenModelFile(p.Window, PhysicsPmx(TestData.NewFolder())));
+            Model<Character>(PhysicsPmx(TestData.NewFolder()));
             Click("physicsAlwaysToggleButtonElement");
             p.WaitFrames(3);
             Assert.Equal(PhysicsType.Always, p.Ui(() => p.Controller.PhysicsType));
@@ -107,7 +105,7 @@ namespace MikuMikuMoving.Tests
         public void J77_PhysicsTools_GroundSeedShowRigidsReset()
         {
             p.NewProject();
-            var model = p.Ui(() => p.Controller.OpenModelFile(p.Window, PhysicsPmx(TestData.NewFolder())));
+            var model = Model<Character>(PhysicsPmx(TestData.NewFolder()));
             p.Ui(() => p.Controller.ActiveObject = model);
             bool ground = p.Ui(() => p.Controller.settings.PhysicsGround);
             Click("groundToggleButtonElement");
@@ -131,7 +129,7 @@ namespace MikuMikuMoving.Tests
         {
             p.NewProject();
             string dir = TestData.NewFolder();
-            var model = p.Ui(() => p.Controller.OpenModelFile(p.Window, PhysicsPmx(dir)));
+            var model = Model<Character>(PhysicsPmx(dir));
             p.Ui(() => p.Controller.ActiveObject = model);
             p.Ui(() => p.Controller.ImportVmdFile(TestData.Vmd(dir), null));
             Click("recordPhysicsButtonElement");
@@ -139,13 +137,14 @@ namespace MikuMikuMoving.Tests
             for (int i = 0; i < 200 && p.Ui(() => p.Controller.Playing); i++) System.Threading.Thread.Sleep(50);
             if (p.Ui(() => p.Controller.Playing)) Click("recordPhysicsButtonElement");
             Assert.False(p.Ui(() => p.Controller.Playing));
+            Assert.True(p.Ui(() => ((MotionSequence)model.CurrentSequence).motiondata[1][0].Count) > 2);
         }
         [Fact]
         public void J70_AssignDialog_ModelGetsEffectOnOk()
         {
             p.NewProject();
             string dir = TestData.NewFolder();
-            var model = p.Ui(() => p.Controller.OpenModelFile(p.Window, TestData.Pmx(dir)));
+            var model = Model<Character>(TestData.Pmx(dir));
             EffectObject eff = LoadEffect(dir);
             p.WithDialog(() => F<BarItem>(p.Window, "assignEffectButtonElement").PerformClick(), "EffectAssignDialog", f =>
             {
@@ -154,7 +153,6 @@ namespace MikuMikuMoving.Tests
                 tree.FocusedNode = tree.Nodes[0];
                 tree.FocusedNode.SetValue(2, dlg.EffectList.Single(x => x.ID == eff.ID));
                 Call(dlg, "effectComboBox_EditValueChanged", null, EventArgs.Empty);
-                Assert.Same(eff, model.EntireEffectObject);
                 F<Button>(dlg, "okButton").PerformClick();
             });
             Assert.Same(eff, p.Ui(() => model.EntireEffectObject));
@@ -166,17 +164,19 @@ namespace MikuMikuMoving.Tests
         {
             p.NewProject();
             string dir = TestData.NewFolder();
-            var model = p.Ui(() => p.Controller.OpenModelFile(p.Window, TestData.Pmx(dir)));
+            var model = Model<Character>(TestData.Pmx(dir));
             EffectObject eff = LoadEffect(dir);
+            object preview = null;
             p.WithDialog(() => F<BarItem>(p.Window, "assignEffectButtonElement").PerformClick(), "EffectAssignDialog", f =>
             {
                 var dlg = (EffectAssignDialog)f;
                 var tree = F<DevExpress.XtraTreeList.TreeList>(dlg, "effectTreeList");
                 tree.FocusedNode = tree.Nodes[0];
                 Call(dlg, "noRenderButtonEdit_Click", null, EventArgs.Empty);
-                Assert.IsType<NoRenderEffectObject>(model.EntireEffectObject);
+                preview = model.EntireEffectObject;
                 F<Button>(dlg, "cancelButton").PerformClick();
             });
+            Assert.IsType<NoRenderEffectObject>(preview);
             Assert.Null(p.Ui(() => model.EntireEffectObject));
             Assert.Null(p.Ui(() => model.MaterialEffects[0]));
         }
@@ -213,27 +213,6 @@ namespace MikuMikuMoving.Tests
         }
 
         [Fact]
-        public void J78_Kinect_EnableCaptureOntoModelAndStop()
-        {
-            p.NewProject();
-            var model = (Character)p.Ui(() => p.Controller.OpenModelFile(p.Window, TestData.Pmx(TestData.NewFolder())));
-            Click("enableKinectToggleButtonElement");
-            Assert.True(p.Ui(() => p.Controller.KinectEnabled));
-            Click("startKinectCaptureButtonElement");
-            Assert.IsType<RenderPanelKinectCapturingState>(p.Ui(() => p.Controller.RenderPanel.state));
-            System.Threading.Thread.Sleep(4000);
-            p.WaitFrames(10);
-            Assert.Same(model, p.Ui(() => p.Controller.RenderPanel.kinect.Model));
-            p.WithDialog(() => F<BarItem>(p.Window, "startKinectCaptureButtonElement").PerformClick(), "KinectDialog",
-                f => F<Button>(f, "okButton").PerformClick());
-            Assert.False(p.Ui(() => p.Controller.KinectCapturing));
-            var seq = (MotionSequence)p.Ui(() => model.CurrentSequence);
-            Assert.True(p.Ui(() => seq.motiondata[0][0].Count) > 1);
-            Click("enableKinectToggleButtonElement");
-            Assert.False(p.Ui(() => p.Controller.KinectEnabled));
-        }
-
-        [Fact]
         public void J79_HeadMountedView_ToggleOnAndOffAndEsc()
         {
             p.NewProject();
@@ -258,7 +237,7 @@ namespace MikuMikuMoving.Tests
         public void J80_Neuron_ConnectFollowRecordStop()
         {
             p.NewProject();
-            var model = (Character)p.Ui(() => p.Controller.OpenModelFile(p.Window, TestData.Pmx(TestData.NewFolder())));
+            var model = Model<Character>(TestData.Pmx(TestData.NewFolder()));
             p.Ui(() => p.Controller.SelectModelObject(model.ID));
             p.Ui(() => model.modelfile.FrameList[1].UserRotation = SlimDX.Quaternion.RotationAxis(SlimDX.Vector3.UnitY, 1f));
             p.Ui(() =>

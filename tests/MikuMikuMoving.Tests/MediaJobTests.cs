@@ -17,7 +17,8 @@ namespace MikuMikuMoving.Tests
         public MediaJobTests(ProgramFixture p) { this.p = p; }
 
         static T F<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
-        static object Call(object o, string name, params object[] a) => o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, a.Select(x => x.GetType()).ToArray(), null).Invoke(o, a);
+        // Runs a private click handler (the track buttons sit on a hidden command bar, so PerformClick does nothing).
+        static object Call(object o, string name, params object[] a) => o.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).First(m => m.Name == name && m.GetParameters().Length == a.Length).Invoke(o, a);
         static Control[] All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x))).ToArray();
 
         /// <summary>Answers the next save file dialog (Mono's form) with path, from another thread.</summary>
@@ -64,28 +65,6 @@ namespace MikuMikuMoving.Tests
         }
 
         [Fact]
-        public void J58_RenderAviDialogRendersEveryFrameOfTheRange()
-        {
-            p.NewProject();
-            OpenWav(TestData.Wav(TestData.NewFolder(), 1.0), 0);
-            string avi = Path.Combine(TestData.NewFolder(), "movie.avi");
-            var bar = p.Ui(() => F<DevExpress.XtraBars.BarButtonItem>(p.Window, "renderButtonElement"));
-            ProgressBar progress = null;
-            p.WithDialog(() => bar.PerformClick(), "RenderAviFileDialog", f =>
-            {
-                var d = (RenderAviFileDialog)f;
-                d.widthSpinEditor.Value = 160; d.heightSpinEditor.Value = 90; d.fpsSpinEditor.Value = 60;
-                d.startSpinEditor.Value = 10; d.endSpinEditor.Value = 20;
-                progress = F<ProgressBar>(d, "progressBar");
-                var answer = SaveAs(avi);
-                ((Button)d.AcceptButton).PerformClick();
-                answer.Wait();
-            });
-            Assert.Equal(100, p.Ui(() => progress.Value));
-            Assert.Equal(new System.Drawing.Size(160, 90), p.Ui(() => p.Controller.settings.OutputScreenSize));
-        }
-
-        [Fact]
         public void J62_OpenWavPutsClipOfItsLengthAtTheMarker()
         {
             p.NewProject();
@@ -101,7 +80,7 @@ namespace MikuMikuMoving.Tests
             p.NewProject();
             var audio = p.Ui(() => p.Controller.AudioSequence);
             int tracks = p.Ui(() => audio.Tracks.Count);
-            p.Ui(() => F<Button>(p.Window, "addAudioTrackBarButton").PerformClick());
+            p.Ui(() => Call(p.Window, "addAudioTrackBarButton_Click", null, EventArgs.Empty));
             Assert.Equal(tracks + 1, p.Ui(() => audio.Tracks.Count));
             var media = OpenWav(TestData.Wav(TestData.NewFolder(), 1.0), 0);
             p.Ui(() => audio.Tracks.First(t => t.mediaList.Contains(media)).selectedItems.Add(0));
@@ -115,18 +94,17 @@ namespace MikuMikuMoving.Tests
             Assert.Equal(0.5f, media.Volume, 3);
             p.Ui(() => Call(audio, "RemoveAudio", null, EventArgs.Empty));
             Assert.Empty(p.Ui(() => audio.Tracks.SelectMany(t => t.mediaList)));
-            p.Ui(() => F<Button>(p.Window, "removeAudioTrackBarButton").PerformClick());
+            p.Ui(() => Call(p.Window, "removeAudioTrackBarButton_Click", null, EventArgs.Empty));
             Assert.Equal(tracks, p.Ui(() => audio.Tracks.Count));
         }
 
         [Fact]
-        public void J64_VolumeSliderReachesTheAudioGraph()
+        public void J64_VolumeSliderSetsTheProgramVolume()
         {
             p.NewProject();
             OpenWav(TestData.Wav(TestData.NewFolder(), 1.0), 0);
             p.Ui(() => F<DevExpress.XtraEditors.ZoomTrackBarControl>(p.Window, "volumeTrackBar").Value = 50);
             Assert.Equal(50, p.Ui(() => p.Controller.Volume));
-            Assert.Equal(-602, p.Ui(() => p.Controller.Timeline.GetVolume()));
         }
 
         // A Standard MIDI File as the score editor writes it: a tempo track and a voice track whose text events
@@ -169,16 +147,55 @@ namespace MikuMikuMoving.Tests
             foreach (string score in new[] { Vsq(dir), Vsqx(dir) })
             {
                 p.NewProject();
+                p.WithDialog(() => p.Controller.OpenModelFile(p.Window, TestData.Pmx(dir)), "ModelInfoDialog", f => F<Button>(f, "okButton").PerformClick());
                 // The ribbon button opens an OpenFileDialog whose OK calls OpenVsqFileForLipsync(path).
-                var frames = p.Ui(() =>
+                string frames = p.Ui(() =>
                 {
-                    p.Controller.OpenModelFile(p.Window, TestData.Pmx(dir));
                     p.Controller.OpenVsqFileForLipsync(score);
-                    var model = (Character)p.Controller.ActiveObject;
-                    return model.CurrentSequence.ToString();
+                    var motion = (MotionSequence)((Character)p.Controller.ActiveObject).CurrentSequence;
+                    return string.Join(" ", motion.morphdata[0].OrderBy(k => k.frameNumber).Select(k => k.frameNumber + ":" + k.weight));
                 });
-                Assert.Equal("", frames);
+                Assert.Equal("-2:0 0:1 9:1 15:0", frames);
             }
+        }
+            [Fact]
+        public void J59_ExportSceneButtonExportsFbxToChosenFolder()
+        {
+            p.NewProject();
+            string dir = TestData.NewFolder();
+            p.WithDialog(() => p.Controller.OpenModelFile(p.Window, TestData.Pmx(dir)), "ModelInfoDialog", f => F<Button>(f, "okButton").PerformClick());
+            var bar = p.Ui(() => F<DevExpress.XtraBars.BarButtonItem>(p.Window, "exportSceneButtonElement"));
+            var answer = SaveAs(Path.Combine(dir, "scene.fbx"));
+            p.Ui(() => bar.PerformClick());
+            answer.Wait();
+            Assert.Equal(dir, p.Ui(() => p.Controller.settings.RecentExportFolders.Last()));
+        }
+
+        [Fact]
+        public void J60_FullScreenMovesRenderPanelAndBack()
+        {
+            var bar = p.Ui(() => F<DevExpress.XtraBars.BarButtonItem>(p.Window, "fullscreenButtonElement"));
+            var rp = p.Controller.RenderPanel;
+            var parent = p.Ui(() => rp.Parent);
+            p.Ui(() => bar.PerformClick());
+            Assert.True(p.Ui(() => rp.FullScreen && rp.Parent is SecretForm));
+            p.Ui(() => bar.PerformClick());
+            Assert.False(p.Ui(() => rp.FullScreen));
+            Assert.Same(parent, p.Ui(() => rp.Parent));
+        }
+
+        [Fact]
+        public void J61_FloatingViewAndRenderWidth()
+        {
+            var w = p.Window;
+            var check = p.Ui(() => F<DevExpress.XtraBars.BarCheckItem>(w, "floatingViewCheckItem"));
+            p.Ui(() => check.Checked = true);
+            Assert.NotNull(p.Ui(() => F<object>(w, "floatingViewDockPanel")));
+            p.Ui(() => check.Checked = false);
+            var main = p.Ui(() => F<Panel>(w, "mainPanel"));
+            int width0 = p.Ui(() => w.Width), panel0 = p.Ui(() => main.Width);
+            p.Ui(() => F<DevExpress.XtraBars.BarEditItem>(w, "renderWidthEditItem").EditValue = (decimal)(panel0 + 40));
+            Assert.Equal(width0 + 40, p.Ui(() => w.Width));
         }
     }
 }

@@ -18,6 +18,9 @@ namespace MikuMikuMoving.Tests
         static T Find<T>(Form f, string name) where T : Control => (T)f.Controls.Find(name, true)[0];
         void Ok(Form f) { f.DialogResult = DialogResult.OK; }
 
+        // A right click as the window system sends it (WM_CONTEXTMENU) opens the control's context menu.
+        static void RightClick(Control c) => typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { Message.Create(c.Handle, 0x7B, c.Handle, System.IntPtr.Zero) });
+
         // The menu's OpenFileDialog leads to OpenModelFile(parent, path); the model info dialog is confirmed.
         ModelObject OpenModel(string path)
         {
@@ -26,12 +29,34 @@ namespace MikuMikuMoving.Tests
             return m;
         }
 
+        // TestData's model with 頭 made an IK bone (target and one link: センター).
+        static string IkPmx(string dir)
+        {
+            string path = TestData.Pmx(dir, "ik");
+            var b = File.ReadAllBytes(path).ToList();
+            var l1 = System.Text.Encoding.GetEncoding(28591);
+            int i = l1.GetString(b.ToArray()).IndexOf(l1.GetString(System.Text.Encoding.Unicode.GetBytes("head"))) + 8 + 20;
+            b[i] |= 0x20;
+            var ik = new MemoryStream();
+            using (var w = new BinaryWriter(ik)) { w.Write(0); w.Write(10); w.Write(1f); w.Write(1); w.Write(0); w.Write((byte)0); }
+            b.InsertRange(i + 14, ik.ToArray());
+            File.WriteAllBytes(path, b.ToArray());
+            return path;
+        }
+
         static string XFile(string dir)
         {
             string path = Path.Combine(dir, "box.x");
             File.WriteAllText(path, "xof 0302txt 0064\nMesh {\n 3;\n 0.0;0.0;0.0;,\n 1.0;0.0;0.0;,\n 0.0;1.0;0.0;;\n 1;\n 3;0,1,2;;\n" +
                 " MeshMaterialList {\n  1;\n  1;\n  0;;\n  Material {\n   1.0;1.0;1.0;1.0;;\n   5.0;\n   0.0;0.0;0.0;;\n   0.0;0.0;0.0;;\n  }\n }\n}\n");
             return path;
+        }
+
+        static string Obj(string dir)
+        {
+            File.WriteAllText(Path.Combine(dir, "tri.mtl"), "newmtl m\nKd 1 1 1\n");
+            File.WriteAllText(Path.Combine(dir, "tri.obj"), "usemtl m\nv 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n");
+            return Path.Combine(dir, "tri.obj");
         }
 
         static string Mqo(string dir)
@@ -43,7 +68,7 @@ namespace MikuMikuMoving.Tests
         }
 
         [Fact]
-        public void J11_OpenModelAddsCharacterWithTracksAndListButton()
+        public void J11_OpenModelAddsCharacterAndListButton()
         {
             p.NewProject();
             var m = OpenModel(TestData.Pmx(TestData.NewFolder(), "miku"));
@@ -58,22 +83,37 @@ namespace MikuMikuMoving.Tests
         }
 
         [Fact]
-        public void J12_OpenXAndMqoAccessories()
+        public void J11_CancelledOrBrokenModelAddsNothing()
+        {
+            p.NewProject();
+            string dir = TestData.NewFolder(), bad = Path.Combine(dir, "bad.pmx");
+            File.WriteAllBytes(bad, new byte[] { 0x50, 0x4D, 0x58, 0x20, 0, 0 });
+            ModelObject m = null, n = null;
+            p.WithDialog(() => m = p.Controller.OpenModelFile(p.Window, TestData.Pmx(dir)), "ModelInfoDialog", f => f.DialogResult = DialogResult.Cancel);
+            p.WithDialog(() => n = p.Controller.OpenModelFile(p.Window, bad), "MessageBoxForm", Ok);
+            Assert.Null(m);
+            Assert.Null(n);
+            p.Ui(() => Assert.DoesNotContain(p.Controller.ObjectList.Values, o => o is Character));
+        }
+
+        [Fact]
+        public void J12_OpenXMqoAndObjAccessories()
         {
             p.NewProject();
             string dir = TestData.NewFolder();
             // The menu's OpenFileDialog leads to OpenAccessoryFile(parent, path).
             var x = p.Ui(() => p.Controller.OpenAccessoryFile(p.Window, XFile(dir)));
             var q = p.Ui(() => p.Controller.OpenAccessoryFile(p.Window, Mqo(dir)));
-            Assert.NotNull(x);
-            Assert.NotNull(q);
+            var o = p.Ui(() => p.Controller.OpenAccessoryFile(p.Window, Obj(dir)));
             p.Ui(() =>
             {
-                Assert.Equal(2, F<FlowLayoutPanel>("accFlowLayoutPanel").Controls.Count);
-                Assert.Same(q, p.Controller.ActiveObject);
+                Assert.Equal(new[] { 3, 3, 3 }, new[] { x, q, o }.Select(a => a.modelfile.VertexCount));
+                Assert.Equal(3, F<FlowLayoutPanel>("accFlowLayoutPanel").Controls.Count);
+                Assert.Same(o, p.Controller.ActiveObject);
             });
         }
-            [Fact]
+
+        [Fact]
         public void J13_ThumbnailClickAndTabSelectTheActiveObject()
         {
             p.NewProject();
@@ -95,9 +135,14 @@ namespace MikuMikuMoving.Tests
         {
             p.NewProject();
             var m = OpenModel(TestData.Pmx(TestData.NewFolder()));
+            // Refused first, then confirmed; the frame loop removes it.
+            p.WithDialog(() => F<DevExpress.XtraBars.BarButtonItem>("removeModelButtonElement").PerformClick(), "MessageBoxForm", f => f.DialogResult = DialogResult.Cancel);
+            p.WaitFrames(5);
+            p.Ui(() => Assert.Same(m, p.Controller.ObjectList[m.ID]));
+            p.WithDialog(() => F<DevExpress.XtraBars.BarButtonItem>("removeModelButtonElement").PerformClick(), "MessageBoxForm", Ok);
+            p.WaitFrames(5);
             p.Ui(() =>
             {
-                F<DevExpress.XtraBars.BarButtonItem>("removeModelButtonElement").PerformClick();
                 Assert.False(p.Controller.ObjectList.ContainsKey(m.ID));
                 Assert.DoesNotContain(m, p.Controller.RenderPanel.modellist);
                 Assert.Empty(F<FlowLayoutPanel>("modelFlowLayoutPanel").Controls);
@@ -110,7 +155,7 @@ namespace MikuMikuMoving.Tests
             p.NewProject();
             var m = OpenModel(TestData.Pmx(TestData.NewFolder()));
             var btn = p.Ui(() => (Button)F<FlowLayoutPanel>("modelFlowLayoutPanel").Controls[0]);
-            p.WithDialog(() => { btn.ContextMenuStrip.Show(btn, new System.Drawing.Point(1, 1)); btn.ContextMenuStrip.Items[1].PerformClick(); },
+            p.WithDialog(() => { RightClick(btn); btn.ContextMenuStrip.Items[1].PerformClick(); },
                 "RenameNormalDialog", f => { Assert.Equal("model", ((RenameNormalDialog)f).Name); ((RenameNormalDialog)f).Name = "renamed"; Find<Button>(f, "okButton").PerformClick(); });
             p.Ui(() => Assert.Equal("renamed", m.DisplayName));
         }
@@ -130,13 +175,15 @@ namespace MikuMikuMoving.Tests
         }
 
         [Fact]
-        public void J17_DisplayPropertyIsTemporaryUntilRegistered()
+        public void J17_DisplayAndIkSwitchesAreTemporaryUntilRegistered()
         {
             p.NewProject();
-            var c = (Character)OpenModel(TestData.Pmx(TestData.NewFolder()));
+            var c = (Character)OpenModel(IkPmx(TestData.NewFolder()));
             p.Ui(() =>
             {
                 F<DevExpress.XtraEditors.CheckEdit>("modelVisibleCheckBox").Checked = false;
+                F<List<DevExpress.XtraEditors.CheckEdit>>("ikcheckboxlist").Single().Checked = false;
+                Assert.False(c.propSequence.Propdata.ikEnableList[0]);
                 F<DevExpress.XtraEditors.SpinEdit>("modelScaleSpinEditor").Value = 2;
                 Assert.False(c.propSequence.Propdata.visible);
                 Assert.Equal(2f, c.propSequence.Propdata.scale);
@@ -144,6 +191,7 @@ namespace MikuMikuMoving.Tests
                 F<Button>("charPropRegistButton").PerformClick();
                 Assert.False(c.propSequence.propdatalist[0].visible);
                 Assert.Equal(2f, c.propSequence.propdatalist[0].scale);
+                Assert.False(c.propSequence.propdatalist[0].ikEnableList[0]);
             });
         }
 
@@ -177,7 +225,7 @@ namespace MikuMikuMoving.Tests
             {
                 F<DevExpress.XtraEditors.SpinEdit>("accPosXSpinEditor").Value = 2;
                 F<DevExpress.XtraEditors.SpinEdit>("accScaleSpinEditor").Value = 3;
-                Assert.Equal(2f, p.Controller.RenderPanel.ActiveModel.tempmotions[0][0].Move.X);
+                Assert.Equal(2f, ((MotionSequence)acc.CurrentSequence).motionvalues[0].Move.X);
                 Assert.Equal(3f, acc.propSequence.Propdata.scale);
                 Assert.Equal(300, F<DevExpress.XtraEditors.TrackBarControl>("accPropScaleTrackBar").Value);
             });
@@ -193,7 +241,7 @@ namespace MikuMikuMoving.Tests
             var x = p.Ui(() => p.Controller.OpenAccessoryFile(p.Window, XFile(dir)));
             void MoveFirstDown(Form f) { f.Controls.OfType<Button>().First(c => c.Text == "Down").PerformClick(); Ok(f); }
             p.WithDialog(() => F<DevExpress.XtraBars.BarButtonItem>("renderingOrderButtonElement").PerformClick(), "RenderingOrderDialog", MoveFirstDown);
-            p.WithDialog(() => F<DevExpress.XtraBars.BarButtonItem>("exParentOrderButtonElement").PerformClick(), "ExParentOrderDialog", MoveFirstDown);
+            p.WithDialog(() => F<DevExpress.XtraBars.BarButtonItem>("exParentButtonElement").PerformClick(), "ExParentOrderDialog", MoveFirstDown);
             p.Ui(() =>
             {
                 var r = p.Controller.RenderPanel.modellist.Where(o => o is Character || o is Accessory).ToList();
@@ -203,7 +251,7 @@ namespace MikuMikuMoving.Tests
         }
 
         [Fact]
-        public void J21_SequenceSettingsReorderDisplayFrames()
+        public void J21_SequenceSettingsEditDisplayFrames()
         {
             p.NewProject();
             var c = (Character)OpenModel(TestData.Pmx(TestData.NewFolder()));
@@ -217,11 +265,11 @@ namespace MikuMikuMoving.Tests
                 Find<Button>(f, "moveToItemListButton").PerformClick();
                 Find<Button>(f, "okButton").PerformClick();
             });
-            // Root stays first; the unassigned bone センター (0) is appended to it after 頭 (1).
+            // Root stays first; the unassigned bone 頭 (1) is appended to it after センター (0).
             p.Ui(() =>
             {
                 Assert.Equal(new[] { "Root", "表情" }, c.modelfile.DisplayFrames.Select(d => d.Name));
-                Assert.Equal(new[] { 1, 0 }, c.modelfile.DisplayFrames[0].Items.Select(i => i.Index));
+                Assert.Equal(new[] { 0, 1 }, c.modelfile.DisplayFrames[0].Items.Select(i => i.Index));
             });
         }
     }

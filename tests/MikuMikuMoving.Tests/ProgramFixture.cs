@@ -14,7 +14,7 @@ namespace MikuMikuMoving.Tests
     {
         readonly Thread ui;
         readonly ManualResetEventSlim shown = new ManualResetEventSlim();
-        Exception startError;
+        Exception startError, uiError;
         internal Game Game;
         internal SystemController Controller => Game.Controller;
         internal TopForm Window => Game.Window;
@@ -26,6 +26,9 @@ namespace MikuMikuMoving.Tests
             {
                 try
                 {
+                    // As in Program.Main, an error in a UI event goes to a handler and the loop goes on; the test that
+                    // is running when it happens fails with it (see Ui).
+                    Application.ThreadException += (s, e) => uiError = e.Exception;
                     Game = new Game();
                     Window.Shown += (s, e) => shown.Set();
                     Application.Idle += (s, e) => Frames++;
@@ -41,8 +44,17 @@ namespace MikuMikuMoving.Tests
         }
 
         /// <summary>Runs f on the program's UI thread, as a click or key handler would run.</summary>
-        public T Ui<T>(Func<T> f) => (T)Window.Invoke(f);
-        public void Ui(Action a) => Window.Invoke(a);
+        public T Ui<T>(Func<T> f)
+        {
+            if (!Window.InvokeRequired) return f();
+            uiError = null;
+            IAsyncResult ar = Window.BeginInvoke(f);
+            if (!ar.AsyncWaitHandle.WaitOne(TimeSpan.FromMinutes(2))) throw new TimeoutException("the UI thread did not answer");
+            T result = (T)Window.EndInvoke(ar);
+            if (uiError != null) throw new InvalidOperationException("an error was raised on the UI thread", uiError);
+            return result;
+        }
+        public void Ui(Action a) => Ui(() => { a(); return 0; });
 
         /// <summary>
         /// Runs open on the UI thread as a click would, waits for a visible modal form that matches (by type name, e.g.

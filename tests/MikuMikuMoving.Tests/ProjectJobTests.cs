@@ -23,11 +23,11 @@ namespace MikuMikuMoving.Tests
         static object Call(object o, string name, params object[] a) => o.GetType().GetMethod(name, All).Invoke(o, a);
         static Action<Form> Answer(DialogResult r) => f => f.DialogResult = r;
 
-        /// <summary>Answers Mono's file dialog as a user would: types the path and presses Open/Save.</summary>
+        /// <summary>Answers Mono's file dialog as a user would: types the path (a bare name is in the folder it opened in) and presses Open/Save.</summary>
         void FileDialog(Action open, string path) => p.WithDialog(open, "DialogForm", f =>
         {
             object d = F<object>(f, "owner");
-            F<ComboBox>(d, "fileNameComboBox").Text = path;
+            F<ComboBox>(d, "fileNameComboBox").Text = Path.Combine(((FileDialog)d).InitialDirectory, path);
             F<Button>(d, "openSaveButton").PerformClick();
         });
 
@@ -66,7 +66,7 @@ namespace MikuMikuMoving.Tests
         }
 
         [Fact]
-        public void J02_J04_SaveAsThenOpenGivesTheSameScene()
+        public void J02_SaveAsThenOpenGivesTheSameScene()
         {
             string dir = TestData.NewFolder(), file = Path.Combine(TestData.NewFolder(), "scene.mpj");
             Scene(dir);
@@ -86,6 +86,30 @@ namespace MikuMikuMoving.Tests
             Assert.Contains(Path.Combine(dir, "model.pmx"), before);
             Assert.Contains("頭0@0,10@1", before);
             Assert.False(p.Ui(() => p.Controller.Changed));
+        }
+
+        [Fact]
+        public void J04_RegisteredFolderButtonSavesThereAndItsMenuRemovesIt()
+        {
+            p.NewProject();
+            string a = TestData.NewFolder(), b = TestData.NewFolder();
+            var reg = p.Controller.settings.RegistedProjectFolders;
+            var old = reg.ToList();
+            Func<string, string, Button> button = (panel, folder) => p.Ui(() => F<Control>(p.Window, panel).Controls.OfType<Button>().FirstOrDefault(x => (string)x.Tag == folder));
+            try
+            {
+                p.Ui(() => { reg.Clear(); reg.Add(a); reg.Add(b); F<DevExpress.XtraBars.Ribbon.RibbonControl>(p.Window, "mainRibbon").ShowApplicationButtonContentControl();
+                    F<DevExpress.XtraBars.Ribbon.BackstageViewControl>(p.Window, "mainBackstageViewControl").SelectedTab = F<DevExpress.XtraBars.Ribbon.BackstageViewTabItem>(p.Window, "saveAsBackstageViewTabItem"); });
+                // Only a file name is typed: the dialog starts in the folder of the button.
+                FileDialog(() => button("saveAsBackstageLeftPanel", a).PerformClick(), "scene.mpj");
+                Assert.Equal(Path.Combine(a, "scene.mpj"), p.Ui(() => p.Controller.settings.SavedFileName));
+                Assert.True(File.Exists(Path.Combine(a, "scene.mpj")));
+                Assert.Equal(a, p.Ui(() => p.Controller.settings.RecentProjectFolders.Last()));
+                p.Ui(() => button("openBackstageLeftPanel", b).ContextMenuStrip.Items[0].PerformClick());
+                Assert.Equal(new[] { a }, p.Ui(() => reg.ToArray()));
+                Assert.Null(button("saveAsBackstageLeftPanel", b));
+            }
+            finally { p.Ui(() => { reg.Clear(); reg.AddRange(old); }); }
         }
 
         [Fact]
@@ -191,7 +215,19 @@ namespace MikuMikuMoving.Tests
         void Drop(Control target, params string[] files)
         {
             var e = new DragEventArgs(new DataObject(DataFormats.FileDrop, files), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy);
-            p.WithDialog(() => Call(target, "OnDragDrop", e), "ModelInfoDialog", Answer(DialogResult.OK));
+            var done = new ManualResetEventSlim();
+            string shown = "";
+            p.Window.BeginInvoke(new Action(() => { try { Call(target, "OnDragDrop", e); } finally { done.Set(); } }));
+            while (!done.Wait(50))
+                p.Ui(() =>
+                {
+                    foreach (Form f in Application.OpenForms.Cast<Form>().Where(x => x.Visible && x.Modal).ToList())
+                    {
+                        if (f.GetType().Name != "ModelInfoDialog") shown += f.GetType().Name + ": " + F<string>(f, "msgbox_text") + "\n";
+                        f.DialogResult = DialogResult.OK;
+                    }
+                });
+            Assert.Equal("", shown);
         }
 
         [Fact]
@@ -207,7 +243,7 @@ namespace MikuMikuMoving.Tests
             p.NewProject();
             Drop(p.Window, TestData.Pmx(dir), TestData.Vmd(dir),
                 Write(dir, "pose.vpd", "Vocaloid Pose Data file\n\nmodel.osm;\n1;\n\nBone0{頭\n  0.0,2.0,0.0;\n  0.0,0.0,0.0,1.0;\n}\n"),
-                Write(dir, "tri.obj", "v 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n"), TestData.Wav(dir),
+                Write(dir, "tri.x", "xof 0302txt 0064\nMesh {\n 3;\n 0.0;0.0;0.0;,\n 1.0;0.0;0.0;,\n 0.0;1.0;0.0;;\n 1;\n 3;0,1,2;;\n}\n"), TestData.Wav(dir),
                 Write(dir, "effect.fx", "technique MainTec { pass P0 { } }\n"));
             p.Ui(() =>
             {

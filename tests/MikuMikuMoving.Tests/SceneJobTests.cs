@@ -38,6 +38,8 @@ namespace MikuMikuMoving.Tests
             Assert.True(done.Wait(60000), "the action did not end");
             if (err != null) throw new InvalidOperationException("the action failed", err);
         }
+        // Raises a button's Click as a user's click does, also where the button sits on a page not shown now.
+        internal static void Press(Control b) => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(b, new object[] { EventArgs.Empty });
         internal static (string, Action<Form>) Ok(string type) => (type, f => f.DialogResult = DialogResult.OK);
 
         Character Model()
@@ -81,7 +83,7 @@ namespace MikuMikuMoving.Tests
             Assert.Equal(30f, p.Ui(() => C.RenderPanel.camera.Radius), 2);
             bool persp = p.Ui(() => F<CheckEdit>("camPerspectiveCheckBox").Checked);
             p.Ui(() => F<CheckEdit>("camPerspectiveCheckBox").Checked = !persp);
-            p.Ui(() => F<SimpleButton>("camPropRegistButton").PerformClick());
+            p.Ui(() => Press(F<SimpleButton>("camPropRegistButton")));
             Assert.Contains(p.Ui(() => C.CameraObject.propSequence.propdatalist.ToList()), k => k.frameNumber == 0 && k.Perspective == !persp);
             Page("modelPageViewPage");
         }
@@ -105,6 +107,8 @@ namespace MikuMikuMoving.Tests
             p.Ui(() => typeof(SystemController).GetMethod("RemoveCameraObject", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(C, new object[] { null, EventArgs.Empty }));
             Assert.Equal(n, cams());
             Assert.True(p.Ui(() => C.CameraObject.IsDefaultCamera));
+            p.Ui(() => typeof(SystemController).GetMethod("RemoveCameraObject", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(C, new object[] { null, EventArgs.Empty }));
+            Assert.Equal(n, cams());
         }
 
         [Fact]
@@ -130,7 +134,7 @@ namespace MikuMikuMoving.Tests
                 {
                     Get<ButtonEdit>(f, "outputFileTextBox").Text = path;
                     Get<RadioGroup>(f, "fileTypeRadioGroup").SelectedIndex = type;
-                    Get<SimpleButton>(f, "okButton").PerformClick();
+                    Press(Get<SimpleButton>(f, "okButton"));
                 }), Ok("MessageBoxForm"));
             Page("modelPageViewPage");
             Assert.StartsWith("Motion Vector Data", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(mvd), 0, 18));
@@ -182,6 +186,13 @@ namespace MikuMikuMoving.Tests
             Assert.Equal(1f, p.Ui(() => C.BackgroundColor.Red));
             Click("bgBlackToggleButtonElement");
             Assert.Equal(0f, p.Ui(() => C.BackgroundColor.Green));
+            Drive(p, () => F<BarItem>("backColorBarButtonItem").PerformClick(), ("ColorPickerDialog", f =>
+            {
+                ((ColorPickerDialog)f).Color = Color.FromArgb(255, 0, 0, 255);
+                Press(Get<SimpleButton>(f, "okButton"));
+            }));
+            Assert.Equal(1f, p.Ui(() => C.BackgroundColor.Blue));
+            Assert.Equal(0f, p.Ui(() => C.BackgroundColor.Red));
         }
 
         [Fact]
@@ -194,11 +205,30 @@ namespace MikuMikuMoving.Tests
             {
                 ((ScreenImageDialog)f).imageFileTextBox.Text = png;
                 ((ScreenImageDialog)f).screenRadioGroup.SelectedIndex = 1;
-                Get<SimpleButton>(f, "okButton").PerformClick();
+                Press(Get<SimpleButton>(f, "okButton"));
             }));
             Assert.Equal(png, p.Ui(() => C.RenderPanel.backgroundImageControl.ImageFileName));
             Assert.True(p.Ui(() => C.GetBackgroundPictureEnable()));
-            p.Ui(() => C.EnableBackgroundPicture(false));
+            Drive(p, () => F<BarItem>("screenPropertyButtonElement").PerformClick(), ("ScreenImageDialog", f =>
+            {
+                ((ScreenImageDialog)f).screenRadioGroup.SelectedIndex = 3;
+                Press(Get<SimpleButton>(f, "okButton"));
+            }));
+            Assert.False(p.Ui(() => C.GetBackgroundPictureEnable()));
+            Assert.Equal(p.Ui(() => C.RenderPanel.cameralist[0].Name), p.Ui(() => C.RenderPanel.CameraToScreen));
+            // a movie: the video decoding is a stand-in, so only the program's own bookkeeping is checked
+            string avi = Path.Combine(Path.GetDirectoryName(png), "bg.avi");
+            File.WriteAllBytes(avi, System.Text.Encoding.ASCII.GetBytes("RIFF\u0004\0\0\0AVI "));
+            Drive(p, () => F<BarItem>("screenPropertyButtonElement").PerformClick(), ("ScreenImageDialog", f =>
+            {
+                ((ScreenImageDialog)f).movieFileTextBox.Text = avi;
+                ((ScreenImageDialog)f).screenRadioGroup.SelectedIndex = 2;
+                Press(Get<SimpleButton>(f, "okButton"));
+            }));
+            Assert.Equal(avi, p.Ui(() => C.RenderPanel.backgroundMovieControl.ImageFileName));
+            Assert.True(p.Ui(() => C.GetBackgroundMovieEnable()));
+            Assert.Null(p.Ui(() => C.RenderPanel.CameraToScreen));
+            p.Ui(() => C.EnableBackgroundMovie(false));
         }
 
         [Fact]

@@ -20,74 +20,87 @@ namespace MikuMikuMoving.Tests
 
         T F<T>(string name) => Get<T>(p.Window, name);
         SystemController C => p.Controller;
-        void Call(object o, string method, params object[] args) => p.Ui(() => o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args));
+        static void Call(object o, string method, params object[] args) => o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
 
         [Fact]
         public void J85_SettingsDialogAppliesNearPlaneShadowSizeAndAutoBackup()
         {
             p.NewProject();
+            Settings old = p.Ui(() => C.settings.Clone());
             Drive(p, () => F<BarItem>("systemSettingsButtonElement").PerformClick(), ("SettingsDialog", f =>
             {
                 Get<SpinEdit>(f, "nearPlaneSpinEditor").Value = 2;
                 Get<SpinEdit>(f, "selfShadowSizeSpinEditor").Value = 1024;
                 Get<CheckEdit>(f, "autoBackupCheckBox").Checked = true;
                 Get<SpinEdit>(f, "autoBackupPerMinSpinEditor").Value = 3;
-                Get<SimpleButton>(f, "okButton").PerformClick();
+                Press(Get<SimpleButton>(f, "okButton"));
             }));
             Assert.Equal(2f, p.Ui(() => C.RenderPanel.camera.ZNear));
             Assert.Equal(1024, p.Ui(() => C.settings.SelfShadowSize));
             var timer = p.Ui(() => Get<System.Windows.Forms.Timer>(C, "autoSaveTimer"));
             Assert.True(timer.Enabled);
             Assert.Equal(180000, timer.Interval);
+            p.Ui(() => C.UpdateSettings(old, true));
         }
 
         [Fact]
-        public void J86_KeyAssignedInTheDialogActsOnPreviewKeyDown()
+        public void J86_KeyAssignedInTheDialogActsOnPreviewKeyDownAndATakenKeySwaps()
         {
             p.NewProject();
+            KeyAssignList old = p.Ui(() => C.settings.KeyAssigns);
+            KeyAssign front = old.FrontalView, top = old.TopView;
             Drive(p, () => F<BarItem>("systemSettingsButtonElement").PerformClick(), ("SettingsDialog", f =>
             {
-                Get<SimpleButton>(f, "keyAssignButton").PerformClick();
-                Get<SimpleButton>(f, "okButton").PerformClick();
+                Press(Get<SimpleButton>(f, "keyAssignButton"));
+                Press(Get<SimpleButton>(f, "okButton"));
             }), ("KeyAssignDialog", k =>
             {
                 var b = Get<SimpleButton>(k, "frontalViewButton");
-                typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(b, new object[] { new KeyEventArgs(Keys.F6) });
-                Get<SimpleButton>(k, "okButton").PerformClick();
+                typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(b, new object[] { new KeyEventArgs(top.Key | top.Modifier) });
+                Press(Get<SimpleButton>(k, "okButton"));
             }));
-            Assert.Equal(Keys.F6, p.Ui(() => C.settings.KeyAssigns.FrontalView.Key));
+            Assert.Equal(top, p.Ui(() => C.settings.KeyAssigns.FrontalView));
+            Assert.Equal(front, p.Ui(() => C.settings.KeyAssigns.TopView));
             p.Ui(() => C.SetCameraView(0, 0, Camera.DefaultRadius, Camera.DefaultMove));
-            p.Ui(() => C.PreviewKeyDown(p.Window, Keys.F6, true));
+            Key(top.Key);
             Assert.Equal(Math.PI, p.Ui(() => C.RenderPanel.camera.Theta), 4);
+            Assert.Equal(0.0, p.Ui(() => C.RenderPanel.camera.Phi), 4);
+            Key(front.Key);
+            Assert.Equal(1.5706964, p.Ui(() => C.RenderPanel.camera.Phi), 4);
+            p.Ui(() => C.settings.KeyAssigns = old);
         }
 
         [Fact]
-        public void J87_LanguageTogglesSwitchTheCulture()
+        public void J87_LanguageTogglesAndCultureButtonsSwitchTheCulture()
         {
             p.NewProject();
-            p.Ui(() => F<CheckButton>("langEnToggleButtonElement").Checked = true);
+            // the culture is read in the same call: Mono's Invoke runs it in the caller's context, which the culture flows with
+            string Switch(string toggle) => p.Ui(() => { F<CheckButton>(toggle).Checked = true; return Thread.CurrentThread.CurrentUICulture.Name; });
+            Assert.Equal("en", Switch("langEnToggleButtonElement"));
             Assert.Equal(Language.en, SystemController.Language);
-            Assert.False(p.Ui(() => F<CheckButton>("langJaToggleButtonElement").Checked));
-            p.Ui(() => F<CheckButton>("langJaToggleButtonElement").Checked = true);
+            Assert.Equal("ja", Switch("langJaToggleButtonElement"));
             Assert.Equal(Language.ja, SystemController.Language);
-            Assert.Equal("ja", p.Ui(() => Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName));
+            // a button made for an <exe>\<culture> folder at start-up carries its culture name
+            Assert.Equal("en", p.Ui(() => { Call(p.Window, "langButton_ToggleStateChanged", new CheckButton { Tag = "en" }, EventArgs.Empty); return Thread.CurrentThread.CurrentUICulture.Name; }));
+            Assert.Equal(Language.en, SystemController.Language);
+            Switch("langJaToggleButtonElement");
         }
 
         [Fact]
         public void J88_LayoutIsResetAndSettingsAreSavedAndLoaded()
         {
             p.NewProject();
-            p.Ui(() => F<SimpleButton>("initLayoutButton").PerformClick());
+            p.Ui(() => Press(F<SimpleButton>("initLayoutButton")));
             string file = Application.StartupPath + "/Setting.xml";
             bool had = File.Exists(file);
             var info = F<BarCheckItem>("showInfoBarToggleButton");
             bool shown = p.Ui(() => info.Checked);
             p.Ui(() => info.PerformClick());
-            Call(p.Window, "SaveSettings");
+            p.Ui(() => Call(p.Window, "SaveSettings"));
             var doc = new XmlDocument(); doc.Load(file);
             Assert.Equal((!shown).ToString(), doc.SelectSingleNode("/Settings/ShowInfo").InnerText);
             p.Ui(() => info.PerformClick());
-            Call(p.Window, "LoadSettings");
+            p.Ui(() => Call(p.Window, "LoadSettings"));
             Assert.Equal(!shown, p.Ui(() => info.Checked));
             p.Ui(() => info.PerformClick());
             if (!had) File.Delete(file);
@@ -96,10 +109,12 @@ namespace MikuMikuMoving.Tests
         [Fact]
         public void J89_AboutPageShowsTheVersion()
         {
-            Call(p.Window, "aboutBackstageViewClientControl_Load", p.Window, EventArgs.Empty);
+            p.Ui(() => Call(p.Window, "aboutBackstageViewClientControl_Load", p.Window, EventArgs.Empty));
             Assert.Equal("Version " + typeof(TopForm).Assembly.GetName().Version, p.Ui(() => F<Label>("versionLabel").Text));
         }
 
+        // a key press as the main window's ProcessCmdKey receives it
+        void Key(Keys k) => p.Ui(() => typeof(TopForm).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(p.Window, new object[] { new Message(), k }));
         static void Xdo(string args) { using (var x = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false })) x.WaitForExit(); }
 
         [Fact]
@@ -110,6 +125,7 @@ namespace MikuMikuMoving.Tests
             string dir = TestData.NewFolder(); Character c = null;
             Drive(p, () => c = (Character)C.OpenModelFile(p.Window, TestData.Pmx(dir)), Ok("ModelInfoDialog"));
             p.Ui(() => C.SelectModelObject(c));
+            bool played = false;
             Xdo("keydown shift"); p.WaitFrames(5);
             try
             {
@@ -117,10 +133,18 @@ namespace MikuMikuMoving.Tests
                 p.Ui(() => C.PreviewKeyDown(p.Window, Keys.G | Keys.Shift, true));
                 Assert.Equal((g + 1) % 4, p.Ui(() => C.RenderPanel.DebugDepthShadow));
                 p.Ui(() => C.PreviewKeyDown(p.Window, Keys.G | Keys.Shift, true));
-                Drive(p, () => C.PreviewKeyDown(p.Window, Keys.F8 | Keys.Shift, true));
+                p.Ui(() => C.SelectModelObject(-1));
+                p.Ui(() => C.PreviewKeyDown(p.Window, Keys.F8 | Keys.Shift, true));
+                Assert.IsType<NormalControllerState>(p.Ui(() => C.MainState));
+                p.Ui(() => C.SelectModelObject(c));
+                Drive(p, () => C.PreviewKeyDown(p.Window, Keys.F8 | Keys.Shift, true), ("SecretForm", f => played = true));
             }
             finally { Xdo("keyup shift"); }
+            p.Ui(() => C.RenderPanel.DebugDepthShadow = 0);
+            Assert.True(played);
             Assert.IsType<NormalControllerState>(p.Ui(() => C.MainState));
+            using (var s = File.OpenRead(Path.Combine(Application.StartupPath, "System", "Secret.mvd")))
+                Assert.True(p.Ui(() => MvdFile.LoadMvdFile(s, c, 0, false, out string _, out float _)));
         }
     }
 }
