@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using Xunit;
+using static MikuMikuMoving.Tests.ProgramFixture;
 
 namespace MikuMikuMoving.Tests
 {
@@ -14,9 +15,8 @@ namespace MikuMikuMoving.Tests
         readonly ProgramFixture p;
         public EffectDeviceJobTests(ProgramFixture p) { this.p = p; }
 
-        static T F<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
         static object Call(object o, string name, params object[] a) => o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, a);
-        void Click(string item) => p.Ui(() => F<BarItem>(p.Window, item).PerformClick());
+        void Click(string item) => p.Ui(() => Field<BarItem>(p.Window, item).PerformClick());
 
         static string Fx(string dir, string name = "effect")
         {
@@ -44,12 +44,7 @@ namespace MikuMikuMoving.Tests
         }
 
         /// <summary>Opens a model as File > Open model does after its file dialog, confirming the model info dialog.</summary>
-        T Model<T>(string path) where T : ModelObject
-        {
-            ModelObject m = null;
-            p.WithDialog(() => m = p.Controller.OpenModelFile(p.Window, path), "ModelInfoDialog", f => F<Button>(f, "okButton").PerformClick());
-            return (T)m;
-        }
+        T Model<T>(string path) where T : ModelObject => (T)p.OpenModel(path);
 
         EffectObject LoadEffect(string dir) => p.Ui(() => p.Controller.OpenEffectFile(p.Window, Fx(dir)));
 
@@ -93,7 +88,7 @@ namespace MikuMikuMoving.Tests
             Click("physicsNoneToggleButtonElement");
             p.WaitFrames(3);
             Assert.False(p.Ui(() => RenderPanel.EnablePhysics));
-            Assert.False(p.Ui(() => F<BarCheckItem>(p.Window, "physicsAlwaysToggleButtonElement").Checked));
+            Assert.False(p.Ui(() => Field<BarCheckItem>(p.Window, "physicsAlwaysToggleButtonElement").Checked));
             Click("physicsPlayingToggleButtonElement");
             p.WaitFrames(3);
             Assert.Equal(PhysicsType.PlayingOnly, p.Ui(() => p.Controller.PhysicsType));
@@ -114,7 +109,7 @@ namespace MikuMikuMoving.Tests
             Click("showRigidBodyButtonElement");
             Assert.True(p.Ui(() => p.Controller.RenderPanel.ShowRigidBody));
             Click("showRigidBodyButtonElement");
-            p.WithDialog(() => F<BarItem>(p.Window, "physicsSettingsButtonElement").PerformClick(), "PhysicsSettingsDialog", f =>
+            p.WithDialog(() => Field<BarItem>(p.Window, "physicsSettingsButtonElement").PerformClick(), "PhysicsSettingsDialog", f =>
             {
                 ((PhysicsSettingsDialog)f).randomSeedSpinEditor.Value = 1234;
                 f.DialogResult = DialogResult.OK;
@@ -146,14 +141,14 @@ namespace MikuMikuMoving.Tests
             string dir = TestData.NewFolder();
             var model = Model<Character>(TestData.Pmx(dir));
             EffectObject eff = LoadEffect(dir);
-            p.WithDialog(() => F<BarItem>(p.Window, "assignEffectButtonElement").PerformClick(), "EffectAssignDialog", f =>
+            p.WithDialog(() => Field<BarItem>(p.Window, "assignEffectButtonElement").PerformClick(), "EffectAssignDialog", f =>
             {
                 var dlg = (EffectAssignDialog)f;
-                var tree = F<DevExpress.XtraTreeList.TreeList>(dlg, "effectTreeList");
+                var tree = Field<DevExpress.XtraTreeList.TreeList>(dlg, "effectTreeList");
                 tree.FocusedNode = tree.Nodes[0];
                 tree.FocusedNode.SetValue(2, dlg.EffectList.Single(x => x.ID == eff.ID));
                 Call(dlg, "effectComboBox_EditValueChanged", null, EventArgs.Empty);
-                F<Button>(dlg, "okButton").PerformClick();
+                Field<Button>(dlg, "okButton").PerformClick();
             });
             Assert.Same(eff, p.Ui(() => model.EntireEffectObject));
             Assert.Same(eff, p.Ui(() => model.MaterialEffects[0]));
@@ -167,14 +162,14 @@ namespace MikuMikuMoving.Tests
             var model = Model<Character>(TestData.Pmx(dir));
             EffectObject eff = LoadEffect(dir);
             object preview = null;
-            p.WithDialog(() => F<BarItem>(p.Window, "assignEffectButtonElement").PerformClick(), "EffectAssignDialog", f =>
+            p.WithDialog(() => Field<BarItem>(p.Window, "assignEffectButtonElement").PerformClick(), "EffectAssignDialog", f =>
             {
                 var dlg = (EffectAssignDialog)f;
-                var tree = F<DevExpress.XtraTreeList.TreeList>(dlg, "effectTreeList");
+                var tree = Field<DevExpress.XtraTreeList.TreeList>(dlg, "effectTreeList");
                 tree.FocusedNode = tree.Nodes[0];
                 Call(dlg, "noRenderButtonEdit_Click", null, EventArgs.Empty);
                 preview = model.EntireEffectObject;
-                F<Button>(dlg, "cancelButton").PerformClick();
+                Field<Button>(dlg, "cancelButton").PerformClick();
             });
             Assert.IsType<NoRenderEffectObject>(preview);
             Assert.Null(p.Ui(() => model.EntireEffectObject));
@@ -187,8 +182,8 @@ namespace MikuMikuMoving.Tests
             p.NewProject();
             EffectObject eff = LoadEffect(TestData.NewFolder());
             p.Ui(() => p.Controller.SelectModelObject(eff.ID));
-            p.Ui(() => F<DevExpress.XtraEditors.CheckEdit>(p.Window, "effPropVisibleCheckBox").Checked = false);
-            p.Ui(() => F<DevExpress.XtraEditors.SpinEdit>(p.Window, "effScaleSpinEditor").Value = 2.5m);
+            p.Ui(() => Field<DevExpress.XtraEditors.CheckEdit>(p.Window, "effPropVisibleCheckBox").Checked = false);
+            p.Ui(() => Field<DevExpress.XtraEditors.SpinEdit>(p.Window, "effScaleSpinEditor").Value = 2.5m);
             Assert.False(p.Ui(() => eff.propSequence.Propdata.visible));
             Assert.Equal(2.5f, p.Ui(() => eff.propSequence.Propdata.scale));
         }
@@ -199,14 +194,14 @@ namespace MikuMikuMoving.Tests
             p.NewProject();
             LoadEffect(TestData.NewFolder());
             Click("debugEffectToggleButtonElement");
-            Assert.True(p.Ui(() => F<DevExpress.XtraBars.Docking.DockPanel>(p.Window, "debugEffectToolWindow").Visible));
+            Assert.True(p.Ui(() => Field<DevExpress.XtraBars.Docking.DockPanel>(p.Window, "debugEffectToolWindow").Visible));
             var before = p.Ui(() => p.Controller.RenderPanel.state);
-            p.Ui(() => F<Button>(p.Window, "debugEffPlayCommandBarButton").PerformClick());
+            p.Ui(() => Field<Button>(p.Window, "debugEffPlayCommandBarButton").PerformClick());
             Assert.True(p.Ui(() => p.Controller.DebuggingEffect));
             Assert.IsType<RenderPanelDebugEffectState>(p.Ui(() => p.Controller.RenderPanel.state));
             System.Threading.Thread.Sleep(300);
-            p.Ui(() => F<Button>(p.Window, "nextCommandBarButton").PerformClick());
-            p.Ui(() => F<Button>(p.Window, "debugEffPlayCommandBarButton").PerformClick());
+            p.Ui(() => Field<Button>(p.Window, "nextCommandBarButton").PerformClick());
+            p.Ui(() => Field<Button>(p.Window, "debugEffPlayCommandBarButton").PerformClick());
             Assert.False(p.Ui(() => p.Controller.DebuggingEffect));
             Assert.Same(before, p.Ui(() => p.Controller.RenderPanel.state));
             Click("debugEffectToggleButtonElement");
@@ -229,7 +224,7 @@ namespace MikuMikuMoving.Tests
             Assert.True(p.Ui(() => p.Controller.OculusRift));
             p.Ui(() => p.Controller.PreviewKeyDown(p.Window, Keys.Escape, true));
             Assert.False(p.Ui(() => p.Controller.OculusRift));
-            Assert.False(p.Ui(() => F<BarCheckItem>(p.Window, "oculusRiftToggleButtonElement").Checked));
+            Assert.False(p.Ui(() => Field<BarCheckItem>(p.Window, "oculusRiftToggleButtonElement").Checked));
             Assert.False(p.Ui(() => p.Controller.RenderPanel.FullScreen));
         }
 
@@ -242,9 +237,9 @@ namespace MikuMikuMoving.Tests
             p.Ui(() => model.modelfile.FrameList[1].UserRotation = SlimDX.Quaternion.RotationAxis(SlimDX.Vector3.UnitY, 1f));
             p.Ui(() =>
             {
-                F<BarEditItem>(p.Window, "neuronIpAddrBarEditItem").EditValue = "127.0.0.1";
-                F<BarEditItem>(p.Window, "neuronDataPortBarEditItem").EditValue = "7001";
-                F<BarEditItem>(p.Window, "neuronCalcPortBarEditItem").EditValue = "7002";
+                Field<BarEditItem>(p.Window, "neuronIpAddrBarEditItem").EditValue = "127.0.0.1";
+                Field<BarEditItem>(p.Window, "neuronDataPortBarEditItem").EditValue = "7001";
+                Field<BarEditItem>(p.Window, "neuronCalcPortBarEditItem").EditValue = "7002";
             });
             Click("neuronBarCheckItem");
             p.WaitFrames(5);
@@ -267,12 +262,12 @@ namespace MikuMikuMoving.Tests
             p.NewProject();
             p.Ui(() =>
             {
-                F<BarEditItem>(p.Window, "neuronIpAddrBarEditItem").EditValue = "not-an-ip";
-                F<BarEditItem>(p.Window, "neuronDataPortBarEditItem").EditValue = "7001";
-                F<BarEditItem>(p.Window, "neuronCalcPortBarEditItem").EditValue = "7002";
+                Field<BarEditItem>(p.Window, "neuronIpAddrBarEditItem").EditValue = "not-an-ip";
+                Field<BarEditItem>(p.Window, "neuronDataPortBarEditItem").EditValue = "7001";
+                Field<BarEditItem>(p.Window, "neuronCalcPortBarEditItem").EditValue = "7002";
             });
-            p.WithDialog(() => F<BarItem>(p.Window, "neuronBarCheckItem").PerformClick(), "MessageBoxForm", f => f.Close());
-            Assert.False(p.Ui(() => F<BarCheckItem>(p.Window, "neuronBarCheckItem").Checked));
+            p.WithDialog(() => Field<BarItem>(p.Window, "neuronBarCheckItem").PerformClick(), "MessageBoxForm", f => f.Close());
+            Assert.False(p.Ui(() => Field<BarCheckItem>(p.Window, "neuronBarCheckItem").Checked));
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
+using static MikuMikuMoving.Tests.ProgramFixture;
 
 namespace MikuMikuMoving.Tests
 {
@@ -16,7 +17,6 @@ namespace MikuMikuMoving.Tests
         readonly ProgramFixture p;
         public MediaJobTests(ProgramFixture p) { this.p = p; }
 
-        static T F<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
         // Runs a private click handler (the track buttons sit on a hidden command bar, so PerformClick does nothing).
         static object Call(object o, string name, params object[] a) => o.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).First(m => m.Name == name && m.GetParameters().Length == a.Length).Invoke(o, a);
         static Control[] All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x))).ToArray();
@@ -51,7 +51,7 @@ namespace MikuMikuMoving.Tests
         {
             p.NewProject();
             string png = Path.Combine(TestData.NewFolder(), "shot.png");
-            var bar = p.Ui(() => F<DevExpress.XtraBars.BarButtonItem>(p.Window, "renderPictureButtonElement"));
+            var bar = p.Ui(() => Field<DevExpress.XtraBars.BarButtonItem>(p.Window, "renderPictureButtonElement"));
             p.WithDialog(() => bar.PerformClick(), "RenderPictureDialog", f =>
             {
                 var d = (RenderPictureDialog)f;
@@ -86,9 +86,9 @@ namespace MikuMikuMoving.Tests
             p.Ui(() => audio.Tracks.First(t => t.mediaList.Contains(media)).selectedItems.Add(0));
             p.WithDialog(() => Call(audio, "SetAudioStartPoint", null, EventArgs.Empty), "AudioPropertyForm", f =>
             {
-                F<DevExpress.XtraEditors.SpinEdit>(f, "startFrameSpinEditor").Value = 30;
-                F<DevExpress.XtraEditors.SpinEdit>(f, "volumeSpinEditor").Value = 50;
-                F<Button>(f, "okButton").PerformClick();
+                Field<DevExpress.XtraEditors.SpinEdit>(f, "startFrameSpinEditor").Value = 30;
+                Field<DevExpress.XtraEditors.SpinEdit>(f, "volumeSpinEditor").Value = 50;
+                Field<Button>(f, "okButton").PerformClick();
             });
             Assert.Equal(30, media.StartFrame, 3);
             Assert.Equal(0.5f, media.Volume, 3);
@@ -103,7 +103,7 @@ namespace MikuMikuMoving.Tests
         {
             p.NewProject();
             OpenWav(TestData.Wav(TestData.NewFolder(), 1.0), 0);
-            p.Ui(() => F<DevExpress.XtraEditors.ZoomTrackBarControl>(p.Window, "volumeTrackBar").Value = 50);
+            p.Ui(() => Field<DevExpress.XtraEditors.ZoomTrackBarControl>(p.Window, "volumeTrackBar").Value = 50);
             Assert.Equal(50, p.Ui(() => p.Controller.Volume));
         }
 
@@ -147,7 +147,7 @@ namespace MikuMikuMoving.Tests
             foreach (string score in new[] { Vsq(dir), Vsqx(dir) })
             {
                 p.NewProject();
-                p.WithDialog(() => p.Controller.OpenModelFile(p.Window, TestData.Pmx(dir)), "ModelInfoDialog", f => F<Button>(f, "okButton").PerformClick());
+                p.OpenModel(TestData.Pmx(dir));
                 // The ribbon button opens an OpenFileDialog whose OK calls OpenVsqFileForLipsync(path).
                 string frames = p.Ui(() =>
                 {
@@ -163,8 +163,8 @@ namespace MikuMikuMoving.Tests
         {
             p.NewProject();
             string dir = TestData.NewFolder();
-            p.WithDialog(() => p.Controller.OpenModelFile(p.Window, TestData.Pmx(dir)), "ModelInfoDialog", f => F<Button>(f, "okButton").PerformClick());
-            var bar = p.Ui(() => F<DevExpress.XtraBars.BarButtonItem>(p.Window, "exportSceneButtonElement"));
+            p.OpenModel(TestData.Pmx(dir));
+            var bar = p.Ui(() => Field<DevExpress.XtraBars.BarButtonItem>(p.Window, "exportSceneButtonElement"));
             var answer = SaveAs(Path.Combine(dir, "scene.fbx"));
             p.Ui(() => bar.PerformClick());
             answer.Wait();
@@ -174,7 +174,7 @@ namespace MikuMikuMoving.Tests
         [Fact]
         public void J60_FullScreenMovesRenderPanelAndBack()
         {
-            var bar = p.Ui(() => F<DevExpress.XtraBars.BarButtonItem>(p.Window, "fullscreenButtonElement"));
+            var bar = p.Ui(() => Field<DevExpress.XtraBars.BarButtonItem>(p.Window, "fullscreenButtonElement"));
             var rp = p.Controller.RenderPanel;
             var parent = p.Ui(() => rp.Parent);
             p.Ui(() => bar.PerformClick());
@@ -188,13 +188,13 @@ namespace MikuMikuMoving.Tests
         public void J61_FloatingViewAndRenderWidth()
         {
             var w = p.Window;
-            var check = p.Ui(() => F<DevExpress.XtraBars.BarCheckItem>(w, "floatingViewCheckItem"));
+            var check = p.Ui(() => Field<DevExpress.XtraBars.BarCheckItem>(w, "floatingViewCheckItem"));
             p.Ui(() => check.Checked = true);
-            Assert.NotNull(p.Ui(() => F<object>(w, "floatingViewDockPanel")));
+            Assert.NotNull(p.Ui(() => Field<object>(w, "floatingViewDockPanel")));
             p.Ui(() => check.Checked = false);
-            var main = p.Ui(() => F<Panel>(w, "mainPanel"));
+            var main = p.Ui(() => Field<Panel>(w, "mainPanel"));
             int width0 = p.Ui(() => w.Width), panel0 = p.Ui(() => main.Width);
-            p.Ui(() => F<DevExpress.XtraBars.BarEditItem>(w, "renderWidthEditItem").EditValue = (decimal)(panel0 + 40));
+            p.Ui(() => Field<DevExpress.XtraBars.BarEditItem>(w, "renderWidthEditItem").EditValue = (decimal)(panel0 + 40));
             Assert.Equal(width0 + 40, p.Ui(() => w.Width));
         }
     }

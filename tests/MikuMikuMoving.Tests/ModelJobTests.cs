@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
+using static MikuMikuMoving.Tests.ProgramFixture;
 
 namespace MikuMikuMoving.Tests
 {
@@ -13,21 +14,13 @@ namespace MikuMikuMoving.Tests
         readonly ProgramFixture p;
         public ModelJobTests(ProgramFixture p) { this.p = p; }
 
-        static T Get<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(o);
-        T F<T>(string name) => Get<T>(p.Window, name);
+        T F<T>(string name) => Field<T>(p.Window, name);
         static T Find<T>(Form f, string name) where T : Control => (T)f.Controls.Find(name, true)[0];
         void Ok(Form f) { f.DialogResult = DialogResult.OK; }
 
         // A right click as the window system sends it (WM_CONTEXTMENU) opens the control's context menu.
         static void RightClick(Control c) => typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { Message.Create(c.Handle, 0x7B, c.Handle, System.IntPtr.Zero) });
 
-        // The menu's OpenFileDialog leads to OpenModelFile(parent, path); the model info dialog is confirmed.
-        ModelObject OpenModel(string path)
-        {
-            ModelObject m = null;
-            p.WithDialog(() => m = p.Controller.OpenModelFile(p.Window, path), "ModelInfoDialog", Ok);
-            return m;
-        }
 
         // TestData's model with 頭 made an IK bone (target and one link: センター).
         static string IkPmx(string dir)
@@ -71,7 +64,7 @@ namespace MikuMikuMoving.Tests
         public void J11_OpenModelAddsCharacterAndListButton()
         {
             p.NewProject();
-            var m = OpenModel(TestData.Pmx(TestData.NewFolder(), "miku"));
+            var m = p.OpenModel(TestData.Pmx(TestData.NewFolder(), "miku"));
             Assert.IsType<Character>(m);
             p.Ui(() =>
             {
@@ -118,8 +111,8 @@ namespace MikuMikuMoving.Tests
         {
             p.NewProject();
             string dir = TestData.NewFolder();
-            var a = OpenModel(TestData.Pmx(dir, "a"));
-            var b = OpenModel(TestData.Pmx(dir, "b"));
+            var a = p.OpenModel(TestData.Pmx(dir, "a"));
+            var b = p.OpenModel(TestData.Pmx(dir, "b"));
             p.Ui(() =>
             {
                 Assert.Same(b, p.Controller.ActiveObject);
@@ -134,7 +127,7 @@ namespace MikuMikuMoving.Tests
         public void J14_RemoveActiveModelDropsItAndItsButton()
         {
             p.NewProject();
-            var m = OpenModel(TestData.Pmx(TestData.NewFolder()));
+            var m = p.OpenModel(TestData.Pmx(TestData.NewFolder()));
             // Refused first, then confirmed; the frame loop removes it.
             p.WithDialog(() => F<DevExpress.XtraBars.BarButtonItem>("removeModelButtonElement").PerformClick(), "MessageBoxForm", f => f.DialogResult = DialogResult.Cancel);
             p.WaitFrames(5);
@@ -153,7 +146,7 @@ namespace MikuMikuMoving.Tests
         public void J15_RenameFromThumbnailMenu()
         {
             p.NewProject();
-            var m = OpenModel(TestData.Pmx(TestData.NewFolder()));
+            var m = p.OpenModel(TestData.Pmx(TestData.NewFolder()));
             var btn = p.Ui(() => (Button)F<FlowLayoutPanel>("modelFlowLayoutPanel").Controls[0]);
             p.WithDialog(() => { RightClick(btn); btn.ContextMenuStrip.Items[1].PerformClick(); },
                 "RenameNormalDialog", f => { Assert.Equal("model", ((RenameNormalDialog)f).Name); ((RenameNormalDialog)f).Name = "renamed"; Find<Button>(f, "okButton").PerformClick(); });
@@ -164,7 +157,7 @@ namespace MikuMikuMoving.Tests
         public void J16_InformationDialogShowsModelCounts()
         {
             p.NewProject();
-            OpenModel(TestData.Pmx(TestData.NewFolder()));
+            p.OpenModel(TestData.Pmx(TestData.NewFolder()));
             string bones = null, verts = null, name = null;
             p.WithDialog(() => F<Button>("modelInfoButton").PerformClick(), "ItemInformationDialog", f =>
             {
@@ -178,7 +171,7 @@ namespace MikuMikuMoving.Tests
         public void J17_DisplayAndIkSwitchesAreTemporaryUntilRegistered()
         {
             p.NewProject();
-            var c = (Character)OpenModel(IkPmx(TestData.NewFolder()));
+            var c = (Character)p.OpenModel(IkPmx(TestData.NewFolder()));
             p.Ui(() =>
             {
                 F<DevExpress.XtraEditors.CheckEdit>("modelVisibleCheckBox").Checked = false;
@@ -200,13 +193,13 @@ namespace MikuMikuMoving.Tests
         {
             p.NewProject();
             string dir = TestData.NewFolder();
-            var a = OpenModel(TestData.Pmx(dir, "a"));
-            var b = (Character)OpenModel(TestData.Pmx(dir, "b"));
+            var a = p.OpenModel(TestData.Pmx(dir, "a"));
+            var b = (Character)p.OpenModel(TestData.Pmx(dir, "b"));
             p.WithDialog(() => F<Button>("modelRelatedButton").PerformClick(), "EditModelRelatedDialog", f =>
             {
-                var row = Get<System.Array>(f, "relatedCtrlList").GetValue(0);
-                Get<DevExpress.XtraEditors.ImageComboBoxEdit>(row, "relatedModelDropDownList").SelectedIndex = 1;
-                Get<DevExpress.XtraEditors.ComboBoxEdit>(row, "relatedBoneDropDownList").SelectedIndex = 1;
+                var row = Field<System.Array>(f, "relatedCtrlList").GetValue(0);
+                Field<DevExpress.XtraEditors.ImageComboBoxEdit>(row, "relatedModelDropDownList").SelectedIndex = 1;
+                Field<DevExpress.XtraEditors.ComboBoxEdit>(row, "relatedBoneDropDownList").SelectedIndex = 1;
                 Find<Button>(f, "okButton").PerformClick();
             });
             p.Ui(() =>
@@ -236,8 +229,8 @@ namespace MikuMikuMoving.Tests
         {
             p.NewProject();
             string dir = TestData.NewFolder();
-            var a = OpenModel(TestData.Pmx(dir, "a"));
-            var b = OpenModel(TestData.Pmx(dir, "b"));
+            var a = p.OpenModel(TestData.Pmx(dir, "a"));
+            var b = p.OpenModel(TestData.Pmx(dir, "b"));
             var x = p.Ui(() => p.Controller.OpenAccessoryFile(p.Window, XFile(dir)));
             void MoveFirstDown(Form f) { f.Controls.OfType<Button>().First(c => c.Text == "Down").PerformClick(); Ok(f); }
             p.WithDialog(() => F<DevExpress.XtraBars.BarButtonItem>("renderingOrderButtonElement").PerformClick(), "RenderingOrderDialog", MoveFirstDown);
@@ -254,7 +247,7 @@ namespace MikuMikuMoving.Tests
         public void J21_SequenceSettingsEditDisplayFrames()
         {
             p.NewProject();
-            var c = (Character)OpenModel(TestData.Pmx(TestData.NewFolder()));
+            var c = (Character)p.OpenModel(TestData.Pmx(TestData.NewFolder()));
             var win = F<DevExpress.XtraBars.Docking.DockPanel>("sequenceToolWindow");
             p.WithDialog(() => win.PerformButtonClick(win.CustomHeaderButtons[0]), "SequenceSettingDialog", f =>
             {

@@ -50,7 +50,7 @@ namespace MikuMikuMoving.Tests
             Assert.False(result.Errors.HasErrors, string.Join("\n", result.Errors.Cast<CompilerError>()));
         }
 
-        T Field<T>(string name) => (T)typeof(TopForm).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(p.Window);
+        T Field<T>(string name) => ProgramFixture.Field<T>(p.Window, name);
 
         BarItem Button(string group, string caption) =>
             p.Ui(() => Field<RibbonPageGroup>(group).ItemLinks.Cast<BarItemLink>().Select(l => l.Item).FirstOrDefault(i => i.Caption == caption));

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -41,6 +42,17 @@ namespace MikuMikuMoving.Tests
             ui.Start();
             if (!shown.Wait(TimeSpan.FromMinutes(2))) throw new TimeoutException("the main window did not open");
             if (startError != null) throw new InvalidOperationException("start failed", startError);
+        }
+
+        /// <summary>Reads a field that the tests cannot name (designer controls, private state), declared on o's type or a base type.</summary>
+        public static T Field<T>(object o, string name)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                var field = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (field != null) return (T)field.GetValue(o);
+            }
+            throw new MissingFieldException(o.GetType().Name, name);
         }
 
         /// <summary>Runs f on the program's UI thread, as a click or key handler would run.</summary>

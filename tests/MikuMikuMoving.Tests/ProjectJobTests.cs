@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using Xunit;
+using static MikuMikuMoving.Tests.ProgramFixture;
 
 namespace MikuMikuMoving.Tests
 {
@@ -18,17 +19,15 @@ namespace MikuMikuMoving.Tests
 
         const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
         static readonly string ExeDir = AppDomain.CurrentDomain.BaseDirectory;
-        static FieldInfo Field(Type t, string name) => t.GetField(name, All) ?? Field(t.BaseType, name);
-        static T F<T>(object o, string name) => (T)Field(o.GetType(), name).GetValue(o);
         static object Call(object o, string name, params object[] a) => o.GetType().GetMethod(name, All).Invoke(o, a);
         static Action<Form> Answer(DialogResult r) => f => f.DialogResult = r;
 
         /// <summary>Answers Mono's file dialog as a user would: types the path (a bare name is in the folder it opened in) and presses Open/Save.</summary>
         void FileDialog(Action open, string path) => p.WithDialog(open, "DialogForm", f =>
         {
-            object d = F<object>(f, "owner");
-            F<ComboBox>(d, "fileNameComboBox").Text = Path.Combine(((FileDialog)d).InitialDirectory, path);
-            F<Button>(d, "openSaveButton").PerformClick();
+            object d = Field<object>(f, "owner");
+            Field<ComboBox>(d, "fileNameComboBox").Text = Path.Combine(((FileDialog)d).InitialDirectory, path);
+            Field<Button>(d, "openSaveButton").PerformClick();
         });
 
         /// <summary>A model with the test motion (TestData.Pmx + Vmd), as the user opens them.</summary>
@@ -36,7 +35,7 @@ namespace MikuMikuMoving.Tests
         {
             p.NewProject();
             Character c = null;
-            p.WithDialog(() => c = (Character)p.Controller.OpenModelFile(p.Window, TestData.Pmx(dir)), "ModelInfoDialog", Answer(DialogResult.OK));
+            c = (Character)p.OpenModel(TestData.Pmx(dir));
             p.Ui(() => p.Controller.ImportVmdFile(TestData.Vmd(dir), null));
             return c;
         }
@@ -53,7 +52,7 @@ namespace MikuMikuMoving.Tests
         public void J01_NewProjectAsksFirstThenClearsTheScene()
         {
             Scene(TestData.NewFolder());
-            var item = F<BarItem>(p.Window, "newBackstageViewButtonItem");
+            var item = Field<BarItem>(p.Window, "newBackstageViewButtonItem");
             p.WithDialog(() => item.PerformClick(), "MessageBoxForm", Answer(DialogResult.Cancel));
             Assert.Single(p.Ui(() => p.Controller.ObjectList.Values.OfType<Character>()));
             p.WithDialog(() => item.PerformClick(), "MessageBoxForm", Answer(DialogResult.OK));
@@ -71,7 +70,7 @@ namespace MikuMikuMoving.Tests
             string dir = TestData.NewFolder(), file = Path.Combine(TestData.NewFolder(), "scene.mpj");
             Scene(dir);
             string before = Dump();
-            FileDialog(() => F<BarItem>(p.Window, "saveBarButtonItem").PerformClick(), file);
+            FileDialog(() => Field<BarItem>(p.Window, "saveBarButtonItem").PerformClick(), file);
             p.Ui(() =>
             {
                 Assert.Equal(file, p.Controller.settings.SavedFileName);
@@ -95,11 +94,11 @@ namespace MikuMikuMoving.Tests
             string a = TestData.NewFolder(), b = TestData.NewFolder();
             var reg = p.Controller.settings.RegistedProjectFolders;
             var old = reg.ToList();
-            Func<string, string, Button> button = (panel, folder) => p.Ui(() => F<Control>(p.Window, panel).Controls.OfType<Button>().FirstOrDefault(x => (string)x.Tag == folder));
+            Func<string, string, Button> button = (panel, folder) => p.Ui(() => Field<Control>(p.Window, panel).Controls.OfType<Button>().FirstOrDefault(x => (string)x.Tag == folder));
             try
             {
-                p.Ui(() => { reg.Clear(); reg.Add(a); reg.Add(b); F<DevExpress.XtraBars.Ribbon.RibbonControl>(p.Window, "mainRibbon").ShowApplicationButtonContentControl();
-                    F<DevExpress.XtraBars.Ribbon.BackstageViewControl>(p.Window, "mainBackstageViewControl").SelectedTab = F<DevExpress.XtraBars.Ribbon.BackstageViewTabItem>(p.Window, "saveAsBackstageViewTabItem"); });
+                p.Ui(() => { reg.Clear(); reg.Add(a); reg.Add(b); Field<DevExpress.XtraBars.Ribbon.RibbonControl>(p.Window, "mainRibbon").ShowApplicationButtonContentControl();
+                    Field<DevExpress.XtraBars.Ribbon.BackstageViewControl>(p.Window, "mainBackstageViewControl").SelectedTab = Field<DevExpress.XtraBars.Ribbon.BackstageViewTabItem>(p.Window, "saveAsBackstageViewTabItem"); });
                 // Only a file name is typed: the dialog starts in the folder of the button.
                 FileDialog(() => button("saveAsBackstageLeftPanel", a).PerformClick(), "scene.mpj");
                 Assert.Equal(Path.Combine(a, "scene.mpj"), p.Ui(() => p.Controller.settings.SavedFileName));
@@ -123,7 +122,7 @@ namespace MikuMikuMoving.Tests
             p.Ui(() => { p.Controller.ActiveObject = c; p.Controller.markerPanel.MarkerPosition = 20; p.Controller.ImportVmdFile(TestData.Vmd(dir), null); });
             Assert.True(p.Ui(() => p.Controller.Changed));
             string edited = Dump();
-            p.Ui(() => F<BarItem>(p.Window, "saveBarButtonItem").PerformClick());
+            p.Ui(() => Field<BarItem>(p.Window, "saveBarButtonItem").PerformClick());
             Assert.False(p.Ui(() => p.Controller.Changed));
             p.NewProject();
             p.Ui(() => p.Controller.LoadProjectFile(file));
@@ -148,7 +147,7 @@ namespace MikuMikuMoving.Tests
                 {
                     s.AutoBackup = true;
                     p.Controller.UpdateSettings(s, false);
-                    F<System.Windows.Forms.Timer>(p.Controller, "autoSaveTimer").Interval = 100;
+                    Field<System.Windows.Forms.Timer>(p.Controller, "autoSaveTimer").Interval = 100;
                 });
                 Assert.True(ended.Wait(TimeSpan.FromSeconds(20)));
             }
@@ -159,13 +158,13 @@ namespace MikuMikuMoving.Tests
             }
             Assert.True(File.Exists(Path.Combine(backup, "backup00.mpj")));
             p.NewProject();
-            p.Ui(() => F<DevExpress.XtraBars.Ribbon.RibbonControl>(p.Window, "mainRibbon").ShowApplicationButtonContentControl());
+            p.Ui(() => Field<DevExpress.XtraBars.Ribbon.RibbonControl>(p.Window, "mainRibbon").ShowApplicationButtonContentControl());
             p.Ui(() =>
             {
-                var grid = F<Control>(p.Window, "mainGridControl").Controls.OfType<DataGridView>().Single();
+                var grid = Field<Control>(p.Window, "mainGridControl").Controls.OfType<DataGridView>().Single();
                 grid.ClearSelection();
                 grid.Rows[0].Selected = true;
-                F<Button>(p.Window, "openBackupFileButton").PerformClick();
+                Field<Button>(p.Window, "openBackupFileButton").PerformClick();
             });
             Assert.Equal(before, Dump());
             Assert.True(p.Ui(() => p.Controller.Changed && p.Controller.settings.NewProject));
@@ -223,7 +222,7 @@ namespace MikuMikuMoving.Tests
                 {
                     foreach (Form f in Application.OpenForms.Cast<Form>().Where(x => x.Visible && x.Modal).ToList())
                     {
-                        if (f.GetType().Name != "ModelInfoDialog") shown += f.GetType().Name + ": " + F<string>(f, "msgbox_text") + "\n";
+                        if (f.GetType().Name != "ModelInfoDialog") shown += f.GetType().Name + ": " + Field<string>(f, "msgbox_text") + "\n";
                         f.DialogResult = DialogResult.OK;
                     }
                 });
@@ -263,8 +262,8 @@ namespace MikuMikuMoving.Tests
             Scene(TestData.NewFolder());
             string[] files = { "/Setting.xml", "/CommandBarLayout.xml", "/DockLayout.xml" };
             files = files.Select(n => Application.StartupPath + n).ToArray();
-            var volume = F<DevExpress.XtraEditors.ZoomTrackBarControl>(p.Window, "volumeTrackBar");
-            Bar bar = p.Ui(() => F<BarManager>(p.Window, "mainBarManager").Bars.Cast<Bar>().First(b => b.Visible));
+            var volume = Field<DevExpress.XtraEditors.ZoomTrackBarControl>(p.Window, "volumeTrackBar");
+            Bar bar = p.Ui(() => Field<BarManager>(p.Window, "mainBarManager").Bars.Cast<Bar>().First(b => b.Visible));
             foreach (string f in files) File.Delete(f);
             try
             {

@@ -10,6 +10,7 @@ using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using DevExpress.XtraTab;
 using Xunit;
+using static MikuMikuMoving.Tests.ProgramFixture;
 
 namespace MikuMikuMoving.Tests
 {
@@ -19,8 +20,7 @@ namespace MikuMikuMoving.Tests
         readonly ProgramFixture p;
         public SceneJobTests(ProgramFixture p) { this.p = p; }
 
-        internal static T Get<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);
-        T F<T>(string name) => Get<T>(p.Window, name);
+        T F<T>(string name) => Field<T>(p.Window, name);
         void Click(string item) => p.Ui(() => F<BarItem>(item).PerformClick());
         SystemController C => p.Controller;
 
@@ -45,7 +45,7 @@ namespace MikuMikuMoving.Tests
         Character Model()
         {
             string dir = TestData.NewFolder(); Character c = null;
-            Drive(p, () => c = (Character)C.OpenModelFile(p.Window, TestData.Pmx(dir)), Ok("ModelInfoDialog"));
+            c = (Character)p.OpenModel(TestData.Pmx(dir));
             return c;
         }
         void Page(string tab, string camPage = null)
@@ -132,9 +132,9 @@ namespace MikuMikuMoving.Tests
             foreach (var (path, type) in new[] { (mvd, 0), (vmd, 1) })
                 Drive(p, () => F<BarItem>("exportVmdButtonElement").PerformClick(), ("ExportCameraDialog", f =>
                 {
-                    Get<ButtonEdit>(f, "outputFileTextBox").Text = path;
-                    Get<RadioGroup>(f, "fileTypeRadioGroup").SelectedIndex = type;
-                    Press(Get<SimpleButton>(f, "okButton"));
+                    Field<ButtonEdit>(f, "outputFileTextBox").Text = path;
+                    Field<RadioGroup>(f, "fileTypeRadioGroup").SelectedIndex = type;
+                    Press(Field<SimpleButton>(f, "okButton"));
                 }), Ok("MessageBoxForm"));
             Page("modelPageViewPage");
             Assert.StartsWith("Motion Vector Data", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(mvd), 0, 18));
@@ -189,7 +189,7 @@ namespace MikuMikuMoving.Tests
             Drive(p, () => F<BarItem>("backColorBarButtonItem").PerformClick(), ("ColorPickerDialog", f =>
             {
                 ((ColorPickerDialog)f).Color = Color.FromArgb(255, 0, 0, 255);
-                Press(Get<SimpleButton>(f, "okButton"));
+                Press(Field<SimpleButton>(f, "okButton"));
             }));
             Assert.Equal(1f, p.Ui(() => C.BackgroundColor.Blue));
             Assert.Equal(0f, p.Ui(() => C.BackgroundColor.Red));
@@ -205,14 +205,14 @@ namespace MikuMikuMoving.Tests
             {
                 ((ScreenImageDialog)f).imageFileTextBox.Text = png;
                 ((ScreenImageDialog)f).screenRadioGroup.SelectedIndex = 1;
-                Press(Get<SimpleButton>(f, "okButton"));
+                Press(Field<SimpleButton>(f, "okButton"));
             }));
             Assert.Equal(png, p.Ui(() => C.RenderPanel.backgroundImageControl.ImageFileName));
             Assert.True(p.Ui(() => C.GetBackgroundPictureEnable()));
             Drive(p, () => F<BarItem>("screenPropertyButtonElement").PerformClick(), ("ScreenImageDialog", f =>
             {
                 ((ScreenImageDialog)f).screenRadioGroup.SelectedIndex = 3;
-                Press(Get<SimpleButton>(f, "okButton"));
+                Press(Field<SimpleButton>(f, "okButton"));
             }));
             Assert.False(p.Ui(() => C.GetBackgroundPictureEnable()));
             Assert.Equal(p.Ui(() => C.RenderPanel.cameralist[0].Name), p.Ui(() => C.RenderPanel.CameraToScreen));
@@ -223,7 +223,7 @@ namespace MikuMikuMoving.Tests
             {
                 ((ScreenImageDialog)f).movieFileTextBox.Text = avi;
                 ((ScreenImageDialog)f).screenRadioGroup.SelectedIndex = 2;
-                Press(Get<SimpleButton>(f, "okButton"));
+                Press(Field<SimpleButton>(f, "okButton"));
             }));
             Assert.Equal(avi, p.Ui(() => C.RenderPanel.backgroundMovieControl.ImageFileName));
             Assert.True(p.Ui(() => C.GetBackgroundMovieEnable()));

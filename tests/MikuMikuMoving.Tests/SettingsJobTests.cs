@@ -8,6 +8,7 @@ using System.Xml;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
 using Xunit;
+using static MikuMikuMoving.Tests.ProgramFixture;
 using static MikuMikuMoving.Tests.SceneJobTests;
 
 namespace MikuMikuMoving.Tests
@@ -18,7 +19,7 @@ namespace MikuMikuMoving.Tests
         readonly ProgramFixture p;
         public SettingsJobTests(ProgramFixture p) { this.p = p; }
 
-        T F<T>(string name) => Get<T>(p.Window, name);
+        T F<T>(string name) => Field<T>(p.Window, name);
         SystemController C => p.Controller;
         static void Call(object o, string method, params object[] args) => o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
 
@@ -29,15 +30,15 @@ namespace MikuMikuMoving.Tests
             Settings old = p.Ui(() => C.settings.Clone());
             Drive(p, () => F<BarItem>("systemSettingsButtonElement").PerformClick(), ("SettingsDialog", f =>
             {
-                Get<SpinEdit>(f, "nearPlaneSpinEditor").Value = 2;
-                Get<SpinEdit>(f, "selfShadowSizeSpinEditor").Value = 1024;
-                Get<CheckEdit>(f, "autoBackupCheckBox").Checked = true;
-                Get<SpinEdit>(f, "autoBackupPerMinSpinEditor").Value = 3;
-                Press(Get<SimpleButton>(f, "okButton"));
+                Field<SpinEdit>(f, "nearPlaneSpinEditor").Value = 2;
+                Field<SpinEdit>(f, "selfShadowSizeSpinEditor").Value = 1024;
+                Field<CheckEdit>(f, "autoBackupCheckBox").Checked = true;
+                Field<SpinEdit>(f, "autoBackupPerMinSpinEditor").Value = 3;
+                Press(Field<SimpleButton>(f, "okButton"));
             }));
             Assert.Equal(2f, p.Ui(() => C.RenderPanel.camera.ZNear));
             Assert.Equal(1024, p.Ui(() => C.settings.SelfShadowSize));
-            var timer = p.Ui(() => Get<System.Windows.Forms.Timer>(C, "autoSaveTimer"));
+            var timer = p.Ui(() => Field<System.Windows.Forms.Timer>(C, "autoSaveTimer"));
             Assert.True(timer.Enabled);
             Assert.Equal(180000, timer.Interval);
             p.Ui(() => C.UpdateSettings(old, true));
@@ -51,13 +52,13 @@ namespace MikuMikuMoving.Tests
             KeyAssign front = old.FrontalView, top = old.TopView;
             Drive(p, () => F<BarItem>("systemSettingsButtonElement").PerformClick(), ("SettingsDialog", f =>
             {
-                Press(Get<SimpleButton>(f, "keyAssignButton"));
-                Press(Get<SimpleButton>(f, "okButton"));
+                Press(Field<SimpleButton>(f, "keyAssignButton"));
+                Press(Field<SimpleButton>(f, "okButton"));
             }), ("KeyAssignDialog", k =>
             {
-                var b = Get<SimpleButton>(k, "frontalViewButton");
+                var b = Field<SimpleButton>(k, "frontalViewButton");
                 typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(b, new object[] { new KeyEventArgs(top.Key | top.Modifier) });
-                Press(Get<SimpleButton>(k, "okButton"));
+                Press(Field<SimpleButton>(k, "okButton"));
             }));
             Assert.Equal(top, p.Ui(() => C.settings.KeyAssigns.FrontalView));
             Assert.Equal(front, p.Ui(() => C.settings.KeyAssigns.TopView));
@@ -123,7 +124,7 @@ namespace MikuMikuMoving.Tests
             p.NewProject();
             Assert.True(File.Exists(Path.Combine(Application.StartupPath, "System", "Secret.mvd")));
             string dir = TestData.NewFolder(); Character c = null;
-            Drive(p, () => c = (Character)C.OpenModelFile(p.Window, TestData.Pmx(dir)), Ok("ModelInfoDialog"));
+            c = (Character)p.OpenModel(TestData.Pmx(dir));
             p.Ui(() => C.SelectModelObject(c));
             bool played = false;
             Xdo("keydown shift"); p.WaitFrames(5);

@@ -4,6 +4,7 @@ using System.Threading;
 using System.Windows.Forms;
 using DevExpress.XtraBars;
 using Xunit;
+using static MikuMikuMoving.Tests.ProgramFixture;
 
 namespace MikuMikuMoving.Tests
 {
@@ -13,7 +14,6 @@ namespace MikuMikuMoving.Tests
         readonly ProgramFixture p;
         public TimelineJobTests(ProgramFixture p) { this.p = p; }
 
-        static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(o);
         void Click(string item) => Field<BarItem>(p.Window, item).PerformClick();
         SystemController C => p.Controller;
 
@@ -22,7 +22,7 @@ namespace MikuMikuMoving.Tests
         {
             p.NewProject();
             string pmx = TestData.Pmx(dir);
-            p.WithDialog(() => C.OpenModelFile(p.Window, pmx), "ModelInfoDialog", f => f.DialogResult = DialogResult.OK);
+            p.OpenModel(pmx);
             p.Ui(() => C.ImportVmdFile(TestData.Vmd(dir), null));
             return p.Ui(() => (Character)C.ActiveObject);
         }
