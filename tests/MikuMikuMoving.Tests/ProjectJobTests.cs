@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -187,6 +188,27 @@ namespace MikuMikuMoving.Tests
             p.Ui(() => p.Controller.AutoSave());
             Assert.True(File.GetLastWriteTime(slot(1)) > DateTime.Now.AddMinutes(-1));
             Assert.Equal(3, Directory.GetFiles(backup).Length);
+        }
+
+        [Fact]
+        public void J08_ProjectNamedOnTheCommandLineIsOpenedAtStart()
+        {
+            string file = Path.Combine(TestData.NewFolder(), "j08cmdline.mpj");
+            Scene(TestData.NewFolder());
+            FileDialog(() => Field<BarItem>(p.Window, "saveBarButtonItem").PerformClick(), file);
+            p.NewProject();
+            // The program started again as a user starts it with a file; once the project is loaded its window title names it.
+            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(ExeDir, "MikuMikuMoving.exe") + "\" \"" + file + "\"") { UseShellExecute = false, WorkingDirectory = ExeDir };
+            using (Process program = Process.Start(start))
+                try
+                {
+                    using (Process search = Process.Start(new ProcessStartInfo("timeout", "120 xdotool search --sync --name \"MikuMikuMoving - j08cmdline\"") { UseShellExecute = false, RedirectStandardOutput = true }))
+                    {
+                        search.WaitForExit();
+                        Assert.Equal(0, search.ExitCode);
+                    }
+                }
+                finally { program.Kill(); }
         }
 
         [Fact]
