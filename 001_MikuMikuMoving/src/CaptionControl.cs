@@ -122,6 +122,8 @@ namespace MikuMikuMoving
             rtbox.SelectionFont = defaultFont;
             rtbox.Visible = false;
             rtbox.Multiline = true;
+            // Mono: SelectionAlignment throws on a wrapped line (Document.ParagraphStart), so the edit box does not wrap there.
+            rtbox.WordWrap = Type.GetType("Mono.Runtime") == null;
             changeLineSpace(LineSpacingRule.LineSpaceSingle, 0);
             
             rtbox.SelectionLength = 0;
@@ -387,7 +389,8 @@ namespace MikuMikuMoving
 
         void loadSelection()
         {
-            rtbox.SelectionStart = selectStart;
+            // Mono raises SelectionChanged even when SelectionStart is set to its current value, which re-enters appriseFont without end.
+            if (rtbox.SelectionStart != selectStart) rtbox.SelectionStart = selectStart;
             rtbox.SelectionLength = selectLength;
         }
 
@@ -812,7 +815,8 @@ namespace MikuMikuMoving
             restrictSelectUpdate = true;
             try
             {
-                rtbox.Select(0, 1);
+                // Mono: Select(0, 1) on an empty box leaves SelectionColor/SelectionFont throwing, so the length is clamped to the text.
+                rtbox.Select(0, Math.Min(1, rtbox.TextLength));
                 CaptionTextData current = new CaptionTextData(rtbox.SelectedText, rtbox.SelectionColor, rtbox.SelectionFont, rtbox.SelectionAlignment);
                 for (int i = 1; i < rtbox.TextLength; i++)
                 {
@@ -1364,7 +1368,12 @@ namespace MikuMikuMoving
         public string RTF
         {
             get { return this.rtbox.Rtf; }
-            set { this.rtbox.Rtf = value; }
+            set
+            {
+                this.rtbox.Rtf = value;
+                // Mono reads the closing \par of the RTF as one more line break (Windows does not), so that break is dropped again.
+                if (Type.GetType("Mono.Runtime") != null && rtbox.Text.EndsWith("\n")) { rtbox.Select(rtbox.TextLength - 1, 1); rtbox.SelectedText = ""; }
+            }
         }
 
         public System.Windows.Forms.RichTextBox RichTextBoxControl

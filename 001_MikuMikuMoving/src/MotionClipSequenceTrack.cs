@@ -760,7 +760,7 @@ namespace MikuMikuMoving
                         }
                         if (MouseTargetIndex >= 0 && MouseTargetIndex < motionBlendList.Count)
                         {
-                            using (MotionBlendDialog dlg = new MotionBlendDialog(motionBlendList[MouseTargetIndex].Link.pointlist))
+                            using (MotionBlendDialog dlg = new MotionBlendDialog(motionBlendList[MouseTargetIndex].Link.pointlist.ToArray()))
                             {
                                 DialogResult ret = dlg.ShowDialog(Parent);
 

@@ -332,10 +332,10 @@ namespace MikuMikuMoving
                         // interpolation, and only the rotation is replaced, so the keys are never
                         // edited in place.
                         MotionFrameData item = bframerawlist[j].Clone();
-                        // Order matters: GetThetaYXZ yields X, Y, Z angles that are fed straight
-                        // back as yaw, pitch, roll, so changing either side's axis order rotates
-                        // every key on the wrong axes.
-                        item.quaternion = Quaternion.RotationYawPitchRoll(theta[j].X, theta[j].Y, theta[j].Z);
+                        // Order matters: GetThetaYXZ yields the roll (Z), pitch (X) and yaw (Y)
+                        // angles in X, Y, Z, so they go back as yaw Z, pitch Y, roll X; any other
+                        // order rotates every key on the wrong axes.
+                        item.quaternion = Quaternion.RotationYawPitchRoll(theta[j].Z, theta[j].Y, theta[j].X);
                         list.Add(item);
                     }
                     dictionary.Add(this.TargetBone.Name, new Dictionary<int, List<FrameData>>());

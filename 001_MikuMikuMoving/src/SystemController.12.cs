@@ -78,6 +78,7 @@ namespace MikuMikuMoving
         void MorphTrack_ShowContextMenu(MorphSequenceTrack track, System.Windows.Forms.MouseEventArgs args)
         {
             ContextMorphMenuTrack = track;
+            ContextMenuTrack = null; // left over from a bone row menu closed without a choice, it would win in SmoothMotion
             ContextMenuStrip menu = new ContextMenuStrip();
             menu.Items.Add(Properties.Resources.BSContextMenu_SmoothMotion, Properties.Resources.graph_s, new EventHandler(SmoothMotion));
             menu.Show(ActiveSequencePanel, args.Location);

@@ -255,7 +255,7 @@ namespace MikuMikuMoving
                     markerPanel.MarkerPosition, 30f);
                 if (oldseq.SequencePanel.MotionClipTrack == null)
                 {
-                    AddMotionClipTrack();
+                    AddMotionClipTrack(false);
                 }
                 else
                 {

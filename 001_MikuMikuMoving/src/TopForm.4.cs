@@ -270,6 +270,8 @@ namespace MikuMikuMoving
             if (seq.SequencePanel != null)
             {
                 ActiveSequencePage = new SequencePage(seq.SequencePanel);
+                // Mono: a page added at size 0 gets a 1x1 window, its scroll bar ends at -1 and the next layout throws.
+                ActiveSequencePage.Size = timelineScrollableControl.ClientSize;
                 Controller.ActiveSequencePanel = seq.SequencePanel;
                 // Double buffering is on only while the page is being added to the scrollable
                 // control.

@@ -202,11 +202,16 @@ namespace MikuMikuMoving.Tests
             using (Process program = Process.Start(start))
                 try
                 {
-                    using (Process search = Process.Start(new ProcessStartInfo("timeout", "120 xdotool search --sync --name \"MikuMikuMoving - j08cmdline\"") { UseShellExecute = false, RedirectStandardOutput = true }))
-                    {
-                        search.WaitForExit();
-                        Assert.Equal(0, search.ExitCode);
-                    }
+                    // Searched again until found: a search fails when a window (the splash) goes away while it runs.
+                    bool found = false;
+                    for (int i = 0; i < 240 && !found; i++)
+                        using (Process search = Process.Start(new ProcessStartInfo("xdotool", "search --name \"MikuMikuMoving - j08cmdline\"") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true }))
+                        {
+                            found = search.StandardOutput.ReadToEnd().Trim().Length > 0;
+                            search.WaitForExit();
+                            if (!found) Thread.Sleep(500);
+                        }
+                    Assert.True(found);
                 }
                 finally { program.Kill(); }
         }

@@ -188,5 +188,153 @@ namespace MikuMikuMoving.Tests
             Assert.Equal(1, p.Ui(() => c.CurrentSequence.StageCount[0]));
             Assert.Null(p.Ui(() => Track(1)));
         }
+
+        // A VMD with a key of センター on each of n frames: a turn about Y of 0.3 rad with ±0.1 rad of alternating noise.
+        static string NoisyVmd(string dir, int n)
+        {
+            string path = System.IO.Path.Combine(dir, "noisy.vmd");
+            var sjis = System.Text.Encoding.GetEncoding(932);
+            using (var w = new System.IO.BinaryWriter(System.IO.File.Create(path)))
+            {
+                void Fixed(string s, int len) { var b = new byte[len]; var t = sjis.GetBytes(s); System.Array.Copy(t, b, t.Length); w.Write(b); }
+                Fixed("Vocaloid Motion Data 0002", 30); Fixed("model", 20); w.Write(n);
+                for (int i = 0; i < n; i++)
+                {
+                    double a = 0.3 + (i % 2 == 0 ? 0.1 : -0.1);
+                    Fixed("センター", 15); w.Write(i); w.Write(0f); w.Write(0f); w.Write(0f);
+                    w.Write(0f); w.Write((float)System.Math.Sin(a / 2)); w.Write(0f); w.Write((float)System.Math.Cos(a / 2));
+                    for (int j = 0; j < 64; j++) w.Write((byte)((j % 16) < 8 ? 20 : 107));
+                }
+                for (int j = 0; j < 5; j++) w.Write(0);
+            }
+            return path;
+        }
+
+        [Fact]
+        public void J38_SmoothFiltersTheBoneTrackAndUndoBringsTheKeysBack()
+        {
+            string dir = TestData.NewFolder();
+            p.NewProject();
+            var c = (Character)p.OpenModel(TestData.Pmx(dir));
+            p.Ui(() => C.ImportVmdFile(NoisyVmd(dir, 64), null));
+            var keys = p.Ui(() => ((MotionSequence)c.CurrentSequence).motiondata[0][0]);
+            // The turn about Y of each key, and how much it changes from one key to the next.
+            double[] Yaw() => p.Ui(() => keys.Select(k => 2 * System.Math.Atan2(k.quaternion.Y, k.quaternion.W)).ToArray());
+            double Jitter() { var a = Yaw(); return Enumerable.Range(1, a.Length - 1).Sum(i => System.Math.Abs(a[i] - a[i - 1])); }
+            double before = Jitter();
+            Assert.Equal(64, p.Ui(() => keys.Count));
+            var track = p.Ui(() => C.ActiveSequencePanel.SequenceControls.OfType<BoneSequenceTrack>().First(t => t.BoneIndex == 0 && t.StageID == 0));
+            p.WithDialog(() => Menu(track, "SmoothMotion"), "SmoothMotionForm", f =>
+            {
+                Field<DevExpress.XtraEditors.CheckEdit>(f, "filterCheckBox").Checked = true;
+                Field<DevExpress.XtraEditors.RadioGroup>(f, "filterRadioGroup").SelectedIndex = 0; // FFT
+                Field<DevExpress.XtraEditors.SpinEdit>(f, "fftPowerSpinEditor").Value = 50;
+                Field<DevExpress.XtraEditors.CheckEdit>(f, "movingAvgCheckBox").Checked = true;
+                Field<DevExpress.XtraEditors.SpinEdit>(f, "smoothingSpinEditor").Value = 2;
+                Field<DevExpress.XtraEditors.SimpleButton>(f, "okButton").PerformClick();
+            });
+            keys = p.Ui(() => ((MotionSequence)c.CurrentSequence).motiondata[0][0]);
+            Assert.Equal(Enumerable.Range(0, 64).Select(i => (long)i), p.Ui(() => keys.Select(k => k.FrameNumber).ToArray()));
+            Assert.True(Jitter() < before / 10, "smoothed " + Jitter() + " of " + before);
+            // The turn stays about Y, near the 0.3 rad the noise is centred on.
+            Assert.All(p.Ui(() => keys.Select(k => System.Math.Abs(k.quaternion.X) + System.Math.Abs(k.quaternion.Z)).ToArray()), v => Assert.True(v < 1e-3, "off-axis " + v));
+            Assert.InRange(Yaw()[32], 0.28, 0.32);
+            p.Ui(() => Click("undoBarButtonItem"));
+            keys = p.Ui(() => ((MotionSequence)c.CurrentSequence).motiondata[0][0]);
+            Assert.Equal(before, Jitter(), 3);
+        }
+
+        [Fact]
+        public void J39_ImportAMotionAsAClipAndTheMixerPlaysItAtItsStart()
+        {
+            string dir = TestData.NewFolder(), vmd = TestData.Vmd(dir);
+            p.NewProject();
+            var c = (Character)p.OpenModel(TestData.Pmx(dir));
+            var top = (MotionSequence)c.sequence;
+            p.Ui(() => C.markerPanel.MarkerPosition = 20);
+            // The button's file dialog (Mono's form) answered with the VMD and Open.
+            p.WithDialog(() => typeof(TopForm).GetMethod("importMotionAsClipButton_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(p.Window, new object[] { null, System.EventArgs.Empty }),
+                "DialogForm", f =>
+                {
+                    object d = Field<object>(f, "owner");
+                    Field<ComboBox>(d, "fileNameComboBox").Text = vmd;
+                    Field<Button>(d, "openSaveButton").PerformClick();
+                });
+            var clip = p.Ui(() => top.motionClips.Single());
+            Assert.Equal(new[] { clip }, p.Ui(() => top.SequencePanel.MotionClipTrack.motionClipList.Select(m => m.Sequence).ToArray()));
+            Assert.Equal(20f, clip.StartClipFrame);
+            Assert.Equal(10f, clip.ClipFrameLength); // the motion's last key
+            // The mixed pose at the marker: the clip's あ (0 at its frame 0, 1 at 5) plays from frame 20 to 30 only.
+            float Mouth(long f) => p.Ui(() => { C.markerPanel.MarkerPosition = f; C.UpdateMarker(); return top.morphvalues[0]; });
+            Assert.Equal(0f, Mouth(10));
+            Assert.Equal(0.4f, Mouth(22), 3);
+            Assert.Equal(1f, Mouth(25), 3);
+            Assert.Equal(0f, Mouth(31));
+        }
+
+        [Fact]
+        public void J39_BlendLinkDialogChangesTheCurveOnlyOnOk()
+        {
+            string dir = TestData.NewFolder();
+            p.NewProject();
+            var c = (Character)p.OpenModel(TestData.Pmx(dir));
+            // Two clips (the Add clip button at frames 0 and 20), linked as dragging one's blend arrow onto the other does.
+            p.Ui(() => { C.markerPanel.MarkerPosition = 0; C.AddMotionClip(); C.markerPanel.MarkerPosition = 20; C.AddMotionClip(); });
+            var track = p.Ui(() => ((MotionSequence)c.sequence).SequencePanel.MotionClipTrack);
+            p.Ui(() => track.AddMotionLink(new MotionBlendLinkItem(track.motionClipList[0], track.motionClipList[1])));
+            // A click on the link's mark opens the dialog; there the mouse rests on the second handle and its height is typed.
+            void Edit(string button) => p.WithDialog(() =>
+            {
+                typeof(MotionClipSequenceTrack).GetField("operation", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(track, MouseOperationType.MotionBlendLink);
+                typeof(MotionClipSequenceTrack).GetField("MouseTargetIndex", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(track, 0);
+                track.OnSequenceMouseDown(new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0), false, false);
+            }, "MotionBlendDialog", f =>
+            {
+                var curve = Field<Control>(f, "motionBlendCurve");
+                var at = Field<System.Drawing.PointF[]>(curve, "drawpointlist")[1];
+                typeof(Control).GetMethod("OnMouseMove", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(curve, new object[] { new MouseEventArgs(MouseButtons.None, 0, (int)at.X, (int)at.Y, 0) });
+                Field<DevExpress.XtraEditors.SpinEdit>(f, "yPosSpinEditor").Value = 0.9m;
+                Field<DevExpress.XtraEditors.SimpleButton>(f, button).PerformClick();
+            });
+            Edit("cancelButton");
+            Assert.Equal(0.2f, p.Ui(() => track.motionBlendList.Single().Link.pointlist[1].Y));
+            Edit("okButton");
+            Assert.Equal(0.9f, p.Ui(() => track.motionBlendList.Single().Link.pointlist[1].Y), 3);
+            Edit("removeButton");
+            Assert.Empty(p.Ui(() => track.motionBlendList));
+            Assert.Empty(p.Ui(() => ((MotionSequence)c.sequence).motionBlendList));
+        }
+
+        [Fact]
+        public void J38_SmoothFromTheMorphMenuTargetsTheMorphAfterABoneMenuWasDismissed()
+        {
+            var c = Load();
+            var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            var at = new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0);
+            // Right clicks on the センター row (its menu dismissed) and then on the あ row.
+            p.Ui(() =>
+            {
+                var bone = C.ActiveSequencePanel.SequenceControls.OfType<BoneSequenceTrack>().First(t => t.BoneIndex == 0);
+                var morph = C.ActiveSequencePanel.SequenceControls.OfType<SequenceFolder>().SelectMany(d => d.Tracks).OfType<MorphSequenceTrack>().First();
+                typeof(SystemController).GetMethod("track_ShowContextMenu", flags, null, new[] { typeof(BoneSequenceTrack), typeof(MouseEventArgs) }, null).Invoke(C, new object[] { bone, at });
+                CloseMenus();
+                typeof(SystemController).GetMethod("MorphTrack_ShowContextMenu", flags).Invoke(C, new object[] { morph, at });
+                CloseMenus();
+            });
+            string target = null;
+            p.WithDialog(() => typeof(SystemController).GetMethod("SmoothMotion", flags).Invoke(C, new object[] { null, System.EventArgs.Empty }), "SmoothMotionForm", f =>
+            {
+                target = Field<Control>(f, "targetTextEdit").Text;
+                Field<DevExpress.XtraEditors.SimpleButton>(f, "cancelButton").PerformClick();
+            });
+            Assert.Equal(p.Ui(() => c.modelfile.Morphs[0].DisplayName), target); // あ, not センター
+        }
+
+        // Closes the open context menus (Mono keeps every tool strip in ToolStripManager's list).
+        static void CloseMenus()
+        {
+            var all = (System.Collections.Generic.List<System.WeakReference>)typeof(ToolStripManager).GetField("toolstrips", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            foreach (var m in all.Select(w => w.Target).OfType<ContextMenuStrip>().Where(m => m.Visible).ToList()) m.Close();
+        }
     }
 }
