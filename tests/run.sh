@@ -14,6 +14,7 @@ runner="$out/xunit.console.exe"
 export MONO_IOMAP=all
 cmd=(timeout -k 10 2400 mono "$runner" "$out/MikuMikuMoving.Tests.dll" -noshadow -noappdomain -parallel none -xml "$out/results.xml" "$@")
 if [ -z "${DISPLAY:-}" ]; then cmd=(xvfb-run -a -s "-screen 0 1600x1000x24" "${cmd[@]}"); fi
+rm -f "$out/results.xml"
 set +e; "${cmd[@]}"; rc=$?; set -e
 python3 - "$out/results.xml" <<'PY'
 import sys, xml.etree.ElementTree as ET

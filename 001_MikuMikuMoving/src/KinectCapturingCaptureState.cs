@@ -79,27 +79,28 @@ namespace MikuMikuMoving
                 // The insert position for each bone is its frame-list index at startframe, plus 1.
                 // Each index goes up by one per sample written, which assumes one new entry is
                 // appended after startframe per sample.
-                int[] indices = new int[]
+                // A bone the model lacks (index -1) gets no keys, so its insert position is unused.
+                int[] indices = Array.ConvertAll(new int[]
                 {
-                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Center][0], startframe) + 1,
-                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_UBody][0], startframe) + 1,
-                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_LBody][0], startframe) + 1,
-                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Neck][0], startframe) + 1,
-                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Shoulder_L][0], startframe) + 1,
-                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Shoulder_R][0], startframe) + 1,
-                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Arm_L][0], startframe) + 1,
-                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Arm_R][0], startframe) + 1,
-                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Elbow_L][0], startframe) + 1,
-                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Elbow_R][0], startframe) + 1,
-                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Wrist_L][0], startframe) + 1,
-                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Wrist_R][0], startframe) + 1,
-                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_LegIK_L][0], startframe) + 1,
-                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_LegIK_R][0], startframe) + 1,
-                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Leg_L][0], startframe) + 1,
-                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Leg_R][0], startframe) + 1,
-                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Knee_L][0], startframe) + 1,
-                    Sequencer.GetFrameNumber(motionsequence.motiondata[renderpanel.kinect.I_Knee_R][0], startframe) + 1,
-                };
+                    renderpanel.kinect.I_Center,
+                    renderpanel.kinect.I_UBody,
+                    renderpanel.kinect.I_LBody,
+                    renderpanel.kinect.I_Neck,
+                    renderpanel.kinect.I_Shoulder_L,
+                    renderpanel.kinect.I_Shoulder_R,
+                    renderpanel.kinect.I_Arm_L,
+                    renderpanel.kinect.I_Arm_R,
+                    renderpanel.kinect.I_Elbow_L,
+                    renderpanel.kinect.I_Elbow_R,
+                    renderpanel.kinect.I_Wrist_L,
+                    renderpanel.kinect.I_Wrist_R,
+                    renderpanel.kinect.I_LegIK_L,
+                    renderpanel.kinect.I_LegIK_R,
+                    renderpanel.kinect.I_Leg_L,
+                    renderpanel.kinect.I_Leg_R,
+                    renderpanel.kinect.I_Knee_L,
+                    renderpanel.kinect.I_Knee_R,
+                }, bone => bone < 0 ? 0 : Sequencer.GetFrameNumber(motionsequence.motiondata[bone][0], startframe) + 1);
 
                 for (int i = 0; i < framecount && i < renderpanel.kinectDialog.ResultData.Length; i++)
                 {

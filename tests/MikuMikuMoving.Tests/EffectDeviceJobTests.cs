@@ -207,6 +207,64 @@ namespace MikuMikuMoving.Tests
             Click("debugEffectToggleButtonElement");
         }
 
+        /// <summary>TestData.Pmx with the bones the Kinect mapping looks up by name (Kinect.SetMode) but the wrists, instead of センター/頭.</summary>
+        static string KinectPmx(string dir)
+        {
+            string path = TestData.Pmx(dir, "kinect");
+            byte[] b = File.ReadAllBytes(path);
+            Func<byte[], int, int> find = (pat, from) => Enumerable.Range(from, b.Length - from).First(i => b.Skip(i).Take(pat.Length).SequenceEqual(pat));
+            int start = find(System.Text.Encoding.Unicode.GetBytes("センター"), 0) - 8, end = find(new byte[] { 1, 0, 0, 0, 2, 0, 0, 0, 0x42, 0x30 }, start);
+            var bones = new[] { ("センター", -1, 0f, 8f), ("上半身", 0, 0f, 10f), ("首", 1, 0f, 15f),
+                ("左肩", 1, 1f, 14.5f), ("左腕", 3, 2f, 14f), ("左ひじ", 4, 4f, 12f), ("右肩", 1, -1f, 14.5f), ("右腕", 6, -2f, 14f), ("右ひじ", 7, -4f, 12f),
+                ("下半身", 0, 0f, 10f), ("左足", 9, 1f, 9f), ("左ひざ", 10, 1f, 5f), ("左足ＩＫ", 0, 1f, 1f), ("右足", 9, -1f, 9f), ("右ひざ", 13, -1f, 5f), ("右足ＩＫ", 0, -1f, 1f) };
+            using (var w = new BinaryWriter(File.Create(path)))
+            {
+                w.Write(b, 0, start);
+                w.Write(bones.Length);
+                foreach (var (name, parent, x, y) in bones)
+                {
+                    byte[] t = System.Text.Encoding.Unicode.GetBytes(name);
+                    w.Write(t.Length); w.Write(t); w.Write(t.Length); w.Write(t);
+                    w.Write(x); w.Write(y); w.Write(0f); w.Write(parent); w.Write(0); w.Write((ushort)(parent < 0 ? 0x1E : 0x1A)); w.Write(0f); w.Write(-1f); w.Write(0f);
+                }
+                w.Write(b, end, b.Length - end);
+            }
+            return path;
+        }
+
+        [Fact]
+        public void J78_KinectCapture_RegistersKeysOnTrackedModel()
+        {
+            p.NewProject();
+            var model = Model<Character>(KinectPmx(TestData.NewFolder()));
+            Click("enableKinectToggleButtonElement");
+            Assert.True(p.Ui(() => p.Controller.KinectEnabled));
+            Click("startKinectCaptureButtonElement");
+            Assert.IsType<RenderPanelKinectCapturingState>(p.Ui(() => p.Controller.RenderPanel.state));
+            System.Threading.Thread.Sleep(4000);
+            p.WaitFrames(10);
+            Assert.Same(model, p.Ui(() => p.Controller.RenderPanel.kinect.Model));
+            p.WithDialog(() => Field<BarItem>(p.Window, "startKinectCaptureButtonElement").PerformClick(), "KinectDialog",
+                f =>
+                {
+                    var dlg = (KinectDialog)f;
+                    foreach (var box in new[] { dlg.centerRegCheckBox, dlg.ubodyRegCheckBox, dlg.armRegCheckBox, dlg.elbowRegCheckBox, dlg.wristRegCheckBox, dlg.legRegCheckBox }) box.Checked = true;
+                    Field<DevExpress.XtraEditors.SimpleButton>(f, "okButton").PerformClick();
+                });
+            Assert.False(p.Ui(() => p.Controller.KinectCapturing));
+            var seq = (MotionSequence)p.Ui(() => model.CurrentSequence);
+            Func<string, System.Collections.Generic.List<MotionFrameData>> keys = bone => p.Ui(() => seq.motiondata[model.modelfile.FrameIndexDic[bone]][0].ToList());
+            foreach (string bone in new[] { "上半身", "左腕", "右ひじ", "左足" }) Assert.True(keys(bone).Count > 10, bone);
+            Assert.Single(keys("首"));
+            // The stand-in's person stands still, centre at (0, 90, 200) cm with 80 cm legs; the model's leg bone is 9 high.
+            var center = keys("センター");
+            Assert.True(center.Count > 10);
+            Assert.True((new SlimDX.Vector3(0, 90, 200) * 9 / 80 - center.Last().position).Length() < 1e-3f, center.Last().position.ToString());
+            Assert.False(keys("左腕").Last().quaternion.IsIdentity);
+            Click("enableKinectToggleButtonElement");
+            Assert.False(p.Ui(() => p.Controller.KinectEnabled));
+        }
+
         [Fact]
         public void J79_HeadMountedView_ToggleOnAndOffAndEsc()
         {
@@ -226,6 +284,69 @@ namespace MikuMikuMoving.Tests
             Assert.False(p.Ui(() => p.Controller.OculusRift));
             Assert.False(p.Ui(() => Field<BarCheckItem>(p.Window, "oculusRiftToggleButtonElement").Checked));
             Assert.False(p.Ui(() => p.Controller.RenderPanel.FullScreen));
+        }
+
+        /// <summary>An .fx with one offscreen target: the effect's own object hidden, model.pmx drawn with mask.fx, the rest as is.</summary>
+        static string OffscreenFx(string dir)
+        {
+            Fx(dir, "mask");
+            string path = Path.Combine(dir, "offmain.fx");
+            File.WriteAllText(path, "texture2D OffTex : OFFSCREENRENDERTARGET <\n  string Description = \"mask view\";\n  float4 ClearColor = { 0, 0, 0, 1 };\n"
+                + "  string DefaultEffect =\n    \"self = hide;\"\n    \"model.pmx = mask.fx;\"\n    \"* = none;\";\n>;\n"
+                + "sampler OffView = sampler_state { texture = <OffTex>; };\ntechnique MainTec < string MMDPass = \"object\"; > { pass P0 { } }\n");
+            return path;
+        }
+
+        [Fact]
+        public void J71_OffscreenButton_AssignsModelEffect()
+        {
+            p.NewProject();
+            string dir = TestData.NewFolder();
+            var model = Model<Character>(TestData.Pmx(dir));
+            var other = Model<Character>(TestData.Pmx(dir, "other"));
+            EffectObject eff = p.Ui(() => p.Controller.OpenEffectFile(p.Window, OffscreenFx(dir)));
+            p.Ui(() => p.Controller.SelectModelObject(eff.ID));
+            OffscreenRenderTarget off = p.Ui(() => eff.EntireEffect.OffscreenList.Single());
+            Assert.Equal("OffTex", off.Name);
+            Assert.Equal("mask view", off.Description);
+            string mask = p.Ui(() => off.modelEffectList[model.ID].ModelEffect);
+            Assert.Equal("mask.fx", Path.GetFileName(mask.Replace('\\', '/')));
+            Assert.Equal("(Default)", p.Ui(() => off.modelEffectList[other.ID].ModelEffect));
+            var button = p.Ui(() => Field<Control>(p.Window, "effectOffscreenPanel").Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<IndexedRadButton>()).Single());
+            p.WithDialog(() => Call(p.Window, "offbtn_Click", button, EventArgs.Empty), "OffscreenAssignDialog", f =>
+            {
+                var tree = Field<DevExpress.XtraTreeList.TreeList>(f, "effectTreeList");
+                tree.FocusedNode = tree.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Single(n => (int)n.GetValue(0) == other.ID);
+                tree.FocusedNode.SetValue(2, Field<DevExpress.XtraEditors.Repository.RepositoryItemComboBox>(f, "effectComboBox").Items[1]);
+                Call(f, "effectComboBox_EditValueChanged", null, EventArgs.Empty);
+                Field<DevExpress.XtraEditors.SimpleButton>(f, "okButton").PerformClick();
+            });
+            var assigned = p.Ui(() => off.modelEffectList[other.ID]);
+            Assert.Equal(mask, assigned.ModelEffect);
+            Assert.Equal(new[] { mask }, assigned.MaterialEffectList);
+            Assert.Equal(mask, p.Ui(() => off.modelEffectList[model.ID].ModelEffect));
+            p.WaitFrames(3);
+        }
+
+        [Fact]
+        public void J71_ShaderTreeOffscreen_NoRenderingClearsModelEffect()
+        {
+            p.NewProject();
+            string dir = TestData.NewFolder();
+            var model = Model<Character>(TestData.Pmx(dir));
+            EffectObject eff = p.Ui(() => p.Controller.OpenEffectFile(p.Window, OffscreenFx(dir)));
+            OffscreenRenderTarget off = p.Ui(() => eff.EntireEffect.OffscreenList.Single());
+            var node = p.Ui(() => Field<ShaderTreePanel>(p.Controller, "ShaderTree").Items.OfType<EffectShaderItem>().First(i => i.Offscreen == off));
+            p.WithDialog(() => Call(node, "OnOffscreenSelected"), "OffscreenAssignDialog", f =>
+            {
+                Field<DevExpress.XtraTreeList.TreeList>(f, "effectTreeList").FocusedNode = Field<DevExpress.XtraTreeList.TreeList>(f, "effectTreeList").Nodes[0];
+                Call(f, "noRenderButtonEdit_Click", null, EventArgs.Empty);
+                Field<DevExpress.XtraEditors.SimpleButton>(f, "okButton").PerformClick();
+            });
+            var assigned = p.Ui(() => off.modelEffectList[model.ID]);
+            Assert.Null(assigned.ModelEffect);
+            Assert.Equal(-1, assigned.ModelEffectIndex);
+            Assert.Equal(new int[] { -1 }, assigned.MaterialEffectIndexList);
         }
 
         [Fact]
