@@ -308,14 +308,17 @@ using System.Drawing;
             controller.StartPlayTime = controller.Time;
             controller.RenderPanel.StartPlayTime = controller.Time;
 
-            renderer = new VideoRenderer();
+            VideoRenderer r = new VideoRenderer();
             // The whole video is rendered inside this call; Update then leaves this mode on the
             // next frame.
-            renderer.Render(controller.RenderPanel, info, controller.AudioSequence);
+            r.Render(controller.RenderPanel, info, controller.AudioSequence);
+            renderer = r;
         }
 
         public override void Update(SystemController controller, float elapsedTime, double current)
         {
+            // Mono: Application.DoEvents in the render loop also runs the frame loop, so this mode is left only after Render.
+            if (renderer == null) return;
             controller.RenderPanel.ChangeState(previousRenderPanelState);
             controller.ChangeState(new NormalControllerState());
         }

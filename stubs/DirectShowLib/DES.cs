@@ -77,6 +77,7 @@ namespace DirectShowLib.DES
 			return end;
 		}
 		internal double OutputFps() { return outputFps; }
+		internal int VideoSampleSize() { return mediaType != null && mediaType.majorType == MediaType.Video ? mediaType.sampleSize : 0; }
 
 		public int SetStartStop(long Start, long Stop) { start = Start; stop = Stop; return 0; }
 		public int SetStartStop2(double Start, double Stop) { return SetStartStop((long)(Start * 10000000), (long)(Stop * 10000000)); }
@@ -102,18 +103,23 @@ namespace DirectShowLib.DES
 		private readonly List<IAMTimelineObj> groups = new List<IAMTimelineObj>();
 		private double defaultFps = 30;
 
-		public int CreateEmptyNode(out IAMTimelineObj ppObj, TimelineMajorType Type) { ppObj = new TimelineNode(Type); return 0; }
+		public int CreateEmptyNode(out IAMTimelineObj ppObj, TimelineMajorType Type) { ppObj = ComStandIn.Lend(new TimelineNode(Type)); return 0; }
 		public int AddGroup(IAMTimelineObj pGroup) { groups.Add(pGroup); return 0; }
 		public int GetGroupCount(out int pCount) { pCount = groups.Count; return 0; }
 		public int GetGroup(out IAMTimelineObj ppGroup, int WhichGroup)
 		{
-			ppGroup = WhichGroup >= 0 && WhichGroup < groups.Count ? groups[WhichGroup] : null;
+			ppGroup = WhichGroup >= 0 && WhichGroup < groups.Count ? ComStandIn.Lend(groups[WhichGroup]) : null;
 			return ppGroup != null ? 0 : unchecked((int)0x80070057);
 		}
 		public int ClearAllGroups() { groups.Clear(); return 0; }
 		public int SetDefaultFPS(double FPS) { defaultFps = FPS; return 0; }
 
 		internal double DefaultFps() { return defaultFps; }
+		internal int VideoSampleSize()
+		{
+			foreach (IAMTimelineObj g in groups) if (((TimelineNode)g).VideoSampleSize() > 0) return ((TimelineNode)g).VideoSampleSize();
+			return 0;
+		}
 		internal long Duration()
 		{
 			long end = 0;
@@ -145,10 +151,10 @@ namespace DirectShowLib.DES
 		}
 
 		public int SetDynamicReconnectLevel(ConnectFDynamic Level) { return 0; }
-		public int GetFilterGraph(out IGraphBuilder ppFG) { ConnectFrontEnd(); ppFG = graph; return 0; }
+		public int GetFilterGraph(out IGraphBuilder ppFG) { ConnectFrontEnd(); ppFG = ComStandIn.Lend(graph); return 0; }
 		public int RenderOutputPins() { return 0; }
 		public int SetRenderRange(long Start, long End) { renderStart = Start; renderStop = End; return 0; }
-		public int GetGroupOutputPin(int Group, out IPin ppRenderPin) { ppRenderPin = new StandInPin(PinDirection.Output); return 0; }
+		public int GetGroupOutputPin(int Group, out IPin ppRenderPin) { ppRenderPin = ComStandIn.Lend(new StandInPin(PinDirection.Output)); return 0; }
 		public int ScrapIt() { graph = null; return 0; }
 	}
 }

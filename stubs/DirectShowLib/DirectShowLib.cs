@@ -184,6 +184,7 @@ namespace DirectShowLib
 	public abstract class DsStandInObject : DsComObject
 	{
 		protected DsStandInObject() { }
+		internal bool Lent { get; set; }
 	}
 
 	internal static class ComStandIn
@@ -195,6 +196,8 @@ namespace DirectShowLib
 		private static readonly object sync = new object();
 		private static IntPtr vtbl;
 		internal static readonly ObjectCreationDelegate Create = CreateUnknown;
+		private static readonly System.Reflection.FieldInfo monoCount = typeof(System.Runtime.Remoting.Proxies.RealProxy).Assembly
+			.GetType("Mono.Interop.ComInteropProxy")?.GetField("ref_count", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
 
 		private static IntPtr CreateUnknown(IntPtr aggregator)
 		{
@@ -208,17 +211,38 @@ namespace DirectShowLib
 					Marshal.WriteIntPtr(vtbl, 2 * IntPtr.Size, Marshal.GetFunctionPointerForDelegate(release));
 				}
 			}
-			IntPtr p = Marshal.AllocHGlobal(2 * IntPtr.Size);
+			// An IUnknown: vtable, count, and (once lent) a weak handle to the object.
+			IntPtr p = Marshal.AllocHGlobal(3 * IntPtr.Size);
 			Marshal.WriteIntPtr(p, vtbl);
 			Marshal.WriteIntPtr(p, IntPtr.Size, (IntPtr)1);
+			Marshal.WriteIntPtr(p, 2 * IntPtr.Size, IntPtr.Zero);
 			return p;
 		}
 
+		// Hands an object out as DirectShow hands out an interface pointer. Mono's FinalReleaseComObject repeats
+		// ReleaseComObject until it returns 0, but once an object's count is 0 that returns -1, and the program releases
+		// some objects again after a final release (.NET lets that pass). So Mono is lent the object's IDispatch, which
+		// Mono releases when the object's count reaches 0; that Release (below) sets the count back to 1.
+		internal static T Lend<T>(T o)
+		{
+			DsStandInObject s = o as DsStandInObject;
+			if (s != null && !s.Lent && monoCount != null)
+			{
+				s.Lent = true;
+				IntPtr unk = Marshal.GetIUnknownForObject(s);
+				Marshal.WriteIntPtr(unk, 2 * IntPtr.Size, GCHandle.ToIntPtr(GCHandle.Alloc(s, GCHandleType.Weak)));
+				Marshal.Release(Marshal.GetIDispatchForObject(s));
+				Marshal.Release(unk);
+			}
+			return o;
+		}
+
 		private static readonly Guid IID_IUnknown = new Guid("00000000-0000-0000-c000-000000000046");
+		private static readonly Guid IID_IDispatch = new Guid("00020400-0000-0000-c000-000000000046");
 
 		private static int QueryInterface(IntPtr self, ref Guid iid, out IntPtr obj)
 		{
-			obj = iid == IID_IUnknown ? self : IntPtr.Zero;
+			obj = iid == IID_IUnknown || iid == IID_IDispatch ? self : IntPtr.Zero;
 			if (obj == IntPtr.Zero) return unchecked((int)0x80004002);
 			AddRef(self);
 			return 0;
@@ -230,7 +254,14 @@ namespace DirectShowLib
 			{
 				int n = (int)Marshal.ReadIntPtr(self, IntPtr.Size) - 1;
 				Marshal.WriteIntPtr(self, IntPtr.Size, (IntPtr)n);
-				if (n == 0) Marshal.FreeHGlobal(self);
+				if (n == 0)
+				{
+					IntPtr h = Marshal.ReadIntPtr(self, 2 * IntPtr.Size);
+					object o = h != IntPtr.Zero ? GCHandle.FromIntPtr(h).Target : null;
+					if (o != null) monoCount.SetValue(System.Runtime.Remoting.RemotingServices.GetRealProxy(o), 1);
+					if (h != IntPtr.Zero) GCHandle.FromIntPtr(h).Free();
+					Marshal.FreeHGlobal(self);
+				}
 				return n;
 			}
 		}
@@ -251,7 +282,7 @@ namespace DirectShowLib
 		public int Next(int cPins, IPin[] ppPins, IntPtr pcFetched)
 		{
 			int n = 0;
-			while (n < cPins && next < 2) ppPins[n++] = new StandInPin(next++ == 0 ? PinDirection.Input : PinDirection.Output);
+			while (n < cPins && next < 2) ppPins[n++] = ComStandIn.Lend<IPin>(new StandInPin(next++ == 0 ? PinDirection.Input : PinDirection.Output));
 			if (pcFetched != IntPtr.Zero) Marshal.WriteInt32(pcFetched, n);
 			return n == cPins ? 0 : 1;
 		}
@@ -260,7 +291,7 @@ namespace DirectShowLib
 	public class StandInFilter : DsStandInObject, IBaseFilter, IFileSinkFilter
 	{
 		static StandInFilter() { ExtensibleClassFactory.RegisterObjectCreationCallback(ComStandIn.Create); }
-		public int EnumPins(out IEnumPins ppEnum) { ppEnum = new StandInEnumPins(); return 0; }
+		public int EnumPins(out IEnumPins ppEnum) { ppEnum = ComStandIn.Lend(new StandInEnumPins()); return 0; }
 	}
 
 	public class NullRenderer : StandInFilter
@@ -319,7 +350,7 @@ namespace DirectShowLib
 		public int SetFiltergraph(IGraphBuilder pfg) { graph = pfg; return 0; }
 		public int SetOutputFileName(Guid pType, string lpstrFile, out IBaseFilter ppbf, out IFileSinkFilter ppSink)
 		{
-			StandInFilter f = new StandInFilter();
+			StandInFilter f = ComStandIn.Lend(new StandInFilter());
 			ppbf = f;
 			ppSink = f;
 			graph?.AddFilter(f, lpstrFile);
@@ -348,7 +379,7 @@ namespace DirectShowLib
 			ppFilter = null;
 			if (!File.Exists(lpcwstrFileName)) return unchecked((int)0x80070002);
 			duration = WavDuration(lpcwstrFileName);
-			ppFilter = new StandInFilter();
+			ppFilter = ComStandIn.Lend(new StandInFilter());
 			filters.Add(ppFilter);
 			return 0;
 		}
@@ -415,7 +446,9 @@ namespace DirectShowLib
 		{
 			SampleGrabber grabber = filters.Find(f => f is SampleGrabber g && g.callback != null && g.callbackMethod == 1) as SampleGrabber;
 			if (grabber == null) return;
-			int size = grabber.mediaType.sampleSize > 0 ? grabber.mediaType.sampleSize : grabber.FrameSize;
+			// Frames come in the size of the timeline's video group (the engine's output), else of the grabber's type.
+			int size = Timeline != null ? Timeline.VideoSampleSize() : 0;
+			if (size <= 0) size = grabber.mediaType.sampleSize > 0 ? grabber.mediaType.sampleSize : grabber.FrameSize;
 			pump = new Thread(() =>
 			{
 				IntPtr buf = Marshal.AllocCoTaskMem(size);

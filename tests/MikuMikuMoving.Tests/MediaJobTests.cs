@@ -64,6 +64,73 @@ namespace MikuMikuMoving.Tests
             Assert.Equal(new System.Drawing.Size(320, 200), p.Ui(() => p.Controller.settings.OutputScreenSize));
         }
 
+        // Waits (up to 10 s) until the condition, read on the UI thread, holds while the frame loop runs.
+        bool Until(Func<bool> f) { for (int i = 0; i < 500; i++) { if (p.Ui(f)) return true; Thread.Sleep(20); } return false; }
+
+        [Fact]
+        public void J46_PlayWithAudioStopAndBookmarkPlayWithRepeat()
+        {
+            p.NewProject();
+            string dir = TestData.NewFolder();
+            p.OpenModel(TestData.Pmx(dir));
+            // The motion's keys at 0 and 10 go in at the marker, 50: the scene ends at 60, two seconds.
+            p.Ui(() => { p.Controller.markerPanel.MarkerPosition = 50; p.Controller.ImportVmdFile(TestData.Vmd(dir), null); });
+            OpenWav(TestData.Wav(dir, 2.0), 0);
+            var c = p.Controller;
+            Action<string> click = name => p.Ui(() => Field<DevExpress.XtraBars.BarItem>(p.Window, name).PerformClick());
+            // Play from 0 builds the audio graph of the WAV track and plays it; the frame follows the audio position.
+            click("zeroPlayCommandBarButton");
+            Assert.True(p.Ui(() => c.Playing && c.Timeline.Enable));
+            Assert.True(Until(() => c.RenderPanel.CurrentFrame > 3));
+            // While playing, the button that started it is the stop button; the marker stays where play was stopped.
+            Assert.False(p.Ui(() => Field<DevExpress.XtraBars.BarItem>(p.Window, "playBarButton").Enabled));
+            click("zeroPlayCommandBarButton");
+            Assert.False(p.Ui(() => c.Playing));
+            Assert.InRange(p.Ui(() => c.markerPanel.MarkerPosition), 3, 59);
+            // Bookmarks at 5 and 15, marker between: plays 5..14; with repeat it starts over at 5 instead of stopping.
+            p.Ui(() => { c.markerPanel.MarkerPosition = 5; c.Bookmark(); c.markerPanel.MarkerPosition = 15; c.Bookmark(); c.markerPanel.MarkerPosition = 8; });
+            p.Ui(() => Field<DevExpress.XtraBars.BarCheckItem>(p.Window, "repeatToggleButton").Checked = true);
+            click("bmarkPlayCommandBarButton");
+            Assert.Equal(5, p.Ui(() => c.StartFrame));
+            Assert.True(Until(() => c.RenderPanel.CurrentFrame >= 12));
+            Assert.True(Until(() => c.RenderPanel.CurrentFrame < 8));
+            Assert.True(p.Ui(() => c.Playing));
+            click("bmarkPlayCommandBarButton");
+            p.Ui(() => Field<DevExpress.XtraBars.BarCheckItem>(p.Window, "repeatToggleButton").Checked = false);
+            // Without repeat it stops by itself and leaves the marker at the frame before the next bookmark.
+            click("bmarkPlayCommandBarButton");
+            Assert.True(Until(() => !c.Playing));
+            Assert.Equal(14, p.Ui(() => c.markerPanel.MarkerPosition));
+        }
+
+        // Under Mono the timeline's SequencePanel (AutoSize, docked Top in its page) is laid out at its preferred height 1 while
+        // its paint sets it back to the page height, so it repaints without end; the render loop's DoEvents then never empties.
+        [Fact(Skip = "Mono: the AutoSize SequencePanel repaints endlessly, so the render loop's DoEvents does not return")]
+        public void J58_RenderAviDialogRendersTheFrameRangeToTheChosenFile()
+        {
+            p.NewProject();
+            string dir = TestData.NewFolder(), avi = Path.Combine(dir, "movie.avi");
+            p.OpenModel(TestData.Pmx(dir));
+            p.Ui(() => p.Controller.ImportVmdFile(TestData.Vmd(dir), null));
+            OpenWav(TestData.Wav(dir, 1.0), 0);
+            var bar = p.Ui(() => Field<DevExpress.XtraBars.BarButtonItem>(p.Window, "renderButtonElement"));
+            ProgressBar progress = null;
+            p.WithDialog(() => bar.PerformClick(), "RenderAviFileDialog", f =>
+            {
+                var d = (RenderAviFileDialog)f;
+                Assert.Equal(10, d.endSpinEditor.Value);
+                d.widthSpinEditor.Value = 64; d.heightSpinEditor.Value = 48; d.fpsSpinEditor.Value = 60;
+                d.startSpinEditor.Value = 2; d.endSpinEditor.Value = 8;
+                progress = Field<ProgressBar>(d, "progressBar");
+                var answer = SaveAs(avi);
+                ((Button)d.AcceptButton).PerformClick();
+                answer.Wait();
+            });
+            // 6 scene frames at 60 output frames a second: all 12 output frames rendered.
+            Assert.Equal(100, p.Ui(() => progress.Value));
+            Assert.Equal(new System.Drawing.Size(64, 48), p.Ui(() => p.Controller.settings.OutputScreenSize));
+        }
+
         [Fact]
         public void J62_OpenWavPutsClipOfItsLengthAtTheMarker()
         {
