@@ -15,7 +15,6 @@ namespace MikuMikuMoving.Tests
         readonly ProgramFixture p;
         public EffectDeviceJobTests(ProgramFixture p) { this.p = p; }
 
-        static object Call(object o, string name, params object[] a) => o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, a);
         void Click(string item) => p.Ui(() => Field<BarItem>(p.Window, item).PerformClick());
 
         static string Fx(string dir, string name = "effect")

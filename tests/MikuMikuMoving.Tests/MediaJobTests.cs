@@ -17,8 +17,6 @@ namespace MikuMikuMoving.Tests
         readonly ProgramFixture p;
         public MediaJobTests(ProgramFixture p) { this.p = p; }
 
-        // Runs a private click handler (the track buttons sit on a hidden command bar, so PerformClick does nothing).
-        static object Call(object o, string name, params object[] a) => o.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).First(m => m.Name == name && m.GetParameters().Length == a.Length).Invoke(o, a);
         static Control[] All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x))).ToArray();
 
         /// <summary>Answers the next save file dialog (Mono's form) with path, from another thread.</summary>

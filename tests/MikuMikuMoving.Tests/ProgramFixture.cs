@@ -55,6 +55,9 @@ namespace MikuMikuMoving.Tests
             throw new MissingFieldException(o.GetType().Name, name);
         }
 
+        /// <summary>Runs a method the tests cannot name (a private handler, a protected On... method), picked by name and argument count.</summary>
+        public static object Call(object o, string name, params object[] a) => o.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).First(m => m.Name == name && m.GetParameters().Length == a.Length).Invoke(o, a);
+
         /// <summary>Runs f on the program's UI thread, as a click or key handler would run.</summary>
         public T Ui<T>(Func<T> f)
         {
@@ -86,6 +89,14 @@ namespace MikuMikuMoving.Tests
             if (!done.Wait(TimeSpan.FromSeconds(60))) throw new TimeoutException(formTypeName + " did not close");
             if (error != null) throw new InvalidOperationException("the action failed", error);
         }
+
+        /// <summary>Answers Mono's file dialog that open shows as a user would: types the path (a bare name is in the folder it opened in) and presses Open/Save.</summary>
+        public void FileDialog(Action open, string path) => WithDialog(open, "DialogForm", f =>
+        {
+            object d = Field<object>(f, "owner");
+            Field<ComboBox>(d, "fileNameComboBox").Text = System.IO.Path.Combine(((FileDialog)d).InitialDirectory, path);
+            Field<Button>(d, "openSaveButton").PerformClick();
+        });
 
         /// <summary>Opens a model as the Open Model button does once a file is picked: the model information dialog is confirmed with OK.</summary>
         internal ModelObject OpenModel(string path)

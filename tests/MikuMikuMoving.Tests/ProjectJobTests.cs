@@ -18,18 +18,9 @@ namespace MikuMikuMoving.Tests
         readonly ProgramFixture p;
         public ProjectJobTests(ProgramFixture p) { this.p = p; }
 
-        const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
         static readonly string ExeDir = AppDomain.CurrentDomain.BaseDirectory;
-        static object Call(object o, string name, params object[] a) => o.GetType().GetMethod(name, All).Invoke(o, a);
         static Action<Form> Answer(DialogResult r) => f => f.DialogResult = r;
 
-        /// <summary>Answers Mono's file dialog as a user would: types the path (a bare name is in the folder it opened in) and presses Open/Save.</summary>
-        void FileDialog(Action open, string path) => p.WithDialog(open, "DialogForm", f =>
-        {
-            object d = Field<object>(f, "owner");
-            Field<ComboBox>(d, "fileNameComboBox").Text = Path.Combine(((FileDialog)d).InitialDirectory, path);
-            Field<Button>(d, "openSaveButton").PerformClick();
-        });
 
         /// <summary>A model with the test motion (TestData.Pmx + Vmd), as the user opens them.</summary>
         Character Scene(string dir)
@@ -71,7 +62,7 @@ namespace MikuMikuMoving.Tests
             string dir = TestData.NewFolder(), file = Path.Combine(TestData.NewFolder(), "scene.mpj");
             Scene(dir);
             string before = Dump();
-            FileDialog(() => Field<BarItem>(p.Window, "saveBarButtonItem").PerformClick(), file);
+            p.FileDialog(() => Field<BarItem>(p.Window, "saveBarButtonItem").PerformClick(), file);
             p.Ui(() =>
             {
                 Assert.Equal(file, p.Controller.settings.SavedFileName);
@@ -81,7 +72,7 @@ namespace MikuMikuMoving.Tests
             p.NewProject();
             Assert.Equal("", Dump());
             // The Open page's button opens an OpenFileDialog; the recent-folder entry starts it in the saved folder.
-            FileDialog(() => p.Controller.Load(p.Window), file);
+            p.FileDialog(() => p.Controller.Load(p.Window), file);
             Assert.Equal(before, Dump());
             Assert.Contains(Path.Combine(dir, "model.pmx"), before);
             Assert.Contains("頭0@0,10@1", before);
@@ -101,7 +92,7 @@ namespace MikuMikuMoving.Tests
                 p.Ui(() => { reg.Clear(); reg.Add(a); reg.Add(b); Field<DevExpress.XtraBars.Ribbon.RibbonControl>(p.Window, "mainRibbon").ShowApplicationButtonContentControl();
                     Field<DevExpress.XtraBars.Ribbon.BackstageViewControl>(p.Window, "mainBackstageViewControl").SelectedTab = Field<DevExpress.XtraBars.Ribbon.BackstageViewTabItem>(p.Window, "saveAsBackstageViewTabItem"); });
                 // Only a file name is typed: the dialog starts in the folder of the button.
-                FileDialog(() => button("saveAsBackstageLeftPanel", a).PerformClick(), "scene.mpj");
+                p.FileDialog(() => button("saveAsBackstageLeftPanel", a).PerformClick(), "scene.mpj");
                 Assert.Equal(Path.Combine(a, "scene.mpj"), p.Ui(() => p.Controller.settings.SavedFileName));
                 Assert.True(File.Exists(Path.Combine(a, "scene.mpj")));
                 Assert.Equal(a, p.Ui(() => p.Controller.settings.RecentProjectFolders.Last()));
@@ -195,7 +186,7 @@ namespace MikuMikuMoving.Tests
         {
             string file = Path.Combine(TestData.NewFolder(), "j08cmdline.mpj");
             Scene(TestData.NewFolder());
-            FileDialog(() => Field<BarItem>(p.Window, "saveBarButtonItem").PerformClick(), file);
+            p.FileDialog(() => Field<BarItem>(p.Window, "saveBarButtonItem").PerformClick(), file);
             p.NewProject();
             // The program started again as a user starts it with a file; once the project is loaded its window title names it.
             var start = new ProcessStartInfo("mono", "\"" + Path.Combine(ExeDir, "MikuMikuMoving.exe") + "\" \"" + file + "\"") { UseShellExecute = false, WorkingDirectory = ExeDir };

@@ -95,7 +95,7 @@ namespace MikuMikuMoving.Tests
             Func<int> cams = () => p.Ui(() => C.ObjectList.Values.OfType<CameraObject>().Count());
             int n = cams();
             // the camera track's context menu items call these handlers
-            p.Ui(() => typeof(SystemController).GetMethod("AddCameraObject", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(C, new object[] { null, EventArgs.Empty }));
+            p.Ui(() => Call(C, "AddCameraObject", null, EventArgs.Empty));
             Assert.Equal(n + 1, cams());
             CameraObject added = p.Ui(() => C.ObjectList.Values.OfType<CameraObject>().First(c => !c.IsDefaultCamera));
             p.Ui(() => C.RenderPanel.CameraObject = added);
@@ -104,10 +104,10 @@ namespace MikuMikuMoving.Tests
             p.Ui(() => C.RenameCameraMotionStage(1, "layer1"));
             p.Ui(() => C.RemoveCameraMotionStage(1));
             Assert.Equal(1, p.Ui(() => added.CurrentSequence.StageCount[0]));
-            p.Ui(() => typeof(SystemController).GetMethod("RemoveCameraObject", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(C, new object[] { null, EventArgs.Empty }));
+            p.Ui(() => Call(C, "RemoveCameraObject", null, EventArgs.Empty));
             Assert.Equal(n, cams());
             Assert.True(p.Ui(() => C.CameraObject.IsDefaultCamera));
-            p.Ui(() => typeof(SystemController).GetMethod("RemoveCameraObject", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(C, new object[] { null, EventArgs.Empty }));
+            p.Ui(() => Call(C, "RemoveCameraObject", null, EventArgs.Empty));
             Assert.Equal(n, cams());
         }
 

@@ -21,7 +21,6 @@ namespace MikuMikuMoving.Tests
 
         T F<T>(string name) => Field<T>(p.Window, name);
         SystemController C => p.Controller;
-        static void Call(object o, string method, params object[] args) => o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
 
         [Fact]
         public void J85_SettingsDialogAppliesNearPlaneShadowSizeAndAutoBackup()

@@ -85,7 +85,7 @@ namespace MikuMikuMoving.Tests
             Load();
             var m = p.Ui(() => C.markerPanel);
             // The buttons' Click handlers (Button.PerformClick needs an enabled window; see the report on windows left disabled).
-            void Press(string b) => p.Ui(() => typeof(SystemController).GetMethod(b + "_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(C, new object[] { null, System.EventArgs.Empty }));
+            void Press(string b) => p.Ui(() => Call(C, b + "_Click", null, System.EventArgs.Empty));
             p.Ui(() => { C.ActiveSequencePanel.SelectBoneTrack(FrameItemType.Morph, 0, 0); m.MarkerPosition = 0; }); // the track of あ, as picking the morph does
             Press("nextFrameButton");
             Assert.Equal(1, p.Ui(() => m.MarkerPosition));
@@ -173,7 +173,7 @@ namespace MikuMikuMoving.Tests
         void Menu(BoneSequenceTrack track, string handler)
         {
             typeof(SystemController).GetField("ContextMenuTrack", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(C, track);
-            typeof(SystemController).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(C, new object[] { null, System.EventArgs.Empty });
+            Call(C, handler, null, System.EventArgs.Empty);
         }
 
         [Fact]
@@ -253,13 +253,7 @@ namespace MikuMikuMoving.Tests
             var top = (MotionSequence)c.sequence;
             p.Ui(() => C.markerPanel.MarkerPosition = 20);
             // The button's file dialog (Mono's form) answered with the VMD and Open.
-            p.WithDialog(() => typeof(TopForm).GetMethod("importMotionAsClipButton_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(p.Window, new object[] { null, System.EventArgs.Empty }),
-                "DialogForm", f =>
-                {
-                    object d = Field<object>(f, "owner");
-                    Field<ComboBox>(d, "fileNameComboBox").Text = vmd;
-                    Field<Button>(d, "openSaveButton").PerformClick();
-                });
+            p.FileDialog(() => Call(p.Window, "importMotionAsClipButton_Click", null, System.EventArgs.Empty), vmd);
             var clip = p.Ui(() => top.motionClips.Single());
             Assert.Equal(new[] { clip }, p.Ui(() => top.SequencePanel.MotionClipTrack.motionClipList.Select(m => m.Sequence).ToArray()));
             Assert.Equal(20f, clip.StartClipFrame);
@@ -318,11 +312,11 @@ namespace MikuMikuMoving.Tests
                 var morph = C.ActiveSequencePanel.SequenceControls.OfType<SequenceFolder>().SelectMany(d => d.Tracks).OfType<MorphSequenceTrack>().First();
                 typeof(SystemController).GetMethod("track_ShowContextMenu", flags, null, new[] { typeof(BoneSequenceTrack), typeof(MouseEventArgs) }, null).Invoke(C, new object[] { bone, at });
                 CloseMenus();
-                typeof(SystemController).GetMethod("MorphTrack_ShowContextMenu", flags).Invoke(C, new object[] { morph, at });
+                Call(C, "MorphTrack_ShowContextMenu", morph, at);
                 CloseMenus();
             });
             string target = null;
-            p.WithDialog(() => typeof(SystemController).GetMethod("SmoothMotion", flags).Invoke(C, new object[] { null, System.EventArgs.Empty }), "SmoothMotionForm", f =>
+            p.WithDialog(() => Call(C, "SmoothMotion", null, System.EventArgs.Empty), "SmoothMotionForm", f =>
             {
                 target = Field<Control>(f, "targetTextEdit").Text;
                 Field<DevExpress.XtraEditors.SimpleButton>(f, "cancelButton").PerformClick();
