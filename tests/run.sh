@@ -12,7 +12,7 @@ else
 fi
 runner="$out/xunit.console.exe"
 export MONO_IOMAP=all
-cmd=(timeout -k 10 2400 mono "$runner" "$out/MikuMikuMoving.Tests.dll" -noshadow -noappdomain -parallel none -xml "$out/results.xml" "$@")
+cmd=(timeout -k 10 1200 mono "$runner" "$out/MikuMikuMoving.Tests.dll" -noshadow -noappdomain -parallel none -xml "$out/results.xml" "$@")
 if [ -z "${DISPLAY:-}" ]; then cmd=(xvfb-run -a -s "-screen 0 1600x1000x24" "${cmd[@]}"); fi
 rm -f "$out/results.xml"
 set +e; "${cmd[@]}"; rc=$?; set -e

@@ -220,7 +220,8 @@ namespace MikuMikuMoving
 
             MessageBox.Show(this, this.outputFileTextBox.Text + Environment.NewLine + Properties.Resources.MotionFileSaveCompleteMessage, Properties.Resources.CompleteCaption, MessageBoxButtons.OK, MessageBoxIcon.Information);
 
-            this.Hide();
+            // Closed rather than hidden: under Mono a modal form that only hides leaves its owner disabled.
+            this.Close();
         }
 
         /// <summary>
@@ -228,7 +229,7 @@ namespace MikuMikuMoving
         /// </summary>
         private void cancelButton_Click(object sender, EventArgs e)
         {
-            this.Hide();
+            this.Close();
         }
 
         /// <summary>

@@ -448,13 +448,14 @@ namespace MikuMikuMoving
                     this.outputFileTextBox.Text + Environment.NewLine + Resources.MotionFileSaveCompleteMessage,
                     Resources.CompleteCaption,
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
-                Hide();
+                // Closed rather than hidden: under Mono a modal form that only hides leaves its owner disabled.
+                Close();
             }
         }
 
         private void cancelButton_Click(object sender, EventArgs e)
         {
-            Hide();
+            Close();
         }
 
         /// <summary>

@@ -239,15 +239,15 @@ namespace MikuMikuMoving
                     Controller.settings.RecentVpdFolders.RemoveAt(0);
 
                 MessageBox.Show(this, outputFileTextBox.Text + Environment.NewLine + Properties.Resources.PoseFileSaveCompleteMessage, Properties.Resources.CompleteCaption, MessageBoxButtons.OK, MessageBoxIcon.Information);
-                // The form is hidden, not closed, so its state can persist if the same instance is
-                // shown again.
-                this.Hide();
+                // Closed rather than hidden: under Mono a modal form that only hides leaves its owner
+                // disabled. A modal form is not disposed by Close, so its state persists.
+                this.Close();
             }
         }
 
         void cancelButton_Click(object sender, EventArgs e)
         {
-            this.Hide();
+            this.Close();
         }
 
         void outputFileTextBox_ButtonClick(object sender, DevExpress.XtraEditors.Controls.ButtonPressedEventArgs e)

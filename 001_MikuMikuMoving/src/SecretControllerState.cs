@@ -210,7 +210,8 @@ namespace MikuMikuMoving
                 }
             }
 
-            form.Hide();
+            // Closing ends ShowDialog as hiding does; under Mono only closing enables the main window again.
+            form.Close();
         }
     }
 }

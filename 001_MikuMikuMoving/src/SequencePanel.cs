@@ -102,6 +102,13 @@ namespace MikuMikuMoving
             rangeSelectPen = new Pen(Color.Orange, 2);
             rangeSelectPen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
         }
+        // AutoSizeMode.GrowOnly: the panel grows to fit but keeps the size set on it (its paint sets the height). Mono's
+        // layout ignores the mode and shrank it again after each paint, so that it painted without end.
+        public override Size GetPreferredSize(Size proposedSize)
+        {
+            Size size = base.GetPreferredSize(proposedSize);
+            return new Size(Math.Max(size.Width, Width), Math.Max(size.Height, Height));
+        }
         //選択中トラックを取得
         public List<SequenceControl> GetSelectedTracks()
         {

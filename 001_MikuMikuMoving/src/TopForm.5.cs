@@ -63,6 +63,9 @@ namespace MikuMikuMoving
                 // With no object, or an object without a panel, the shared NullSequencePanel
                 // becomes active. ActiveSequencePanel therefore never holds null after this block.
                 ActiveSequencePage = new SequencePage(Controller.NullSequencePanel);
+                // Sized as in the branch above: under Mono a page added at size 0 gets a 1x1 window, and its
+                // scroll bars, worked out for the panel's height in that window, throw at the next layout.
+                ActiveSequencePage.Size = timelineScrollableControl.Size;
                 Controller.ActiveSequencePanel = Controller.NullSequencePanel;
                 timelineScrollableControl.Controls.Add(ActiveSequencePage);
                 ActiveSequencePage.PreviewKeyDown += SequencePage_PreviewKeyDown;

@@ -103,7 +103,7 @@ namespace MikuMikuMoving.Tests
 
         // Under Mono the timeline's SequencePanel (AutoSize, docked Top in its page) is laid out at its preferred height 1 while
         // its paint sets it back to the page height, so it repaints without end; the render loop's DoEvents then never empties.
-        [Fact(Skip = "Mono: the AutoSize SequencePanel repaints endlessly, so the render loop's DoEvents does not return")]
+        [Fact]
         public void J58_RenderAviDialogRendersTheFrameRangeToTheChosenFile()
         {
             p.NewProject();

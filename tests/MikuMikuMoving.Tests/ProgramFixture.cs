@@ -30,10 +30,13 @@ namespace MikuMikuMoving.Tests
                     // As in Program.Main, an error in a UI event goes to a handler and the loop goes on; the test that
                     // is running when it happens fails with it (see Ui).
                     Application.ThreadException += (s, e) => uiError = e.Exception;
-                    Game = new Game();
-                    Window.Shown += (s, e) => shown.Set();
-                    Application.Idle += (s, e) => Frames++;
-                    Game.Run();
+                    // As in Program.Main, the program is disposed on its thread once its loop ends.
+                    using (Game = new Game())
+                    {
+                        Window.Shown += (s, e) => shown.Set();
+                        Application.Idle += (s, e) => Frames++;
+                        Game.Run();
+                    }
                 }
                 catch (Exception ex) { startError = ex; shown.Set(); }
             });
@@ -120,11 +123,14 @@ namespace MikuMikuMoving.Tests
         {
             if (Game != null && ui.IsAlive)
             {
-                // Closing asks whether to save the project first; the answer is No, as a user ending a test run.
-                try { WithDialog(() => Window.Close(), "MessageBoxForm", f => f.DialogResult = DialogResult.No); }
-                catch (InvalidOperationException) { } // the window is gone once the answer closed it
+                // Closing asks whether to save a changed project first, the answer is No, as a user ending a test run;
+                // otherwise it asks to confirm the exit, the answer is OK.
+                DialogResult answer = Ui(() => Controller.Changed) ? DialogResult.No : DialogResult.OK;
+                Exception closing = null;
+                try { WithDialog(() => Window.Close(), "MessageBoxForm", f => f.DialogResult = answer); }
+                catch (InvalidOperationException ex) { closing = ex; } // the window is gone once the answer closed it
 
-                ui.Join(TimeSpan.FromMinutes(1));
+                if (!ui.Join(TimeSpan.FromMinutes(1))) throw new TimeoutException("the program did not end", closing);
             }
         }
     }

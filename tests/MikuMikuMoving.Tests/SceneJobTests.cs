@@ -137,6 +137,7 @@ namespace MikuMikuMoving.Tests
                     Press(Field<SimpleButton>(f, "okButton"));
                 }), Ok("MessageBoxForm"));
             Page("modelPageViewPage");
+            Assert.True(p.Ui(() => p.Window.Enabled)); // the dialog's end enabled the main window again
             Assert.StartsWith("Motion Vector Data", System.Text.Encoding.ASCII.GetString(File.ReadAllBytes(mvd), 0, 18));
             using (var r = new BinaryReader(File.OpenRead(vmd)))
             {

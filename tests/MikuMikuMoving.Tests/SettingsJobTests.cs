@@ -142,6 +142,7 @@ namespace MikuMikuMoving.Tests
             finally { Xdo("keyup shift"); }
             p.Ui(() => C.RenderPanel.DebugDepthShadow = 0);
             Assert.True(played);
+            Assert.True(p.Ui(() => p.Window.Enabled)); // the playback's end enabled the main window again
             Assert.IsType<NormalControllerState>(p.Ui(() => C.MainState));
             using (var s = File.OpenRead(Path.Combine(Application.StartupPath, "System", "Secret.mvd")))
                 Assert.True(p.Ui(() => MvdFile.LoadMvdFile(s, c, 0, false, out string _, out float _)));

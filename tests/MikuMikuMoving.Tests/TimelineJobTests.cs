@@ -124,6 +124,7 @@ namespace MikuMikuMoving.Tests
                 AnswerLater("MessageBoxForm", m => m.DialogResult = DialogResult.OK);
                 f.BeginInvoke(new System.Action(() => Field<Button>(f, "okButton").PerformClick()));
             });
+            Assert.True(p.Ui(() => p.Window.Enabled)); // the dialog's end enabled the main window again
         }
 
         [Fact]
