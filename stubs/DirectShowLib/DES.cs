@@ -117,7 +117,7 @@ namespace DirectShowLib.DES
 		internal double DefaultFps() { return defaultFps; }
 		internal int VideoSampleSize()
 		{
-			foreach (IAMTimelineObj g in groups) if (((TimelineNode)g).VideoSampleSize() > 0) return ((TimelineNode)g).VideoSampleSize();
+			foreach (IAMTimelineObj g in groups) { int size = ((TimelineNode)g).VideoSampleSize(); if (size > 0) return size; }
 			return 0;
 		}
 		internal long Duration()

@@ -101,8 +101,6 @@ namespace MikuMikuMoving.Tests
             Assert.Equal(14, p.Ui(() => c.markerPanel.MarkerPosition));
         }
 
-        // Under Mono the timeline's SequencePanel (AutoSize, docked Top in its page) is laid out at its preferred height 1 while
-        // its paint sets it back to the page height, so it repaints without end; the render loop's DoEvents then never empties.
         [Fact]
         public void J58_RenderAviDialogRendersTheFrameRangeToTheChosenFile()
         {

@@ -21,7 +21,6 @@ namespace MikuMikuMoving.Tests
         static readonly string ExeDir = AppDomain.CurrentDomain.BaseDirectory;
         static Action<Form> Answer(DialogResult r) => f => f.DialogResult = r;
 
-
         /// <summary>A model with the test motion (TestData.Pmx + Vmd), as the user opens them.</summary>
         Character Scene(string dir)
         {
