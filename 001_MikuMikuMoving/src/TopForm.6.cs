@@ -475,21 +475,9 @@ namespace MikuMikuMoving {
         }
 
         private void removeModelCommandBarButton_Click(object sender, DevExpress.XtraBars.ItemClickEventArgs e) {
-            DevExpress.XtraEditors.Controls.ImageComboBoxItem imt = null;
-            // Controller.ActiveObject must not be null here because its ID is read without a
-            // check.
-            int id = Controller.ActiveObject.ID;
-            foreach (DevExpress.XtraEditors.Controls.ImageComboBoxItem im in relatedModelDropDownList.Properties.Items) {
-                if (RelatedModelButtonToModel.ContainsKey(im) && RelatedModelButtonToModel[im] == id) {
-                    imt = im;
-                    break;
-                }
-            }
-            // The related-item mapping is removed only when the controller confirms that the
-            // object was removed.
-            if (Controller.RemoveActiveObject() && imt != null) {
-                RelatedModelButtonToModel.Remove(imt);
-            }
+            // The frame loop removes the object later; Controller_RemoveObject then finds its
+            // related-model items through RelatedModelButtonToModel.
+            Controller.RemoveActiveObject();
         }
         private void Controller_RemoveObject(ModelObject obj) {
             DevExpress.XtraEditors.CheckButton modelBtn = null;

@@ -139,6 +139,7 @@ namespace MikuMikuMoving.Tests
                 Assert.False(p.Controller.ObjectList.ContainsKey(m.ID));
                 Assert.DoesNotContain(m, p.Controller.RenderPanel.modellist);
                 Assert.Empty(F<FlowLayoutPanel>("modelFlowLayoutPanel").Controls);
+                Assert.Single(F<DevExpress.XtraEditors.ImageComboBoxEdit>("relatedModelDropDownList").Properties.Items);
             });
         }
 
