@@ -432,6 +432,9 @@ using System.Drawing;
                 // キー記録
                 controller.ChangeState(new NormalControllerState());
                 controller.OnStopRecordPhysics(type);
+                // As for a stop by the button: the recorded keys become one undo step.
+                controller.Changed = true;
+                controller.UndoSystem.PushUndo();
                 current = startframe;
             }
         }

@@ -126,12 +126,17 @@ namespace MikuMikuMoving.Tests
             var model = Model<Character>(PhysicsPmx(dir));
             p.Ui(() => p.Controller.ActiveObject = model);
             p.Ui(() => p.Controller.ImportVmdFile(TestData.Vmd(dir), null));
+            Func<int> keys = () => p.Ui(() => ((MotionSequence)model.CurrentSequence).motiondata[1][0].Count);
+            int before = keys();
             Click("recordPhysicsButtonElement");
             Assert.True(p.Ui(() => p.Controller.Playing));
             for (int i = 0; i < 200 && p.Ui(() => p.Controller.Playing); i++) System.Threading.Thread.Sleep(50);
             if (p.Ui(() => p.Controller.Playing)) Click("recordPhysicsButtonElement");
             Assert.False(p.Ui(() => p.Controller.Playing));
-            Assert.True(p.Ui(() => ((MotionSequence)model.CurrentSequence).motiondata[1][0].Count) > 2);
+            Assert.True(keys() > 2);
+            // The recording, stopped by itself at the end frame or by the button, is one undo step.
+            p.Ui(() => p.Controller.Undo());
+            Assert.Equal(before, keys());
         }
         [Fact]
         public void J70_AssignDialog_ModelGetsEffectOnOk()
