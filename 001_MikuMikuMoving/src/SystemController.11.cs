@@ -196,6 +196,10 @@ namespace MikuMikuMoving
                 if (res == DialogResult.Yes)
                 {
                     LoadProjectFile(RecoveryProjectFileName);
+                    // As for a backup: saving the recovered project asks for a location, so the
+                    // recovery file is not written again.
+                    Changed = true;
+                    settings.NewProject = true;
                 }
                 File.Delete(RecoveryProjectFileName);
             }

@@ -219,6 +219,8 @@ namespace MikuMikuMoving.Tests
             try { p.WithDialog(() => p.Controller.CheckExistRecoveryProject(p.Window), "MessageBoxForm", Answer(DialogResult.Yes)); Assert.False(File.Exists(recovery)); }
             finally { if (File.Exists(recovery)) File.Delete(recovery); }
             Assert.Equal(before, Dump());
+            // The recovered project is not the recovery file: Save asks where to save it.
+            Assert.True(p.Ui(() => p.Controller.settings.NewProject && p.Controller.Changed));
         }
 
         static string Write(string dir, string name, string text)
