@@ -10,7 +10,7 @@ namespace MikuMikuMoving
 {
     /// <summary>
     /// Splash window that runs its own message loop on a separate STA thread. It closes itself the
-    /// first time the thread that called ShowSplash goes idle.
+    /// first time the thread that called ShowSplash goes idle once CloseSplashForm is hooked.
     /// </summary>
     public class SplashForm : Form
     {
@@ -237,7 +237,9 @@ namespace MikuMikuMoving
         static void Application_Idle(object sender, EventArgs e)
         {
             // Mono raises Application.Idle for every thread's loop; only the caller's thread counts.
-            if (Thread.CurrentThread == _thread) return;
+            // A modal dialog shown before CloseSplashForm is hooked (a model named on the command
+            // line) must not close the splash, or the listener would miss the event.
+            if (Thread.CurrentThread == _thread || CloseSplashForm == null) return;
             lock (syncObject)
             {
                 try

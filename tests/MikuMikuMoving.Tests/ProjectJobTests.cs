@@ -180,6 +180,29 @@ namespace MikuMikuMoving.Tests
             Assert.Equal(3, Directory.GetFiles(backup).Length);
         }
 
+        /// <summary>Runs xdotool with args (a search by window name or a key sent to a window) and gives what it printed; null when it reported an error, as a search does when a window goes away while it runs.</summary>
+        static string Xdotool(string args)
+        {
+            using (Process x = Process.Start(new ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true }))
+            {
+                string found = x.StandardOutput.ReadToEnd().Trim(), error = x.StandardError.ReadToEnd();
+                x.WaitForExit();
+                return error.Length > 0 ? null : found;
+            }
+        }
+
+        /// <summary>Waits up to two minutes until a top-level window of that name is shown (or, with shown false, gone); gives its ids.</summary>
+        static string WaitWindow(string name, bool shown = true)
+        {
+            string found = null;
+            for (int i = 0; i < 240; i++, Thread.Sleep(500))
+                if ((found = Xdotool("search --onlyvisible --maxdepth 1 --name \"" + name + "\"")) != null && (found.Length > 0) == shown) break;
+            return found;
+        }
+
+        /// <summary>The program started again as a user starts it with a file.</summary>
+        static Process StartWith(string file) => Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(ExeDir, "MikuMikuMoving.exe") + "\" \"" + file + "\"") { UseShellExecute = false, WorkingDirectory = ExeDir });
+
         [Fact]
         public void J08_ProjectNamedOnTheCommandLineIsOpenedAtStart()
         {
@@ -187,21 +210,22 @@ namespace MikuMikuMoving.Tests
             Scene(TestData.NewFolder());
             p.FileDialog(() => Field<BarItem>(p.Window, "saveBarButtonItem").PerformClick(), file);
             p.NewProject();
-            // The program started again as a user starts it with a file; once the project is loaded its window title names it.
-            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(ExeDir, "MikuMikuMoving.exe") + "\" \"" + file + "\"") { UseShellExecute = false, WorkingDirectory = ExeDir };
-            using (Process program = Process.Start(start))
+            // Once the project is loaded the window title names it.
+            using (Process program = StartWith(file))
+                try { Assert.NotEqual("", WaitWindow("MikuMikuMoving - j08cmdline")); }
+                finally { program.Kill(); }
+        }
+
+        [Fact]
+        public void J08_ModelNamedOnTheCommandLineClosesTheSplashOnceItsInformationIsConfirmed()
+        {
+            using (Process program = StartWith(TestData.Pmx(TestData.NewFolder())))
                 try
                 {
-                    // Searched again until found: a search fails when a window (the splash) goes away while it runs.
-                    bool found = false;
-                    for (int i = 0; i < 240 && !found; i++)
-                        using (Process search = Process.Start(new ProcessStartInfo("xdotool", "search --name \"MikuMikuMoving - j08cmdline\"") { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true }))
-                        {
-                            found = search.StandardOutput.ReadToEnd().Trim().Length > 0;
-                            search.WaitForExit();
-                            if (!found) Thread.Sleep(500);
-                        }
-                    Assert.True(found);
+                    string dialog = WaitWindow("^Model info$");
+                    Assert.NotEqual("", dialog);
+                    Xdotool("key --window " + dialog.Split('\n')[0] + " Return");
+                    Assert.Equal("", WaitWindow("^SplashForm$", false));
                 }
                 finally { program.Kill(); }
         }
