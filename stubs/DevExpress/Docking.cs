@@ -117,8 +117,10 @@ namespace DevExpress.XtraBars.Docking
 		public bool Cancel { get; set; }
 	}
 
+	// A container control, as the real one: the form's ActiveControl is the container and its own
+	// ActiveControl is the focused control inside (an editor's text box).
 	[ToolboxItem(false)]
-	public class ControlContainer : Panel
+	public class ControlContainer : ContainerControl
 	{
 		public ControlContainer() { Dock = System.Windows.Forms.DockStyle.Fill; }
 	}

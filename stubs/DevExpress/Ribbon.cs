@@ -84,7 +84,8 @@ namespace DevExpress.XtraBars.Ribbon
 		public IEnumerator GetEnumerator() => list.ToArray().GetEnumerator();
 	}
 
-	public class RibbonControl : Control, ISupportInitialize
+	// A container control, so that the form's ActiveControl chain reaches a focused edit item's text box.
+	public class RibbonControl : ContainerControl, ISupportInitialize
 	{
 		int initCount;
 		bool minimized;
