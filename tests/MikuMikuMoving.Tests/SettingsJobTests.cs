@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -146,6 +147,24 @@ namespace MikuMikuMoving.Tests
             Assert.IsType<NormalControllerState>(p.Ui(() => C.MainState));
             using (var s = File.OpenRead(Path.Combine(Application.StartupPath, "System", "Secret.mvd")))
                 Assert.True(p.Ui(() => MvdFile.LoadMvdFile(s, c, 0, false, out string _, out float _)));
+        }
+
+        [Fact]
+        public void KeysTypedIntoAFocusedEditorAreLeftToItAndShortcutsActElsewhere()
+        {
+            p.NewProject();
+            var ribbon = F<DevExpress.XtraBars.Ribbon.RibbonControl>("mainRibbon");
+            p.Ui(() => ribbon.SelectedPage = F<DevExpress.XtraBars.Ribbon.RibbonPage>("neuronRibbonPage"));
+            // the Neuron address box of the ribbon and a spin editor of a dock panel: Home (frame 0) is left to them
+            foreach (Control box in p.Ui(() => new Control[] { ((ToolStrip)ribbon.Controls["body"]).Items.OfType<ToolStripTextBox>().First().TextBox, F<SpinEdit>("startRangeSpinEditor") }))
+            {
+                p.Ui(() => { C.markerPanel.MarkerPosition = 7; box.Focus(); });
+                Key(Keys.Home);
+                Assert.Equal(7, p.Ui(() => C.markerPanel.MarkerPosition));
+            }
+            p.Ui(() => C.RenderPanel.Focus());
+            Key(Keys.Home);
+            Assert.Equal(0, p.Ui(() => C.markerPanel.MarkerPosition));
         }
     }
 }
