@@ -11,7 +11,7 @@ namespace MikuMikuMoving
     /// <summary>
     /// 音声シーケンスパネル
     /// </summary>
-    class AudioSequencePanel : Panel
+    class AudioSequencePanel : GrowOnlyPanel
     {
         /// <summary>
         /// 音声トラック群

@@ -7,7 +7,7 @@ using System.Drawing.Text;
 
 namespace MikuMikuMoving
 {
-    class CaptionSequencePanel : Panel
+    class CaptionSequencePanel : GrowOnlyPanel
     {
         /*Content Data*/
         public List<CaptionSequenceTrack> Tracks;

@@ -7,10 +7,24 @@ using System.Windows.Forms;
 namespace MikuMikuMoving
 {
     /// <summary>
+    /// A panel that sets its own height in its paint (the sequence, audio and caption panels).
+    /// </summary>
+    class GrowOnlyPanel : Panel
+    {
+        // AutoSizeMode.GrowOnly: the panel grows to fit but keeps the size set on it (its paint sets the height). Mono's
+        // layout ignores the mode and shrank it again after each paint, so that it painted without end.
+        public override Size GetPreferredSize(Size proposedSize)
+        {
+            Size size = base.GetPreferredSize(proposedSize);
+            return new Size(Math.Max(size.Width, Width), Math.Max(size.Height, Height));
+        }
+    }
+
+    /// <summary>
     /// シーケンスオブジェクトコントロールのパネル
     /// キーフレームの操作、トラック
     /// </summary>
-    class SequencePanel : Panel
+    class SequencePanel : GrowOnlyPanel
     {
         protected long position;
         public override string Text
@@ -101,13 +115,6 @@ namespace MikuMikuMoving
             this.rangeRectangle = new RectangleL();
             rangeSelectPen = new Pen(Color.Orange, 2);
             rangeSelectPen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
-        }
-        // AutoSizeMode.GrowOnly: the panel grows to fit but keeps the size set on it (its paint sets the height). Mono's
-        // layout ignores the mode and shrank it again after each paint, so that it painted without end.
-        public override Size GetPreferredSize(Size proposedSize)
-        {
-            Size size = base.GetPreferredSize(proposedSize);
-            return new Size(Math.Max(size.Width, Width), Math.Max(size.Height, Height));
         }
         //選択中トラックを取得
         public List<SequenceControl> GetSelectedTracks()

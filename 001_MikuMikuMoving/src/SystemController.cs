@@ -764,6 +764,10 @@ namespace MikuMikuMoving
 					this.RenderPanel.FullScreen = true;
 				}
 			}
+			// Mono: once the X server's report of the move to the other form is handled, the panel is
+			// back at the place it had in its old parent; its place is set again after that.
+			Application.DoEvents();
+			this.RenderPanel.ChangeScreenSize();
 		}
 
 

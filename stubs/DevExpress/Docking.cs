@@ -277,6 +277,20 @@ namespace DevExpress.XtraBars.Docking
 
 		internal void base_Dock(System.Windows.Forms.DockStyle d) { dock = DockingStyle.Fill; base.Dock = d; }
 
+		protected override ControlCollection CreateControlsInstance() => new DockPanelControls(this);
+
+		// As in the real dock panel, a control added to the panel goes into its control container,
+		// so it shares one client area with the container's own controls.
+		class DockPanelControls : ControlCollection
+		{
+			public DockPanelControls(DockPanel owner) : base(owner) { }
+			public override void Add(Control value)
+			{
+				var container = value is DockPanel || value is ControlContainer ? null : this.OfType<ControlContainer>().FirstOrDefault();
+				if (container != null) container.Controls.Add(value); else base.Add(value);
+			}
+		}
+
 		internal void UpdateHeader()
 		{
 			foreach (var i in header.Items.Cast<ToolStripItem>().ToArray()) i.Dispose();
