@@ -242,6 +242,9 @@ namespace MikuMikuMoving.Tests
             var parent = p.Ui(() => rp.Parent);
             p.Ui(() => bar.PerformClick());
             Assert.True(p.Ui(() => rp.FullScreen && rp.Parent is SecretForm));
+            // The whole view is on the full-screen form, also after the form's first messages.
+            p.WaitFrames(3);
+            Assert.True(p.Ui(() => rp.Parent.ClientRectangle.Contains(rp.Bounds)));
             p.Ui(() => bar.PerformClick());
             Assert.False(p.Ui(() => rp.FullScreen));
             Assert.Same(parent, p.Ui(() => rp.Parent));
