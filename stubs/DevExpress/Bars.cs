@@ -363,7 +363,8 @@ namespace DevExpress.XtraBars
 			{
 				if (bar.Strip != null) { foreach (ToolStripItem i in bar.Strip.Items.Cast<ToolStripItem>().ToArray()) i.Dispose(); bar.Strip.Parent?.Controls.Remove(bar.Strip); bar.Strip.Dispose(); bar.Strip = null; }
 				var host = DockControlFor(bar);
-				if (host == null || !bar.Visible || bar.DockStyle == BarDockStyle.None) continue;
+				// a bar without items takes no room (an empty tool strip would keep its default 100 px)
+				if (host == null || !bar.Visible || bar.DockStyle == BarDockStyle.None || bar.ItemLinks.Count == 0) continue;
 				var strip = new ToolStrip { Name = bar.BarName, Text = bar.BarName, GripStyle = ToolStripGripStyle.Hidden, Tag = bar };
 				if (host.Vertical) { strip.LayoutStyle = ToolStripLayoutStyle.VerticalStackWithOverflow; strip.Dock = DockStyle.Left; }
 				else strip.Dock = DockStyle.Top;
