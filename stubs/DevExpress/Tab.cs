@@ -59,7 +59,7 @@ namespace DevExpress.XtraTab
 
 	public class XtraTabControl : TabControl, ISupportInitialize
 	{
-		XtraTabPage prevPage, pending;
+		XtraTabPage prevPage, pending, from;
 		bool syncing;
 		public XtraTabControl() { TabPages = new XtraTabPageCollection(this); }
 		public new XtraTabPageCollection TabPages { get; }
@@ -71,14 +71,15 @@ namespace DevExpress.XtraTab
 
 		public XtraTabPage SelectedTabPage
 		{
-			get => SelectedTab as XtraTabPage;
+			get => from ?? SelectedTab as XtraTabPage;
 			set
 			{
 				if (value != null && !TabPages.List.Contains(value)) { pending = value; return; }
-				if (value != null && !value.PageVisible || value == SelectedTab) return;
+				if (value != null && !value.PageVisible || value == SelectedTabPage) return;
 				var args = new TabPageChangingEventArgs(SelectedTabPage, value);
 				SelectedPageChanging?.Invoke(this, args);
 				if (args.Cancel) return;
+				from = null;
 				syncing = true;
 				try { SelectedTab = value; } finally { syncing = false; }
 				if (SelectedTabPage != prevPage) RaiseChanged();
@@ -130,8 +131,10 @@ namespace DevExpress.XtraTab
 		{
 			base.OnSelecting(e);
 			if (syncing || e.Cancel) return;
+			// Mono has selected the new page already; as in the real control, the page stays the old one while Changing runs.
+			from = prevPage;
 			var args = new TabPageChangingEventArgs(SelectedTabPage, e.TabPage as XtraTabPage);
-			SelectedPageChanging?.Invoke(this, args);
+			try { SelectedPageChanging?.Invoke(this, args); } finally { from = null; }
 			e.Cancel = args.Cancel;
 		}
 

@@ -121,6 +121,10 @@ namespace MikuMikuMoving.Tests
                 p.Controller.TabChange();
                 Assert.Same(b, p.Controller.ActiveObject);
             });
+            // From an accessory back to the model by its mode tab (a click selects the tab page): its property page is enabled.
+            p.Ui(() => p.Controller.OpenAccessoryFile(p.Window, XFile(dir)));
+            p.Ui(() => F<TabControl>("modeTabControl").SelectedTab = F<TabPage>("modelPageViewPage"));
+            Assert.True(p.Ui(() => p.Controller.ActiveObject == b && F<Control>("motionPropPageView").Enabled));
         }
 
         [Fact]
