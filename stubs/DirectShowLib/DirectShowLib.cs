@@ -1,5 +1,6 @@
 // Stand-in for DirectShowLib: a plain media-graph stand-in. Graphs, filters, pins, timeline and render engine keep what
-// they are given and report success; a WAV file's length is read from its header; no media is decoded or written.
+// they are given and report success (a file is rendered only if it is WAV or MP3); a WAV file's length is read from
+// its header; no media is decoded or written.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -384,7 +385,17 @@ namespace DirectShowLib
 			return 0;
 		}
 
-		public int RenderFile(string strFilename) { return AddSourceFilter(strFilename, strFilename, out _); }
+		// As DirectShow, a file is rendered only when its header is one of a format it reads (RIFF/WAVE, MP3 with or
+		// without an ID3 tag); otherwise nothing is rendered (VFW_E_UNSUPPORTED_STREAM) and the graph has no duration.
+		public int RenderFile(string strFilename) { return !File.Exists(strFilename) || IsAudio(strFilename) ? AddSourceFilter(strFilename, strFilename, out _) : unchecked((int)0x80040265); }
+
+		private static bool IsAudio(string path)
+		{
+			byte[] h = new byte[12];
+			using (FileStream f = File.OpenRead(path)) f.Read(h, 0, h.Length);
+			string a = System.Text.Encoding.ASCII.GetString(h);
+			return a.StartsWith("RIFF") && a.EndsWith("WAVE") || a.StartsWith("ID3") || h[0] == 0xFF && (h[1] & 0xE0) == 0xE0;
+		}
 
 		// Length in 100 ns units from a RIFF/WAVE header (byte rate of "fmt ", size of "data"); 0 for other files.
 		internal static long WavDuration(string path)
@@ -467,7 +478,7 @@ namespace DirectShowLib
 			pump.Start();
 		}
 
-		public int GetDuration(out long pDuration) { pDuration = Duration; return 0; }
+		public int GetDuration(out long pDuration) { pDuration = Duration; return filters.Count == 0 && Timeline == null ? unchecked((int)0x80004001) : 0; }
 		public int GetCurrentPosition(out long pCurrent) { pCurrent = Now(); return 0; }
 		public int GetPositions(out long pCurrent, out long pStop) { pCurrent = Now(); pStop = End; return 0; }
 

@@ -135,6 +135,12 @@ namespace MikuMikuMoving.Tests
             Assert.Equal(15, media.StartFrame);
             Assert.Equal(60, media.DurationFrame, 0);
             Assert.NotEmpty(media.WaveData.images);
+            // A text file named .wav is not rendered: the program's warning shows.
+            string text = Path.Combine(TestData.NewFolder(), "text.wav");
+            File.WriteAllText(text, "not a sound");
+            bool warned = false;
+            p.WithDialog(() => p.Controller.OpenAudioFile(text), "MessageBoxForm", f => { warned = true; f.DialogResult = DialogResult.OK; });
+            Assert.True(warned);
         }
 
         [Fact]
