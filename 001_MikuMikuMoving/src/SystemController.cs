@@ -224,10 +224,11 @@ namespace MikuMikuMoving
 							var j = Neuron.NeuronReceiver.Model.Bones[i];
 							if (j != null)
 							{
-								// The slot after the key found at or before the current frame is
-								// passed as the insert position. Each bone uses its own track, so
-								// the numbers differ between bones.
-								int boneFrameNumber = Sequencer.GetFrameNumber<MotionFrameData>(motion.motiondata[j.Index][0], neuroncurrentframe) + 1;
+								// The key found at or before the current frame is passed as where
+								// the search for the insert position starts (the slot after it would
+								// pass over the frame-0 key when the first sample is at frame -1).
+								// Each bone uses its own track, so the numbers differ between bones.
+								int boneFrameNumber = Sequencer.GetFrameNumber<MotionFrameData>(motion.motiondata[j.Index][0], neuroncurrentframe);
 								motion.RegistKinectFrame(j.Index, 0, neuroncurrentframe, boneFrameNumber);
 							}
 						}
@@ -235,16 +236,16 @@ namespace MikuMikuMoving
 						// model has no "センター" bone, so no center key is recorded.
 						if (center != null)
 						{
-							int boneFrameNumber = Sequencer.GetFrameNumber<MotionFrameData>(motion.motiondata[center.Bone.Index][0], neuroncurrentframe) + 1;
+							int boneFrameNumber = Sequencer.GetFrameNumber<MotionFrameData>(motion.motiondata[center.Bone.Index][0], neuroncurrentframe);
 							motion.RegistKinectFrame(center.Bone.Index, 0, neuroncurrentframe, boneFrameNumber);
 						}
 						// Leg IK is recorded only when both IK bones exist, matching the pose step
 						// above, so the two legs are always keyed together.
 						if (Neuron.NeuronReceiver.Model.RightLegIK != null && Neuron.NeuronReceiver.Model.LeftLegIK != null)
 						{
-							int boneFrameNumber = Sequencer.GetFrameNumber<MotionFrameData>(motion.motiondata[Neuron.NeuronReceiver.Model.RightLegIK.Index][0], neuroncurrentframe) + 1;
+							int boneFrameNumber = Sequencer.GetFrameNumber<MotionFrameData>(motion.motiondata[Neuron.NeuronReceiver.Model.RightLegIK.Index][0], neuroncurrentframe);
 							motion.RegistKinectFrame(Neuron.NeuronReceiver.Model.RightLegIK.Index, 0, neuroncurrentframe, boneFrameNumber);
-							boneFrameNumber = Sequencer.GetFrameNumber<MotionFrameData>(motion.motiondata[Neuron.NeuronReceiver.Model.LeftLegIK.Index][0], neuroncurrentframe) + 1;
+							boneFrameNumber = Sequencer.GetFrameNumber<MotionFrameData>(motion.motiondata[Neuron.NeuronReceiver.Model.LeftLegIK.Index][0], neuroncurrentframe);
 							motion.RegistKinectFrame(Neuron.NeuronReceiver.Model.LeftLegIK.Index, 0, neuroncurrentframe, boneFrameNumber);
 						}
 					}

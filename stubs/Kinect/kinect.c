@@ -8,14 +8,15 @@ typedef struct { float x, y, z; } Vec3;
 
 /* Joint positions of a person standing 2 m in front of the sensor, in centimetres, indexed as Kinect.cs numbers them:
    center, neck, head, shoulder/elbow/wrist L, shoulder/elbow/wrist R, leg/knee/ankle L, leg/knee/ankle R, torso,
-   hand L, hand R, foot L, foot R, collarbone L, collarbone R, face. */
+   hand L, hand R, foot L, foot R, collarbone L, collarbone R, face. As a real sensor sees a person, no bone is exactly
+   upright: torso, head, hands and knees lean 1 cm towards the sensor (thigh and shin stay 40 cm long). */
 static const Vec3 pose[23] = {
-	{0, 90, 200}, {0, 145, 200}, {0, 160, 200},
+	{0, 90, 200}, {0, 145, 200}, {0, 160, 199},
 	{18, 142, 200}, {20, 115, 200}, {21, 90, 200},
 	{-18, 142, 200}, {-20, 115, 200}, {-21, 90, 200},
-	{10, 88, 200}, {10, 48, 200}, {10, 8, 200},
-	{-10, 88, 200}, {-10, 48, 200}, {-10, 8, 200},
-	{0, 115, 200}, {21, 82, 200}, {-21, 82, 200},
+	{10, 88, 200}, {10, 48.0125f, 199}, {10, 8.025f, 200},
+	{-10, 88, 200}, {-10, 48.0125f, 199}, {-10, 8.025f, 200},
+	{0, 115, 199}, {21, 82, 199}, {-21, 82, 199},
 	{10, 2, 190}, {-10, 2, 190}, {8, 143, 200}, {-8, 143, 200}, {0, 160, 190}};
 
 static int started;

@@ -243,6 +243,7 @@ namespace MikuMikuMoving.Tests
             System.Threading.Thread.Sleep(4000);
             p.WaitFrames(10);
             Assert.Same(model, p.Ui(() => p.Controller.RenderPanel.kinect.Model));
+            Assert.DoesNotContain(p.Ui(() => model.modelfile.FrameList.Select(f => f.CombinedMatrix.M11).ToList()), float.IsNaN); // the tracked pose is a number
             p.WithDialog(() => Field<BarItem>(p.Window, "startKinectCaptureButtonElement").PerformClick(), "KinectDialog",
                 f =>
                 {
@@ -371,6 +372,8 @@ namespace MikuMikuMoving.Tests
             Click("neuronRecordBarCheckItem");
             var seq = (MotionSequence)p.Ui(() => model.CurrentSequence);
             Assert.True(p.Ui(() => seq.motiondata[1][0].Count) > 1);
+            // The first sample at the marker (frame 0) takes the place of the key there: the pose at 0 is a number.
+            Assert.False(float.IsNaN(p.Ui(() => seq.Motion(1, 0).Quaternion.W)));
             Click("neuronBarCheckItem");
             p.WaitFrames(5);
             Assert.False(Neuron.NeuronReceiver.TCPOpened);
