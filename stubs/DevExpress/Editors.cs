@@ -214,6 +214,8 @@ namespace DevExpress.XtraEditors
 		protected override Control CreateInnerControl() =>
 			new TextBox { Multiline = true, AcceptsReturn = true, ScrollBars = ScrollBars.Vertical, BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle };
 		protected override Size DefaultSize => new Size(100, 96);
+		// Mono's multiline TextBox takes back its first one-line height once its handle is made: lay it out again to fill the memo.
+		protected override void OnCreateControl() { base.OnCreateControl(); PerformLayout(); }
 		public bool UseOptimizedRendering { get; set; }
 		protected override void ApplyProperties()
 		{

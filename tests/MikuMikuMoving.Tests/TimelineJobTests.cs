@@ -138,12 +138,14 @@ namespace MikuMikuMoving.Tests
             });
             Assert.Equal(3f, p.Ui(() => c.Position.Y));
             p.Ui(() => C.ActiveSequencePanel.SelectAllKeyFrames());
-            p.WithDialog(() => Click("adjustAngleButtonElement"), "MultiplyPositionAngleDialog", f =>
-            {
-                C.FocusedPanel = FocusPanelType.Sequence;
-                ((MultiplyPositionAngleDialog)f).morphSpinEditor.Value = 0.5m;
-                Field<Button>(f, "okButton").PerformClick();
-            });
+            // First OK as it opens (every factor starts at 1: the keys stay), then with the morph factor typed.
+            foreach (decimal? morph in new decimal?[] { null, 0.5m })
+                p.WithDialog(() => Click("adjustAngleButtonElement"), "MultiplyPositionAngleDialog", f =>
+                {
+                    C.FocusedPanel = FocusPanelType.Sequence;
+                    if (morph != null) ((MultiplyPositionAngleDialog)f).morphSpinEditor.Value = morph.Value;
+                    Field<Button>(f, "okButton").PerformClick();
+                });
             Assert.Equal(0.5f, p.Ui(() => ((MotionSequence)c.CurrentSequence).morphdata[0].Single(k => k.FrameNumber == 5).weight));
         }
 
@@ -227,8 +229,7 @@ namespace MikuMikuMoving.Tests
             var track = p.Ui(() => C.ActiveSequencePanel.SequenceControls.OfType<BoneSequenceTrack>().First(t => t.BoneIndex == 0 && t.StageID == 0));
             p.WithDialog(() => Menu(track, "SmoothMotion"), "SmoothMotionForm", f =>
             {
-                Field<DevExpress.XtraEditors.CheckEdit>(f, "filterCheckBox").Checked = true;
-                Field<DevExpress.XtraEditors.RadioGroup>(f, "filterRadioGroup").SelectedIndex = 0; // FFT
+                Field<DevExpress.XtraEditors.CheckEdit>(f, "filterCheckBox").Checked = true; // with FFT, the filter the dialog opens with
                 Field<DevExpress.XtraEditors.SpinEdit>(f, "fftPowerSpinEditor").Value = 50;
                 Field<DevExpress.XtraEditors.CheckEdit>(f, "movingAvgCheckBox").Checked = true;
                 Field<DevExpress.XtraEditors.SpinEdit>(f, "smoothingSpinEditor").Value = 2;
