@@ -19,7 +19,8 @@ export MONO_DEBUG=no-gdb-backtrace
 export MONO_WINFORMS_XIM_STYLE=disabled
 cmd=(timeout -k 10 1200 mono "$runner" "$out/MikuMikuMoving.Tests.dll" -noshadow -noappdomain -parallel none -xml "$out/results.xml" "$@")
 if [ -z "${DISPLAY:-}" ]; then cmd=(xvfb-run -a -s "-screen 0 1600x1000x24" "${cmd[@]}"); fi
-rm -f "$out/results.xml"
+# Each run starts as a first start: no results, settings or layouts left by an earlier run (a saved timeline zoom moved clicks).
+rm -f "$out/results.xml" "$out/Setting.xml" "$out/DockLayout.xml" "$out/CommandBarLayout.xml"
 set +e; "${cmd[@]}"; rc=$?
 python3 - "$out/results.xml" <<'PY'
 import sys, xml.etree.ElementTree as ET
