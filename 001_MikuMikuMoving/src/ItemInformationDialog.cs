@@ -57,7 +57,7 @@ namespace MikuMikuMoving
 			}
 			filePathTextBox.Text = modelfile.FileName;
             // The box is sized to the measured path text plus a 5 px margin so the whole path is
-            // visible.
+            // visible, up to its MaximumSize (.resx: the group's right edge); a longer path scrolls in it.
             filePathTextBox.Width = TextRenderer.MeasureText(filePathTextBox.Text, filePathTextBox.Font).Width + 5;
 
             vertexCountValueLabel.Text = modelfile.VertexCount.ToString();

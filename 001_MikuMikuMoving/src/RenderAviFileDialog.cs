@@ -41,6 +41,7 @@ namespace MikuMikuMoving
             {
                 if (line.Split(',').Length >= 4) presetComboBox.Items.Add(line);
             }
+            presetComboBox.FormattingEnabled = true;
             presetComboBox.Format += (s, e) => e.Value = e.ListItem.ToString().Split(',')[0];
             presetComboBox.SelectedIndexChanged += presetComboBox_SelectedIndexChanged;
             Controls.Add(presetComboBox);
