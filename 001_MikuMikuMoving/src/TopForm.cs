@@ -429,8 +429,9 @@ namespace MikuMikuMoving
 			}
 
 			// The language is switched only when the chosen culture's two-letter code differs from
-			// the one already in effect; ChangeLanguage then takes over layout and text setup, so
-			// InitControlsLayout and UpdateLanguage run only on the else branch.
+			// the one already in effect; ChangeLanguage then takes over layout and text setup and the
+			// plugin tabs (ReloadPlugin), so InitControlsLayout, UpdateLanguage and SetPluginControls
+			// run only on the else branch.
 			if (cul.TwoLetterISOLanguageName != SystemController.Language.ToString())
 			{
 				ChangeLanguage(settingsLanguage);
@@ -440,6 +441,7 @@ namespace MikuMikuMoving
 				//ボタンイベントハンドルの登録
                 InitControlsLayout();
                 UpdateLanguage();
+				Controller.SetPluginControls();
 
 				// Updating stays set while the toggles are checked, so their change handlers do
 				// not treat this as a user request to switch language.
@@ -535,8 +537,6 @@ namespace MikuMikuMoving
 			FloatingView(floatingViewCheckItem.Checked);
 
             Controller.kinect.ChangeDriver(KinectDriverType.Microsoft);
-
-            Controller.SetPluginControls();
 
             // The recovery prompt is owned by the splash form while it is still shown, so it is
             // not hidden behind the splash window.

@@ -1,5 +1,6 @@
 using System;
 using System.CodeDom.Compiler;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -110,6 +111,25 @@ namespace MikuMikuMoving.Tests
             Assert.Contains(p.Ui(() => frames.GetKeyFrames()), f => f.FrameNumber == 12 && Math.Abs(f.Position.Y - 2) < 1e-3);
             p.Ui(() => frames.RemoveKeyFrame(12));
             Assert.DoesNotContain(p.Ui(() => frames.GetKeyFrames()), f => f.FrameNumber == 12);
+        }
+
+        [Fact]
+        public void J81_PluginWithItsOwnPanelGetsOneTabAtStart()
+        {
+            // In the folder when the program is started again as a user starts it (a first start here: the saved and the
+            // system language differ, so the language is switched); each panel it hands out for a tab is counted.
+            string exe = AppDomain.CurrentDomain.BaseDirectory, dir = Path.Combine(exe, "Plugins"), count = Path.Combine(dir, "Panel.count");
+            Build(dir, "Panel", Usings + "public class Panel : IHaveUserControl { " + Base.Replace("{0}", Guid.NewGuid().ToString()).Replace("{1}", "Panel")
+                + " public UserControl CreateControl() { System.IO.File.AppendAllText(@\"" + count + "\", \"+\"); return new UserControl(); } }");
+            using (Process program = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(exe, "MikuMikuMoving.exe") + "\"") { UseShellExecute = false, WorkingDirectory = exe }))
+                try
+                {
+                    // Its splash is up while the main window is set up, and closes once that is done.
+                    for (int i = 0; i < 240 && !File.Exists(count); i++) System.Threading.Thread.Sleep(500);
+                    Assert.Equal("", ProjectJobTests.WaitWindow("^SplashForm$", false));
+                    Assert.Equal("+", File.ReadAllText(count));
+                }
+                finally { program.Kill(); File.Delete(Path.Combine(dir, "Panel.dll")); File.Delete(count); }
         }
     }
 }

@@ -192,7 +192,7 @@ namespace MikuMikuMoving.Tests
         }
 
         /// <summary>Waits up to two minutes until a top-level window of that name is shown (or, with shown false, gone); gives its ids.</summary>
-        static string WaitWindow(string name, bool shown = true)
+        internal static string WaitWindow(string name, bool shown = true)
         {
             string found = null;
             for (int i = 0; i < 240; i++, Thread.Sleep(500))
