@@ -122,6 +122,36 @@ namespace MikuMikuMoving.Tests
         }
 
         [Fact]
+        public void J03_SaveNewOpenKeepsBackgroundImageMovieAndBothOrders()
+        {
+            string dir = TestData.NewFolder(), file = Path.Combine(dir, "scene.mpj"), png = Path.Combine(dir, "bg.png"), avi = Path.Combine(dir, "bg.avi");
+            using (var bmp = new System.Drawing.Bitmap(4, 4)) bmp.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+            File.WriteAllBytes(avi, System.Text.Encoding.ASCII.GetBytes("RIFF\u0004\0\0\0AVI "));
+            p.NewProject();
+            var a = p.OpenModel(TestData.Pmx(dir, "a"));
+            var b = p.OpenModel(TestData.Pmx(dir, "b"));
+            var r = p.Controller.RenderPanel;
+            p.Ui(() =>
+            {
+                p.Controller.OpenBackgroundImage(p.Window, png);
+                p.Controller.OpenBackgroundMovie(p.Window, avi);
+                p.Controller.EnableBackgroundPicture(false);
+                r.backgroundMovieControl.Scaling = 0.5f;
+                p.Controller.OrderRenderingObject(new List<int> { b.ID, a.ID });
+                p.Controller.OrderExParentObject(new List<int> { b.ID, a.ID });
+            });
+            Func<string> scene = () => p.Ui(() => string.Join(" ", r.backgroundImageControl.ImageFileName, r.backgroundImageControl.Opened, p.Controller.GetBackgroundPictureEnable(),
+                r.backgroundMovieControl.ImageFileName, p.Controller.GetBackgroundMovieEnable(), r.backgroundMovieControl.Scaling,
+                string.Join(",", r.modellist.OfType<Character>().Select(c => Path.GetFileName(c.modelfile.FileName))), string.Join(",", r.exmodellist.OfType<Character>().Select(c => Path.GetFileName(c.modelfile.FileName)))));
+            string before = scene();
+            Assert.Equal(png + " True False " + avi + " True 0.5 b.pmx,a.pmx b.pmx,a.pmx", before);
+            p.FileDialog(() => Field<BarItem>(p.Window, "saveBarButtonItem").PerformClick(), file);
+            p.NewProject();
+            p.Ui(() => p.Controller.LoadProjectFile(file));
+            Assert.Equal(before, scene());
+        }
+
+        [Fact]
         public void J05_J06_BackupTimerWritesBackupThatOpensAsNewProject()
         {
             string backup = Path.Combine(ExeDir, "Backup");
