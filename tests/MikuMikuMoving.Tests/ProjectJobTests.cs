@@ -79,6 +79,41 @@ namespace MikuMikuMoving.Tests
         }
 
         [Fact]
+        public void J03_SaveKeepsCaptionsBookmarksAndClipAudioProperties()
+        {
+            string dir = TestData.NewFolder(), file = Path.Combine(dir, "scene.mpj");
+            p.NewProject();
+            var c = p.Controller;
+            // Two captions at the same time (the second takes track 1): bold red serif, placed and sized.
+            p.Ui(() =>
+            {
+                c.AddCaption(new CaptionData { Text = "Red", FontFamilyName = "DejaVu Serif", FontStyle = System.Drawing.FontStyle.Bold, RelatedFontSize = 0.1f, TextColor = System.Drawing.Color.Red, RelatedLocation = new SlimDX.Vector3(0.2f, -0.1f, 0), Alpha = 1, StartTime = 10000000, Duration = 30000000 });
+                c.AddCaption(new CaptionData { Text = "Two", FontFamilyName = "DejaVu Sans", RelatedFontSize = 0.05f, TextColor = System.Drawing.Color.Blue, Alpha = 1, StartTime = 10000000, Duration = 30000000 });
+                c.markerPanel.MarkerPosition = 20; c.Bookmark(); c.markerPanel.MarkerPosition = 40; c.Bookmark();
+                c.OpenAudioFile(TestData.Wav(dir, 2.0));
+                c.AudioSequence.Tracks.First(t => t.mediaList.Count > 0).selectedItems.Add(0);
+            });
+            p.WithDialog(() => Call(c.AudioSequence, "SetAudioStartPoint", null, EventArgs.Empty), "AudioPropertyForm", f =>
+            {
+                foreach (var v in new[] { ("volumeSpinEditor", 60m), ("fadeinTimeSpinEditor", 0.3m), ("fadeoutTimeSpinEditor", 0.4m), ("startAudioPosSpinEditor", 0.2m) })
+                    Field<DevExpress.XtraEditors.SpinEdit>(f, v.Item1).Value = v.Item2;
+                Field<Button>(f, "okButton").PerformClick();
+            });
+            Func<string> dump = () => p.Ui(() => string.Join("\n", c.CaptionSequence.Tracks.SelectMany((t, i) => t.captionList.Select(x => i + " " + x.Text + " " + x.FontFamily.Name + " " + x.FontStyle + " " + x.RelatedFontSize + " " + x.TextColor.ToArgb().ToString("x") + " " + x.RelatedPosition + " " + x.StartTime)))
+                + "\nbookmarks " + string.Join(",", c.markerPanel.bookmarks.Select(b => b.position))
+                + "\n" + string.Join("\n", c.AudioSequence.Tracks.SelectMany(t => t.mediaList).Select(m => m.StartTime + " vol " + m.Volume + " from " + m.LocalStartTime + " " + string.Join(",", m.volumeList.Select(k => k.position + "@" + k.volume)))));
+            string before = dump();
+            Assert.Contains("0 Red DejaVu Serif Bold 0.1 ffff0000", before);
+            Assert.Contains("1 Two DejaVu Sans", before);
+            Assert.Contains("bookmarks 20,40", before);
+            Assert.Contains("vol 0.6 from 2000000 0@0,3000000@1,14000000@1,18000000@0", before);
+            p.Ui(() => SaveFile.Save(file, c));
+            p.NewProject();
+            p.Ui(() => c.LoadProjectFile(file));
+            Assert.Equal(before, dump());
+        }
+
+        [Fact]
         public void J04_RegisteredFolderButtonSavesThereAndItsMenuRemovesIt()
         {
             p.NewProject();
