@@ -134,7 +134,7 @@ namespace MikuMikuMoving
             }
             // LocalStartTime is in ticks, so dividing by TimeSpan.TicksPerSecond (10,000,000)
             // gives seconds for the editor.
-            decimal decimalStartTime = (decimal)(mf.LocalStartTime / TimeSpan.TicksPerSecond);
+            decimal decimalStartTime = (decimal)mf.LocalStartTime / TimeSpan.TicksPerSecond;
             if (decimalStartTime >= this.startAudioPosSpinEditor.Properties.MinValue &&
                 decimalStartTime <= this.startAudioPosSpinEditor.Properties.MaxValue)
             {

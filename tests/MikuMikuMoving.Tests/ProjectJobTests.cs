@@ -111,6 +111,10 @@ namespace MikuMikuMoving.Tests
             p.NewProject();
             p.Ui(() => c.LoadProjectFile(file));
             Assert.Equal(before, dump());
+            // The reopened clip's Audio properties show its start position (0.2 s): OK changes nothing.
+            p.Ui(() => { var t = c.AudioSequence.Tracks.First(x => x.mediaList.Count > 0); t.ClearSelections(); t.selectedItems.Add(0); });
+            p.WithDialog(() => Call(c.AudioSequence, "SetAudioStartPoint", null, EventArgs.Empty), "AudioPropertyForm", f => Field<Button>(f, "okButton").PerformClick());
+            Assert.Equal(before, dump());
         }
 
         [Fact]
