@@ -326,10 +326,10 @@ namespace MikuMikuMoving
             //EffectProperty UIParametor 
             for (int i = 0; i < effect.propSequence.UIParameters.Count; i++)
             {
-                if (effect.propSequence.UIParameters[i].ValueType == ParamValueType.Boolean ||
+                if (effect.propSequence.UIParameters[i].ValueType == ParamValueType.None ||
                     effect.propSequence.UIParameters[i].ValueType == ParamValueType.String)
                 {
-                    continue;   //文字列と真偽値は除く
+                    continue;   //文字列と型なし(行列・テクスチャ)は除く(ヘッダで数え各キーに書く真偽値・整数・実数と揃える)
                 }
                 stream.Write(BitConverter.GetBytes((int)index), 0, 4);
                 name = encoding.GetBytes(effect.propSequence.UIParameters[i].Name);
@@ -948,10 +948,10 @@ namespace MikuMikuMoving
             id++;
             for (i = 0; i < effect.propSequence.UIParameters.Count; i++)
             {
-                if (effect.propSequence.UIParameters[i].ValueType == ParamValueType.Boolean ||
+                if (effect.propSequence.UIParameters[i].ValueType == ParamValueType.None ||
                     effect.propSequence.UIParameters[i].ValueType == ParamValueType.String)
                 {
-                    continue;   //文字列と真偽値は除く
+                    continue;   //文字列と型なし(行列・テクスチャ)は除く(ヘッダで数え各キーに書く真偽値・整数・実数と揃える)
                 }
                 stream.Write(BitConverter.GetBytes((int)id), 0, 4);
                 stream.Write(BitConverter.GetBytes((int)effect.propSequence.UIParameters[i].ValueType), 0, 4);

@@ -355,6 +355,34 @@ namespace MikuMikuMoving.Tests
         }
 
         [Fact]
+        public void J69_EffectWithMatrixAndBoolReopensWithItsKeys()
+        {
+            p.NewProject();
+            string dir = TestData.NewFolder(), fx = Path.Combine(dir, "param.fx"), file = Path.Combine(dir, "fx.mpj");
+            File.WriteAllText(fx, "float4x4 WorldViewProj : WORLDVIEWPROJECTION;\nbool Glow = true;\nfloat Power = 1.0;\ntechnique MainTec { pass P0 { } }\n");
+            EffectObject eff = p.Ui(() => p.Controller.OpenEffectFile(p.Window, fx));
+            p.Ui(() =>
+            {
+                p.Controller.SelectModelObject(eff.ID);
+                p.Controller.markerPanel.MarkerPosition = 10;
+                var d = (EffectPropertyData)eff.propSequence.Propdata.Clone();
+                d.parameters[1].SetValue(false);
+                d.parameters[2].SetValue(2.5f);
+                p.Controller.SetActiveProperty(d);
+                p.Controller.RegistFrame();
+            });
+            Func<string> keys = () => p.Ui(() => string.Join(" ", p.Controller.ObjectList.Values.OfType<EffectObject>().Single().propSequence.propdatalist
+                .Select(k => k.frameNumber + ":" + string.Join(",", k.parameters.Select(v => v.ValueType + "=" + v.GetValue())))));
+            string before = keys();
+            p.Ui(() => SaveFile.Save(file, p.Controller));
+            p.NewProject();
+            p.Ui(() => p.Controller.LoadProjectFile(file));
+            Assert.Equal(before, keys());
+            Assert.Contains("10:None=", before);
+            Assert.EndsWith("Boolean=False,Float=2.5", before);
+        }
+
+        [Fact]
         public void J80_Neuron_ConnectFollowRecordStop()
         {
             p.NewProject();
