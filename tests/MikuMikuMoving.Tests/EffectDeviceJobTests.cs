@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -380,6 +381,38 @@ namespace MikuMikuMoving.Tests
             Assert.Equal(before, keys());
             Assert.Contains("10:None=", before);
             Assert.EndsWith("Boolean=False,Float=2.5", before);
+        }
+
+        [Fact]
+        public void J70_J71_EffectAndOffscreenAssignmentReopen()
+        {
+            p.NewProject();
+            string dir = TestData.NewFolder(), file = Path.Combine(dir, "assign.mpj");
+            var model = Model<Character>(TestData.Pmx(dir));
+            var other = Model<Character>(TestData.Pmx(dir, "other"));
+            EffectObject eff = LoadEffect(dir), offfx = p.Ui(() => p.Controller.OpenEffectFile(p.Window, OffscreenFx(dir)));
+            // As the Effect assign dialog's OK: the model and its material get the effect, the other model No Rendering, the effect off the main screen.
+            p.Ui(() => p.Controller.AssignEffect(p.Window, new Dictionary<int, EffectListItem> { [model.ID] = new EffectListItem(eff.ID, 2, "", false), [other.ID] = new EffectListItem(-1, 0, "", false) },
+                new Dictionary<int, Dictionary<int, EffectListItem>> { [model.ID] = new Dictionary<int, EffectListItem> { [0] = new EffectListItem(eff.ID, 2, "", false) } },
+                new Dictionary<int, bool> { [eff.ID] = false }));
+            var button = p.Ui(() => Field<Control>(p.Window, "effectOffscreenPanel").Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<IndexedRadButton>()).Single());
+            p.WithDialog(() => Call(p.Window, "offbtn_Click", button, EventArgs.Empty), "OffscreenAssignDialog", f =>
+            {
+                var tree = Field<DevExpress.XtraTreeList.TreeList>(f, "effectTreeList");
+                tree.FocusedNode = tree.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Single(n => (int)n.GetValue(0) == other.ID);
+                tree.FocusedNode.SetValue(2, Field<DevExpress.XtraEditors.Repository.RepositoryItemComboBox>(f, "effectComboBox").Items[1]);
+                Call(f, "effectComboBox_EditValueChanged", null, EventArgs.Empty);
+                Field<DevExpress.XtraEditors.SimpleButton>(f, "okButton").PerformClick();
+            });
+            Func<string> state = () => p.Ui(() => string.Join(" ", p.Controller.ObjectList.Values.OfType<Character>().OrderBy(c => c.ID).Select(c => c.ID + ":" + (c.EntireEffectObject?.ID ?? -3) + "," + (c.MaterialEffects[0]?.ID ?? -3)))
+                + " main:" + ((EffectObject)p.Controller.ObjectList[eff.ID]).ApplyMainScreen + " off:" + string.Join(" ", p.Controller.ObjectList[offfx.ID].EntireEffect.OffscreenList.Single().modelEffectList
+                    .Where(m => m.Value.MaterialEffectIndexList != null).OrderBy(m => m.Key).Select(m => m.Key + "=" + string.Join(",", m.Value.MaterialEffectIndexList))));
+            string before = state();
+            p.Ui(() => SaveFile.Save(file, p.Controller));
+            p.NewProject();
+            p.Ui(() => p.Controller.LoadProjectFile(file));
+            Assert.Equal(before, state());
+            Assert.StartsWith(model.ID + ":" + eff.ID + "," + eff.ID + " " + other.ID + ":-2,-3 main:False off:" + model.ID + "=1 " + other.ID + "=1", before);
         }
 
         [Fact]
