@@ -429,8 +429,9 @@ namespace MikuMikuMoving
                         effid = DrawEffectList.FindIndex((item) => { return item.Effect != null && !string.IsNullOrEmpty(item.Effect.EffectFileName) && !string.IsNullOrEmpty(targetData.ModelEffect[modelid]) && Path.GetFullPath(item.Effect.EffectFileName) == Path.GetFullPath(targetData.ModelEffect[modelid]); });
                     }
                     tempmodel.ModelEffectIndex = effid;
-                    // ModelEffect keeps the path only when the chosen entry has an effect; -1 or a
-                    // built-in entry leaves it null.
+                    // ModelEffect names the chosen entry as the constructor and the assign dialog do:
+                    // its path, "(Default)" for a built-in entry, null for -1 (not the pattern's pick).
+                    tempmodel.ModelEffect = effid >= 0 && effid < DrawEffectList.Count && DrawEffectList[effid].Default ? "(Default)" : null;
                     if (effid >= 0 && effid < DrawEffectList.Count && DrawEffectList[effid].Effect != null)
                     {
                         tempmodel.ModelEffect = Path.GetFullPath(DrawEffectList[effid].Effect.EffectFileName);
@@ -471,6 +472,7 @@ namespace MikuMikuMoving
                             }
 
                             tempIndex[midx] = effid;
+                            if (effid >= 0 && effid < DrawEffectList.Count && DrawEffectList[effid].Default) tempmat[midx] = "(Default)";
                             if (effid >= 0 && effid < DrawEffectList.Count && DrawEffectList[effid].Effect != null)
                             {
                                 tempmat[midx] = Path.GetFullPath(DrawEffectList[effid].Effect.EffectFileName);

@@ -399,20 +399,20 @@ namespace MikuMikuMoving.Tests
             p.WithDialog(() => Call(p.Window, "offbtn_Click", button, EventArgs.Empty), "OffscreenAssignDialog", f =>
             {
                 var tree = Field<DevExpress.XtraTreeList.TreeList>(f, "effectTreeList");
-                tree.FocusedNode = tree.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Single(n => (int)n.GetValue(0) == other.ID);
-                tree.FocusedNode.SetValue(2, Field<DevExpress.XtraEditors.Repository.RepositoryItemComboBox>(f, "effectComboBox").Items[1]);
+                tree.FocusedNode = tree.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Single(n => (int)n.GetValue(0) == model.ID);
+                tree.FocusedNode.SetValue(2, Field<DevExpress.XtraEditors.Repository.RepositoryItemComboBox>(f, "effectComboBox").Items[0]);
                 Call(f, "effectComboBox_EditValueChanged", null, EventArgs.Empty);
                 Field<DevExpress.XtraEditors.SimpleButton>(f, "okButton").PerformClick();
             });
             Func<string> state = () => p.Ui(() => string.Join(" ", p.Controller.ObjectList.Values.OfType<Character>().OrderBy(c => c.ID).Select(c => c.ID + ":" + (c.EntireEffectObject?.ID ?? -3) + "," + (c.MaterialEffects[0]?.ID ?? -3)))
-                + " main:" + ((EffectObject)p.Controller.ObjectList[eff.ID]).ApplyMainScreen + " off:" + string.Join(" ", p.Controller.ObjectList[offfx.ID].EntireEffect.OffscreenList.Single().modelEffectList
-                    .Where(m => m.Value.MaterialEffectIndexList != null).OrderBy(m => m.Key).Select(m => m.Key + "=" + string.Join(",", m.Value.MaterialEffectIndexList))));
+                + " main:" + ((EffectObject)p.Controller.ObjectList[eff.ID]).ApplyMainScreen + " off:" + new[] { p.Controller.ObjectList[offfx.ID].EntireEffect.OffscreenList.Single().modelEffectList[model.ID] }
+                    .Select(m => (m.ModelEffect ?? "none") + "," + (m.MaterialEffectList[0] ?? "none") + "," + m.MaterialEffectIndexList[0]).Single());
             string before = state();
             p.Ui(() => SaveFile.Save(file, p.Controller));
             p.NewProject();
             p.Ui(() => p.Controller.LoadProjectFile(file));
             Assert.Equal(before, state());
-            Assert.StartsWith(model.ID + ":" + eff.ID + "," + eff.ID + " " + other.ID + ":-2,-3 main:False off:" + model.ID + "=1 " + other.ID + "=1", before);
+            Assert.Equal(model.ID + ":" + eff.ID + "," + eff.ID + " " + other.ID + ":-2,-3 main:False off:none,none,-1", before);
         }
 
         [Fact]
