@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -352,6 +353,66 @@ namespace MikuMikuMoving.Tests
             Assert.Null(assigned.ModelEffect);
             Assert.Equal(-1, assigned.ModelEffectIndex);
             Assert.Equal(new int[] { -1 }, assigned.MaterialEffectIndexList);
+        }
+
+        [Fact]
+        public void J69_EffectWithMatrixAndBoolReopensWithItsKeys()
+        {
+            p.NewProject();
+            string dir = TestData.NewFolder(), fx = Path.Combine(dir, "param.fx"), file = Path.Combine(dir, "fx.mpj");
+            File.WriteAllText(fx, "float4x4 WorldViewProj : WORLDVIEWPROJECTION;\nbool Glow = true;\nfloat Power = 1.0;\ntechnique MainTec { pass P0 { } }\n");
+            EffectObject eff = p.Ui(() => p.Controller.OpenEffectFile(p.Window, fx));
+            p.Ui(() =>
+            {
+                p.Controller.SelectModelObject(eff.ID);
+                p.Controller.markerPanel.MarkerPosition = 10;
+                var d = (EffectPropertyData)eff.propSequence.Propdata.Clone();
+                d.parameters[1].SetValue(false);
+                d.parameters[2].SetValue(2.5f);
+                p.Controller.SetActiveProperty(d);
+                p.Controller.RegistFrame();
+            });
+            Func<string> keys = () => p.Ui(() => string.Join(" ", p.Controller.ObjectList.Values.OfType<EffectObject>().Single().propSequence.propdatalist
+                .Select(k => k.frameNumber + ":" + string.Join(",", k.parameters.Select(v => v.ValueType + "=" + v.GetValue())))));
+            string before = keys();
+            p.Ui(() => SaveFile.Save(file, p.Controller));
+            p.NewProject();
+            p.Ui(() => p.Controller.LoadProjectFile(file));
+            Assert.Equal(before, keys());
+            Assert.Contains("10:None=", before);
+            Assert.EndsWith("Boolean=False,Float=2.5", before);
+        }
+
+        [Fact]
+        public void J70_J71_EffectAndOffscreenAssignmentReopen()
+        {
+            p.NewProject();
+            string dir = TestData.NewFolder(), file = Path.Combine(dir, "assign.mpj");
+            var model = Model<Character>(TestData.Pmx(dir));
+            var other = Model<Character>(TestData.Pmx(dir, "other"));
+            EffectObject eff = LoadEffect(dir), offfx = p.Ui(() => p.Controller.OpenEffectFile(p.Window, OffscreenFx(dir)));
+            // As the Effect assign dialog's OK: the model and its material get the effect, the other model No Rendering, the effect off the main screen.
+            p.Ui(() => p.Controller.AssignEffect(p.Window, new Dictionary<int, EffectListItem> { [model.ID] = new EffectListItem(eff.ID, 2, "", false), [other.ID] = new EffectListItem(-1, 0, "", false) },
+                new Dictionary<int, Dictionary<int, EffectListItem>> { [model.ID] = new Dictionary<int, EffectListItem> { [0] = new EffectListItem(eff.ID, 2, "", false) } },
+                new Dictionary<int, bool> { [eff.ID] = false }));
+            var button = p.Ui(() => Field<Control>(p.Window, "effectOffscreenPanel").Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<IndexedRadButton>()).Single());
+            p.WithDialog(() => Call(p.Window, "offbtn_Click", button, EventArgs.Empty), "OffscreenAssignDialog", f =>
+            {
+                var tree = Field<DevExpress.XtraTreeList.TreeList>(f, "effectTreeList");
+                tree.FocusedNode = tree.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Single(n => (int)n.GetValue(0) == model.ID);
+                tree.FocusedNode.SetValue(2, Field<DevExpress.XtraEditors.Repository.RepositoryItemComboBox>(f, "effectComboBox").Items[0]);
+                Call(f, "effectComboBox_EditValueChanged", null, EventArgs.Empty);
+                Field<DevExpress.XtraEditors.SimpleButton>(f, "okButton").PerformClick();
+            });
+            Func<string> state = () => p.Ui(() => string.Join(" ", p.Controller.ObjectList.Values.OfType<Character>().OrderBy(c => c.ID).Select(c => c.ID + ":" + (c.EntireEffectObject?.ID ?? -3) + "," + (c.MaterialEffects[0]?.ID ?? -3)))
+                + " main:" + ((EffectObject)p.Controller.ObjectList[eff.ID]).ApplyMainScreen + " off:" + new[] { p.Controller.ObjectList[offfx.ID].EntireEffect.OffscreenList.Single().modelEffectList[model.ID] }
+                    .Select(m => (m.ModelEffect ?? "none") + "," + (m.MaterialEffectList[0] ?? "none") + "," + m.MaterialEffectIndexList[0]).Single());
+            string before = state();
+            p.Ui(() => SaveFile.Save(file, p.Controller));
+            p.NewProject();
+            p.Ui(() => p.Controller.LoadProjectFile(file));
+            Assert.Equal(before, state());
+            Assert.Equal(model.ID + ":" + eff.ID + "," + eff.ID + " " + other.ID + ":-2,-3 main:False off:none,none,-1", before);
         }
 
         [Fact]
