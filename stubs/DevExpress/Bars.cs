@@ -152,6 +152,7 @@ namespace DevExpress.XtraBars
 		object editValue;
 		public RepositoryItem Edit { get; set; }
 		public BarItemAppearances ItemAppearance { get; } = new BarItemAppearances();
+		public int Width { get; set; } = 80;
 		public event EventHandler EditValueChanged;
 		public object EditValue
 		{
@@ -167,7 +168,9 @@ namespace DevExpress.XtraBars
 		}
 		internal override ToolStripItem CreateView(BarItemLink link, bool large)
 		{
-			var t = new ToolStripTextBox { Tag = link, AutoSize = false, Width = 80 };
+			var t = new ToolStripTextBox { Tag = link, AutoSize = false, Width = Width };
+			// Mono sizes a strip text box by its text, so the designer's width is held as its minimum and maximum
+			t.Control.MinimumSize = t.Control.MaximumSize = new Size(Width, 0);
 			void commit()
 			{
 				if (Edit is RepositoryItemSpinEdit) { if (decimal.TryParse(t.Text, out var d)) EditValue = d; else UpdateView(t); }

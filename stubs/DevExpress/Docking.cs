@@ -313,6 +313,8 @@ namespace DevExpress.XtraBars.Docking
 				header.Items.Add(close);
 			}
 			header.Visible = ChildPanels.Length == 0 && (DockManager?.LayoutManager.CaptionHelper.CanShowCaption(this) ?? true);
+			// a new strip item is first placed by its size before measuring, so the rightmost button sat past the edge: lay out again
+			header.PerformLayout();
 		}
 
 		public void PerformButtonClick(CustomHeaderButton button)
