@@ -480,6 +480,8 @@ namespace DevExpress.XtraEditors
 		protected override void OnInnerTextChanged()
 		{
 			int i = ComboBox.SelectedIndex;
+			// a pick from the list shows the item's text selected (the page reads SelectedText) before the change is told
+			if (i >= 0 && i < Properties.Items.Count) ComboBox.SelectAll();
 			SetEditValue(i >= 0 && i < Properties.Items.Count ? ItemToEditValue(Properties.Items[i]) : ParseText(ComboBox.Text), false);
 		}
 	}

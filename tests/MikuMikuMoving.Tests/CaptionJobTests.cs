@@ -103,6 +103,22 @@ namespace MikuMikuMoving.Tests
         }
 
         [Fact]
+        public void J67_FontFamilyPickedInTheListIsAppliedToTheCaption()
+        {
+            p.NewProject();
+            Caption c = NewCaption("Font", 0);
+            Click(c);
+            string family = p.Ui(() =>
+            {
+                var box = F<ComboBoxEdit>("fontDropDownList").Controls.OfType<ComboBox>().Single();
+                box.SelectedItem = box.Items.Cast<string>().First(n => n != c.FontFamily.Name); // the user's pick in the drop-down
+                return (string)box.SelectedItem;
+            });
+            // the family of the first letter (Mono's rich text box reports no font for several letters selected)
+            Assert.Equal(family, p.Ui(() => { c.Control.rtbox.Select(0, 1); return c.FontFamily.Name; }));
+        }
+
+        [Fact]
         public void J68_CaptionTracksAddRemoveAndTimelineCopyPaste()
         {
             p.NewProject();
