@@ -149,11 +149,12 @@ namespace DevExpress.XtraEditors
 		public TextEdit()
 		{
 			Control box = CreateInnerControl();
-			box.TextChanged += (s, e) => { if (!updatingView) OnInnerTextChanged(); };
+			box.TextChanged += (s, e) => { if (!updatingView) { typing = true; try { OnInnerTextChanged(); } finally { typing = false; } } };
 			box.KeyPress += (s, e) => OnInnerKeyPress(e);
 			box.Leave += (s, e) => UpdateView();
 			Host(box);
 		}
+		bool typing; // the typed text is being told: a value written back meanwhile leaves the text and caret as typed
 		protected override RepositoryItem CreateRepositoryItem() => new RepositoryItemTextEdit();
 		public new RepositoryItemTextEdit Properties => (RepositoryItemTextEdit)base.Properties;
 		protected virtual Control CreateInnerControl() => new TextBox { BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle };
@@ -171,7 +172,7 @@ namespace DevExpress.XtraEditors
 		protected virtual string GetViewText() => Properties.GetDisplayText(EditValue);
 		protected override void UpdateView()
 		{
-			if (Inner == null || (Inner.ContainsFocus && Equals(ParseText(Inner.Text), EditValue))) return;
+			if (Inner == null || typing || (Inner.ContainsFocus && Equals(ParseText(Inner.Text), EditValue))) return;
 			string t = GetViewText();
 			if (Inner.Text == t) return;
 			updatingView = true;

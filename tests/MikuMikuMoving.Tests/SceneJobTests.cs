@@ -89,6 +89,19 @@ namespace MikuMikuMoving.Tests
         }
 
         [Fact]
+        public void J48_TypingInTheCameraAngleBoxKeepsWhatIsTyped()
+        {
+            p.NewProject();
+            Page("cameraPageViewPage");
+            var box = p.Ui(() => F<SpinEdit>("camXAngleSpinEditor").Controls.OfType<TextBox>().Single());
+            // "5" and "1" typed at the caret over the selected text; the page writes each value back (5 as 4.9999999)
+            p.Ui(() => { box.SelectAll(); box.SelectedText = "5"; box.SelectedText = "1"; });
+            Assert.Equal("51", p.Ui(() => box.Text));
+            Assert.Equal(51.0, p.Ui(() => C.CameraObject.CurrentSequence.GetCurrentMotion(0, 0).Quaternion.X * 180 / Math.PI), 3);
+            Page("modelPageViewPage");
+        }
+
+        [Fact]
         public void J49_CamerasAndCameraLayersAreAddedRenamedAndRemoved()
         {
             p.NewProject();
