@@ -260,7 +260,8 @@ namespace DevExpress.XtraEditors
 				};
 				if (Properties.TextEditStyle == TextEditStyles.HideTextEditor && Properties.Buttons.Count == 1) b.Dock = DockStyle.Fill;
 				b.MouseDown += (s, e) => { if (e.Button == MouseButtons.Left) OnPressButton(cur); };
-				b.Click += (s, e) => OnClickButton(cur);
+				// the real editor draws its buttons inside itself: a click on one is also a click on the editor
+				b.Click += (s, e) => { OnClickButton(cur); OnClick(e); };
 				if (!string.IsNullOrEmpty(eb.ToolTip)) ToolTipHost.Set(b, eb.ToolTip);
 				buttonControls.Add(b);
 				Controls.Add(b);
