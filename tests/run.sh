@@ -21,6 +21,9 @@ cmd=(timeout -k 10 1200 mono "$runner" "$out/MikuMikuMoving.Tests.dll" -noshadow
 if [ -z "${DISPLAY:-}" ]; then cmd=(xvfb-run -a -s "-screen 0 1600x1000x24" "${cmd[@]}"); fi
 # Each run starts as a first start: no results, settings or layouts left by an earlier run (a saved timeline zoom moved clicks).
 rm -f "$out/results.xml" "$out/Setting.xml" "$out/DockLayout.xml" "$out/CommandBarLayout.xml"
+# Nor Mono's own memory (~/.mono/mwf_config): a file dialog opened in a remembered folder that had been deleted
+# since then (Desktop where there is none) and refused the typed path, so J58's Save dialog stayed open.
+rm -rf "$out/home"; mkdir -p "$out/home"; export HOME="$(cd "$out/home" && pwd)"
 set +e; "${cmd[@]}"; rc=$?
 python3 - "$out/results.xml" <<'PY'
 import sys, xml.etree.ElementTree as ET
