@@ -303,6 +303,20 @@ namespace MikuMikuMoving.Tests
             return path;
         }
 
+        // The effect page's offscreen button, then in its dialog the model's row gets the combo's item (0: No Rendering) and OK.
+        void AssignInOffscreenDialog(int modelId, int item)
+        {
+            var button = p.Ui(() => Field<Control>(p.Window, "effectOffscreenPanel").Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<IndexedRadButton>()).Single());
+            p.WithDialog(() => Call(p.Window, "offbtn_Click", button, EventArgs.Empty), "OffscreenAssignDialog", f =>
+            {
+                var tree = Field<DevExpress.XtraTreeList.TreeList>(f, "effectTreeList");
+                tree.FocusedNode = tree.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Single(n => (int)n.GetValue(0) == modelId);
+                tree.FocusedNode.SetValue(2, Field<DevExpress.XtraEditors.Repository.RepositoryItemComboBox>(f, "effectComboBox").Items[item]);
+                Call(f, "effectComboBox_EditValueChanged", null, EventArgs.Empty);
+                Field<DevExpress.XtraEditors.SimpleButton>(f, "okButton").PerformClick();
+            });
+        }
+
         [Fact]
         public void J71_OffscreenButton_AssignsModelEffect()
         {
@@ -318,15 +332,7 @@ namespace MikuMikuMoving.Tests
             string mask = p.Ui(() => off.modelEffectList[model.ID].ModelEffect);
             Assert.Equal("mask.fx", Path.GetFileName(mask.Replace('\\', '/')));
             Assert.Equal("(Default)", p.Ui(() => off.modelEffectList[other.ID].ModelEffect));
-            var button = p.Ui(() => Field<Control>(p.Window, "effectOffscreenPanel").Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<IndexedRadButton>()).Single());
-            p.WithDialog(() => Call(p.Window, "offbtn_Click", button, EventArgs.Empty), "OffscreenAssignDialog", f =>
-            {
-                var tree = Field<DevExpress.XtraTreeList.TreeList>(f, "effectTreeList");
-                tree.FocusedNode = tree.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Single(n => (int)n.GetValue(0) == other.ID);
-                tree.FocusedNode.SetValue(2, Field<DevExpress.XtraEditors.Repository.RepositoryItemComboBox>(f, "effectComboBox").Items[1]);
-                Call(f, "effectComboBox_EditValueChanged", null, EventArgs.Empty);
-                Field<DevExpress.XtraEditors.SimpleButton>(f, "okButton").PerformClick();
-            });
+            AssignInOffscreenDialog(other.ID, 1);
             var assigned = p.Ui(() => off.modelEffectList[other.ID]);
             Assert.Equal(mask, assigned.ModelEffect);
             Assert.Equal(new[] { mask }, assigned.MaterialEffectList);
@@ -395,15 +401,7 @@ namespace MikuMikuMoving.Tests
             p.Ui(() => p.Controller.AssignEffect(p.Window, new Dictionary<int, EffectListItem> { [model.ID] = new EffectListItem(eff.ID, 2, "", false), [other.ID] = new EffectListItem(-1, 0, "", false) },
                 new Dictionary<int, Dictionary<int, EffectListItem>> { [model.ID] = new Dictionary<int, EffectListItem> { [0] = new EffectListItem(eff.ID, 2, "", false) } },
                 new Dictionary<int, bool> { [eff.ID] = false }));
-            var button = p.Ui(() => Field<Control>(p.Window, "effectOffscreenPanel").Controls.Cast<Control>().SelectMany(c => c.Controls.OfType<IndexedRadButton>()).Single());
-            p.WithDialog(() => Call(p.Window, "offbtn_Click", button, EventArgs.Empty), "OffscreenAssignDialog", f =>
-            {
-                var tree = Field<DevExpress.XtraTreeList.TreeList>(f, "effectTreeList");
-                tree.FocusedNode = tree.Nodes.Cast<DevExpress.XtraTreeList.Nodes.TreeListNode>().Single(n => (int)n.GetValue(0) == model.ID);
-                tree.FocusedNode.SetValue(2, Field<DevExpress.XtraEditors.Repository.RepositoryItemComboBox>(f, "effectComboBox").Items[0]);
-                Call(f, "effectComboBox_EditValueChanged", null, EventArgs.Empty);
-                Field<DevExpress.XtraEditors.SimpleButton>(f, "okButton").PerformClick();
-            });
+            AssignInOffscreenDialog(model.ID, 0);
             Func<string> state = () => p.Ui(() => string.Join(" ", p.Controller.ObjectList.Values.OfType<Character>().OrderBy(c => c.ID).Select(c => c.ID + ":" + (c.EntireEffectObject?.ID ?? -3) + "," + (c.MaterialEffects[0]?.ID ?? -3)))
                 + " main:" + ((EffectObject)p.Controller.ObjectList[eff.ID]).ApplyMainScreen + " off:" + new[] { p.Controller.ObjectList[offfx.ID].EntireEffect.OffscreenList.Single().modelEffectList[model.ID] }
                     .Select(m => (m.ModelEffect ?? "none") + "," + (m.MaterialEffectList[0] ?? "none") + "," + m.MaterialEffectIndexList[0]).Single());
