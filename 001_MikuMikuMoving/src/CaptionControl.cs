@@ -124,7 +124,11 @@ namespace MikuMikuMoving
             rtbox.Multiline = true;
             // Mono: SelectionAlignment throws on a wrapped line (Document.ParagraphStart), so the edit box does not wrap there.
             rtbox.WordWrap = Type.GetType("Mono.Runtime") == null;
-            changeLineSpace(LineSpacingRule.LineSpaceSingle, 0);
+            // Mono: the line spacing message is a no-op there, and reading Handle for it made the hidden box's window, which
+            // then scrolled on the Selects below (the box is lower than a line). Mono's scroll waits for an X event that the
+            // splash thread's own event loop takes, so a project with captions loaded at start waited for ever; there the
+            // window is made when the box is first shown.
+            if (Type.GetType("Mono.Runtime") == null) changeLineSpace(LineSpacingRule.LineSpaceSingle, 0);
             
             rtbox.SelectionLength = 0;
             rtbox.Leave += new EventHandler(rtbox_Leave);

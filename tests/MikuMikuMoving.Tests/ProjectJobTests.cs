@@ -277,9 +277,10 @@ namespace MikuMikuMoving.Tests
         {
             string file = Path.Combine(TestData.NewFolder(), "j08cmdline.mpj");
             Scene(TestData.NewFolder());
+            p.Ui(() => p.Controller.AddCaption(new CaptionData { Text = "Cmd", FontFamilyName = "DejaVu Sans", RelatedFontSize = 0.05f, TextColor = System.Drawing.Color.Blue, Alpha = 1, Duration = 30000000 }));
             p.FileDialog(() => Field<BarItem>(p.Window, "saveBarButtonItem").PerformClick(), file);
             p.NewProject();
-            // Once the project is loaded the window title names it.
+            // Once the project, with its caption, is loaded the window title names it.
             using (Process program = StartWith(file))
                 try { Assert.NotEqual("", WaitWindow("MikuMikuMoving - j08cmdline")); }
                 finally { program.Kill(); }
