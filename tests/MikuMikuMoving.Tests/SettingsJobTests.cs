@@ -8,6 +8,7 @@ using System.Windows.Forms;
 using System.Xml;
 using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
+using SlimDX;
 using Xunit;
 using static MikuMikuMoving.Tests.ProgramFixture;
 using static MikuMikuMoving.Tests.SceneJobTests;
@@ -41,6 +42,29 @@ namespace MikuMikuMoving.Tests
             var timer = p.Ui(() => Field<System.Windows.Forms.Timer>(C, "autoSaveTimer"));
             Assert.True(timer.Enabled);
             Assert.Equal(180000, timer.Interval);
+            p.Ui(() => C.UpdateSettings(old, true));
+        }
+
+        [Fact]
+        public void J85_AdvancedBoneHandleDrawsOnASelectedBoneAndTheBoneIsPosed()
+        {
+            p.NewProject();
+            Settings old = p.Ui(() => C.settings.Clone());
+            Character c = (Character)p.OpenModel(TestData.Pmx(TestData.NewFolder()));
+            Drive(p, () => F<BarItem>("systemSettingsButtonElement").PerformClick(), ("SettingsDialog", f =>
+            {
+                Field<RadioGroup>(f, "boneHandleRadioGroup").SelectedIndex = 2;
+                Press(Field<SimpleButton>(f, "okButton"));
+            }));
+            // the center bone's row picked as a click on its key does; the handle is drawn on it in the next frames
+            p.Ui(() => { c.SelectAllBones(false); C.ActiveSequencePanel.SelectBoneTrack(FrameItemType.Bone, 0, 0); });
+            int frames = p.Frames;
+            p.WaitFrames(10);
+            Assert.True(p.Frames >= frames + 10, "the frame loop ended");
+            Assert.True(p.Ui(() => C.RenderPanel.boneHandle is ExtendedBoneHandleControl && C.RenderPanel.boneHandle.Enable));
+            // an angle typed on the Bone page poses the bone
+            p.Ui(() => F<SpinEdit>("modelPropAngleYSpinEditor").Value = 30);
+            Assert.NotEqual(Quaternion.Identity, p.Ui(() => ((MotionSequence)c.CurrentSequence).motionlist[0][0].Quaternion));
             p.Ui(() => C.UpdateSettings(old, true));
         }
 
