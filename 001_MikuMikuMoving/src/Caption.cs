@@ -418,6 +418,12 @@ namespace MikuMikuMoving
         /// <returns>保存用に情報をコピー</returns>
         public CaptionData GetData()
         {
+            // Family and style are read at a caret after the last letter, where the rich text box
+            // gives that letter's font. Mono's box keeps empty runs of the earlier fonts where
+            // letters were restyled, and gives the first of them at 0, or none (so the default)
+            // over several letters. The selection is put back before returning.
+            int start = this.Control.rtbox.SelectionStart, length = this.Control.rtbox.SelectionLength;
+            this.Control.rtbox.Select(this.Control.rtbox.TextLength, 0);
             string fontFamilyName;
             // A missing family is saved as an empty name.
             if (this.FontFamily != null)
@@ -452,6 +458,7 @@ namespace MikuMikuMoving
                 HorizontalAlignment = this.HorizontalAlignment,
                 Rtf = this.Rtf
             };
+            this.Control.rtbox.Select(start, length);
             return data;
         }
 

@@ -93,24 +93,37 @@ namespace MikuMikuMoving.Tests
                 c.OpenAudioFile(TestData.Wav(dir, 2.0));
                 c.AudioSequence.Tracks.First(t => t.mediaList.Count > 0).selectedItems.Add(0);
             });
+            // The second caption, picked alone, gets Font bold, another family from the list and a size on the caption page.
+            Action pickTwo = () => p.Ui(() => { c.CaptionSequence.ClearAllSelectedCaption(); c.CaptionSequence.SelectCaption(c.CaptionManager.CaptionList[1]); });
+            pickTwo();
+            var fonts = p.Ui(() => Field<Control>(p.Window, "fontDropDownList").Controls.OfType<ComboBox>().Single());
+            string family = p.Ui(() =>
+            {
+                Field<DevExpress.XtraEditors.CheckButton>(p.Window, "fontBoldToggleButton").Checked = true;
+                fonts.SelectedItem = fonts.Items.Cast<string>().First(n => n != "DejaVu Sans");
+                Field<DevExpress.XtraEditors.SpinEdit>(p.Window, "fontSizeSpinEditor").Value = 10;
+                return (string)fonts.SelectedItem;
+            });
             p.WithDialog(() => Call(c.AudioSequence, "SetAudioStartPoint", null, EventArgs.Empty), "AudioPropertyForm", f =>
             {
                 foreach (var v in new[] { ("volumeSpinEditor", 60m), ("fadeinTimeSpinEditor", 0.3m), ("fadeoutTimeSpinEditor", 0.4m), ("startAudioPosSpinEditor", 0.2m) })
                     Field<DevExpress.XtraEditors.SpinEdit>(f, v.Item1).Value = v.Item2;
                 Field<Button>(f, "okButton").PerformClick();
             });
-            Func<string> dump = () => p.Ui(() => string.Join("\n", c.CaptionSequence.Tracks.SelectMany((t, i) => t.captionList.Select(x => i + " " + x.Text + " " + x.FontFamily.Name + " " + x.FontStyle + " " + x.RelatedFontSize + " " + x.TextColor.ToArgb().ToString("x") + " " + x.RelatedPosition + " " + x.StartTime)))
+            Func<string> dump = () => p.Ui(() => string.Join("\n", c.CaptionSequence.Tracks.SelectMany((t, i) => t.captionList.Select(x => i + " " + x.Text + " " + x.GetData().FontFamilyName + " " + x.GetData().FontStyle + " " + x.RelatedFontSize + " " + x.TextColor.ToArgb().ToString("x") + " " + x.RelatedPosition + " " + x.StartTime)))
                 + "\nbookmarks " + string.Join(",", c.markerPanel.bookmarks.Select(b => b.position))
                 + "\n" + string.Join("\n", c.AudioSequence.Tracks.SelectMany(t => t.mediaList).Select(m => m.StartTime + " vol " + m.Volume + " from " + m.LocalStartTime + " " + string.Join(",", m.volumeList.Select(k => k.position + "@" + k.volume)))));
             string before = dump();
             Assert.Contains("0 Red DejaVu Serif Bold 0.1 ffff0000", before);
-            Assert.Contains("1 Two DejaVu Sans", before);
+            Assert.Contains("1 Two " + family + " Bold 0.1 ", before);
             Assert.Contains("bookmarks 20,40", before);
             Assert.Contains("vol 0.6 from 2000000 0@0,3000000@1,14000000@1,18000000@0", before);
             p.Ui(() => SaveFile.Save(file, c));
             p.NewProject();
             p.Ui(() => c.LoadProjectFile(file));
             Assert.Equal(before, dump());
+            pickTwo();
+            Assert.Equal((true, family), p.Ui(() => (Field<DevExpress.XtraEditors.CheckButton>(p.Window, "fontBoldToggleButton").Checked, (string)fonts.SelectedItem)));
             // The reopened clip's Audio properties show its start position (0.2 s): OK changes nothing.
             p.Ui(() => { var t = c.AudioSequence.Tracks.First(x => x.mediaList.Count > 0); t.ClearSelections(); t.selectedItems.Add(0); });
             p.WithDialog(() => Call(c.AudioSequence, "SetAudioStartPoint", null, EventArgs.Empty), "AudioPropertyForm", f => Field<Button>(f, "okButton").PerformClick());
