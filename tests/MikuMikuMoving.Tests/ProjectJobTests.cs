@@ -110,7 +110,7 @@ namespace MikuMikuMoving.Tests
                     Field<DevExpress.XtraEditors.SpinEdit>(f, v.Item1).Value = v.Item2;
                 Field<Button>(f, "okButton").PerformClick();
             });
-            Func<string> dump = () => p.Ui(() => string.Join("\n", c.CaptionSequence.Tracks.SelectMany((t, i) => t.captionList.Select(x => i + " " + x.Text + " " + x.GetData().FontFamilyName + " " + x.GetData().FontStyle + " " + x.RelatedFontSize + " " + x.TextColor.ToArgb().ToString("x") + " " + x.RelatedPosition + " " + x.StartTime)))
+            Func<string> dump = () => p.Ui(() => string.Join("\n", c.CaptionSequence.Tracks.SelectMany((t, i) => t.captionList.Select(x => { CaptionData d = x.GetData(); return i + " " + x.Text + " " + d.FontFamilyName + " " + d.FontStyle + " " + x.RelatedFontSize + " " + x.TextColor.ToArgb().ToString("x") + " " + x.RelatedPosition + " " + x.StartTime; })))
                 + "\nbookmarks " + string.Join(",", c.markerPanel.bookmarks.Select(b => b.position))
                 + "\n" + string.Join("\n", c.AudioSequence.Tracks.SelectMany(t => t.mediaList).Select(m => m.StartTime + " vol " + m.Volume + " from " + m.LocalStartTime + " " + string.Join(",", m.volumeList.Select(k => k.position + "@" + k.volume)))));
             string before = dump();
