@@ -252,7 +252,7 @@ namespace MikuMikuMoving
                 {
                     if (rtbox.Bounds.Contains(pos))
                     {
-                        rtbox.Visible = true;
+                        showBox();
                         rtbox.Focus();
                         if (rtbox.TextLength == 0)
                         {
@@ -279,7 +279,7 @@ namespace MikuMikuMoving
                 rtbox.Location = new Point((int)this.position.X, (int)this.position.Y);
                 rtbox.SelectionStart = rtbox.Text.Length;
                 rtbox.SelectionLength = 0;
-                rtbox.Visible = true;
+                showBox();
                 if (string.IsNullOrEmpty(rtbox.Text))
                 {
                     rtbox.Size = new Size(100, 10);
@@ -293,6 +293,23 @@ namespace MikuMikuMoving
                     rtbox.Text = "";
                 }
             }
+        }
+
+        /// <summary>
+        /// Shows the edit box. Mono gives every letter the box's own font when the box's window is made (a font change
+        /// made before is applied then), which turned a reopened caption's styled letters plain, so there the letters'
+        /// fonts are put back and the selection is kept.
+        /// </summary>
+        void showBox()
+        {
+            Font[] fonts = new Font[rtbox.IsHandleCreated || Type.GetType("Mono.Runtime") == null ? 0 : rtbox.TextLength];
+            int start = rtbox.SelectionStart, length = rtbox.SelectionLength;
+            restrictSelectUpdate = true;
+            for (int i = 0; i < fonts.Length; i++) { rtbox.Select(i, 1); fonts[i] = rtbox.SelectionFont; }
+            rtbox.Visible = true;
+            for (int i = 0; i < fonts.Length; i++) { rtbox.Select(i, 1); rtbox.SelectionFont = fonts[i]; }
+            rtbox.Select(start, length);
+            restrictSelectUpdate = false;
         }
 
         public void LostFocus()
@@ -1018,6 +1035,33 @@ namespace MikuMikuMoving
             return false;
         }
 
+        /// <summary>
+        /// The font of the selected letters, or null when they differ. Mono's box also compares the empty runs that
+        /// restyling letter by letter leaves between the letters, and gives null for letters of one font, so there the
+        /// letters are compared one by one.
+        /// </summary>
+        Font selectionFont
+        {
+            get
+            {
+                Font font = rtbox.SelectionFont;
+                int start = rtbox.SelectionStart, length = rtbox.SelectionLength;
+                if (font != null || length < 2 || Type.GetType("Mono.Runtime") == null) return font;
+                bool restrict = restrictSelectUpdate;
+                restrictSelectUpdate = true;
+                rtbox.Select(start, 1);
+                font = rtbox.SelectionFont;
+                for (int i = start + 1; i < start + length && font != null; i++)
+                {
+                    rtbox.Select(i, 1);
+                    if (!isFontEqual(font, rtbox.SelectionFont)) font = null;
+                }
+                rtbox.Select(start, length);
+                restrictSelectUpdate = restrict;
+                return font;
+            }
+        }
+
         bool isFontEqual(Font f1, Font f2)
         {
             // A null font never matches, so a character without a single font always starts a new
@@ -1099,8 +1143,8 @@ namespace MikuMikuMoving
         {
             get
             {
-                if (this.rtbox.SelectionFont == null) return defaultFont.FontFamily;
-                else return this.rtbox.SelectionFont.FontFamily;
+                if (this.selectionFont == null) return defaultFont.FontFamily;
+                else return this.selectionFont.FontFamily;
             }
             set
             {
@@ -1143,8 +1187,8 @@ namespace MikuMikuMoving
         {
             get
             {
-                if (this.rtbox.SelectionFont == null) return defaultFont.Size;
-                else return this.rtbox.SelectionFont.Size;
+                if (this.selectionFont == null) return defaultFont.Size;
+                else return this.selectionFont.Size;
             }
             set
             {
@@ -1199,8 +1243,8 @@ namespace MikuMikuMoving
         {
             get
             {
-                if (this.rtbox.SelectionFont == null) return defaultFont.Style;
-                else return this.rtbox.SelectionFont.Style;
+                if (this.selectionFont == null) return defaultFont.Style;
+                else return this.selectionFont.Style;
             }
             set
             {
@@ -1264,8 +1308,8 @@ namespace MikuMikuMoving
         {
             get
             {
-                if (this.rtbox.SelectionFont == null) return defaultFont;
-                else return this.rtbox.SelectionFont;
+                if (this.selectionFont == null) return defaultFont;
+                else return this.selectionFont;
             }
         }
 
@@ -1376,6 +1420,9 @@ namespace MikuMikuMoving
             {
                 this.rtbox.Rtf = value;
                 // Mono reads the closing \par of the RTF as one more line break (Windows does not), so that break is dropped again.
+                // Its box then writes no closing \par, and read without one the last line is left open (the caret after it has
+                // no paragraph), so such RTF is read again with the \par.
+                if (Type.GetType("Mono.Runtime") != null && !rtbox.Text.EndsWith("\n")) this.rtbox.Rtf = value.Insert(value.LastIndexOf('}'), "\\par ");
                 if (Type.GetType("Mono.Runtime") != null && rtbox.Text.EndsWith("\n")) { rtbox.Select(rtbox.TextLength - 1, 1); rtbox.SelectedText = ""; }
             }
         }

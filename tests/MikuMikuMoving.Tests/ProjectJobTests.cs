@@ -94,9 +94,13 @@ namespace MikuMikuMoving.Tests
                 c.AudioSequence.Tracks.First(t => t.mediaList.Count > 0).selectedItems.Add(0);
             });
             // The second caption, picked alone, gets Font bold, another family from the list and a size on the caption page.
-            Action pickTwo = () => p.Ui(() => { c.CaptionSequence.ClearAllSelectedCaption(); c.CaptionSequence.SelectCaption(c.CaptionManager.CaptionList[1]); });
+            Action<int> pick = i => p.Ui(() => { c.CaptionSequence.ClearAllSelectedCaption(); c.CaptionSequence.SelectCaption(c.CaptionManager.CaptionList[i]); });
+            Action pickTwo = () => pick(1);
             pickTwo();
             var fonts = p.Ui(() => Field<Control>(p.Window, "fontDropDownList").Controls.OfType<ComboBox>().Single());
+            Func<(bool, string)> page = () => p.Ui(() => (Field<DevExpress.XtraEditors.CheckButton>(p.Window, "fontBoldToggleButton").Checked, (string)fonts.SelectedItem));
+            // Each letter's font (the caption is drawn from them).
+            Func<string> letters = () => p.Ui(() => { var b = c.CaptionManager.CaptionList[1].Control.rtbox; return string.Join(",", Enumerable.Range(0, b.TextLength).Select(i => { b.Select(i, 1); return b.SelectionFont.Name + " " + b.SelectionFont.Style + " " + b.SelectionFont.Size; })); });
             string family = p.Ui(() =>
             {
                 Field<DevExpress.XtraEditors.CheckButton>(p.Window, "fontBoldToggleButton").Checked = true;
@@ -110,6 +114,11 @@ namespace MikuMikuMoving.Tests
                     Field<DevExpress.XtraEditors.SpinEdit>(f, v.Item1).Value = v.Item2;
                 Field<Button>(f, "okButton").PerformClick();
             });
+            // Picked again after the other caption, the page shows the restyled caption's own family and bold.
+            pick(0);
+            pickTwo();
+            Assert.Equal((true, family), page());
+            string styled = letters();
             Func<string> dump = () => p.Ui(() => string.Join("\n", c.CaptionSequence.Tracks.SelectMany((t, i) => t.captionList.Select(x => { CaptionData d = x.GetData(); return i + " " + x.Text + " " + d.FontFamilyName + " " + d.FontStyle + " " + x.RelatedFontSize + " " + x.TextColor.ToArgb().ToString("x") + " " + x.RelatedPosition + " " + x.StartTime; })))
                 + "\nbookmarks " + string.Join(",", c.markerPanel.bookmarks.Select(b => b.position))
                 + "\n" + string.Join("\n", c.AudioSequence.Tracks.SelectMany(t => t.mediaList).Select(m => m.StartTime + " vol " + m.Volume + " from " + m.LocalStartTime + " " + string.Join(",", m.volumeList.Select(k => k.position + "@" + k.volume)))));
@@ -123,10 +132,23 @@ namespace MikuMikuMoving.Tests
             p.Ui(() => c.LoadProjectFile(file));
             Assert.Equal(before, dump());
             pickTwo();
-            Assert.Equal((true, family), p.Ui(() => (Field<DevExpress.XtraEditors.CheckButton>(p.Window, "fontBoldToggleButton").Checked, (string)fonts.SelectedItem)));
+            Assert.Equal((true, family), page());
             // The reopened clip's Audio properties show its start position (0.2 s): OK changes nothing.
             p.Ui(() => { var t = c.AudioSequence.Tracks.First(x => x.mediaList.Count > 0); t.ClearSelections(); t.selectedItems.Add(0); });
             p.WithDialog(() => Call(c.AudioSequence, "SetAudioStartPoint", null, EventArgs.Empty), "AudioPropertyForm", f => Field<Button>(f, "okButton").PerformClick());
+            Assert.Equal(before, dump());
+            // A double click on the reopened caption in the caption view opens its edit box with the letters as styled;
+            // left, saved again and opened once more, the captions are as before.
+            var modes = Field<DevExpress.XtraTab.XtraTabControl>(p.Window, "modeTabControl");
+            p.Ui(() => { modes.SelectedTabPage = Field<DevExpress.XtraTab.XtraTabPage>(p.Window, "captionPageViewPage"); c.markerPanel.MarkerPosition = 40; });
+            p.WaitFrames(3);
+            p.Ui(() => { var at = c.CaptionManager.CaptionList[1].Location; Call(c.RenderPanel, "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, (int)at.X + 3, (int)at.Y + 3, 0)); });
+            Assert.True(p.Ui(() => c.CaptionManager.CaptionList[1].Control.rtbox.Visible));
+            Assert.Equal(styled, letters());
+            p.Ui(() => { c.RenderPanel.Focus(); modes.SelectedTabPage = Field<DevExpress.XtraTab.XtraTabPage>(p.Window, "modelPageViewPage"); });
+            p.Ui(() => SaveFile.Save(file, c));
+            p.NewProject();
+            p.Ui(() => c.LoadProjectFile(file));
             Assert.Equal(before, dump());
         }
 
