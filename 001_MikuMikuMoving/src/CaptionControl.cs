@@ -1143,8 +1143,7 @@ namespace MikuMikuMoving
         {
             get
             {
-                if (this.selectionFont == null) return defaultFont.FontFamily;
-                else return this.selectionFont.FontFamily;
+                return this.Font.FontFamily;
             }
             set
             {
@@ -1187,8 +1186,7 @@ namespace MikuMikuMoving
         {
             get
             {
-                if (this.selectionFont == null) return defaultFont.Size;
-                else return this.selectionFont.Size;
+                return this.Font.Size;
             }
             set
             {
@@ -1243,8 +1241,7 @@ namespace MikuMikuMoving
         {
             get
             {
-                if (this.selectionFont == null) return defaultFont.Style;
-                else return this.selectionFont.Style;
+                return this.Font.Style;
             }
             set
             {
@@ -1308,8 +1305,7 @@ namespace MikuMikuMoving
         {
             get
             {
-                if (this.selectionFont == null) return defaultFont;
-                else return this.selectionFont;
+                return this.selectionFont ?? defaultFont;
             }
         }
 
