@@ -167,7 +167,7 @@
                     images.Add(this.ToBitmap(i));
                     // Delays are in seconds, so 1/30 gives about 0.0333. Size becomes the largest
                     // width and height over all frames.
-                    DelayList[i] = (float)pngs[i].FCTL.Delay_num / (float)pngs[i].FCTL.Delay_den;
+                    DelayList[i] = (float)pngs[i].FCTL.Delay_num / (pngs[i].FCTL.Delay_den == 0 ? 100f : (float)pngs[i].FCTL.Delay_den);
                     SumTime += DelayList[i];
                     width = Math.Max(images[i].Width, width);
                     height = Math.Max(images[i].Height, height);
