@@ -132,42 +132,42 @@ namespace MikuMikuMoving
         /// </summary>
         protected void DisposeParameters()
         {
-            WorldViewProjMatrix.Dispose();
-            ViewMatrix.Dispose();
-            WorldMatrix.Dispose();
+            if (WorldViewProjMatrix != null) { WorldViewProjMatrix.Dispose(); }
+            if (ViewMatrix != null) { ViewMatrix.Dispose(); }
+            if (WorldMatrix != null) { WorldMatrix.Dispose(); }
 
-            MaterialDiffuse.Dispose();
-            MaterialAmbient.Dispose();
-            MaterialEmissive.Dispose();
-            MaterialSpecular.Dispose();
+            if (MaterialDiffuse != null) { MaterialDiffuse.Dispose(); }
+            if (MaterialAmbient != null) { MaterialAmbient.Dispose(); }
+            if (MaterialEmissive != null) { MaterialEmissive.Dispose(); }
+            if (MaterialSpecular != null) { MaterialSpecular.Dispose(); }
 
-            SpecularPower.Dispose();
+            if (SpecularPower != null) { SpecularPower.Dispose(); }
 
-            ObjectTexture.Dispose();
-            // NormalMap alone is checked for null before release, so this path tolerates it being
-            // unset; every other handle is dereferenced directly.
+            if (ObjectTexture != null) { ObjectTexture.Dispose(); }
+            // Each handle is checked for null before release, so this path tolerates any of them
+            // being unset.
             if (NormalMap != null) { NormalMap.Dispose(); }
-            ObjectSphereMap.Dispose();
+            if (ObjectSphereMap != null) { ObjectSphereMap.Dispose(); }
 
-            spadd.Dispose();
+            if (spadd != null) { spadd.Dispose(); }
 
-            LightDirection.Dispose();
-            LightDiffuse.Dispose();
-            LightAmbient.Dispose();
-            LightSpecular.Dispose();
-            LightZFars.Dispose();
-            LightPositions.Dispose();
-            LightWVPTransMatrix.Dispose();
+            if (LightDirection != null) { LightDirection.Dispose(); }
+            if (LightDiffuse != null) { LightDiffuse.Dispose(); }
+            if (LightAmbient != null) { LightAmbient.Dispose(); }
+            if (LightSpecular != null) { LightSpecular.Dispose(); }
+            if (LightZFars != null) { LightZFars.Dispose(); }
+            if (LightPositions != null) { LightPositions.Dispose(); }
+            if (LightWVPTransMatrix != null) { LightWVPTransMatrix.Dispose(); }
 
-            MMM_LightEnables.Dispose();
+            if (MMM_LightEnables != null) { MMM_LightEnables.Dispose(); }
 
-            CameraPosition.Dispose();
+            if (CameraPosition != null) { CameraPosition.Dispose(); }
             
-            this.MMM_ShadowDeep.Dispose();
-            EdgeColor.Dispose();
+            if (this.MMM_ShadowDeep != null) { this.MMM_ShadowDeep.Dispose(); }
+            if (EdgeColor != null) { EdgeColor.Dispose(); }
             for (int i = 0; i < MMM_SelfShadowDepthMap.Length; i++)
             {
-                MMM_SelfShadowDepthMap[i].Dispose();
+                if (MMM_SelfShadowDepthMap[i] != null) { MMM_SelfShadowDepthMap[i].Dispose(); }
             }
         }
 
