@@ -403,15 +403,14 @@ namespace MikuMikuMoving
                     flist.Add(framedata);
 
                     // When a property key exists at the motion key's frame, the copied entry is
-                    // taken by the motion index i rather than by that matched index, and it is
-                    // clamped to the last property key. The copy therefore assumes the two lists
-                    // line up index for index.
-                    if (Sequencer.GetSameFrameIndex(propSequence.propdatalist, framedata.FrameNumber) >= 0)
+                    // taken by that matched index, and it is clamped to the last property key.
+                    int pinx = Sequencer.GetSameFrameIndex(propSequence.propdatalist, framedata.FrameNumber);
+                    if (pinx >= 0)
                     {
-                        if (i >= propSequence.propdatalist.Count)
+                        if (pinx >= propSequence.propdatalist.Count)
                             framedata = propSequence.propdatalist[propSequence.propdatalist.Count - 1];
                         else
-                            framedata = propSequence.propdatalist[i];
+                            framedata = propSequence.propdatalist[pinx];
                         framedata.ModelID = ID;
                         framedata.Type = FrameItemType.AccessoryProperty;
                         flist2.Add(framedata);
@@ -753,8 +752,8 @@ namespace MikuMikuMoving
                         // Each material is cloned so that the alpha scaling for opacity and
                         // translucency does not write back into the shared material.
                         mat0 = modelfile.Materials[n].Clone();
-                        // DefaultRender multiplies by the opacity again, so the default path
-                        // applies it twice. For example, alpha 1 at opacity 0.5 is drawn at 0.25.
+                        // Opacity is applied here once, for both the default and the effect
+                        // paths.
                         mat0.Diffuse.Alpha *= (propSequence.Propdata.alpha);
                         //透過表示が有効ならば、Diffuse.Alphaを0.5倍する
                         if (renderdata.renderpanel.Translucently)
@@ -962,7 +961,6 @@ namespace MikuMikuMoving
             parentEffect.effect.Technique = parentEffect.effect.GetTechnique(TechniqueIndex);
             parentEffect.effect.Begin();
             Color4 diffuse = mat.Diffuse;
-            diffuse.Alpha *= propSequence.Propdata.alpha;
             parentEffect.effect.SetValue(parentEffect.MaterialDiffuse, diffuse);
             if (AccessoryFileType == AccessoryFileType.XFile)
                 parentEffect.effect.SetValue(parentEffect.MaterialAmbient, new Color3(mat.Diffuse.Red, mat.Diffuse.Green, mat.Diffuse.Blue));
@@ -996,7 +994,7 @@ namespace MikuMikuMoving
 
                 p += 4;
             }
-            else if (mat.TextureIndex >= 0)
+            else if (mat.UseTexture && modelfile.Textures[mat.TextureIndex] != null)
             {
                 parentEffect.effect.SetTexture(parentEffect.ObjectTexture, modelfile.Textures[mat.TextureIndex]);
                 p += 4;
@@ -1115,9 +1113,9 @@ namespace MikuMikuMoving
                         // not change.
                         Matrix m = Matrix.Scaling(propSequence.Propdata.scale, propSequence.Propdata.scale, propSequence.Propdata.scale) * modelfile.FrameList[0].CombinedMatrix;
                         Vector3 pos = Vector3.TransformCoordinate(v.Position, m);
-                        // TransformCoordinate applies translation to the normal too. Normalizing
-                        // afterwards removes the scale but not the offset.
-                        Vector3 nor = Vector3.TransformCoordinate(v.Normal, m);
+                        // TransformNormal ignores translation, and normalizing afterwards removes
+                        // the scale.
+                        Vector3 nor = Vector3.TransformNormal(v.Normal, m);
                         // Z is negated to change handedness for FBX. That is also why each
                         // triangle's vertices are emitted in the order 0, 2, 1, to keep the
                         // winding.
