@@ -118,9 +118,9 @@ namespace MikuMikuMoving
 					{
 						for (int i = 0; i < this._faces.Length; i++)
 						{//Tight16BitsIB
-							// 16-bit indices are read as signed short, so values of 32768 and
-							// above come out negative after the cast.
-							this._faces[i] = (int)iStream.Read<short>();
+							// 16-bit indices are read as unsigned short, so values of 32768 and
+							// above stay positive after the cast.
+							this._faces[i] = (int)iStream.Read<ushort>();
 						}
 					}
 					else
