@@ -57,8 +57,8 @@ namespace MikuMikuMoving
             // The constructor resets the relation slot, so the fields below are copied into it
             // afterwards.
             AccessoryPropertyData data = new AccessoryPropertyData(ModelID, frameNumber, visible, addBlending, shadow, scale, alpha);
-            // ExternalParentKey is not copied here, so the clone keeps the -1 set by the
-            // constructor.
+            // ExternalParentKey is copied too, replacing the -1 set by the constructor.
+            data.relatedList[0].ExternalParentKey = relatedList[0].ExternalParentKey;
             data.relatedList[0].RelatedBoneID = relatedList[0].RelatedBoneID;
             data.relatedList[0].RelatedModelID = relatedList[0].RelatedModelID;
             data.relatedList[0].Interpol = relatedList[0].Interpol;
