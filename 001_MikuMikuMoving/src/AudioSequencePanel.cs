@@ -486,7 +486,8 @@ namespace MikuMikuMoving
                 {
                     foreach (MediaFile audiofile in audiotrack.mediaList)
                     {
-                        audiofile.WaveData.Dispose();
+                        if (audiofile.WaveData != null)
+                            audiofile.WaveData.Dispose();
                         audiofile.Dispose();
                     }
                     audiotrack.mediaList.Clear();
@@ -797,16 +798,17 @@ namespace MikuMikuMoving
                                         // before or just after a selected clip can block it.
                                         if (move_offset_x < 0)
                                         {
-                                            // If the first selected clip is at index 0, nothing
+                                            // If the only selected clip is at index 0, nothing
                                             // sits before it on this track, so a leftward move is
-                                            // not clamped here. Skipping this check also keeps
-                                            // mediaIdx - 1 from being read at -1.
-                                            if (Tracks[i].selectedItems[0] != 0)
+                                            // not clamped here. Skipping index 0 in the loop also
+                                            // keeps mediaIdx - 1 from being read at -1.
+                                            if (Tracks[i].selectedItems[Tracks[i].selectedItems.Count - 1] != 0)
                                             {
                                                 for (int middleidx = 0; middleidx < Tracks[i].selectedItems.Count && movey && move_offset_x < 0; middleidx++)
                                                 {
                                                     mediaidx = Tracks[i].selectedItems[middleidx];
-                                                    if (Tracks[i].mediaList[mediaidx - 1].StartTime + Tracks[i].mediaList[mediaidx - 1].Duration > Tracks[i].mediaList[mediaidx].StartTime + move_offset_x
+                                                    if (mediaidx != 0
+                                                        && Tracks[i].mediaList[mediaidx - 1].StartTime + Tracks[i].mediaList[mediaidx - 1].Duration > Tracks[i].mediaList[mediaidx].StartTime + move_offset_x
                                                         && !Tracks[i].selectedItems.Contains(mediaidx - 1))
                                                     {
                                                         // Clamps the leftward move so the selected clip
@@ -833,7 +835,7 @@ namespace MikuMikuMoving
                                                     // selected clip moves by this same offset, so this
                                                     // keeps the whole group from overlapping.
                                                     move_offset_x = Tracks[i].mediaList[mediaidx + 1].StartTime - (Tracks[i].mediaList[mediaidx].StartTime + Tracks[i].mediaList[mediaidx].Duration);
-                                                    break;
+                                                    continue;
                                                 }
                                             }
                                         }
