@@ -251,7 +251,7 @@ namespace MikuMikuMoving
 
                     // Index of the waveform image that holds the clip's LocalStartFrame, which is
                     // the image that has to be drawn cut off on its left.
-                    int loopStartIndex = (int)Math.Floor(mediaList[i].LocalStartFrame * SequenceControl.KeyFrameSize.Width / 4096.0);
+                    int loopStartIndex = (int)Math.Floor(mediaList[i].LocalStartFrame * SequenceControl.KeyFrameSize.Width / widthStep);
                     int startIndex = (int)Math.Truncate((position + e.ClipRectangle.Left - offset + audioOffset) / widthStep);
                     int endIndex = (int)Math.Truncate((position + e.ClipRectangle.Right - offset + audioOffset) / widthStep) + 1;
 
