@@ -829,6 +829,24 @@ namespace MikuMikuMoving
                                 }
                             }
                         }
+                        // The last node with channels ends with the line, so its values are
+                        // written here.
+                        if (nposcnt < framelist.Count && cnt > 0)
+                        {
+                            if (framelist[nposcnt].IsRoot)
+                            {
+                                if (time == 0)
+                                {
+                                    rootMove = motionMove;
+                                }
+                                motionMove = motionMove - rootMove;
+                            }
+                            for (int k = 0; k < framelist[nposcnt].bones.Count; k++)
+                            {
+                                motiondatas[framelist[nposcnt].bones[k].Index].SetData(motiondatas[framelist[nposcnt].bones[k].Index].Move + motionMove + framelist[nposcnt].MoveOffset, motiondatas[framelist[nposcnt].bones[k].Index].Rote * SlimDX.Quaternion.RotationYawPitchRoll((float)(Math.PI * motionRote.Y / 180), (float)(Math.PI * motionRote.X / 180), (float)(Math.PI * motionRote.Z / 180)), framelist[nposcnt].RoteOffset);
+                                motiondatas[framelist[nposcnt].bones[k].Index].Frame = framelist[nposcnt];
+                            }
+                        }
                     }
                     // A key is written only once the timeline frame time has caught up with the
                     // BVH time. When the BVH rate is higher than FPS, some BVH lines produce no
@@ -943,7 +961,7 @@ namespace MikuMikuMoving
                             }
                         }
                        
-                        if (ik)
+                        if (ik && (ik_footright || ik_footleft))
                         {
                             int ikindex;
                             SlimDX.Matrix boneMatrix = SlimDX.Matrix.Identity;
@@ -1028,7 +1046,7 @@ namespace MikuMikuMoving
                         }
                         nposcnt++;
                     }
-                    frames++;
+                    nframe++;
                     // BVH time advances by one frame time per motion line, whether or not the line
                     // was parsed or produced a key.
                     time = time + frametime;
