@@ -195,7 +195,7 @@ namespace MikuMikuMoving
         //カメラ平行移動
         public void Move(int x, int y)
         {
-            var move = Vector3.UnitX * x * 0.1f + UpVector * y * 0.1f;
+            var move = Vector3.UnitX * x * 0.1f + Vector3.UnitY * y * 0.1f;
             // Undoes the roll so drag direction follows the screen axes as seen on screen.
             move = Vector3.TransformCoordinate(move, Matrix.RotationZ((float)(-zangle)));
 
@@ -287,7 +287,7 @@ namespace MikuMikuMoving
             var dir = Vector3.TransformCoordinate(-position, m) + position;
             Center = (cameramove + dir);
             UpVector = Vector3.TransformCoordinate(
-              Vector3.UnitY, Matrix.RotationZ((float)zangle) * Matrix.RotationY((float)(-theta)) * m); 
+              Vector3.UnitY, Matrix.RotationZ((float)zangle) * Matrix.RotationX((float)(-phi)) * Matrix.RotationY((float)(-theta)) * m); 
             // Both View and Center are set directly here, without raising Update.
             View = Matrix.LookAtLH(position + cameramove, Center, UpVector);
             return new CameraFrameData();
