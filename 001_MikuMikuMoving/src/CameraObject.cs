@@ -281,7 +281,7 @@ namespace MikuMikuMoving
             if (p == 0)
             {
                 propSequence.OnRemoveFrameData(propSequence.propdatalist[0], 0, 0);
-                propSequence.propdatalist[0] = new CameraPropertyData(propSequence.propdatalist[0].ModelID, 0, true, false, 1, true, false, 0.1f, 1, -1, -1);
+                propSequence.propdatalist[0] = new CameraPropertyData(propSequence.propdatalist[0].ModelID, 0, true, true, 1, true, false, 0.1f, 1, -1, -1);
                 propSequence.OnAddFrameData(propSequence.propdatalist[0], 0, 0);
             }
             else if (p > 0)
