@@ -29,7 +29,7 @@ namespace MikuMikuMoving
         public CameraPropertyData(int _modelid, long _frameNumber, bool _enable, bool _perspective, float _alpha, bool _enableeffect, bool _dynamicFov, float _dynamicFovRate, float _dynamicFovCoefficient, int _relatedModel = -1, int _relatedBone = -1)
         {
             this.ModelID = -1;
-            this.Type = FrameItemType.AccessoryProperty;
+            this.Type = FrameItemType.CameraProperty;
             this.frameNumber = _frameNumber;
             this.Enable = _enable;
             this.Perspective = _perspective;
