@@ -164,6 +164,7 @@ namespace MikuMikuMoving
                         {
                             this.OnRemoveFrameData(this.motiondata[j][i][0], j, i);
                             this.motiondata[j][i].RemoveAt(0);
+                            this.OnRemoveFrameData(this.motiondata[j][i][0], j, i);
 
                             this.motiondata[j][i][0] = this.motiondata[j][i][0].Clone();
                             this.motiondata[j][i][0].frameNumber = 0;
@@ -194,10 +195,9 @@ namespace MikuMikuMoving
         public override void ClearFrames(int boneindex, int stageid)
         {
             // A cleared layer keeps exactly one key at frame 0. For layers above 0 this key holds
-            // the camera defaults rather than the zero offsets used by GetDefaultFrame and
-            // AddStage.
+            // the zero offsets used by GetDefaultFrame and AddStage.
             this.motiondata[boneindex][stageid].Clear();
-            this.motiondata[boneindex][stageid].Add(new CameraFrameData(GetCameraBoneType(boneindex), 0, 0, Camera.DefaultMove, Camera.DefaultRotate, Camera.DefaultTargetRote, Camera.DefaultRadius, Camera.DefaultFoV));
+            this.motiondata[boneindex][stageid].Add((CameraFrameData)this.GetDefaultFrame(null, stageid, 0));
         }
 
         public override void ClearAllData()
@@ -357,6 +357,7 @@ namespace MikuMikuMoving
             // Writes the value sampled at this frame as a key, but only if no key exists there. An
             // existing key is left untouched.
             CameraFrameData data = (CameraFrameData)GetMotion(bidx, sidx, position);
+            data.StageID = sidx;
             data.ModelID = this.ModelID;
             data.Selected = true;
 
