@@ -446,8 +446,13 @@ namespace MikuMikuMoving
                 }
                 else//右に移動
                 {
-                    // Moving right checks only the property keys against their right neighbours.
-                    // Camera keys get no right-side check.
+                    // Moving right checks the camera keys and property keys against their right
+                    // neighbours.
+                    for (int i = 0; i < this.selectedFramedata.Count; i++)
+                    {
+                        tmpi = selectedFramedata[i];
+                        flag &= (tmpi + 1 >= framedata.Count || framedata[tmpi + 1].frameNumber > framedata[tmpi].frameNumber + offset) || selectedFramedata.Contains(tmpi + 1);
+                    }
                     for (int i = 0; i < this.selectedPropFramedata.Count; i++)
                     {
                         tmpi = selectedPropFramedata[i];
@@ -600,13 +605,13 @@ namespace MikuMikuMoving
                                     {
                                         int j = 0;
                                         // Keys are matched by reference. The loop stops when it
-                                        // runs past framedata.Count, and it does so silently
+                                        // runs past propframedata.Count, and it does so silently
                                         // through return, which skips the rest of the method along
                                         // with the base call.
                                         while (this.propframedata[j] != selected[mKey][fType][dName][0][i])
                                         {
                                             j++;
-                                            if (j >= this.framedata.Count)
+                                            if (j >= this.propframedata.Count)
                                             {
                                                 return;
                                             }
@@ -815,10 +820,10 @@ namespace MikuMikuMoving
                         else
                         {
                             // Shift-click extends the selection from LastSelectedFrameIndex, but
-                            // only while that index is still in the camera key selection.
+                            // only while that index is still in the property key selection.
                             if ((Control.ModifierKeys & Keys.Shift) > 0 && LastSelectedFrameIndex >= 0)
                             {
-                                if (this.selectedFramedata.Contains(this.LastSelectedFrameIndex))
+                                if (this.selectedPropFramedata.Contains(this.LastSelectedFrameIndex))
                                 {
                                     int tmp1, tmp2;
                                     if (i < LastSelectedFrameIndex)
