@@ -493,8 +493,10 @@ namespace MikuMikuMoving
                 this.Rtf = data.Rtf;
             }
             // The FontFamily constructor throws ArgumentException when no installed family has
-            // this name. The fields set above stay applied when that happens.
-            this.FontFamily= new System.Drawing.FontFamily(data.FontFamilyName);
+            // this name. The fields set above stay applied when that happens. An empty name (saved
+            // for a missing family) keeps the current family.
+            if (!string.IsNullOrEmpty(data.FontFamilyName))
+                this.FontFamily= new System.Drawing.FontFamily(data.FontFamilyName);
             this.FontStyle = data.FontStyle;
             this.RelatedFontSize = data.RelatedFontSize;
             // Only the relative position and font size are restored; the absolute Location and
