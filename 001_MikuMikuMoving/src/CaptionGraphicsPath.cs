@@ -58,7 +58,7 @@ namespace MikuMikuMoving
             double I = 2.0 * Math.PI / Math.Min(Math.Max(rect.Width, rect.Height)/2, width);
 
             //描く点の数を得る
-            length = (int)(Math.PI * (sweepAngle / 180.0) / I);
+            length = Math.Max(1, (int)Math.Abs(Math.PI * (sweepAngle / 180.0) / I));
 
             //始点
             double begina = Math.PI * (startAngle / 180.0);
@@ -75,7 +75,7 @@ namespace MikuMikuMoving
                 // Angles here are radians; startAngle and sweepAngle were converted from degrees
                 // above. Example: a 180×180 rect gives I = 2π/90 ≈ 0.0698, so a 360° sweep gives
                 // length = 90.
-                points[i] = getSuperEllipsePoint(rect, begina + I * i, em);
+                points[i] = getSuperEllipsePoint(rect, begina + Math.Sign(sweepAngle) * I * i, em);
             }
 
             //一応終点に注意
@@ -167,7 +167,7 @@ namespace MikuMikuMoving
             double I = 2.0 * Math.PI / Math.Min(Math.Max(rect.Width, rect.Height) / 2, width);
 
             //描く点の数を得る
-            length = (int)(Math.PI * (sweepAngle / 180.0) / I);
+            length = Math.Max(1, (int)Math.Abs(Math.PI * (sweepAngle / 180.0) / I));
 
             //始点
             double begina = Math.PI * (startAngle / 180.0);
@@ -180,7 +180,7 @@ namespace MikuMikuMoving
 
             for (int i = 0; i < length; i++)
             {
-                points[i] = getSuperFormulaPoint(rect, begina + I * i, a,b,m,n1,n2,n3);
+                points[i] = getSuperFormulaPoint(rect, begina + Math.Sign(sweepAngle) * I * i, a,b,m,n1,n2,n3);
             }
 
             // Added separately because truncating length leaves a gap between the last sample and
