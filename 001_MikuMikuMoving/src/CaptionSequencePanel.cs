@@ -111,7 +111,10 @@ namespace MikuMikuMoving
                 }
 
                 Tracks[x].selectedItems.Clear();
+            }
 
+            for (int x = 0; x < list.Count; x++)
+            {
                 if (x < list.Count)
                 {
                     for (int i = 0; i < list[x].Count; i++)
@@ -539,6 +542,7 @@ namespace MikuMikuMoving
                     OnRemoveCaptionItem(caption);
                 }
                 track.captionList.Clear();
+                track.selectedItems.Clear();
             }
         }
 
@@ -551,7 +555,13 @@ namespace MikuMikuMoving
             {
                 if (Tracks[i].captionList.Contains(caption))
                 {
+                    int removedIdx = Tracks[i].captionList.IndexOf(caption);
                     Tracks[i].captionList.Remove(caption);
+                    Tracks[i].selectedItems.Remove(removedIdx);
+                    for (int j = 0; j < Tracks[i].selectedItems.Count; j++)
+                    {
+                        if (Tracks[i].selectedItems[j] > removedIdx) Tracks[i].selectedItems[j]--;
+                    }
 
                     if (!withoutevent)
                     {
@@ -848,7 +858,6 @@ namespace MikuMikuMoving
                                         dragOffset_X = Math.Max(dragOffset_X, -Tracks[x].captionList[0].StartTime);
                                     }
                                 }
-                                else
                                 {
                                     for (int i = 0; i < Tracks[x].selectedItems.Count && dragflag && dragOffset_X < 0; i++)
                                     {
@@ -856,7 +865,7 @@ namespace MikuMikuMoving
                                         // A selected neighbour moves along with this caption, so
                                         // it cannot block the move. Only an unselected predecessor
                                         // limits the offset.
-                                        if (Tracks[x].captionList[idx - 1].StartTime + Tracks[x].captionList[idx - 1].Duration > Tracks[x].captionList[idx].StartTime + dragOffset_X && !Tracks[x].selectedItems.Contains(idx - 1))
+                                        if (idx > 0 && Tracks[x].captionList[idx - 1].StartTime + Tracks[x].captionList[idx - 1].Duration > Tracks[x].captionList[idx].StartTime + dragOffset_X && !Tracks[x].selectedItems.Contains(idx - 1))
                                         {
                                             // Math.Max keeps the offset that moves left the least,
                                             // so the caption stops exactly at the end of its
@@ -876,10 +885,9 @@ namespace MikuMikuMoving
                                     // the next unselected caption.
                                     if (idx != Tracks[x].captionList.Count - 1 && Tracks[x].captionList[idx].StartTime + Tracks[x].captionList[idx].Duration + dragOffset_X > Tracks[x].captionList[idx + 1].StartTime && !Tracks[x].selectedItems.Contains(idx + 1))
                                     {
-                                        // The loop breaks after the first clamp, so only the first
-                                        // blocking successor, in index order, sets the limit.
+                                        // Each clamp only lowers the offset, so the nearest
+                                        // blocking successor over all selected captions sets the limit.
                                         dragOffset_X = Tracks[x].captionList[idx + 1].StartTime - (Tracks[x].captionList[idx].StartTime + Tracks[x].captionList[idx].Duration);
-                                        break;
                                     }
                                 }
                             }
@@ -984,6 +992,14 @@ namespace MikuMikuMoving
                     // through.
                     if (dragflag && dragOffset_X != 0)
                     {
+                        // SetBefore is raised only on the first real change in a drag, so the undo
+                        // snapshot is taken once, before anything has been modified. OnMouseUp
+                        // pairs it with SetAfter.
+                        if (!itemmoved)
+                        {
+                            OnSetBefore();
+                        }
+
                         for (int i = 0; i < Tracks.Count; i++)
                         {
                             for (int j = 0; j < Tracks[i].selectedItems.Count; j++)
@@ -993,13 +1009,6 @@ namespace MikuMikuMoving
                         }
                         dragPrevious_X += dragOffset_X;
 
-                        // SetBefore is raised only on the first real change in a drag, so the undo
-                        // snapshot is taken once, before anything has been modified. OnMouseUp
-                        // pairs it with SetAfter.
-                        if (!itemmoved)
-                        {
-                            OnSetBefore();
-                        }
                         itemmoved = true;
 
                         OnItemMoving();
