@@ -206,7 +206,7 @@ namespace MikuMikuMoving
             captionList.Add(caption);
             // The list is kept ordered by StartTime after every insert; the selection and
             // rectangle code uses these list indices.
-            captionList.Sort(new CaptionComparer_StartTime());
+            SortCaptionItem();
         }
         #endregion
 
