@@ -347,10 +347,12 @@ namespace MikuMikuMoving
                 // Adding 360 before the modulo turns a negative angle into 0..359. For example,
                 // -90.5 degrees truncates to 269.
                 position = ((int)(v / (Math.PI / 180) + 360)) % 360;
+                triPos = TransformPointInvert(triPos);
                 transform = new Matrix();
                 // The triangle rotates so its hue vertex points at the picked angle. Later hit
                 // tests and the triangle colour lookup undo this rotation.
                 transform.RotateAt((float)(v * 180 / Math.PI), center);
+                triPos = TransformPoint(triPos);
                 this.Invalidate();
                 //ドラッグフラグオン
                 circleDrug = true;
@@ -426,10 +428,10 @@ namespace MikuMikuMoving
 
             #endregion
 
-            // getColor recomputes the colour from the marker after every click, even a click that
-            // hits nothing, so a click on empty space still rewrites pickColor from the current
-            // marker and hue.
-            getColor();
+            // getColor recomputes the colour from the marker only after a click on the ring or
+            // the triangle.
+            if (circleDrug || triDrug)
+                getColor();
         }
 
         protected override void OnMouseUp(MouseEventArgs e)
@@ -504,6 +506,8 @@ namespace MikuMikuMoving
                 //座標上のピックされた角度を求める
                 double r, v;
                 r = Math.Sqrt(Math.Pow(p.X - center.X, 2) + Math.Pow(p.Y - center.Y, 2));
+                if (r == 0)
+                    return;
                 v = Math.Acos((p.X - center.X) / r);
                 if (p.Y - center.Y <= 0)
                 {
@@ -666,6 +670,7 @@ namespace MikuMikuMoving
             int G;
             int B;
             p = TransformPointInvert(triPos);
+            circlePickColor = out_color[position % 360];
             //白@at@黒
             double lengthW = in_tri[1].Y - in_tri[2].Y;
             float tateW = p.Y - in_tri[2].Y + (float)(1 / Math.Sqrt(3)) * (p.X - in_tri[2].X);
