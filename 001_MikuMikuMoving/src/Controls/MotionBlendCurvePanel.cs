@@ -94,11 +94,11 @@ namespace MikuMikuMoving.Controls
             int edge = (this.Width - 256) / 2;
             if (this.path.PathPoints != null)
             {
-                if (e.Location.X > edge && e.Location.X + edge < this.path.PathPoints.Length - 1 && Math.Abs(e.Location.Y - this.path.PathPoints[pos.X].Y) < 5)
+                if (e.Location.X > edge && e.Location.X - edge < this.path.PathPoints.Length - 1 && Math.Abs(e.Location.Y - this.path.PathPoints[pos.X].Y) < 5)
                 {
                     int idx = 1;
-                    while (pos.X - edge > this.ControlPoints[idx].X) idx++;
-                    if (pos.X - edge < this.ControlPoints[idx].X)
+                    while (pos.X > this.ControlPoints[idx].X) idx++;
+                    if (pos.X < this.ControlPoints[idx].X)
                     {
                         this.ControlPoints.Insert(idx, new PointF(e.Location.X - ((this.Width - 256) / 2), (this.Height + 256) / 2 - e.Location.Y));
                     }
@@ -143,8 +143,8 @@ namespace MikuMikuMoving.Controls
                 Dictionary<int, PointF> sdic = new Dictionary<int, PointF>();
                 foreach (int ii in this.SelectedControlPoints.Keys)
                 {
-                    if (ii >= idx) sdic.Add(ii + 1, this.SelectedControlPoints[ii]);
-                    else sdic.Add(ii, this.SelectedControlPoints[ii]);
+                    if (ii > idx) sdic.Add(ii - 1, this.SelectedControlPoints[ii]);
+                    else if (ii < idx) sdic.Add(ii, this.SelectedControlPoints[ii]);
                 }
                 this.SelectedControlPoints = sdic;
 
