@@ -348,7 +348,7 @@ namespace MikuMikuMoving
 		public override void UpdateBoneMatricies()
 		{
 			base.UpdateBoneMatricies();
-			if (!EntireEffect.Disposed)
+			if (EntireEffect != null && !EntireEffect.Disposed)
 			{
 				// Index i addresses both UIParameters and Propdata.parameters, so the two lists
 				// must stay in the same order and have the same length. Buttons carry no value,
