@@ -63,6 +63,7 @@ namespace MikuMikuMoving
             // Passes null so that no default parameters are built; the source's values are copied
             // below.
             EffectPropertyData data = new EffectPropertyData(ModelID, frameNumber, visible, addBlending, shadow, scale, alpha, null);
+            data.relatedList[0].ExternalParentKey = relatedList[0].ExternalParentKey;
             data.relatedList[0].RelatedBoneID = relatedList[0].RelatedBoneID;
             data.relatedList[0].RelatedModelID = relatedList[0].RelatedModelID;
             data.relatedList[0].Interpol = relatedList[0].Interpol;
