@@ -802,7 +802,12 @@ namespace MikuMikuMoving
                 // avoid overflow. With Limit 0 every non-empty file is deleted.
                 if (size > Limit * (1024 * 1024))
                 {
-                    file.Delete();
+                    try
+                    {
+                        file.Delete();
+                    }
+                    catch (IOException)
+                    { }
                 }
             }
 
