@@ -331,7 +331,7 @@ namespace MikuMikuMoving {
                 DataFile.GetStringByte(buf, modelname, 20);
                 fs.Write(buf, 0, 20);
                 if (motiondata != null) {
-                    fs.Write(BitConverter.GetBytes((UInt32)(motiondata.Count)), 0, 4);
+                    fs.Write(BitConverter.GetBytes((UInt32)(motiondata.Count(d => d.frameNumber - startframe <= int.MaxValue && d.frameNumber >= startframe))), 0, 4);
                     motiondata.ForEach(d => {
                         // Frames before startframe are skipped, and the rest are shifted so that
                         // startframe becomes 0. For example, with startframe 100, frame 120 is
@@ -430,7 +430,7 @@ namespace MikuMikuMoving {
                 if (morphdata != null) {
                     // Morph records are 15 + 4 + 4 bytes, shifted by startframe in the same way as
                     // motion frames.
-                    fs.Write(BitConverter.GetBytes((int)morphdata.Count), 0, 4);
+                    fs.Write(BitConverter.GetBytes((int)morphdata.Count(d => d.frameNumber - startframe <= int.MaxValue && d.frameNumber >= startframe)), 0, 4);
                     morphdata.ForEach(d => {
                         if (d.frameNumber - startframe <= int.MaxValue && d.frameNumber >= startframe) {
                             DataFile.GetStringByte(buf, d.boneName, 15);
@@ -448,7 +448,7 @@ namespace MikuMikuMoving {
                 bool perspective = false;
                 int propcount = 0;
                 if (cameradata != null) {
-                    fs.Write(BitConverter.GetBytes(cameradata.Count), 0, 4);
+                    fs.Write(BitConverter.GetBytes(cameradata.Count(d => d.frameNumber - startframe <= int.MaxValue && d.frameNumber >= startframe)), 0, 4);
                     cameradata.ForEach(d => {
                         if (d.frameNumber - startframe <= int.MaxValue && d.frameNumber >= startframe) {
                             fs.Write(BitConverter.GetBytes((uint)(d.frameNumber - startframe)), 0, 4);
