@@ -358,7 +358,7 @@ namespace MikuMikuMoving
                 Matrix m = Matrix.Invert(HandleMatrix * Matrix.Translation(-LastBonePosition));
                 Vector3 ln = Vector3.TransformCoordinate(near, m);
                 Vector3 lf = Vector3.TransformCoordinate(far, m);
-                Ray r = new Ray(ln, Vector3.Normalize(lf - ln));
+                Ray r = new Ray(ln, lf - ln);
                 float dist;
 
                 float length = float.MaxValue;
