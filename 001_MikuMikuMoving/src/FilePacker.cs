@@ -412,7 +412,9 @@ namespace MikuMikuMoving
                 return totalLength;
             }
 
-            cs.next_in = sourcestream;
+            MemoryStream sourcebuffer = new MemoryStream();
+            FilePacker.CopyStream(sourcestream, sourcebuffer, (int)sourcestream.Length);
+            cs.next_in = sourcebuffer.ToArray();
             // The whole stream length is given as input, so the source must be seekable and
             // positioned at 0.
             cs.avail_in = (int)sourcestream.Length;

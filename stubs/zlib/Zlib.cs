@@ -10,10 +10,9 @@ namespace ComponentAce.Compression.Libs.zlib
 		public const int Z_OK = 0, Z_STREAM_END = 1, Z_FINISH = 4, Z_DEFAULT_COMPRESSION = -1;
 	}
 
-	// next_in is the source stream: its avail_in bytes are read from its current position.
 	public class ZStream
 	{
-		public Stream next_in;
+		public byte[] next_in;
 		public int avail_in, next_in_index;
 		public byte[] next_out;
 		public int avail_out, next_out_index;
@@ -27,20 +26,15 @@ namespace ComponentAce.Compression.Libs.zlib
 
 		public int deflate(int flush)
 		{
-			if (codec.InputBuffer == null)
-			{
-				byte[] input = new byte[Math.Max(avail_in, 0)];
-				int n = 0, r;
-				while (n < input.Length && (r = next_in.Read(input, n, input.Length - n)) > 0) n += r;
-				codec.InputBuffer = input;
-				codec.NextIn = 0;
-				codec.AvailableBytesIn = n;
-				avail_in = 0;
-			}
+			codec.InputBuffer = next_in;
+			codec.NextIn = next_in_index;
+			codec.AvailableBytesIn = avail_in;
 			codec.OutputBuffer = next_out;
 			codec.NextOut = next_out_index;
 			codec.AvailableBytesOut = avail_out;
 			int rc = codec.Deflate((FlushType)flush);
+			next_in_index = codec.NextIn;
+			avail_in = codec.AvailableBytesIn;
 			next_out_index = codec.NextOut;
 			avail_out = codec.AvailableBytesOut;
 			return rc;
