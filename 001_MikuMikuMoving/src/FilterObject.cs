@@ -231,16 +231,16 @@ namespace MikuMikuMoving {
 				if ( force || this.propSequence.propdatalist[ idx ].Selected ) {
 					FrameData temporary = this.propSequence.propdatalist[ idx ] as FrameData;
 					temporary.ModelID = this.ID;
-					temporary.Type = FrameItemType.LightProperty;
+					temporary.Type = this.FrameItemType;
 
 					flist.Add( temporary );
 				}
 			}
 			if ( flist.Count > 0 ) {
 				BTree.Add( this.ID, new Dictionary<FrameItemType, Dictionary<string, Dictionary<Int32, List<FrameData>>>>() );
-				BTree[ this.ID ].Add( FrameItemType.LightProperty, new Dictionary<string, Dictionary<Int32, List<FrameData>>>() );
-				BTree[ this.ID ][ FrameItemType.LightProperty ].Add( this.modelfile.Bones[ boneIndex ].Name + "_prop", new Dictionary<Int32, List<FrameData>>() );
-				BTree[ this.ID ][ FrameItemType.LightProperty ][ this.modelfile.Bones[ boneIndex ].Name + "_prop" ].Add( 0, flist );
+				BTree[ this.ID ].Add( this.FrameItemType, new Dictionary<string, Dictionary<Int32, List<FrameData>>>() );
+				BTree[ this.ID ][ this.FrameItemType ].Add( this.modelfile.Bones[ boneIndex ].Name + "_prop", new Dictionary<Int32, List<FrameData>>() );
+				BTree[ this.ID ][ this.FrameItemType ][ this.modelfile.Bones[ boneIndex ].Name + "_prop" ].Add( 0, flist );
 
 				return new CopiedData( BTree, flist.Count );
 			}
