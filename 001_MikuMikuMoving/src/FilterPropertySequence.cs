@@ -11,11 +11,11 @@ namespace MikuMikuMoving
         }
 
         /// <summary>
-        /// Returns a ProjectPropertyData, not a FilterPropertyData.
+        /// Returns a default FilterPropertyData.
         /// </summary>
         public override FrameData GetDefaultFrame(string name, int stageid, long frame)
         {
-            return new ProjectPropertyData();
+            return new FilterPropertyData();
         }
 
         /// <summary>
