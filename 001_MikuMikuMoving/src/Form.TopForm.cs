@@ -109,9 +109,11 @@ namespace MikuMikuMoving
         {
             if (ActiveSequencePage != null)
             {
-                // Maps the wheel delta to the scroll value. For example, one notch of 120 gives
-                // 20, and -120 gives -20.
-                ActiveSequencePage.VerticalScroll.Value = e.Delta / 6;
+                // Moves the scroll value by the wheel delta. For example, one notch of 120 scrolls
+                // up by 20, and -120 scrolls down by 20, kept within the scroll range.
+                int newValue = ActiveSequencePage.VerticalScroll.Value - e.Delta / 6;
+                newValue = Math.Max(ActiveSequencePage.VerticalScroll.Minimum, Math.Min(ActiveSequencePage.VerticalScroll.Maximum, newValue));
+                ActiveSequencePage.VerticalScroll.Value = newValue;
             }
         }
 
@@ -161,7 +163,7 @@ namespace MikuMikuMoving
 
             // Gives keyboard focus to the render panel when the wheel event occurs over it. The
             // event is then passed on to the base handler in every case.
-            if (Controller.RenderPanel.Bounds.Contains(Controller.RenderPanel.PointToClient(e.Location)))
+            if (Controller.RenderPanel.ClientRectangle.Contains(Controller.RenderPanel.PointToClient(this.PointToScreen(e.Location))))
             {
                 Controller.RenderPanel.Focus();
             }
