@@ -351,6 +351,10 @@ namespace MikuMikuMoving
                     }
                     eliminateStart = -1;
                 }
+                else
+                {
+                    eliminateStart = -1;
+                }
             }
         }
 
