@@ -150,6 +150,7 @@ namespace MikuMikuMoving
 		protected override void OnPaint(PaintEventArgs e)
 		{
             base.OnPaint(e);
+            System.Drawing.Drawing2D.Matrix baseTransform = e.Graphics.Transform;
 
             e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
 
@@ -215,8 +216,8 @@ namespace MikuMikuMoving
 					e.Graphics.DrawLine(Pens.Black, new Point(ControlSize.Width, 0), positionB);
 
 					//ベクトルの先端のコントローラーを描画
-					e.Graphics.ResetTransform();
-					// Transform reset so the handle squares are drawn in plain panel coordinates.
+					e.Graphics.Transform = baseTransform;
+					// Transform restored to the one in place when painting began, so the handle squares follow any offset.
 					if (mouseover == InteropControllerType.InteropA)
 					{
 						e.Graphics.FillRectangle(mouseoverBrush, rectA);
