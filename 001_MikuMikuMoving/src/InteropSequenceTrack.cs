@@ -96,6 +96,10 @@ namespace MikuMikuMoving
 
 		public void ClearInteropValues()
 		{
+			foreach (InteropSequenceBox box in interopList)
+			{
+				box.Dispose();
+			}
 			interopList.Clear();
 		}
 
