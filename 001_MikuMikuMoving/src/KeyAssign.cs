@@ -32,7 +32,7 @@ namespace MikuMikuMoving
 		{
 			// Text that does not split into exactly two parts leaves both values unchanged; a part
 			// that fails to parse leaves only its own value unchanged.
-			var array = str.Split(' ');
+			var array = str.Split(new[] { ' ' }, 2);
 			if(array.Length == 2)
 			{
 				Keys key;
