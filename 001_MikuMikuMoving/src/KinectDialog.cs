@@ -345,11 +345,12 @@ namespace MikuMikuMoving
 						{
 							k++;
 						}
-						// When the lost run reaches the last frame, k is stepped back so that j+k
-						// stays a valid index.
+						// When the lost run reaches the last frame, there is no tracked frame to
+						// step toward, so the previous frame's value is held.
 						if (j + k == FrameCount)
 						{
-							k--;
+							initdata[j][i] = initdata[j - 1][i];
+							continue;
 						}
 						// Fills a lost joint by stepping linearly from the previous frame toward
 						// the next tracked frame. Frame j-1 is already filled, so a run of gaps
