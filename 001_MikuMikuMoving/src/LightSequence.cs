@@ -139,16 +139,14 @@ namespace MikuMikuMoving{
                         // When column 0 is removed and the next key is at frame 1, that key takes
                         // over frame 0. The default put in at index 0 is dropped and the key is
                         // renumbered, so i stays at 1 and points at the following key. That next
-                        // pass then unregisters the index-1 key a second time, once above and once
-                        // in the following pass.
+                        // pass then unregisters and shifts the following key as usual.
                         if (frame == 0 && i == 1 && motiondata[b][s][i].frameNumber == 1)
                         {
                             motiondata[b][s].RemoveAt(0);
                             motiondata[b][s][0] = motiondata[b][s][0].Clone();
                             motiondata[b][s][0].frameNumber = 0;
-                            // This registers whatever now sits at index i (1), not the key that
-                            // was renumbered into index 0.
-                            OnAddFrameData(motiondata[b][s][i], b, s);
+                            // This registers the key that was renumbered into index 0.
+                            OnAddFrameData(motiondata[b][s][0], b, s);
                         }
                         else
                         {
