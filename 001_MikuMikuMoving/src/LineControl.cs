@@ -28,7 +28,8 @@ namespace MikuMikuMoving {
         /// </summary>
         public LineControl() {
             this.InitializeComponent();
-            // The pen is created only in this handler and in the LineWidth setter.
+            this.linePen = new Pen(this.ForeColor, this.LineWidth);
+            // The pen is rebuilt in this handler and in the LineWidth setter.
             this.ForeColorChanged += new EventHandler(this.LineControl_ForeColorChanged);
         }
 
