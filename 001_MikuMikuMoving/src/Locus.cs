@@ -106,6 +106,9 @@ namespace MikuMikuMoving
                 // Set before the buffer is built because the buffer size reads MaxCount. The
                 // buffer is recreated on every valid set, even with the same value.
                 this.maxcount = count;
+                //設定された数より多い古い軌跡を削除する
+                if (positions.Count > count)
+                    positions.RemoveRange(0, positions.Count - count);
                 //頂点配列を破棄していなければ
                 if (vb != null && !vb.Disposed) vb.Dispose();
                 //頂点バッファを作成(大きさは最大軌跡保存数分)
