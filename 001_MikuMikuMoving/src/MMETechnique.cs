@@ -334,9 +334,8 @@ namespace MikuMikuMoving
                     }
                     else
                     {
-                        // The returned surface is discarded, so CurrentPostSurface stays what
-                        // StartPostEffect left.
-                        Commands[i].Run(this, MMDPass, model, mesh, attid, mat, this.CurrentPostSurface);
+                        // The returned surface becomes CurrentPostSurface for the next command.
+                        this.CurrentPostSurface = Commands[i].Run(this, MMDPass, model, mesh, attid, mat, this.CurrentPostSurface);
 
                         // もしこのコマンドの後にレンダリングターゲットが変わるならば
                         if (Commands[i] is RenderTargetCommand)
