@@ -749,7 +749,7 @@ namespace MikuMikuMoving
                 for (int j = 0; j < DaubechiesWavelet.scalingFactor.Length / 2; j++)
                 {
                     // Circular index into this level's length coefficients.
-                    index = (i - j + maxLen) % length;
+                    index = ((i - j + maxLen) % length + length) % length;
                     outwave[i * 2 + 1] +=
                         DaubechiesWavelet.scalingFactor[j * 2 + 1] * wave[index] +
                         DaubechiesWavelet.motherWavelet[j * 2 + 1] * wave[length + index];
