@@ -375,7 +375,7 @@ namespace MikuMikuMoving
             {
                 long position;
                 DsError.ThrowExceptionForHR(mediaSeeking.GetCurrentPosition(out position));
-                return StartTime + position;
+                return StartTime + position - LocalStartTime;
             }
             // long.MaxValue when no graph is open.
             return long.MaxValue;
