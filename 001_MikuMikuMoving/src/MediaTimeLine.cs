@@ -255,7 +255,7 @@ namespace MikuMikuMoving
                     startpos = mf.StartTime - start;
                     endpos = Math.Min(end, mf.StartTime + mf.Duration) - start;
                     mediastart = mf.LocalStartTime;
-                    mediaend = endpos - startpos;
+                    mediaend = endpos - startpos + mediastart;
                 }
                 else
                 {
