@@ -21,7 +21,6 @@ namespace MikuMikuMoving
             IAMTimelineComp pGroupComp = _group as IAMTimelineComp;
             // A priority of -1 appends the track after the group's existing tracks.
             DESError.ThrowExceptionForHR(pGroupComp.VTrackInsBefore(Track, -1));
-            System.Runtime.InteropServices.Marshal.ReleaseComObject(pGroupComp);
             sourcelist = new Dictionary<MediaFile, IAMTimelineObj>();
         }
 
@@ -57,7 +56,7 @@ namespace MikuMikuMoving
             DESError.ThrowExceptionForHR(pSourceObj.SetStartStop(mf.StartTime, mf.StartTime + mf.Duration));
             IAMTimelineSrc to = pSourceObj as IAMTimelineSrc;
             DESError.ThrowExceptionForHR(to.SetMediaName(mf.FilePath));
-            DESError.ThrowExceptionForHR(to.SetMediaTimes(mf.LocalStartTime, mf.Duration));
+            DESError.ThrowExceptionForHR(to.SetMediaTimes(mf.LocalStartTime, mf.LocalStartTime + mf.Duration));
 
             DESError.ThrowExceptionForHR((Track as IAMTimelineTrack).SrcAdd(pSourceObj));
             sourcelist.Add(mf, pSourceObj);
@@ -77,9 +76,10 @@ namespace MikuMikuMoving
                 // other or with real clips.
                 sourcelist.Add(new MediaFile(), pSourceObj);
             }
-            finally
+            catch
             {
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(pSourceObj);
+                throw;
             }
         }
 
