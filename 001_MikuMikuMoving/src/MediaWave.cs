@@ -59,6 +59,8 @@ namespace MikuMikuMoving
                             im.Dispose();
                     }
                 }
+                SequenceWidth = (int)(SequenceControl.KeyFrameSize.Width * SystemController.FPS * Seconds);
+                ImageCount = SequenceWidth / OneImageWidth + 1;
                 images = new Image[ImageCount];
                 // pos carries over between columns and strips, so each sample is read once.
                 int pos = 0;
@@ -100,7 +102,7 @@ namespace MikuMikuMoving
 
         public void Dispose()
         {
-            for (int i = 0; i < images.Length; i++)
+            for (int i = 0; images != null && i < images.Length; i++)
             {
                 images[i].Dispose();
             }
