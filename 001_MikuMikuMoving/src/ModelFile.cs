@@ -591,20 +591,20 @@ namespace MikuMikuMoving
                                     vid,
                                     MorphBase.TempMorphVerticies[i][vid].Vertex,
                                     MorphBase.TempMorphVerticies[i][vid].Position,
-                                    MorphBase.PaletteVerticies[i][vid].UV,
-                                    MorphBase.PaletteVerticies[i][vid].UV1 + Morphs[morphList[j].FacialIndex].PaletteOffsets[i][k].UV * morphList[j].Weight,
-                                    MorphBase.PaletteVerticies[i][vid].UV2,
-                                    MorphBase.PaletteVerticies[i][vid].UV3,
-                                    MorphBase.PaletteVerticies[i][vid].UV4);
+                                    MorphBase.TempMorphVerticies[i][vid].UV,
+                                    MorphBase.TempMorphVerticies[i][vid].UV1 + Morphs[morphList[j].FacialIndex].PaletteOffsets[i][k].UV * morphList[j].Weight,
+                                    MorphBase.TempMorphVerticies[i][vid].UV2,
+                                    MorphBase.TempMorphVerticies[i][vid].UV3,
+                                    MorphBase.TempMorphVerticies[i][vid].UV4);
                                 break;
                             case MorphType.UV2:
                                 vid = MorphBase.PaletteVIndicies[i][Morphs[morphList[j].FacialIndex].PaletteOffsets[i][k].Index];
                                 MorphBase.TempMorphVerticies[i][vid] = new PmxMorphVertex(Morphs[morphList[j].FacialIndex].PaletteOffsets[i][k].Index,
                                     vid,
-                                    MorphBase.PaletteVerticies[i][vid].Vertex,
-                                    MorphBase.PaletteVerticies[i][vid].Position,
-                                    MorphBase.PaletteVerticies[i][vid].UV,
-                                    MorphBase.PaletteVerticies[i][vid].UV1,
+                                    MorphBase.TempMorphVerticies[i][vid].Vertex,
+                                    MorphBase.TempMorphVerticies[i][vid].Position,
+                                    MorphBase.TempMorphVerticies[i][vid].UV,
+                                    MorphBase.TempMorphVerticies[i][vid].UV1,
                                     MorphBase.TempMorphVerticies[i][vid].UV2 + Morphs[morphList[j].FacialIndex].PaletteOffsets[i][k].UV * morphList[j].Weight,
                                     MorphBase.TempMorphVerticies[i][vid].UV3,
                                     MorphBase.TempMorphVerticies[i][vid].UV4);
@@ -1680,7 +1680,7 @@ namespace MikuMikuMoving
                     TextureToonColors = new Color4[Textures.Length];
                     for (int i = 0; i < Textures.Length; i++)
                     {
-                        if (Textures[i] != null && !Textures[i].Disposed && File.Exists(TextureFileNames[i]))
+                        if (Textures[i] != null && !Textures[i].Disposed && File.Exists(Path.Combine(Path.GetDirectoryName(FileName), TextureFileNames[i])))
                         {
                             Texture ct = LoadTextureFromFile(device, FileName, ModelFileName, TextureFileNames[i], true);
                             if (ct != null)
@@ -2307,6 +2307,7 @@ namespace MikuMikuMoving
                                         dstream.Seek(-Marshal.SizeOf(typeof(PmxVertex)), SeekOrigin.Current);
                                         dstream.Write<PmxVertex>(vt);
                                     }
+                                    else dstream.Seek(Marshal.SizeOf(typeof(PmxVertex)), SeekOrigin.Current);
                                 }
                                 Palettes[h].Mesh.UnlockVertexBuffer();
                             }
