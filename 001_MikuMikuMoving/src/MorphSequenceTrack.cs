@@ -82,6 +82,7 @@ namespace MikuMikuMoving
 
             // weightlist follows the order of selectedFramedata, so that list must not be
             // re-sorted between this call and the moves that use it.
+            this.selectedFramedata.Sort();
             this.weightlist.Clear();
             int fnum;
             for (int i = 0; i < this.selectedFramedata.Count; i++)
@@ -99,8 +100,8 @@ namespace MikuMikuMoving
                 {
                     return false;
                 }
-                // This sort comes after StartDragMove saved weightlist by position, so if the list
-                // was unsorted then, weights can land on the wrong keys.
+                // StartDragMove already sorted the list before saving weightlist by position, so
+                // this sort keeps the same order.
                 this.selectedFramedata.Sort();
 
                 bool move = true;
