@@ -376,17 +376,24 @@ namespace MikuMikuMoving
         /// <param name="idx"></param>
         public void Sort(int idx)
         {
-            // Takes the clip out and reinserts it in front of each clip on its lane that starts
-            // earlier.
+            // Takes the clip out and reinserts it in front of the first clip on its lane that
+            // starts earlier, or at the end when there is none.
             MotionClip mc = motionClipList[idx];
             motionClipList.RemoveAt(idx);
 
+            bool inserted = false;
             for (int i = 0; i < motionClipList.Count; i++)
             {
                 if (motionClipList[i].TrackIndex == mc.TrackIndex && motionClipList[i].LeftFrame < mc.LeftFrame)
                 {
                     motionClipList.Insert(i, mc);
+                    inserted = true;
+                    break;
                 }
+            }
+            if (!inserted)
+            {
+                motionClipList.Add(mc);
             }
         }
 
@@ -409,7 +416,7 @@ namespace MikuMikuMoving
             // Sort.
             for (int i = 0; i < motionClipList.Count && motionClipList[i].TrackIndex <= mainclip.TrackIndex; i++)
             {
-                if (mainclip.TrackIndex == motionClipList[i].TrackIndex)
+                if (mainclip.TrackIndex == motionClipList[i].TrackIndex && motionClipList[i] != mainclip)
                 {
                     RectangleF secondrect = motionClipList[i].GetFrameRectangle();
                     if (!(mainrect.Right < secondrect.Left || secondrect.Right < mainrect.Left))
@@ -938,7 +945,7 @@ namespace MikuMikuMoving
                             if (track_diff > 0)
                             {
                             //ミュートの更新
-                            motionClipList[i].Sequence.Mute = trackInfoList[motionClipList[i].TrackIndex].Mute;
+                            motionClipList[i].Sequence.Mute = !trackInfoList[motionClipList[i].TrackIndex].Mute;
                             }
                             redraw_fg = true;
                             propertyUpdatedIndex = i;
@@ -991,19 +998,19 @@ namespace MikuMikuMoving
                                 {
                                     // -側でバッティング
                                     val = (motionClipList[j].RightFrame - (motionClipList[i].MoveStartX + framediff));
-                                    if (val > 0)
+                                    if (val > 0 && (buf == float.MaxValue || val > buf))
                                     {
                                         buf = val;
                                         calc_framediff = framediff + buf;
                                     }
                                 }
-                                if (buf > 0)
-                                {
-                                    //移動してリストをリフレッシュ
-                                    motionClipList[i].Move(calc_framediff);
-                                    OnPropertyChanged(motionClipList[i]);
-                                    propertyUpdatedIndex = i;
-                                }
+                            }
+                            if (buf > 0)
+                            {
+                                //移動してリストをリフレッシュ
+                                motionClipList[i].Move(calc_framediff);
+                                OnPropertyChanged(motionClipList[i]);
+                                propertyUpdatedIndex = i;
                             }
                         }
                     }
