@@ -271,6 +271,11 @@ namespace MikuMikuMoving
             // The drawable area is the panel minus MouseMargin on each side, so a width of 108
             // gives 100.
             ControlSize = new SizeF(Width - MouseMargin * 2, Height - MouseMargin * 2);
+            if (drawpointlist != null)
+            {
+                UpdateControlRectangles();
+                Invalidate();
+            }
         }
 
         public bool Enable
