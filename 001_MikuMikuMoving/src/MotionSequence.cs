@@ -202,7 +202,7 @@ internal class MotionSequence : MikuMikuMoving.Sequencer, MikuMikuMoving.UndoEnt
                               this.motiondata[idx][sid].RemoveAt(0);
                               this.motiondata[idx][sid][0] = this.motiondata[idx][sid][0].Clone();
                               this.motiondata[idx][sid][0].frameNumber = 0;
-                              this.OnAddFrameData(this.motiondata[idx][sid][findex], idx, sid);
+                              this.OnAddFrameData(this.motiondata[idx][sid][0], idx, sid);
                           }
                           else {
                               this.motiondata[idx][sid][findex] = this.motiondata[idx][sid][findex].Clone();
@@ -241,7 +241,7 @@ internal class MotionSequence : MikuMikuMoving.Sequencer, MikuMikuMoving.UndoEnt
                           this.morphdata[idx].RemoveAt(0);
                           this.morphdata[idx][0] = this.morphdata[idx][0].Clone();
                           this.morphdata[idx][0].frameNumber = 0;
-                          this.OnAddFrameData(this.morphdata[idx][findex], idx, 0);
+                          this.OnAddFrameData(this.morphdata[idx][0], idx, 0);
                       }
                       else {
                           this.morphdata[idx][findex] = this.morphdata[idx][findex].Clone();
@@ -268,7 +268,7 @@ internal class MotionSequence : MikuMikuMoving.Sequencer, MikuMikuMoving.UndoEnt
       /// </summary>
       public override void ClearFrames(int boneindex, int stageid) {
           this.motiondata[boneindex][stageid].Clear();
-          this.motiondata[boneindex][stageid].Add(new MikuMikuMoving.MotionFrameData(this.modelfile.Bones[boneindex].Name, 0, 0, SlimDX.Vector3.Zero, SlimDX.Quaternion.Identity, false, true));
+          this.motiondata[boneindex][stageid].Add(new MikuMikuMoving.MotionFrameData(this.modelfile.Bones[boneindex].Name, stageid, 0, SlimDX.Vector3.Zero, SlimDX.Quaternion.Identity, false, true));
       }
       
       public void ClearMorphFrames() {
