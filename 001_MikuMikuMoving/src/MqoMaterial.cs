@@ -192,6 +192,12 @@ namespace MikuMikuMoving
             int index1, index2;
             index1 = line.IndexOf( '(' );
             index2 = line.IndexOf( ')' );
+            if ( index1 >= 0 && index1 + 1 < line.Length && line[ index1 + 1 ] == '"' )
+            {
+                int quote = line.IndexOf( '"', index1 + 2 );
+                if ( quote >= 0 )
+                    index2 = line.IndexOf( ')', quote );
+            }
             if ( index1 < 0 || index2 < 0 )
                 return null;
 
