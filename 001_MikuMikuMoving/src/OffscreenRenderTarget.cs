@@ -547,7 +547,7 @@ namespace MikuMikuMoving
                 // TexParam.Texture must exist after reset.
                 Surface temp = this.TexParam.Texture.GetSurfaceLevel(0);
                 depthstencil = Surface.CreateDepthStencil(Device, TexParam.Width, TexParam.Height, Format.D24S8, temp.Description.MultisampleType, temp.Description.MultisampleQuality, true);
-                temp = null;
+                temp.Dispose();
             }
         }
 
@@ -652,9 +652,9 @@ namespace MikuMikuMoving
             // File-name wildcards become a regex: "." is escaped, "*" matches any run, "?" one
             // character. The regex is unanchored, so "a.pmx" also matches inside a longer name.
             pattern = pattern.Trim();
-            pattern = pattern.Replace(".", "\\.");
-            pattern = pattern.Replace("*", ".*");
-            pattern = pattern.Replace("?", ".");
+            pattern = Regex.Escape(pattern);
+            pattern = pattern.Replace("\\*", ".*");
+            pattern = pattern.Replace("\\?", ".");
             Regex = new Regex(pattern);
             Effect = effect;
             if (Effect != null)
@@ -675,9 +675,9 @@ namespace MikuMikuMoving
         public OffscreenItem(string pattern, MikuMikuEffect effect, string name, bool othereffect, bool defaultshader)
         {
             pattern = pattern.Trim();
-            pattern = pattern.Replace(".", "\\.");
-            pattern = pattern.Replace("*", ".*");
-            pattern = pattern.Replace("?", ".");
+            pattern = Regex.Escape(pattern);
+            pattern = pattern.Replace("\\*", ".*");
+            pattern = pattern.Replace("\\?", ".");
             Regex = new Regex(pattern);
             Effect = effect;
             this.Name = name;
