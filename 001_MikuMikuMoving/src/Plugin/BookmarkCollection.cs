@@ -23,10 +23,10 @@ namespace MikuMikuMoving.Plugin
         public void AddBookmark(MikuMikuPlugin.Bookmark bookmark)
         {
             int index = 0;
-            // Moves past every bookmark at or before the new frame, so index lands on the first
-            // later entry or on the end of the list.
+            // Moves past every bookmark before the new frame, so index lands on the first entry
+            // at or after it, or on the end of the list.
             while (index < Controller.markerPanel.bookmarks.Count
-                && Controller.markerPanel.bookmarks[index].position <= bookmark.FrameNumber)
+                && Controller.markerPanel.bookmarks[index].position < bookmark.FrameNumber)
             {
                 index++;
             }
@@ -36,8 +36,8 @@ namespace MikuMikuMoving.Plugin
                 return;
             }
 
-            // The element just before index is the last one at or before the frame, so this check
-            // only matches when index was not moved.
+            // The element at index is the first one at or after the frame, so this check matches
+            // when a bookmark already exists at that frame.
             if (Controller.markerPanel.bookmarks[index].position == bookmark.FrameNumber)
             {
                 Controller.markerPanel.bookmarks[index] = CommonAPI.ConvertTo(bookmark);
@@ -50,8 +50,8 @@ namespace MikuMikuMoving.Plugin
 
         public void RemoveBookmark(long framenumber)
         {
-            // After RemoveAt the next element slides into slot i and the loop skips it.
-            for (int i = 0; i < Controller.markerPanel.bookmarks.Count; i++)
+            // Walks backwards so that RemoveAt does not shift elements not yet visited.
+            for (int i = Controller.markerPanel.bookmarks.Count - 1; i >= 0; i--)
             {
                 if (Controller.markerPanel.bookmarks[i].position == framenumber)
                     Controller.markerPanel.bookmarks.RemoveAt(i);
