@@ -33,18 +33,17 @@ namespace MikuMikuMoving.Plugin
                 if (Index > 0)
                 {
                     var Mo = Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence;
-                    // Bounds are read from layer 0 while the write goes to LayerID; both index the
-                    // same position only when the layers agree.
-                    if (Index == Mo.motiondata[0][0].Count - 1)
+                    // Bounds are read from the same layer the write goes to.
+                    if (Index == Mo.motiondata[0][LayerID].Count - 1)
                     {
-                        if (value >= Mo.motiondata[0][0][Index - 1].FrameNumber + 1)
+                        if (value >= Mo.motiondata[0][LayerID][Index - 1].FrameNumber + 1)
                         {
                             (Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].FrameNumber = value;
                         }
                     }
                     else
                     {
-                        if (value >= Mo.motiondata[0][0][Index - 1].FrameNumber + 1 && value < Mo.motiondata[0][0][Index + 1].FrameNumber)
+                        if (value >= Mo.motiondata[0][LayerID][Index - 1].FrameNumber + 1 && value < Mo.motiondata[0][LayerID][Index + 1].FrameNumber)
                         {
                             (Controller.RenderPanel.lightlist[LightID].CurrentSequence as LightSequence).motiondata[0][LayerID][Index].FrameNumber = value;
                         }
