@@ -232,7 +232,7 @@ namespace MikuMikuMoving.Plugin
             {
                 if (Controller.ActiveObject is CameraObject)
                 {
-                    return new Camera(Controller, Controller.ActiveObject.ID);
+                    return new Camera(Controller, Controller.RenderPanel.cameralist.IndexOf((CameraObject)Controller.ActiveObject));
                 }
                 else
                 {
