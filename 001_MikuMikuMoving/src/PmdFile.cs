@@ -107,7 +107,7 @@ namespace MikuMikuMoving
                         {
                             // Entry names are matched exactly, after decoding them as Shift_JIS
                             // through ReadOptions. If no entry matches, fileStream stays null and
-                            // the using block below fails when it reads from it.
+                            // Open returns null.
                             if ( zipEntry.FileName == modelfilename )
                             {
                                 fileStream = new MemoryStream();
@@ -122,6 +122,10 @@ namespace MikuMikuMoving
                 catch ( BadPasswordException )
                 {
                     System.Windows.Forms.MessageBox.Show( Properties.Resources.ZipPasswordMessage, Properties.Resources.ErrorCaption, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Warning );
+                    return null;
+                }
+                if ( fileStream == null )
+                {
                     return null;
                 }
             }
