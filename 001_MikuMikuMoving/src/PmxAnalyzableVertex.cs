@@ -206,15 +206,21 @@ namespace MikuMikuMoving
             v.Normal = this.Normal;
             v.UV = this.UV;
             v.WeightType = this.WeightType;
-            v.BoneIndices = new int[this.BoneIndices.Length];
-            for (int i = 0; i < this.BoneIndices.Length; i++)
+            if (this.BoneIndices != null)
             {
-                v.BoneIndices[i] = this.BoneIndices[i];
+                v.BoneIndices = new int[this.BoneIndices.Length];
+                for (int i = 0; i < this.BoneIndices.Length; i++)
+                {
+                    v.BoneIndices[i] = this.BoneIndices[i];
+                }
             }
-            v.BoneWeights = new float[this.BoneWeights.Length];
-            for (int i = 0; i < this.BoneWeights.Length; i++)
+            if (this.BoneWeights != null)
             {
-                v.BoneWeights[i] = this.BoneWeights[i];
+                v.BoneWeights = new float[this.BoneWeights.Length];
+                for (int i = 0; i < this.BoneWeights.Length; i++)
+                {
+                    v.BoneWeights[i] = this.BoneWeights[i];
+                }
             }
             v.SDEF_C = this.SDEF_C;
             v.SDEF_R0 = this.SDEF_R0;
