@@ -267,7 +267,7 @@ namespace MikuMikuMoving
                     this.Name == "右肩" || this.Name == "右腕" || this.Name == "右ひじ" || this.Name == "右手首")
                 {
                     if (this.LinkBoneIndex >= 0)
-                        this.XAxis = Vector3.Normalize(this.Position - bones[this.LinkBoneIndex].Position);
+                        this.XAxis = Vector3.Normalize(bones[this.LinkBoneIndex].Position - this.Position);
                     else
                         this.XAxis = Vector3.Normalize(this.LinkOffset);
 
@@ -311,7 +311,7 @@ namespace MikuMikuMoving
                         {
                             this.ZAxis = Vector3.Normalize(v);
                             this.YAxis = Vector3.UnitY;
-                            this.XAxis = Vector3.Normalize(Vector3.Cross(this.ZAxis, this.YAxis));
+                            this.XAxis = Vector3.Normalize(Vector3.Cross(this.YAxis, this.ZAxis));
                         }
 
                     }
