@@ -376,6 +376,10 @@ namespace MikuMikuMoving
             {
                 using (stream)
                 {
+                    if (stream == null)
+                    {
+                        return null;
+                    }
                     model = new PmxFile();
                     model.FileName = filename;
                     model.ModelFileName = modelfilename;
@@ -1420,8 +1424,8 @@ namespace MikuMikuMoving
                         node2 = new PmxFrameTreeNode(this.FrameList[this.FrameList[num3].Bone.InhereBoneIndex]);
                         dictionary.Add(this.FrameList[num3].Bone.InhereBoneIndex, node2);
                     }
-                    PmxFrameTreeNode node3 = new PmxFrameTreeNode(this.FrameList[num3]);
-                    dictionary.Add(num3, node3);
+                    PmxFrameTreeNode node3 = dictionary.ContainsKey(num3) ? dictionary[num3] : new PmxFrameTreeNode(this.FrameList[num3]);
+                    dictionary[num3] = node3;
                     node2.AddChild(node3);
                 }
             }
