@@ -430,7 +430,7 @@ namespace MikuMikuMoving
 
         /// <summary>
         /// Copies every field into a fresh instance and deep-copies anchors and pins. The palette
-        /// argument is not assigned to Palette. This throws if Anchors or Pins is null, as happens
+        /// argument is assigned to Palette. This throws if Anchors or Pins is null, as happens
         /// after a truncated read.
         /// </summary>
         public PmxSoftBody CopyPalette(PmxMeshContainer palette)
@@ -449,6 +449,7 @@ namespace MikuMikuMoving
             result.Mass = this.Mass;
             result.CollisionMargin = this.CollisionMargin;
             result.AeroModel = this.AeroModel;
+            result.Palette = palette;
             result.VCF = this.VCF;
             result.DP = this.DP;
             result.DG = this.DG;
