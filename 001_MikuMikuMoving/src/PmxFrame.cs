@@ -110,11 +110,11 @@ namespace MikuMikuMoving
 
         public void UpdatePhysicalMatrix(Matrix matrix)
         {
-            // The physics offset goes before the parent matrix, and the same offset-times-parent
-            // product is passed on to the children.
+            // The physics offset goes before the parent matrix, and this frame's resulting
+            // combined matrix is passed on to the children.
             CombinedMatrix *= DynamicStaticMatrix * matrix;
             if (Sibling != null) { Sibling.UpdatePhysicalMatrix(matrix); }
-            if (FirstChild != null) { FirstChild.UpdatePhysicalMatrix(DynamicStaticMatrix * matrix); }
+            if (FirstChild != null) { FirstChild.UpdatePhysicalMatrix(combinedMatrix); }
         }
 
         /// <summary>
