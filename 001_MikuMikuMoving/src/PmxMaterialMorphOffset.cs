@@ -123,6 +123,7 @@ namespace MikuMikuMoving
                 Index = this.Index,
                 Position = this.Position,
                 Value = this.Value,
+                CalcType = this.CalcType,
                 Diffuse = this.Diffuse,
                 Specular = this.Specular,
                 SpecularPower = this.SpecularPower,
