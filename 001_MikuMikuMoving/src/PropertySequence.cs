@@ -102,13 +102,13 @@ namespace MikuMikuMoving
                 OnRemoveFrameData(propdatalist[i], 0, 0);
 
                 // This is the same frame-1 to frame-0 promotion as in LightSequence.RemoveColumn,
-                // including registering the key at index i after the removal.
+                // including registering the promoted key at index 0 after the removal.
                 if (frame == 0 && i == 1 && propdatalist[i].frameNumber == 1)
                 {
                     propdatalist.RemoveAt(0);
                     propdatalist[0] = (Type)propdatalist[0].Clone();
                     propdatalist[0].frameNumber = 0;
-                    OnAddFrameData(propdatalist[i], 0, 0);
+                    OnAddFrameData(propdatalist[0], 0, 0);
                 }
                 else
                 {
