@@ -1405,9 +1405,8 @@ namespace MikuMikuMoving
                 if (Ray.Intersects(r1, p, out amount))
                 {
                     Vector3 i = p10 + Vector3.Normalize(p11 - p10) * amount;
-                    // This projects onto world Y even in Local mode, unlike the X and Z handlers,
-                    // which use p1.
-                    float c = Vector3.Dot(Vector3.UnitY, i);
+                    // The signed distance along the axis from the bone to the hit point.
+                    float c = Vector3.Dot(p1, i);
 
                     c = GetModifiersMotionDistance(c, e.Location, 1f);
 
@@ -2572,7 +2571,7 @@ namespace MikuMikuMoving
                 move += CameraObject.tempmotions[0][stageid].VectorA - camera.Position;
 
                 CameraObject.SetTemporaryMotion(0, stageid, new MotionData(move,
-                new Quaternion(rotate, 1f), Vector3.Zero, r, f));
+                new Quaternion(rotate, CameraObject.tempmotions[0][stageid].Quaternion.W), Vector3.Zero, r, f));
             }
         }
 
@@ -3402,6 +3401,7 @@ namespace MikuMikuMoving
             {
                 effectobjlist.Remove(model);
                 postEffectList.Remove(model as EffectObject);
+                shaderEffectList.Remove(model as EffectObject);
                 foreach (ModelObject obj in modellist)
                 {
                     if (obj.EntireEffectObject == model)
@@ -5153,6 +5153,20 @@ namespace MikuMikuMoving
         protected override void Dispose(bool disposing)
         {
             base.Dispose(disposing);
+
+            if (state == null)
+            {
+                if (device != null)
+                {
+                    device.Dispose();
+                }
+
+                if (direct3D != null)
+                {
+                    direct3D.Dispose();
+                }
+                return;
+            }
 
             state.Dispose();
             locus.Dispose();
