@@ -950,6 +950,7 @@ namespace MikuMikuMoving
             renderpanel.PluginManager.ScreenObjects.OnMouseUp(e);
             // Resets the virtual cursor offset and all drag state, so the next press starts clean.
             MousePositionY = 0;
+            RangeSelectMarkers.Clear();
             renderpanel.activeControl = null;
             renderpanel.editorAction = EditorActionType.None;
             renderpanel.ClearCameraTemporaryMotion();
