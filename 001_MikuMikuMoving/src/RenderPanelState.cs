@@ -422,17 +422,17 @@ namespace MikuMikuMoving
                     {
                         effectCameraIndexes.Add(a);
                     }
+                    // This is set when the screen camera joins the blend, also as the opaque
+                    // camera that ends the scan. The screen camera is then not drawn again below.
+                    if (havescreencamera && effectCameraIndexes.Contains(a)
+                        && renderpanel.cameralist[a] == renderpanel.ScreenCamera)
+                    {
+                        screencamerarendered = true;
+                    }
                     if (renderpanel.cameralist[a].propSequence.Propdata.Alpha >= 1)
                     {
                         break;
                     }
-                }
-                // This is set when the scan reaches the screen camera without it joining the
-                // blend. The screen camera is then not drawn again below.
-                if (havescreencamera && effectCameraIndexes.Contains(a) == false
-                    && renderpanel.cameralist[a] == renderpanel.ScreenCamera)
-                {
-                    screencamerarendered = true;
                 }
             }
             // Blending only happens with two or more visible cameras. With one camera, the normal
