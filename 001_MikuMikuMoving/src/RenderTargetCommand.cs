@@ -90,6 +90,7 @@ namespace MikuMikuMoving
 			else
 			{
 				//元のテクスチャを変更しないようにする
+				this.surface = null;
 				if ( oldTex.Texture != null && !oldTex.Texture.Disposed)
 				{
 					//描画先サーフェイス情報作成
@@ -117,7 +118,7 @@ namespace MikuMikuMoving
 			#endregion
 
 			// End releases whatever surface is held here.
-			return this.surface;
+			return this.surface ?? currentSurface;
 		}
 
 		public override void End( IMMECommandParent technique )
