@@ -117,9 +117,8 @@ namespace MikuMikuMoving
 					position = new Vector3(screensize.Width - relatedPosition.X - size.Width, (screensize.Height - size.Height) / 2 + relatedPosition.Y, relatedPosition.Z);
 					break;
 				case ScreenDock.TopMiddle:
-					// TopMiddle centres vertically as well as horizontally, the same as a full
-					// centre dock.
-					position = new Vector3((screensize.Width - size.Width) / 2 + relatedPosition.X, (screensize.Height - size.Height) / 2 + relatedPosition.Y, relatedPosition.Z);
+					// TopMiddle centres horizontally and keeps its offset from the top edge.
+					position = new Vector3((screensize.Width - size.Width) / 2 + relatedPosition.X, relatedPosition.Y, relatedPosition.Z);
 					break;
 				case ScreenDock.BottomMiddle:
 					position = new Vector3((screensize.Width - size.Width) / 2 + relatedPosition.X, screensize.Height - relatedPosition.Y - size.Height, relatedPosition.Z);
@@ -219,8 +218,9 @@ namespace MikuMikuMoving
 			int height = src.Height;
 			SurfaceDescription desc = tex.GetLevelDescription(0);
 
-			// Writes into an existing texture only when the texture is no wider than the bitmap.
-			if (desc.Width > width) return; //loadできない
+			// Writes into an existing texture only when the texture is as wide as the bitmap and at
+			// least as tall.
+			if (desc.Width != width || desc.Height < height) return; //loadできない
 
 			DataRectangle dr = tex.LockRectangle(0, new Rectangle(0, 0, width, height), LockFlags.None);
 
