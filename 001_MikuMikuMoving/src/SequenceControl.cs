@@ -180,7 +180,7 @@ namespace MikuMikuMoving
         public static void UpdateKeyframePath()
         {
             // The marker edge is kept within 3–12 px.
-            float size = 12;
+            float size = KeyFrameSize.Width;
             if (size < 3)
             {
                 size = 3;
