@@ -764,7 +764,7 @@ namespace MikuMikuMoving
 
         /// <summary>
         /// Walks in reverse, so it returns the track shown below ctrl, or ctrl itself at the end.
-        /// Nested folders are searched with SelectPrevTitle.
+        /// Nested folders are searched with SelectNextTitle.
         /// </summary>
         public SequenceControl SelectNextTitle(SequenceControl ctrl)
         {
@@ -774,7 +774,7 @@ namespace MikuMikuMoving
             {
                 if (Tracks[i] is SequenceFolder)
                 {
-                    SequenceControl temp = (Tracks[i] as SequenceFolder).SelectPrevTitle(ctrl);
+                    SequenceControl temp = (Tracks[i] as SequenceFolder).SelectNextTitle(ctrl);
                     if(temp != null)
                     {
                         return temp;
@@ -983,8 +983,8 @@ namespace MikuMikuMoving
         public override void RemoveTrack(BoneSequenceTrack track)
         {
             // Renumbers the stages of the remaining tracks of the same bone as 0,1,2 in list
-            // order. Height is not reduced here.
-            Tracks.Remove(track);
+            // order. Height is reduced by the removed track.
+            if (Tracks.Remove(track)) Height -= track.Height;
             int stage = 0;
             for (int i = 0; i < Tracks.Count; i++)
             {
@@ -997,7 +997,7 @@ namespace MikuMikuMoving
         }
         public override void RemoveTrack(CameraSequenceTrack track)
         {
-            Tracks.Remove(track);
+            if (Tracks.Remove(track)) Height -= track.Height;
             int stage = 0;
             for (int i = 0; i < Tracks.Count; i++)
             {
