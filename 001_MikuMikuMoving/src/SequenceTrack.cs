@@ -853,12 +853,12 @@ namespace MikuMikuMoving
         }
 
         /// <summary>
-        /// Returns -1 when unselected or already at or past the last key; an empty framedata
-        /// throws.
+        /// Returns -1 when unselected, when there are no keys, or when already at or past the
+        /// last key.
         /// </summary>
         public override long GetNextKeyFrameNumber(long current)
         {
-            if (Selected == true &&
+            if (Selected == true && framedata.Count > 0 &&
                 current < framedata[framedata.Count - 1].FrameNumber)
             {
                 int i = GetNextFrameNumber(framedata, current + 1);
