@@ -247,6 +247,7 @@ namespace MikuMikuMoving
             s.SavedFileName = this.SavedFileName;
             s.NewProject = this.NewProject;
             s.SkinName = this.SkinName;
+            s.pluginEnableDic = this.pluginEnableDic == null ? null : new Dictionary<Guid, bool>(this.pluginEnableDic);
 
             // Elements are copied one at a time into the clone's list, so the two lists share
             // strings but not the list itself. An empty source leaves the clone's list empty.
