@@ -699,9 +699,8 @@ namespace MikuMikuMoving
         }
         public void RenameModelName(ModelObject model, string name)
         {
-            // Changed is assigned, not OR-ed, so renaming to the same name clears an earlier dirty
-            // flag.
-            Changed = (model.DisplayName != name);
+            // Changed is OR-ed, so renaming to the same name keeps an earlier dirty flag.
+            Changed = Changed || (model.DisplayName != name);
             model.SetName(name);
             if (model.sequence is MotionSequence)
             {
