@@ -446,9 +446,9 @@ namespace MikuMikuMoving
                     BackFrame();
                 return true;
             }
-            // This is a bit test, not equality, so Alt+Enter toggles full screen even if Enter is
-            // combined with other key bits.
-            if ((keys & Keys.Enter) > 0
+            // Only the key code is compared, so Alt+Enter toggles full screen even if Enter is
+            // combined with modifier bits.
+            if ((keys & Keys.KeyCode) == Keys.Enter
             && (Control.ModifierKeys & Keys.Alt) > 0)
             {
                 ToggleFullScreen();
@@ -660,7 +660,7 @@ namespace MikuMikuMoving
                                         ObjectList[modelKey].MaterialEffects[matKey] = new NoRenderEffectObject();
                                     }
                                 }
-                                else if (ObjectList[materialEffectList[modelKey][matKey].ID] is EffectObject)
+                                else if (ObjectList.ContainsKey(materialEffectList[modelKey][matKey].ID) && ObjectList[materialEffectList[modelKey][matKey].ID] is EffectObject)
                                 {
                                     ObjectList[modelKey].MaterialEffects[matKey] = ObjectList[materialEffectList[modelKey][matKey].ID] as EffectObject;
                                 }
