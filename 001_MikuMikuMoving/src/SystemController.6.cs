@@ -426,6 +426,7 @@ namespace MikuMikuMoving
                     {
                         items[2].Start = minIntervalFrames;
                     }
+                    items[2].End = minIntervalFrames;
 
                     //え母音で顔にモーフが無ければあいで作成
                     if (items[2].Name == "え" && !model.modelfile.MorphIndexDic.ContainsKey(items[2].Name))
