@@ -274,8 +274,6 @@ namespace MikuMikuMoving
                     }
                 }
 
-                // postEffectList is cleared here but not refilled in this method.
-                RenderPanel.postEffectList.Clear();
                 for (int i = 0; i < modellist.Count; i++)
                 {
                     RenderPanel.exmodellist.Add(RenderPanel.modelDic[modellist[i]]);
