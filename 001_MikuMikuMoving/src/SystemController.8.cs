@@ -17,12 +17,11 @@ namespace MikuMikuMoving
             Vector3 targetVector = targetPosition;
             // Climb to the nearest ancestor whose flags include BoneType.XYZ, since only such a
             // bone can take the target position. The stage index is reset to 0 for every parent
-            // reached this way. The loop reads flags through ObjectList[modelid] but follows
-            // parents through ActiveObject, so the two must be the same model, or the parent chain
-            // will not match.
+            // reached this way. The loop reads flags and follows parents through
+            // ObjectList[modelid], so both come from the same model.
             while ((ObjectList[modelid].Bones[bidx].BoneFlags & BoneType.XYZ) == 0)
             {
-                bidx = this.ActiveObject.Bones[bidx].Parent;
+                bidx = ObjectList[modelid].Bones[bidx].Parent;
                 sidx = 0;
             }
             MotionSequence seq = ObjectList[modelid].CurrentSequence as MotionSequence;
@@ -69,8 +68,8 @@ namespace MikuMikuMoving
                     // the same space as the target. This needs ParentFrame to be non-null, which
                     // holds because bones without a parent go through the root branch.
                     Vector3 sourcePosition =
-                        Vector3.TransformCoordinate(this.ActiveObject.Bones[bidx].Position,
-                            this.ActiveObject.modelfile.FrameList[bidx].ParentFrame.CombinedMatrix);
+                        Vector3.TransformCoordinate(ObjectList[modelid].Bones[bidx].Position,
+                            ObjectList[modelid].modelfile.FrameList[bidx].ParentFrame.CombinedMatrix);
 
                     data = new MotionData(targetVector - sourcePosition, targetRotate * data.Quaternion, data.VectorA,
                         data.ValueA, data.ValueB);
@@ -426,9 +425,9 @@ namespace MikuMikuMoving
                                 // from Z.
                                 rotate = Quaternion.RotationYawPitchRoll(angle.Y, angle.X, angle.Z);
                             }
-                            // pos starts at zero and is only set here. Once a movable bone has
-                            // been seen, later selected bones that are not movable also receive
-                            // this position.
+                            // pos is reset to zero for each bone and set to the entered position
+                            // only for movable bones.
+                            pos = Vector3.Zero;
                             if ((ActiveObject.Bones[j].BoneFlags & BoneType.XYZ) > 0)
                             {
                                 pos = position;
