@@ -214,11 +214,11 @@ namespace MikuMikuMoving
 						// registered, so the recorded keys take the current pose.
 						NeuronModel.UpdateBoneMatricies();
 						var motion = NeuronModel.CurrentSequence as MotionSequence;
-						// Recording frame = marker frame at start plus elapsed time in frames,
-						// minus one. At 30 FPS, 1000 ms after starting at frame 100 gives 100 + 30
-						// - 1 = 129. Whether the division truncates before rounding depends on the
+						// Recording frame = marker frame at start plus elapsed time in frames.
+						// At 30 FPS, 1000 ms after starting at frame 100 gives 100 + 30
+						// = 130. Whether the division truncates before rounding depends on the
 						// type of FPS.
-						long neuroncurrentframe = this.neuronstartframe + (long)Math.Round(this.neuronStopWatch.ElapsedMilliseconds * SystemController.FPS / 1000) - 1;
+						long neuroncurrentframe = this.neuronstartframe + (long)Math.Round(this.neuronStopWatch.ElapsedMilliseconds * SystemController.FPS / 1000);
 						for (int i = 0; i < Neuron.NeuronReceiver.Model.Bones.Length; i++)
 						{
 							var j = Neuron.NeuronReceiver.Model.Bones[i];
@@ -313,9 +313,8 @@ namespace MikuMikuMoving
 
 		public bool OpenNeuron(Form form, string _neuronIp, int _neurondataport, int _neuroncalcport)
 		{
-			// The start flag is set even when the address fails to parse. The next update would
-			// then open with the previously stored address.
-			this.StartNeuron = true;
+			// The start flag is set only when the address parses. A stop left pending by the
+			// uncheck after a refused address is dropped, as no connection was opened for it.
 			System.Net.IPAddress address;
 			if (System.Net.IPAddress.TryParse(_neuronIp, out address))
 			{
@@ -323,6 +322,8 @@ namespace MikuMikuMoving
 				this.NeuronIpAddress = address.ToString();
 				this.NeuronDataPort = _neurondataport;
 				this.NeuronCalcPort = _neuroncalcport;
+				this.StartNeuron = true;
+				this.StopNeuron = false;
 				return true;
 			}
 			else
