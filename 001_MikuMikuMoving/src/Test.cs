@@ -52,7 +52,7 @@ namespace MikuMikuMoving
                 List<Attribute> att = new List<Attribute>();
                 int groupID = 0, materialID = -1;
 
-                using (System.IO.FileStream fs = new System.IO.FileStream(fname, System.IO.FileMode.Open))
+                using (System.IO.FileStream fs = new System.IO.FileStream(fname, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                 using (System.IO.StreamReader sr = new System.IO.StreamReader(fs))
                 {
                     List<string> matLoaded = new List<string>();
@@ -598,7 +598,7 @@ namespace MikuMikuMoving
                 }
                 String folderPath = System.IO.Path.GetDirectoryName(filename);
 
-                using (System.IO.FileStream fs = new System.IO.FileStream(filename, System.IO.FileMode.Open))
+                using (System.IO.FileStream fs = new System.IO.FileStream(filename, System.IO.FileMode.Open, System.IO.FileAccess.Read))
                 {
                     String[] strArray;
                     
@@ -708,10 +708,12 @@ namespace MikuMikuMoving
                                     break;
                             }
                         }
-                        // The last material is added with its diffuse unchanged, so its d/Tr value
-                        // is not applied.
+                        // The last material is finished the same way, taking the last d/Tr value
+                        // read.
                         if (mat != null)
                         {
+                            Color4 col = mat.Diffuse;
+                            mat.Diffuse = new Color4((float)dTransparent, col.Red, col.Green, col.Blue);
                             material.Add(mat);
                         }
                     }
@@ -734,9 +736,8 @@ namespace MikuMikuMoving
         private static float toSingle(string s)
         {
             float d;
-            // Parse failures give 0. With a null provider the current culture decides the decimal
-            // separator.
-            float.TryParse(s, System.Globalization.NumberStyles.Any, null, out d);
+            // Parse failures give 0. The invariant culture decides the decimal separator.
+            float.TryParse(s, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out d);
 
             return d;
         }
