@@ -108,7 +108,7 @@ namespace MikuMikuMoving
                     break;
 
                 default:
-                    this.TextureType = MME_TextureType.None;
+                    this.TextureType = MME_TextureType.Texture;
                     // This prefixes effectDirectory even if ResourceName is still null, which
                     // gives a path ending in a backslash that File.Exists rejects later.
                     this.ResourceName = effectDirectory + "\\" + this.ResourceName;  // エフェクトファイルからの相対パスを絶対パスにしておく
@@ -447,9 +447,9 @@ namespace MikuMikuMoving
                                 this.IsTexture = true;
                                 break;
                             case MME_ResourceType.Texture3D:
-                                // TextureType is None for this branch (the constructor's default
-                                // case), so the Texture checks below never hold there and 3D and
-                                // cube files are not loaded.
+                                // TextureType is Texture for this branch (the constructor's default
+                                // case), so the Texture checks below hold there and 3D and
+                                // cube files are loaded.
                                 if (this.TextureType == MME_TextureType.Texture)
                                 {
                                     Surface = null;
@@ -853,11 +853,11 @@ namespace MikuMikuMoving
         {
             switch (desc.Name.ToLower().Trim())
             {
-                // Unlike Width and Height, Dimensions leaves UseViewport unchanged, so it is
-                // ignored unless viewport sizing is already off.
+                // Like Width and Height, Dimensions turns viewport sizing off.
                 case "dimensions":
                     this.Width = val.Width;
                     this.Height = val.Height;
+                    this.UseViewport = false;
                     break;
             }
         }
@@ -875,6 +875,7 @@ namespace MikuMikuMoving
                     this.Width = val.Width;
                     this.Height = val.Height;
                     this.Depth = val.Depth;
+                    this.UseViewport = false;
                     break;
             }
         }
