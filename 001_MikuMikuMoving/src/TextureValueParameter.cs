@@ -58,7 +58,7 @@ namespace MikuMikuMoving
                 Surface dst = this.DataTexture.GetSurfaceLevel(0);
                 this.Effect.Device.GetRenderTargetData(sur, dst);
                 sur = null;
-                dst = null;
+                dst.Dispose();
                 byte[] data;
                 int length;
                 DataRectangle rec = this.DataTexture.LockRectangle(0, LockFlags.ReadOnly);
@@ -89,9 +89,9 @@ namespace MikuMikuMoving
                                 // moves on so the rows stay aligned.
                                 if (index < this.Values.Length)
                                 {
-                                    this.Values[index].X = (float)data[offset] / 255f;
+                                    this.Values[index].X = (float)data[offset + 2] / 255f;
                                     this.Values[index].Y = (float)data[offset + 1] / 255f;
-                                    this.Values[index].Z = (float)data[offset + 2] / 255f;
+                                    this.Values[index].Z = (float)data[offset] / 255f;
                                     this.Values[index].W = (float)data[offset + 3] / 255f;
                                 }
                                 offset += length;
