@@ -95,16 +95,16 @@ namespace MikuMikuMoving
             int centerPos = (this.Width - 128) / 2;
             // A click that hit no point but lies within 5 pixels of the drawn curve inserts a new
             // control point.
-            if (this.path.PathPoints != null && e.Location.X > centerPos && e.Location.X + centerPos < this.path.PathPoints.Length - 1 && Math.Abs(e.Location.Y - this.path.PathPoints[new Point(e.Location.X - (this.Width - 128) / 2, (this.Height + 128) / 2 - e.Location.Y).X].Y) < 5.0f)
+            if (this.path.PathPoints != null && e.Location.X > centerPos && e.Location.X - centerPos < this.path.PathPoints.Length - 1 && Math.Abs(e.Location.Y - this.path.PathPoints[new Point(e.Location.X - (this.Width - 128) / 2, (this.Height + 128) / 2 - e.Location.Y).X].Y) < 5.0f)
             {
                 // Starts at 1 so the new point is never placed before the first endpoint.
                 int k = 1;
-                while (new Point(e.Location.X - (this.Width - 128) / 2, (this.Height + 128) / 2 - e.Location.Y).X - (this.Width - 128) / 2 > this.ControlPoints[k].X)
+                while (new Point(e.Location.X - (this.Width - 128) / 2, (this.Height + 128) / 2 - e.Location.Y).X > this.ControlPoints[k].X)
                 {
                     k++;
                 }
 
-                if (new Point(e.Location.X - (this.Width - 128) / 2, (this.Height + 128) / 2 - e.Location.Y).X - (this.Width - 128) / 2 < this.ControlPoints[k].X)
+                if (new Point(e.Location.X - (this.Width - 128) / 2, (this.Height + 128) / 2 - e.Location.Y).X < this.ControlPoints[k].X)
                 {
                     this.ControlPoints.Insert(k, new PointF(e.Location.X - (this.Width - 128) / 2, (this.Height + 128) / 2 - e.Location.Y));
                 }
@@ -156,11 +156,11 @@ namespace MikuMikuMoving
                 Dictionary<int, PointF> indexNumPoint = new Dictionary<int, PointF>();
                 foreach (int j in this.SelectedControlPoints.Keys)
                 {
-                    if (j >= removedPos)
+                    if (j > removedPos)
                     {
-                        indexNumPoint.Add(j + 1, this.SelectedControlPoints[j]);
+                        indexNumPoint.Add(j - 1, this.SelectedControlPoints[j]);
                     }
-                    else
+                    else if (j < removedPos)
                     {
                         indexNumPoint.Add(j, this.SelectedControlPoints[j]);
                     }
