@@ -112,14 +112,14 @@ namespace MikuMikuMoving
                                 case "WindowState":
                                     // Enum.Parse throws ArgumentException rather than
                                     // FormatException for an empty or unknown name, and an integer
-                                    // string outside the enum still parses. Only FormatException
-                                    // is caught here, so such input is not turned into Normal by
-                                    // this handler.
+                                    // string outside the enum still parses. ArgumentException
+                                    // is caught here, so an empty or unknown name is turned into
+                                    // Normal by this handler.
                                     try
                                     {
                                         WindowState = (FormWindowState)Enum.Parse(typeof(FormWindowState), node.InnerText);
                                     }
-                                    catch (FormatException)
+                                    catch (ArgumentException)
                                     {
                                         WindowState = FormWindowState.Normal;
                                     }
