@@ -139,9 +139,9 @@ namespace MikuMikuMoving
             {
                 if (mainGridView.SelectedRowsCount > 0)
                 {
-                    // Only the first selected row is opened. The grid row index is used directly
-                    // as an index into datalist.
-                    int index = mainGridView.GetSelectedRows()[0];
+                    // Only the first selected row is opened. The grid row handle is mapped to its
+                    // index in datalist.
+                    int index = mainGridView.GetDataSourceRowIndex(mainGridView.GetSelectedRows()[0]);
                     OpenBackupProjectFile(datalist[index].Filename);
                 }
             }
@@ -151,7 +151,7 @@ namespace MikuMikuMoving
         {
             if (mainGridView.SelectedRowsCount > 0)
             {
-                int index = mainGridView.GetSelectedRows()[0];
+                int index = mainGridView.GetDataSourceRowIndex(mainGridView.GetSelectedRows()[0]);
                 OpenBackupProjectFile(datalist[index].Filename);
             }
         }

@@ -112,6 +112,7 @@ namespace DevExpress.XtraGrid.Views.Grid
 		}
 		public object GetRow(int rowHandle) => Grid != null && rowHandle >= 0 && rowHandle < Grid.RowCount ? Grid.Rows[rowHandle].DataBoundItem : null;
 		public object GetFocusedRow() => GetRow(FocusedRowHandle);
+		public int GetDataSourceRowIndex(int rowHandle) => (GridControl?.DataSource as IList)?.IndexOf(GetRow(rowHandle)) ?? -1;
 
 		protected internal override void OnGridControlChanged()
 		{
