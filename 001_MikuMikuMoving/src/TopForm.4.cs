@@ -288,8 +288,8 @@ namespace MikuMikuMoving
                 };
             }
 
-            // This line reads seq.SequencePanel even when the check above found it null.
-            if (seq.SequencePanel.MotionClipTrack != null)
+            // The clip operation panel shows only when seq has a panel with a clip track.
+            if (seq.SequencePanel != null && seq.SequencePanel.MotionClipTrack != null)
                 motionClipOperationPanel.Visible = true;
             else
                 motionClipOperationPanel.Visible = false;
