@@ -145,7 +145,7 @@ namespace MikuMikuMoving
 
                 if (modeTabControl.SelectedTabPage != modelPageViewPage) modeTabControl.SelectedTabPage = modelPageViewPage;
 
-                foreach (Control item in ikScrollablePanel.Controls)
+                foreach (Control item in ikScrollablePanel.Controls.Cast<Control>().ToList())
                 {
                     if((item as CheckEdit) != null)
                     {
@@ -347,10 +347,9 @@ namespace MikuMikuMoving
                                             Vector3 val = effectPropData.parameters[i].GetValue<Vector3>();
                                             // Float3 colour components in 0..1 map to bytes by
                                             // multiplying by 255 and truncating; for example, 0.5
-                                            // becomes 127. Components outside 0..1 produce
-                                            // arguments outside 0..255, which Color.FromArgb
-                                            // rejects.
-                                            pnl.BackColor = Color.FromArgb(255, (int)(val.X * 255), (int)(val.Y * 255), (int)(val.Z * 255));
+                                            // becomes 127. Components outside 0..1 are
+                                            // clamped to 0..255.
+                                            pnl.BackColor = Color.FromArgb(255, Math.Max(0, Math.Min(255, (int)(val.X * 255))), Math.Max(0, Math.Min(255, (int)(val.Y * 255))), Math.Max(0, Math.Min(255, (int)(val.Z * 255))));
                                             pnl.MouseClick += (o, e) =>
                                             {
                                                 using (ColorPickerDialog dlg = new ColorPickerDialog())
@@ -374,11 +373,11 @@ namespace MikuMikuMoving
                                     case ParamValueType.Float4:
                                         {
                                             Vector4 val = effectPropData.parameters[i].GetValue<Vector4>();
-                                            // Components are capped at 255 only on the high side.
+                                            // Components are clamped to 0..255.
                                             // W becomes the alpha channel, which is the first
                                             // argument of FromArgb; for example, W = 1.2 gives an
                                             // alpha of 255.
-                                            pnl.BackColor = Color.FromArgb((int)Math.Min(val.X * 255, 255), (int)Math.Min(val.Y * 255, 255), (int)Math.Min(val.Z * 255, 255), (int)Math.Min(val.W * 255, 255));
+                                            pnl.BackColor = Color.FromArgb((int)Math.Max(0, Math.Min(val.W * 255, 255)), (int)Math.Max(0, Math.Min(val.X * 255, 255)), (int)Math.Max(0, Math.Min(val.Y * 255, 255)), (int)Math.Max(0, Math.Min(val.Z * 255, 255)));
                                             pnl.MouseClick += (o, e) =>
                                             {
                                                 using (ColorPickerDialog dlg = new ColorPickerDialog())
@@ -849,7 +848,7 @@ namespace MikuMikuMoving
                 }
 
                 // オフスクリーン
-                foreach (Control item in effectOffscreenPanel.Controls)
+                foreach (Control item in effectOffscreenPanel.Controls.Cast<Control>().ToList())
                 {
                     // Old offscreen rows are disposed and then cleared, so the list always
                     // reflects only the current effect's OffscreenList.
