@@ -105,5 +105,12 @@ namespace MikuMikuMoving
 			graphBuilder = null;
 			}
 		}
+
+		protected override void Dispose( bool disposing )
+		{
+			if ( disposing )
+				Dispose();
+			base.Dispose( disposing );
+		}
 	}
 }
