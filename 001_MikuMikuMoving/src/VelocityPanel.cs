@@ -233,7 +233,7 @@ namespace MikuMikuMoving
                 e.Graphics.DrawLine(framelinePen, x, 2, x, Height -4);
             }
 
-            if (framedata == null)
+            if (framedata == null || framedata.Count == 0)
             {
                 return;
             }
@@ -279,6 +279,7 @@ namespace MikuMikuMoving
                     {
                         for (int j = 1; j <= iEnd; j++)
                         {
+                            velocitypoints[velocitycounter] = new PointF((framedata[i].frameNumber + j) * Zoom, y);
                             velocitycounter++;
                             y -= Sequencer.Range;
                         }
