@@ -209,14 +209,22 @@ namespace MikuMikuMoving
                         resolvedSurface.Dispose();
 
                 renderpanel.ChangeRenderParameters(pp.BackBufferWidth, pp.BackBufferHeight, pp.PresentationInterval, pp.BackBufferFormat);
-                renderpanel.backgroundImageControl.ScreenSizeChanged(new Size(info.Width, info.Height));
-                renderpanel.backgroundMovieControl.ScreenSizeChanged(new Size(info.Width, info.Height));
+                renderpanel.backgroundImageControl.ScreenSizeChanged(new Size(pp.BackBufferWidth, pp.BackBufferHeight));
+                renderpanel.backgroundMovieControl.ScreenSizeChanged(new Size(pp.BackBufferWidth, pp.BackBufferHeight));
 
                 renderpanel.BackgroundColor = tmp;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                return;
+                if (renderSurface != null && !renderSurface.Disposed)
+                    renderSurface.Dispose();
+                if (resolvedSurface != null && !resolvedSurface.Disposed)
+                    resolvedSurface.Dispose();
+                renderpanel.ChangeRenderParameters(pp.BackBufferWidth, pp.BackBufferHeight, pp.PresentationInterval, pp.BackBufferFormat);
+                renderpanel.backgroundImageControl.ScreenSizeChanged(new Size(pp.BackBufferWidth, pp.BackBufferHeight));
+                renderpanel.backgroundMovieControl.ScreenSizeChanged(new Size(pp.BackBufferWidth, pp.BackBufferHeight));
+                renderpanel.BackgroundColor = tmp;
+                MessageBox.Show(this.renderpanel, ex.Message, Resources.ErrorCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
             finally
             {
@@ -519,7 +527,7 @@ namespace MikuMikuMoving
                 DataRectangle rect = renderSurface.LockRectangle(LockFlags.ReadOnly);
 
                 for (int height = 0; height < Height; height++)
-                    CopyMemory(pBuffer + height * rect.Pitch, rect.Data.DataPointer + (Height - height - 1) * rect.Pitch, (uint)rect.Pitch);
+                    CopyMemory(pBuffer + height * Width * 4, rect.Data.DataPointer + (Height - height - 1) * rect.Pitch, (uint)(Width * 4));
 
                 renderSurface.UnlockRectangle();
                 tmpSurface.Dispose();
