@@ -123,6 +123,7 @@ namespace MikuMikuMoving
 							result = MediaControl.GetState( 100, out state );
 							while (state != DirectShowLib.FilterState.Running && result != 0)
 							{
+								DirectShowLib.DsError.ThrowExceptionForHR( result );
 								result = MediaControl.GetState( 10, out state );
 							}
 
@@ -150,7 +151,7 @@ namespace MikuMikuMoving
 							// The grabbed image is bottom-up, so rows are reversed. With Height
 							// 480, texture row 0 takes buffer row 479.
 							for ( int i = 0; i < Height; i++ )
-								CopyMemory( rect.Data.DataPointer + i * rect.Pitch, bufferPointer + ( Height - i - 1 ) * rect.Pitch, (uint)rect.Pitch );
+								CopyMemory( rect.Data.DataPointer + i * rect.Pitch, bufferPointer + ( Height - i - 1 ) * ( Width * 4 ), (uint)( Width * 4 ) );
 							Texture.UnlockRectangle( 0 );
 						}
 						catch ( Exception )
