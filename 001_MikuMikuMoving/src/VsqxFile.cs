@@ -97,14 +97,14 @@ namespace MikuMikuMoving
                             {
                                 foreach (XmlNode sig in master.ChildNodes)
                                 {
-                                    if (sig.Name == "nume")
+                                    if (sig.Name == "nume" || sig.Name == "nu")
                                     {
                                         if (int.TryParse(sig.InnerText, out value))
                                         {
                                             Numer = value;
                                         }
                                     }
-                                    else if (sig.Name == "denomi")
+                                    else if (sig.Name == "denomi" || sig.Name == "de")
                                     {
                                         if (int.TryParse(sig.InnerText, out value))
                                         {
