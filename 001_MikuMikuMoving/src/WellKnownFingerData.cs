@@ -127,7 +127,7 @@ namespace MikuMikuMoving
                 {
                     // Needs at least two joints in the list.
                     Vector3 axis2 = Vector3.Normalize(Vector3.Cross(FrameList[FrameList.Count - 2].Position - FrameList[FrameList.Count - 1].Position, Vector3.UnitZ));
-                    axis2 = Vector3.TransformCoordinate(axis2, Matrix.RotationZ(val));
+                    axis2 = Vector3.TransformCoordinate(axis2, Matrix.RotationAxis(axis, val));
                     MotionData data = new MotionData(Vector3.Zero, Quaternion.RotationAxis(axis2, (float)(openWeight*maxopradian)) * Quaternion.RotationAxis(axis, val),motiondata[boneindex][stageid].ValueA,motiondata[boneindex][stageid].ValueB);
 
                     motiondata[boneindex][stageid] = data;
