@@ -74,6 +74,10 @@ namespace MikuMikuMoving
             }
 
             Mesh mesh;
+            if (stream == null)
+            {
+                return null;
+            }
             using (stream)
             {
                 mesh = Mesh.FromStream(device,stream, MeshFlags.Managed);
