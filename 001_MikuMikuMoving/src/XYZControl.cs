@@ -190,7 +190,7 @@ namespace MikuMikuMoving
             // from it.
             UpdateTargetMotionData();
             // Frame was assigned straight to the field, so the handler is picked again here.
-            if (enable)
+            if (enable && targetframe != null)
             {
                 RenderHandler = new XYZControlRenderHandler(DoRender);
             }
