@@ -110,6 +110,7 @@ namespace MikuMikuMoving
             // 
             resources.ApplyResources(this.okButton, "okButton");
             this.okButton.Name = "okButton";
+            this.okButton.Click += new EventHandler(this.okButton_Click);
             // 
             // cancelButton
             // 
