@@ -334,6 +334,10 @@ namespace MikuMikuMoving
                 double rad = 0;
                 double distance = 0;
                 distance = Math.Sqrt(Math.Pow(p.X - center.X, 2) + Math.Pow(p.Y - center.Y, 2));
+                if (distance == 0)
+                {
+                    return;
+                }
                 rad = Math.Acos((p.X - center.X) / distance);
                 if ((p.Y - center.Y) <= 0)
                 {
@@ -496,6 +500,7 @@ namespace MikuMikuMoving
         private Color getColor()
         {
             int r, g, b;
+            circlePickColor = out_color[position % 360];
             PointF p = triPos;
 
             p = TransformPointInvert(triPos);
@@ -602,7 +607,7 @@ namespace MikuMikuMoving
         {
             g.SmoothingMode = SmoothingMode.AntiAlias;
 
-            // getColor reads circlePickColor, which is assigned only here from position. The % 360
+            // getColor reads circlePickColor, which is assigned here and in getColor from position. The % 360
             // folds a position of 360 back into the table.
             circlePickColor = out_color[position % 360];
 
