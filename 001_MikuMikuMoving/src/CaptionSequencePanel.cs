@@ -1024,6 +1024,10 @@ namespace MikuMikuMoving
                     // was before the removal.
                     if (timeflag && dragOffset_Y != 0)
                     {
+                        if (!itemmoved)
+                        {
+                            OnSetBefore();
+                        }
                         if (dragOffset_Y < 0)
                         {
                             // The upward move starts at track 1, because a selection on track 0
@@ -1101,10 +1105,6 @@ namespace MikuMikuMoving
                             track.selectedItems.Sort();
                         }
 
-                        if (!itemmoved)
-                        {
-                            OnSetBefore();
-                        }
                         itemmoved = true;
                     }
 
