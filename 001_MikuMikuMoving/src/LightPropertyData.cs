@@ -16,7 +16,7 @@ namespace MikuMikuMoving
         public LightPropertyData(int _modelid, long _frameNumber, bool _enable)
         {
             this.ModelID = -1;
-            this.Type = FrameItemType.AccessoryProperty;
+            this.Type = FrameItemType.LightProperty;
             this.frameNumber = _frameNumber;
             this.Enable = _enable;
         }
