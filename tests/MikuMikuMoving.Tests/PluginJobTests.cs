@@ -114,6 +114,17 @@ namespace MikuMikuMoving.Tests
         }
 
         [Fact]
+        public void CameraKeyRemovedAtFrameZeroResetsToTheDefaultPerspectiveKey()
+        {
+            p.NewProject();
+            var scene = new MikuMikuMoving.Plugin.Scene(p.Controller);
+            var frames = p.Ui(() => scene.Cameras[0].Layers[0].Frames);
+            // Frame 0 keeps a key: the camera and property keys there are reset to the defaults, which draw in perspective.
+            p.Ui(() => frames.RemoveKeyFrame(0));
+            Assert.True(p.Ui(() => p.Controller.CameraObject.propSequence.propdatalist[0].Perspective));
+        }
+
+        [Fact]
         public void J81_PluginWithItsOwnPanelGetsOneTabAtStart()
         {
             // In the folder when the program is started again as a user starts it (a first start here: the saved and the
