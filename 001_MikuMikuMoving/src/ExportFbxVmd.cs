@@ -509,7 +509,7 @@ namespace MikuMikuMoving {
                     fs.Write(BitConverter.GetBytes(0), 0, 4);
                 }
                 if (lightdata != null) {
-                    fs.Write(BitConverter.GetBytes((uint)lightdata.Count), 0, 4);
+                    fs.Write(BitConverter.GetBytes((uint)lightdata.Count(d => d.frameNumber - startframe <= int.MaxValue && d.frameNumber >= startframe)), 0, 4);
                     lightdata.ForEach(d => {
                         if (d.frameNumber - startframe <= int.MaxValue && d.frameNumber >= startframe) {
                             fs.Write(BitConverter.GetBytes((uint)(d.frameNumber - startframe)), 0, 4);
@@ -529,7 +529,7 @@ namespace MikuMikuMoving {
                 // Writes a zero count for the section that OpenVmdFile skips.
                 fs.Write(BitConverter.GetBytes(0), 0, 4);
                 if (propdata != null) {
-                    fs.Write(BitConverter.GetBytes((int)propdata.Count), 0, 4);
+                    fs.Write(BitConverter.GetBytes((int)propdata.Count(d => d.frameNumber - startframe <= int.MaxValue && d.frameNumber >= startframe)), 0, 4);
                     propdata.ForEach(d => {
                         if (d.frameNumber - startframe <= int.MaxValue && d.frameNumber >= startframe) {
                             fs.Write(BitConverter.GetBytes((uint)(d.frameNumber - startframe)), 0, 4);
