@@ -193,6 +193,18 @@ namespace MikuMikuMoving.Tests
         }
 
         [Fact]
+        public void J53_RemovingTheColumnAtFrameZeroOnTheFilterResetsItsFirstKey()
+        {
+            p.NewProject();
+            Page("cameraPageViewPage", "filterPageViewPage");
+            p.Ui(() => C.markerPanel.MarkerPosition = 0);
+            Click("removeColumnButtonElement");
+            Assert.IsType<FilterPropertyData>(p.Ui(() => C.FilterObject.propSequence.propdatalist[0]));
+            Page("cameraPageViewPage", "cameraPropPageViewPage");
+            Page("modelPageViewPage");
+        }
+
+        [Fact]
         public void J54_BackgroundColourButtons()
         {
             p.NewProject();
