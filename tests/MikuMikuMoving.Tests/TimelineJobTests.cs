@@ -161,6 +161,22 @@ namespace MikuMikuMoving.Tests
         }
 
         [Fact]
+        public void J44_ExportMotionFromALaterStartFrameReadsBack()
+        {
+            string dir = TestData.NewFolder(), path = System.IO.Path.Combine(dir, "out.vmd");
+            Load(dir);
+            Export("exportVmdButtonElement", "ExportMotionDialog", path, f =>
+            {
+                Field<DevExpress.XtraEditors.RadioGroup>(f, "motionFileTypeRadioGroup").SelectedIndex = 1;
+                Field<DevExpress.XtraEditors.RadioGroup>(f, "keyframeRangeRadioGroup").SelectedIndex = 1;
+                Field<DevExpress.XtraEditors.SpinEdit>(f, "startSpinEditor").Value = 3;
+            });
+            VmdData back = VmdFile.OpenVmdFile(path);
+            Assert.NotNull(back);
+            Assert.Equal(new long[] { 2 }, back.MorphData["あ"].Select(k => k.FrameNumber).ToArray());
+        }
+
+        [Fact]
         public void J45_ExportThePoseToVpdAndReadItBack()
         {
             string dir = TestData.NewFolder(), path = System.IO.Path.Combine(dir, "pose.vpd");
