@@ -56,6 +56,39 @@ namespace MikuMikuMoving.Tests
             Assert.Equal(new long[] { 0, 15 }, p.Ui(() => Keys(c)));
         }
 
+        // Remove column at the marker (frame 0) with a key at frame 1, then undo: the keys are back as they were.
+        [Fact]
+        public void J43_UndoAfterRemovingColumnZeroBringsTheBoneKeysBack()
+        {
+            string dir = TestData.NewFolder();
+            p.NewProject();
+            var c = (Character)p.OpenModel(TestData.Pmx(dir));
+            p.Ui(() => C.ImportVmdFile(NoisyVmd(dir, 4), null));
+            long[] Frames() => p.Ui(() => ((MotionSequence)c.CurrentSequence).motiondata[0][0].Select(k => k.FrameNumber).ToArray());
+            Assert.Equal(new long[] { 0, 1, 2, 3 }, Frames());
+            p.Ui(() => { C.markerPanel.MarkerPosition = 0; Click("removeColumnButtonElement"); });
+            Assert.Equal(new long[] { 0, 1, 2 }, Frames());
+            p.Ui(() => Click("undoBarButtonItem"));
+            Assert.Equal(new long[] { 0, 1, 2, 3 }, Frames());
+        }
+
+        [Fact]
+        public void J43_UndoAfterRemovingColumnZeroBringsTheLightKeysBack()
+        {
+            p.NewProject();
+            p.Ui(() =>
+            {
+                C.SelectModelObject(C.LightObject);
+                foreach (long f in new long[] { 0, 1, 2 }) { C.markerPanel.MarkerPosition = f; C.RegistFrame(); }
+            });
+            long[] Frames() => p.Ui(() => ((LightSequence)C.LightObject.CurrentSequence).motiondata[0][0].Select(k => k.FrameNumber).ToArray());
+            Assert.Equal(new long[] { 0, 1, 2 }, Frames());
+            p.Ui(() => { C.markerPanel.MarkerPosition = 0; Click("removeColumnButtonElement"); });
+            Assert.Equal(new long[] { 0, 1 }, Frames());
+            p.Ui(() => Click("undoBarButtonItem"));
+            Assert.Equal(new long[] { 0, 1, 2 }, Frames());
+        }
+
         [Fact]
         public void J41_BookmarksPutJumpAndRemoveAll()
         {
