@@ -44,6 +44,28 @@ namespace MikuMikuMoving.Tests
             Assert.Equal(new long[] { 0, 10 }, p.Ui(() => Keys(c)));
         }
 
+        // Delete Column at frame 0 on an effect whose property keys sit at 0 and 1: the key at 1 takes frame 0's place.
+        [Fact]
+        public void J34_DeleteColumnAtFrame0MovesThePropertyKeyAtFrame1To0()
+        {
+            p.NewProject();
+            string fx = System.IO.Path.Combine(TestData.NewFolder(), "param.fx");
+            System.IO.File.WriteAllText(fx, "float Power = 1.0;\ntechnique MainTec { pass P0 { } }\n");
+            EffectObject eff = p.Ui(() => C.OpenEffectFile(p.Window, fx));
+            p.Ui(() =>
+            {
+                C.SelectModelObject(eff.ID);
+                C.markerPanel.MarkerPosition = 1;
+                var d = (EffectPropertyData)eff.propSequence.Propdata.Clone();
+                d.parameters[0].SetValue(2.5f);
+                C.SetActiveProperty(d);
+                C.RegistFrame();
+                C.markerPanel.MarkerPosition = 0;
+            });
+            p.Ui(() => Click("removeColumnButtonElement"));
+            Assert.Equal("0:2.5", p.Ui(() => string.Join(" ", eff.propSequence.propdatalist.Select(k => k.frameNumber + ":" + k.parameters[0].GetValue()))));
+        }
+
         [Fact]
         public void J43_UndoAndRedoAnEdit()
         {
