@@ -37,6 +37,30 @@ namespace MikuMikuMoving.Tests
             return path;
         }
 
+        // TestData's model with a third bone 目 (child of センター); 頭 takes its move from 目, and 目 from センター.
+        static string InheritChainPmx(string dir)
+        {
+            string path = TestData.Pmx(dir, "chain");
+            var b = File.ReadAllBytes(path).ToList();
+            var l1 = System.Text.Encoding.GetEncoding(28591);
+            string s = l1.GetString(b.ToArray());
+            int i = s.IndexOf(l1.GetString(System.Text.Encoding.Unicode.GetBytes("head"))) + 8 + 20;
+            b[i + 1] |= 0x02;
+            var add = new MemoryStream();
+            using (var w = new BinaryWriter(add))
+            {
+                w.Write(2); w.Write(1f);
+                byte[] name = System.Text.Encoding.Unicode.GetBytes("目"), eng = System.Text.Encoding.Unicode.GetBytes("eye");
+                w.Write(name.Length); w.Write(name); w.Write(eng.Length); w.Write(eng);
+                w.Write(0f); w.Write(1.5f); w.Write(0f); w.Write(0); w.Write(0); w.Write((ushort)0x21A); w.Write(0f); w.Write(0.5f); w.Write(0f);
+                w.Write(0); w.Write(1f);
+            }
+            b.InsertRange(i + 14, add.ToArray());
+            b[s.IndexOf(l1.GetString(System.Text.Encoding.Unicode.GetBytes("センター"))) - 8] = 3;
+            File.WriteAllBytes(path, b.ToArray());
+            return path;
+        }
+
         static string XFile(string dir)
         {
             string path = Path.Combine(dir, "box.x");
@@ -73,6 +97,15 @@ namespace MikuMikuMoving.Tests
                 Assert.Equal(2, m.modelfile.Bones.Length);
                 Assert.Single(F<FlowLayoutPanel>("modelFlowLayoutPanel").Controls);
             });
+        }
+
+        [Fact]
+        public void J11_ModelWithAChainOfMoveInheritingBonesOpens()
+        {
+            p.NewProject();
+            var c = p.OpenModel(InheritChainPmx(TestData.NewFolder())) as Character;
+            Assert.NotNull(c);
+            Assert.Equal(new[] { "センター", "頭", "目" }, p.Ui(() => c.modelfile.Bones.Select(x => x.Name).ToArray()));
         }
 
         [Fact]
