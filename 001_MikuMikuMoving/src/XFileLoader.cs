@@ -70,7 +70,7 @@ namespace MikuMikuMoving
             }
             else
             {
-                stream = new FileStream(fname, FileMode.Open);
+                stream = new FileStream(fname, FileMode.Open, FileAccess.Read);
             }
 
             Mesh mesh;
