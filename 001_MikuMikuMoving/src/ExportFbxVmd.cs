@@ -23,7 +23,7 @@ namespace MikuMikuMoving {
             List<LightFrameData> lightdata = new List<LightFrameData>();
             List<IKProperty> iklist = new List<IKProperty>();
             try {
-                using (System.IO.FileStream fs = new System.IO.FileStream(fname, System.IO.FileMode.Open)) {
+                using (System.IO.FileStream fs = new System.IO.FileStream(fname, System.IO.FileMode.Open, System.IO.FileAccess.Read)) {
                     byte[] buf = new byte[111];
                     // The file starts with a 54-byte block: a 25-byte ASCII signature at offset 0,
                     // a 20-byte model name at offset 30, and the motion count at offset 50. A
