@@ -71,7 +71,7 @@ namespace MikuMikuMoving.Tests
 
         static string Obj(string dir)
         {
-            File.WriteAllText(Path.Combine(dir, "tri.mtl"), "newmtl m\nKd 1 1 1\n");
+            File.WriteAllText(Path.Combine(dir, "tri.mtl"), "newmtl m\nKd 1 1 1\nd 0.5\n");
             File.WriteAllText(Path.Combine(dir, "tri.obj"), "usemtl m\nv 0 0 0\nv 1 0 0\nv 0 1 0\nf 1 2 3\n");
             return Path.Combine(dir, "tri.obj");
         }
@@ -136,6 +136,8 @@ namespace MikuMikuMoving.Tests
                 Assert.Equal(new[] { 3, 3, 3 }, new[] { x, q, o }.Select(a => a.modelfile.VertexCount));
                 Assert.Equal(3, F<FlowLayoutPanel>("accFlowLayoutPanel").Controls.Count);
                 Assert.Same(o, p.Controller.ActiveObject);
+                // The MTL's d of its (last) material is the diffuse alpha.
+                Assert.Equal(0.5f, o.modelfile.Materials[0].Diffuse.Alpha);
             });
         }
 
