@@ -272,6 +272,11 @@ namespace MikuMikuMoving.Tests
             var a = p.OpenModel(TestData.Pmx(dir, "a"));
             var b = p.OpenModel(TestData.Pmx(dir, "b"));
             var x = p.Ui(() => p.Controller.OpenAccessoryFile(p.Window, XFile(dir)));
+            // A post effect stays in the post-effect list when the external parent order changes.
+            File.WriteAllText(Path.Combine(dir, "post.fx"), "float Script : STANDARDSGLOBAL < string ScriptOutput = \"color\"; string ScriptClass = \"scene\"; string ScriptOrder = \"postprocess\"; > = 0.8;\n"
+                + "technique MainTec < string Script = \"\"; > { pass P0 { } }\n");
+            var post = p.Ui(() => p.Controller.OpenEffectFile(p.Window, Path.Combine(dir, "post.fx")));
+            Assert.Equal(new[] { post }, p.Ui(() => p.Controller.RenderPanel.postEffectList.ToArray()));
             void MoveFirstDown(Form f) { f.Controls.OfType<Button>().First(c => c.Text == "Down").PerformClick(); Ok(f); }
             p.WithDialog(() => F<DevExpress.XtraBars.BarButtonItem>("renderingOrderButtonElement").PerformClick(), "RenderingOrderDialog", MoveFirstDown);
             p.WithDialog(() => F<DevExpress.XtraBars.BarButtonItem>("exParentButtonElement").PerformClick(), "ExParentOrderDialog", MoveFirstDown);
@@ -280,6 +285,7 @@ namespace MikuMikuMoving.Tests
                 var r = p.Controller.RenderPanel.modellist.Where(o => o is Character || o is Accessory).ToList();
                 Assert.Equal(new ModelObject[] { b, a, x }, r);
                 Assert.Equal(new ModelObject[] { b, a, x }, p.Controller.RenderPanel.exmodellist.Where(o => o is Character || o is Accessory));
+                Assert.Equal(new[] { post }, p.Controller.RenderPanel.postEffectList);
             });
         }
 
