@@ -2,6 +2,7 @@ using System;
 using MikuMikuMoving.Properties;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using System.Threading;
@@ -202,7 +203,7 @@ namespace MikuMikuMoving
             }
             // Child panels are disposed before the collection is cleared, because Clear only
             // detaches them and does not release their handles.
-            foreach (Control c in effectOffscreenPanel.Controls)
+            foreach (Control c in effectOffscreenPanel.Controls.Cast<Control>().ToList())
             {
                 c.Dispose();
             }
