@@ -62,6 +62,8 @@ namespace MikuMikuMoving
             {
                 case ".x":
                     mesh = XFileLoader.LoadMesh(device, _filename, modelfilename);
+                    if (mesh == null)
+                        return;
                     AccessoryFileType = AccessoryFileType.XFile;
                     // Only X files use technique 0. DefaultRender uses this index to choose the
                     // technique of the default accessory effect.
