@@ -194,6 +194,29 @@ namespace MikuMikuMoving.Tests
         }
 
         [Fact]
+        public void J72_EffectPropertyPanel_ShowsColourParametersAsSwatches()
+        {
+            p.NewProject();
+            string dir = TestData.NewFolder(), fx = Path.Combine(dir, "colour.fx");
+            File.WriteAllText(fx, "float4x4 WorldViewProj : WORLDVIEWPROJECTION;\nfloat3 Glow <string UIWidget = \"Color\";>;\nfloat4 Tint <string UIWidget = \"Color\";>;\ntechnique MainTec { pass P0 { } }\n");
+            EffectObject eff = p.Ui(() => p.Controller.OpenEffectFile(p.Window, fx));
+            p.Ui(() =>
+            {
+                p.Controller.SelectModelObject(eff.ID);
+                var d = (EffectPropertyData)eff.propSequence.Propdata.Clone();
+                d.parameters[1].SetValue(new SlimDX.Vector3(1.5f, 0.5f, 0));
+                d.parameters[2].SetValue(new SlimDX.Vector4(1, 0, 0, 0.5f));
+                p.Controller.SetActiveProperty(d);
+                p.Controller.RegistFrame();
+                p.Controller.SelectModelObject(-1);
+                p.Controller.SelectModelObject(eff.ID);
+            });
+            // a colour brighter than 1 shows at full strength; a float4 colour is R, G, B and alpha W
+            var swatches = p.Ui(() => Field<Dictionary<object, int>>(p.Window, "effectPropControlsDic").Where(k => k.Key.GetType().Name == "ColorPanel").OrderBy(k => k.Value).Select(k => ((Control)k.Key).BackColor.ToArgb()).ToArray());
+            Assert.Equal(new[] { System.Drawing.Color.FromArgb(255, 255, 127, 0).ToArgb(), System.Drawing.Color.FromArgb(127, 255, 0, 0).ToArgb() }, swatches);
+        }
+
+        [Fact]
         public void J74_EffectDebugger_EntersDebugStateAndBack()
         {
             p.NewProject();
