@@ -125,6 +125,11 @@ namespace MikuMikuMoving.Tests
             // 6 scene frames at 60 output frames a second: all 12 output frames rendered.
             Assert.Equal(100, p.Ui(() => progress.Value));
             Assert.Equal(new System.Drawing.Size(64, 48), p.Ui(() => p.Controller.settings.OutputScreenSize));
+            // the background image and movie are laid out for the panel again, not for the 64x48 export
+            var rp = p.Controller.RenderPanel;
+            var panel = p.Ui(() => new System.Drawing.Size(rp.PresentParameters.BackBufferWidth, rp.PresentParameters.BackBufferHeight));
+            Assert.NotEqual(new System.Drawing.Size(64, 48), panel);
+            Assert.Equal(panel, p.Ui(() => Field<System.Drawing.Size>(Field<object>(rp, "backgroundImageControl"), "ScreenSize")));
         }
 
         [Fact]
