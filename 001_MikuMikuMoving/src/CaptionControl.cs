@@ -142,9 +142,9 @@ namespace MikuMikuMoving
             rtbox.Width = (int)width;
             rtbox.Height = (int)height;
             rtbox.Refresh();
-            // This runs after ScreenSizeChanged has set kq, so the ratio uses the real screen
+            // This runs after ScreenSizeChanged has set currentScreenSize, so the ratio uses the real screen
             // height. With a 20pt default and a 500 px screen the ratio is 0.04.
-            this.RelatedFontSize = this.FontSize / kq.Height;
+            this.RelatedFontSize = this.FontSize / currentScreenSize.Height;
             updateString();
             // Clearing the selection here must not trigger appriseFont through SelectionChanged.
             restrictSelectUpdate = true;
@@ -154,10 +154,10 @@ namespace MikuMikuMoving
 
         public override void ScreenSizeChanged(Size screensize)
         {
-            // kq holds the previous screen size and is zero until the first call. The first call
+            // currentScreenSize holds the previous screen size and is zero until the first call. The first call
             // from the constructor only records the size, because relatedFontSize and
             // relatedPosition cannot be derived before a screen size exists.
-            if(kq.Height!=0)
+            if(currentScreenSize.Height!=0)
             {
                 // The font size is stored as a fraction of screen height. For example, 0.04 on a
                 // 500 px high screen gives 20. It is clamped to at least 1 because the FontSize
@@ -170,7 +170,7 @@ namespace MikuMikuMoving
                 rect = new RectangleF(position.X, position.Y, size.Width, size.Height);
             }
             // Assigned last so the branch above compares against the previous size.
-            kq = screensize;
+            currentScreenSize = screensize;
         }
 
         void rtbox_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
@@ -366,7 +366,7 @@ namespace MikuMikuMoving
                 {
                     rtbox.Refresh();
                     rtbox.StopPaint = false;
-                    this.ChangePosition(relatedPosition.X, relatedPosition.Y, kq);
+                    this.ChangePosition(relatedPosition.X, relatedPosition.Y, currentScreenSize);
                 }
             }
         }
@@ -1122,10 +1122,10 @@ namespace MikuMikuMoving
             set
             {
                 position = value;
-                // This is the inverse of RelatedPosition. It divides by kq.Height, so it needs a
+                // This is the inverse of RelatedPosition. It divides by currentScreenSize.Height, so it needs a
                 // nonzero screen size. The constructor calls ScreenSizeChanged before setting
                 // Location for this reason.
-                relatedPosition = new Vector3((position.X - kq.Width / 2) / kq.Height, (position.Y - kq.Height / 2) / kq.Height, 0);
+                relatedPosition = new Vector3((position.X - currentScreenSize.Width / 2) / currentScreenSize.Height, (position.Y - currentScreenSize.Height / 2) / currentScreenSize.Height, 0);
                 rect = new RectangleF(position.X, position.Y, size.Width, size.Height);
             }
         }
@@ -1135,7 +1135,7 @@ namespace MikuMikuMoving
             set
             {
                 this.relatedPosition = value;
-                this.position = new Vector3(relatedPosition.X * kq.Height + kq.Width / 2, relatedPosition.Y * kq.Height + kq.Height / 2, relatedPosition.Z);
+                this.position = new Vector3(relatedPosition.X * currentScreenSize.Height + currentScreenSize.Width / 2, relatedPosition.Y * currentScreenSize.Height + currentScreenSize.Height / 2, relatedPosition.Z);
             }
         }
 
@@ -1233,7 +1233,7 @@ namespace MikuMikuMoving
             set
             {
                 relatedFontSize = value;
-                FontSize = relatedFontSize * kq.Height;
+                FontSize = relatedFontSize * currentScreenSize.Height;
             }
         }
 

@@ -29,7 +29,7 @@ namespace MikuMikuMoving
 		protected ScreenDock screenDock;	//ドックスタイル（画面四隅への貼り付け方法）
 		protected SizeF size;	//大きさ
 		protected RectangleF rect;	//当たり判定
-		protected Size kq;		//現在の画面のサイズ
+		protected Size currentScreenSize;		//現在の画面のサイズ
 
 		/// <summary>
 		/// マウスを押した時の座標を保持しておきます。
@@ -128,7 +128,7 @@ namespace MikuMikuMoving
 			// Any dock value not listed leaves position unchanged but still rebuilds the hit rect
 			// from it.
 			rect = new RectangleF(position.X, position.Y, size.Width, size.Height);
-			kq = screensize;
+			currentScreenSize = screensize;
 		}
 		/// <summary>
 		/// 位置を変更します。
