@@ -13,21 +13,21 @@ namespace OVRSharp
 
         private unsafe void Cleanup()
         {
-            Module1.Int__thiscall_Cleanup(_ovrobject);
+            LockNative.Destroy(_ovrobject);
         }
 
         public unsafe void DoLock()
         {
             // The native lock pointer is passed as the critical section itself, so the section
             // must sit at its start.
-            Module1.EnterCriticalSection((_RTL_CRITICAL_SECTION*)_ovrobject);
+            LockNative.EnterCriticalSection((_RTL_CRITICAL_SECTION*)_ovrobject);
 
         }
 
         public unsafe void Unlock()
         {
             // Only the thread that called DoLock may call this, once per DoLock.
-            Module1.LeaveCriticalSection((_RTL_CRITICAL_SECTION*)_ovrobject);
+            LockNative.LeaveCriticalSection((_RTL_CRITICAL_SECTION*)_ovrobject);
 
         }
 
@@ -37,7 +37,7 @@ namespace OVRSharp
         {
             if (disposing)
             {
-                Module1.Int__thiscall_Cleanup(_ovrobject);
+                LockNative.Destroy(_ovrobject);
             }
         }
 

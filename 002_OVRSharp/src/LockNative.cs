@@ -8,10 +8,10 @@ namespace OVRSharp
 		public struct Lock { }
 	}
 
-	internal static unsafe class Module1
+	internal static unsafe class LockNative
 	{
 		internal static void EnterCriticalSection(_RTL_CRITICAL_SECTION* cs) { Native.ovr_Lock_Enter(cs); }
 		internal static void LeaveCriticalSection(_RTL_CRITICAL_SECTION* cs) { Native.ovr_Lock_Leave(cs); }
-		internal static void Int__thiscall_Cleanup(OVR.Lock* lck) { Native.ovr_Lock_Destroy(lck); }
+		internal static void Destroy(OVR.Lock* lck) { Native.ovr_Lock_Destroy(lck); }
 	}
 }
