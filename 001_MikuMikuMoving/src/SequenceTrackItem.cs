@@ -246,8 +246,8 @@ namespace MikuMikuMoving
         /// </summary>
         public void Update()
         {
-            // Swaps only when ClipA is strictly later than ClipB at both edges. Link's sequence
-            // indices are swapped in the same step, so the pair in Link stays in the same order as
+            // Swaps only when ClipA is strictly later than ClipB at both edges. Link's sequences
+            // are swapped in the same step, so the pair in Link stays in the same order as
             // ClipA and ClipB.
             if (Link != null && ClipB != null && ClipA.Left > ClipB.Left && ClipA.Right > ClipB.Right)
             {
@@ -255,9 +255,9 @@ namespace MikuMikuMoving
                 ClipA = ClipB;
                 ClipB = tmp;
 
-                MotionSequence tmpi = Link.SequenceA;
+                MotionSequence tmpSequence = Link.SequenceA;
                 Link.SequenceA = Link.SequenceB;
-                Link.SequenceB = tmpi;
+                Link.SequenceB = tmpSequence;
             }
         }
 
