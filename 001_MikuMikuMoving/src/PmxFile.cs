@@ -127,8 +127,8 @@ namespace MikuMikuMoving
                                             encoding = Encoding.Unicode;
                                             this.EncodeType = EncodeType.UTF16;
                                         }
-                                        int num3 = data[1];
-                                        int num4 = data[2];
+                                        int uvcount = data[1];
+                                        int vertexidxsize = data[2];
                                         int size = data[5];
                                         GetString(encoding, stream);
                                         GetString(encoding, stream);
@@ -144,7 +144,7 @@ namespace MikuMikuMoving
                                             this._vertices = new PmxAnalyzableVertex[count];
                                             for (int i = 0; i < count; i++)
                                             {
-                                                this._vertices[i] = new PmxAnalyzableVertex(stream, num3, size, i);
+                                                this._vertices[i] = new PmxAnalyzableVertex(stream, uvcount, size, i);
                                                 if (this._vertices[i].WeightType == WeightType.SDEF)
                                                 {
                                                     if (this._vertices[i].BoneWeights[1] == 0f)
@@ -160,7 +160,7 @@ namespace MikuMikuMoving
                                             if (stream.Read(data, 0, 4) >= 4)
                                             {
                                                 count = BitConverter.ToInt32(data, 0);
-                                                convert = GetUnsignedIndexConverter(num4);
+                                                convert = GetUnsignedIndexConverter(vertexidxsize);
                                                 if ((count < 0) || (convert == null))
                                                 {
                                                     return;
@@ -168,7 +168,7 @@ namespace MikuMikuMoving
                                                 this._faces = new int[count];
                                                 for (int j = 0; j < count; j++)
                                                 {
-                                                    if (stream.Read(data, 0, num4) < num4)
+                                                    if (stream.Read(data, 0, vertexidxsize) < vertexidxsize)
                                                     {
                                                         return;
                                                     }
