@@ -41,23 +41,23 @@ namespace MikuMikuMoving
 
         private string DebugInhereTree(PmxFrameTreeNode tree, string text)
         {
-            string str;
+            string name;
             if (tree.Frame == null)
             {
-                str = "root";
+                name = "root";
             }
             else
             {
-                str = tree.Frame.Bone.Name;
+                name = tree.Frame.Bone.Name;
             }
-            text = text + "-" + str;
+            text = text + "-" + name;
             if (tree.Sibling != null)
             {
                 text = this.DebugInhereTree(tree.Sibling, text);
             }
             if (tree.FirstChild != null)
             {
-                text = text + "(" + str + ")" + this.DebugInhereTree(tree.FirstChild, "") + Environment.NewLine;
+                text = text + "(" + name + ")" + this.DebugInhereTree(tree.FirstChild, "") + Environment.NewLine;
             }
             return text;
         }
@@ -108,12 +108,12 @@ namespace MikuMikuMoving
                                 BitConverter.ToSingle(data, 4);
                                 if (stream.Read(data, 0, 1) >= 1)
                                 {
-                                    int num2 = data[0];
-                                    if (num2 > data.Length)
+                                    int headersize = data[0];
+                                    if (headersize > data.Length)
                                     {
-                                        data = new byte[num2];
+                                        data = new byte[headersize];
                                     }
-                                    if (stream.Read(data, 0, num2) >= num2)
+                                    if (stream.Read(data, 0, headersize) >= headersize)
                                     {
                                         IndexConverter convert;
                                         Encoding encoding;
@@ -129,7 +129,7 @@ namespace MikuMikuMoving
                                         }
                                         int uvcount = data[1];
                                         int vertexidxsize = data[2];
-                                        int size = data[5];
+                                        int boneidxsize = data[5];
                                         GetString(encoding, stream);
                                         GetString(encoding, stream);
                                         GetString(encoding, stream);
@@ -144,17 +144,17 @@ namespace MikuMikuMoving
                                             this._vertices = new PmxAnalyzableVertex[count];
                                             for (int i = 0; i < count; i++)
                                             {
-                                                this._vertices[i] = new PmxAnalyzableVertex(stream, uvcount, size, i);
+                                                this._vertices[i] = new PmxAnalyzableVertex(stream, uvcount, boneidxsize, i);
                                                 if (this._vertices[i].WeightType == WeightType.SDEF)
                                                 {
                                                     if (this._vertices[i].BoneWeights[1] == 0f)
                                                     {
                                                         this._vertices[i].BoneWeights[1] = 1f - this._vertices[i].BoneWeights[0];
                                                     }
-                                                    Vector3 r = new Vector3(this._vertices[i].SDEF_C.X, this._vertices[i].SDEF_C.Y, this._vertices[i].SDEF_C.Z);
-                                                    Vector3 vector2 = (this._vertices[i].SDEF_R0 * this._vertices[i].BoneWeights[0]) + (this._vertices[i].SDEF_R1 * this._vertices[i].BoneWeights[1]);
-                                                    this._vertices[i].SDEF_R0 = (r + this._vertices[i].SDEF_R0) - vector2;
-                                                    this._vertices[i].SDEF_R1 = (r + this._vertices[i].SDEF_R1) - vector2;
+                                                    Vector3 center = new Vector3(this._vertices[i].SDEF_C.X, this._vertices[i].SDEF_C.Y, this._vertices[i].SDEF_C.Z);
+                                                    Vector3 weightedR = (this._vertices[i].SDEF_R0 * this._vertices[i].BoneWeights[0]) + (this._vertices[i].SDEF_R1 * this._vertices[i].BoneWeights[1]);
+                                                    this._vertices[i].SDEF_R0 = (center + this._vertices[i].SDEF_R0) - weightedR;
+                                                    this._vertices[i].SDEF_R1 = (center + this._vertices[i].SDEF_R1) - weightedR;
                                                 }
                                             }
                                             if (stream.Read(data, 0, 4) >= 4)
@@ -1492,8 +1492,8 @@ namespace MikuMikuMoving
 
         public static int ToInt8(byte[] data, int start)
         {
-            byte num = data[start];
-            return ((num != 0xff) ? num : (num - 0x100));
+            byte value = data[start];
+            return ((value != 0xff) ? value : (value - 0x100));
         }
 
         public static int ToInt16(byte[] data, int start)
