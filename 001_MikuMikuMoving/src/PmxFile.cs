@@ -209,7 +209,7 @@ namespace MikuMikuMoving
         private void InhereRotateBone(PmxFrameTreeNode node, Quaternion quat, Quaternion localquat)
         {
             Quaternion rotate = quat;
-            Quaternion quaternion = Quaternion.Identity;
+            Quaternion localRotate = Quaternion.Identity;
             if (node.Frame != null)
             {
                 if ((((node.Frame.Bone.BoneFlags & BoneType.TransformAfterPhysics) > BoneType.NONE) || !RenderPanel.EnablePhysics || !this.EnablePhysics || this.DisabledPhysicsFromSize) || ((node.Frame.RelatedRigidBody < 0) || (this.RigidBodies[node.Frame.RelatedRigidBody].DynamicsType == DynamicsType.Static) || this.RigidBodies[node.Frame.RelatedRigidBody].NoRelatedBone))
@@ -245,7 +245,7 @@ namespace MikuMikuMoving
                         {
                             rotate = (node.Frame.UserRotation * node.Frame.MorphRotation) * node.Frame.InherehRotation;
                         }
-                        quaternion = rotate;
+                        localRotate = rotate;
                     }
                     else
                     {
@@ -257,13 +257,13 @@ namespace MikuMikuMoving
                         {
                             rotate = node.Frame.UserRotation * node.Frame.MorphRotation;
                         }
-                        quaternion = Quaternion.RotationMatrix(node.Frame.RotationMatrix);
+                        localRotate = Quaternion.RotationMatrix(node.Frame.RotationMatrix);
                     }
                     node.Frame.LocalQuaternion = Quaternion.RotationMatrix(node.Frame.RotationMatrix);
                 }
                 else
                 {
-                    quaternion = Quaternion.RotationMatrix(node.Frame.RotationMatrix);
+                    localRotate = Quaternion.RotationMatrix(node.Frame.RotationMatrix);
                 }
             }
             if (node.Sibling != null)
@@ -272,27 +272,27 @@ namespace MikuMikuMoving
             }
             if (node.FirstChild != null)
             {
-                this.InhereRotateBone(node.FirstChild, rotate, quaternion);
+                this.InhereRotateBone(node.FirstChild, rotate, localRotate);
             }
         }
 
         private void InhereXYZBone(PmxFrameTreeNode node, Vector3 vector, Vector3 localvector)
         {
-            Vector3 vector2 = vector;
+            Vector3 xyz = vector;
             Vector3 move = Vector3.Zero;
             if (node.Frame != null)
             {
                 move = node.Frame.Move;
                 if ((((node.Frame.Bone.BoneFlags & BoneType.TransformAfterPhysics) > BoneType.NONE) || !RenderPanel.EnablePhysics || !this.EnablePhysics || this.DisabledPhysicsFromSize) || ((node.Frame.RelatedRigidBody < 0) || (this.RigidBodies[node.Frame.RelatedRigidBody].DynamicsType == DynamicsType.Static) || this.RigidBodies[node.Frame.RelatedRigidBody].NoRelatedBone))
                 {
-                    vector2 = node.Frame.UserXYZ + node.Frame.MorphXYZ;
+                    xyz = node.Frame.UserXYZ + node.Frame.MorphXYZ;
                     if ((node.Frame.Bone.BoneFlags & BoneType.InhereXYZ) > BoneType.NONE)
                     {
                         node.Frame.InhereXYZ = vector * node.Frame.Bone.InhereRate;
                         if ((node.Frame.Bone.BoneFlags & BoneType.InhereLocalRotate) > BoneType.NONE)
                         {
                             node.Frame.InhereXYZ = localvector * node.Frame.Bone.InhereRate;
-                            vector2 = ((node.Frame.UserXYZ + node.Frame.MorphXYZ) + node.Frame.InhereXYZ);
+                            xyz = ((node.Frame.UserXYZ + node.Frame.MorphXYZ) + node.Frame.InhereXYZ);
                             move += node.Frame.InhereXYZ;
                         }
                     }
@@ -304,7 +304,7 @@ namespace MikuMikuMoving
             }
             if (node.FirstChild != null)
             {
-                this.InhereXYZBone(node.FirstChild, vector2, move);
+                this.InhereXYZBone(node.FirstChild, xyz, move);
             }
         }
 
@@ -1347,8 +1347,8 @@ namespace MikuMikuMoving
                 framelist[i] = this.FrameList[i];
             }
             framelist = framelist.OrderBy((PmxFrame f) => f.Bone.BoneFlags & BoneType.TransformAfterPhysics).ThenBy((PmxFrame f) => f.Bone.TransformRank).ThenBy((PmxFrame f) => f.BoneHierarchy).ThenBy((PmxFrame f) => f.Bone.Index).ToArray();
-            List<PmxFrame> list = new List<PmxFrame>();
-            List<PmxFrame> list2 = new List<PmxFrame>();
+            List<PmxFrame> beforePhysics = new List<PmxFrame>();
+            List<PmxFrame> afterPhysics = new List<PmxFrame>();
             int j = 0;
             for (; j < framelist.Length; j++)
             {
@@ -1356,84 +1356,84 @@ namespace MikuMikuMoving
                 {
                     break;
                 }
-                list.Add(framelist[j]);
+                beforePhysics.Add(framelist[j]);
             }
             for (; j < framelist.Length; j++)
             {
-                list2.Add(framelist[j]);
+                afterPhysics.Add(framelist[j]);
             }
-            this.matrixframes = list.ToArray();
-            this.matrixframes_after = list2.ToArray();
+            this.matrixframes = beforePhysics.ToArray();
+            this.matrixframes_after = afterPhysics.ToArray();
             this.InhereRotateTree = new PmxFrameTreeNode(null);
             this.InhereXYZTree = new PmxFrameTreeNode(null);
-            Dictionary<int, PmxFrameTreeNode> dictionary = new Dictionary<int, PmxFrameTreeNode>();
+            Dictionary<int, PmxFrameTreeNode> nodes = new Dictionary<int, PmxFrameTreeNode>();
             for (int n = 0; n < this.FrameList.Length; n++)
             {
                 if (((this.Bones[n].BoneFlags & BoneType.InhereRotate) > BoneType.NONE) && (this.Bones[n].InhereBoneIndex >= 0))
                 {
-                    PmxFrameTreeNode node;
-                    if (dictionary.ContainsKey(this.FrameList[n].Bone.InhereBoneIndex))
+                    PmxFrameTreeNode parentNode;
+                    if (nodes.ContainsKey(this.FrameList[n].Bone.InhereBoneIndex))
                     {
-                        node = dictionary[this.FrameList[n].Bone.InhereBoneIndex];
-                        if (node.Search(this.FrameList[n]))
+                        parentNode = nodes[this.FrameList[n].Bone.InhereBoneIndex];
+                        if (parentNode.Search(this.FrameList[n]))
                         {
                             break;
                         }
                     }
                     else
                     {
-                        node = new PmxFrameTreeNode(this.FrameList[this.FrameList[n].Bone.InhereBoneIndex]);
-                        dictionary.Add(this.FrameList[n].Bone.InhereBoneIndex, node);
+                        parentNode = new PmxFrameTreeNode(this.FrameList[this.FrameList[n].Bone.InhereBoneIndex]);
+                        nodes.Add(this.FrameList[n].Bone.InhereBoneIndex, parentNode);
                     }
-                    PmxFrameTreeNode item;
-                    if (dictionary.ContainsKey(n))
+                    PmxFrameTreeNode childNode;
+                    if (nodes.ContainsKey(n))
                     {
-                        item = dictionary[n];
+                        childNode = nodes[n];
                     }
                     else
                     {
-                        item = new PmxFrameTreeNode(this.FrameList[n]);
-                        dictionary.Add(n, item);
+                        childNode = new PmxFrameTreeNode(this.FrameList[n]);
+                        nodes.Add(n, childNode);
                     }
-                    node.AddChild(item);
+                    parentNode.AddChild(childNode);
                 }
             }
-            foreach (int num2 in dictionary.Keys)
+            foreach (int index in nodes.Keys)
             {
-                if (dictionary[num2].Parent == null)
+                if (nodes[index].Parent == null)
                 {
-                    this.InhereRotateTree.AddChild(dictionary[num2]);
+                    this.InhereRotateTree.AddChild(nodes[index]);
                 }
             }
-            dictionary.Clear();
-            for (int num3 = 0; num3 < this.FrameList.Length; num3++)
+            nodes.Clear();
+            for (int n = 0; n < this.FrameList.Length; n++)
             {
-                if (((this.Bones[num3].BoneFlags & BoneType.InhereXYZ) > BoneType.NONE) && (this.Bones[num3].InhereBoneIndex >= 0))
+                if (((this.Bones[n].BoneFlags & BoneType.InhereXYZ) > BoneType.NONE) && (this.Bones[n].InhereBoneIndex >= 0))
                 {
-                    PmxFrameTreeNode node2;
-                    if (dictionary.ContainsKey(this.FrameList[num3].Bone.InhereBoneIndex))
+                    PmxFrameTreeNode parentNode;
+                    if (nodes.ContainsKey(this.FrameList[n].Bone.InhereBoneIndex))
                     {
-                        node2 = dictionary[this.FrameList[num3].Bone.InhereBoneIndex];
-                        if (node2.Search(this.FrameList[num3]))
+                        parentNode = nodes[this.FrameList[n].Bone.InhereBoneIndex];
+                        if (parentNode.Search(this.FrameList[n]))
                         {
                             break;
                         }
                     }
                     else
                     {
-                        node2 = new PmxFrameTreeNode(this.FrameList[this.FrameList[num3].Bone.InhereBoneIndex]);
-                        dictionary.Add(this.FrameList[num3].Bone.InhereBoneIndex, node2);
+                        parentNode = new PmxFrameTreeNode(this.FrameList[this.FrameList[n].Bone.InhereBoneIndex]);
+                        nodes.Add(this.FrameList[n].Bone.InhereBoneIndex, parentNode);
                     }
-                    PmxFrameTreeNode node3 = dictionary.ContainsKey(num3) ? dictionary[num3] : new PmxFrameTreeNode(this.FrameList[num3]);
-                    dictionary[num3] = node3;
-                    node2.AddChild(node3);
+                    PmxFrameTreeNode childNode = nodes.ContainsKey(n) ? nodes[n] : new PmxFrameTreeNode(this.FrameList[n]);
+                    nodes[n] = childNode;
+                    parentNode.AddChild(childNode);
                 }
             }
-            foreach (int num2 in dictionary.Keys)
+            foreach (int index in nodes.Keys)
             {
-                if (dictionary[num2].Parent == null)
+                if (nodes[index].Parent == null)
                 {
-                    this.InhereXYZTree.AddChild(dictionary[num2]);
+                    this.InhereXYZTree.AddChild(nodes[index]);
                 }
             }
         }
