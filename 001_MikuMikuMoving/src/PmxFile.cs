@@ -682,8 +682,8 @@ namespace MikuMikuMoving
 
         public void LastUpdateMatrix()
         {
-            Matrix matrix = Matrix.RotationQuaternion(this.rotation);
-            this.LastUpdateMatrix(this.RootFrame, matrix * Matrix.Translation(this.position), matrix);
+            Matrix rootRotate = Matrix.RotationQuaternion(this.rotation);
+            this.LastUpdateMatrix(this.RootFrame, rootRotate * Matrix.Translation(this.position), rootRotate);
         }
 
         public void LastUpdateMatrix(PmxFrame frame, Matrix matrix, Matrix parentrotate)
@@ -699,7 +699,7 @@ namespace MikuMikuMoving
 
         protected void LastUpdateMatrixProcess(PmxFrame frame, Matrix matrix, Matrix parentrotate)
         {
-            Matrix identity = Matrix.Identity;
+            Matrix scaling = Matrix.Identity;
             if (frame.ParentFrame == null)
             {
                 if (this.relatedBonesMatrices.ContainsKey(this.RootFrameIndex))
@@ -707,7 +707,7 @@ namespace MikuMikuMoving
                     matrix = this.relatedBonesMatrices[this.RootFrameIndex].CombinedMatrix;
                     parentrotate = this.relatedBonesMatrices[this.RootFrameIndex].RotateMatrix;
                 }
-                identity = Matrix.Scaling(this.scale, this.scale, this.scale);
+                scaling = Matrix.Scaling(this.scale, this.scale, this.scale);
             }
             else if (this.relatedBonesMatrices.ContainsKey(frame.Bone.Index))
             {
@@ -718,10 +718,10 @@ namespace MikuMikuMoving
             frame.ParentRotationMatrix = parentrotate;
             if (!frame.IKFlag)
             {
-                Matrix matrix3 = Matrix.RotationQuaternion((frame.MorphRotation * frame.InherehRotation) * frame.UserRotation);
-                frame.RotationMatrix = matrix3 * parentrotate;
+                Matrix localRotation = Matrix.RotationQuaternion((frame.MorphRotation * frame.InherehRotation) * frame.UserRotation);
+                frame.RotationMatrix = localRotation * parentrotate;
                 frame.LocalQuaternion = Quaternion.RotationMatrix(frame.RotationMatrix);
-                frame.CombinedMatrix = ((((identity * Matrix.Translation(-frame.Bone.Position)) * matrix3) * Matrix.Translation(((frame.Bone.Position + frame.UserXYZ) + frame.MorphXYZ) + frame.InhereXYZ)) * matrix);
+                frame.CombinedMatrix = ((((scaling * Matrix.Translation(-frame.Bone.Position)) * localRotation) * Matrix.Translation(((frame.Bone.Position + frame.UserXYZ) + frame.MorphXYZ) + frame.InhereXYZ)) * matrix);
             }
             else
             {
@@ -778,7 +778,7 @@ namespace MikuMikuMoving
         {
             if (frame.Bone.TransformRank == rank)
             {
-                Matrix identity = Matrix.Identity;
+                Matrix scaling = Matrix.Identity;
                 if (frame.ParentFrame == null)
                 {
                     if (this.relatedBonesMatrices.ContainsKey(this.RootFrameIndex))
@@ -786,7 +786,7 @@ namespace MikuMikuMoving
                         matrix = this.relatedBonesMatrices[this.RootFrameIndex].CombinedMatrix;
                         parentrotate = this.relatedBonesMatrices[this.RootFrameIndex].RotateMatrix;
                     }
-                    identity = Matrix.Scaling(this.scale, this.scale, this.scale);
+                    scaling = Matrix.Scaling(this.scale, this.scale, this.scale);
                 }
                 else if (this.relatedBonesMatrices.ContainsKey(frame.Bone.Index))
                 {
@@ -796,14 +796,14 @@ namespace MikuMikuMoving
                 frame.ParentMatrix = matrix;
                 frame.ParentRotationMatrix = parentrotate;
                 frame.Move = (parentmove + frame.UserXYZ) + frame.MorphXYZ;
-                Matrix matrix3 = Matrix.RotationQuaternion((frame.MorphRotation * frame.UserRotation) * frame.InherehRotation);
-                frame.LocalQuaternion = Quaternion.RotationMatrix(matrix3 * parentrotate);
-                frame.mat_normal = matrix3 * parentrotate;
+                Matrix localRotation = Matrix.RotationQuaternion((frame.MorphRotation * frame.UserRotation) * frame.InherehRotation);
+                frame.LocalQuaternion = Quaternion.RotationMatrix(localRotation * parentrotate);
+                frame.mat_normal = localRotation * parentrotate;
                 frame.IKmat_local = Matrix.Identity;
                 frame.IKQuat = Quaternion.Identity;
                 frame.IKFlag = false;
                 frame.RotationMatrix = frame.mat_normal;
-                frame.CombinedMatrix = ((((identity * Matrix.Translation(-frame.Bone.Position)) * matrix3) * Matrix.Translation(((frame.Bone.Position + frame.UserXYZ) + frame.MorphXYZ) + frame.InhereXYZ)) * matrix);
+                frame.CombinedMatrix = ((((scaling * Matrix.Translation(-frame.Bone.Position)) * localRotation) * Matrix.Translation(((frame.Bone.Position + frame.UserXYZ) + frame.MorphXYZ) + frame.InhereXYZ)) * matrix);
                 if (frame.Bone.IK != null)
                 {
                     int ikListIndex = frame.Bone.IK.IKListIndex;
@@ -828,7 +828,7 @@ namespace MikuMikuMoving
         {
             if (frame.Bone.TransformRank == rank)
             {
-                Matrix identity = Matrix.Identity;
+                Matrix scaling = Matrix.Identity;
                 if (frame.ParentFrame == null)
                 {
                     if (this.relatedBonesMatrices.ContainsKey(this.RootFrameIndex))
@@ -836,7 +836,7 @@ namespace MikuMikuMoving
                         matrix = this.relatedBonesMatrices[this.RootFrameIndex].CombinedMatrix;
                         parentrotate = this.relatedBonesMatrices[this.RootFrameIndex].RotateMatrix;
                     }
-                    identity = Matrix.Scaling(this.scale, this.scale, this.scale);
+                    scaling = Matrix.Scaling(this.scale, this.scale, this.scale);
                 }
                 else if (this.relatedBonesMatrices.ContainsKey(frame.Bone.Index))
                 {
@@ -846,14 +846,14 @@ namespace MikuMikuMoving
                 frame.ParentMatrix = matrix;
                 frame.ParentRotationMatrix = parentrotate;
                 frame.Move = (parentmove + frame.UserXYZ) + frame.MorphXYZ;
-                Matrix matrix3 = Matrix.RotationQuaternion((frame.MorphRotation * frame.UserRotation) * frame.InherehRotation);
-                frame.LocalQuaternion = Quaternion.RotationMatrix(parentrotate * matrix3);
-                frame.mat_normal = matrix3 * parentrotate;
+                Matrix localRotation = Matrix.RotationQuaternion((frame.MorphRotation * frame.UserRotation) * frame.InherehRotation);
+                frame.LocalQuaternion = Quaternion.RotationMatrix(parentrotate * localRotation);
+                frame.mat_normal = localRotation * parentrotate;
                 frame.IKmat_local = Matrix.Identity;
                 frame.IKQuat = Quaternion.Identity;
                 frame.IKFlag = false;
                 frame.RotationMatrix = frame.mat_normal;
-                frame.CombinedMatrix = ((((identity * Matrix.Translation(-frame.Bone.Position)) * matrix3) * Matrix.Translation(((frame.Bone.Position + frame.UserXYZ) + frame.MorphXYZ) + frame.InhereXYZ)) * matrix);
+                frame.CombinedMatrix = ((((scaling * Matrix.Translation(-frame.Bone.Position)) * localRotation) * Matrix.Translation(((frame.Bone.Position + frame.UserXYZ) + frame.MorphXYZ) + frame.InhereXYZ)) * matrix);
             }
             if (frame.FirstChild != null)
             {
@@ -878,7 +878,7 @@ namespace MikuMikuMoving
                 parentRotationMatrix = parentMatrix;
                 parentMove = this.position;
             }
-            Matrix matrix4 = Matrix.Identity;
+            Matrix scaling = Matrix.Identity;
             if (frame.ParentFrame == null)
             {
                 if (this.relatedBonesMatrices.ContainsKey(this.RootFrameIndex))
@@ -886,7 +886,7 @@ namespace MikuMikuMoving
                     parentMatrix = this.relatedBonesMatrices[this.RootFrameIndex].CombinedMatrix;
                     parentRotationMatrix = this.relatedBonesMatrices[this.RootFrameIndex].RotateMatrix;
                 }
-                matrix4 = Matrix.Scaling(this.scale, this.scale, this.scale);
+                scaling = Matrix.Scaling(this.scale, this.scale, this.scale);
             }
             else if (this.relatedBonesMatrices.ContainsKey(frame.Bone.Index))
             {
@@ -895,44 +895,44 @@ namespace MikuMikuMoving
             }
             if (frame.Bone.InhereBoneIndex >= 0)
             {
-                PmxFrame frame2 = this.FrameList[frame.Bone.InhereBoneIndex];
+                PmxFrame inhereFrame = this.FrameList[frame.Bone.InhereBoneIndex];
                 if ((frame.Bone.BoneFlags & BoneType.InhereRotate) > BoneType.NONE)
                 {
                     float inhereRate = frame.Bone.InhereRate;
-                    Quaternion left;
+                    Quaternion inhereRotate;
                     if ((frame.Bone.BoneFlags & BoneType.InhereLocalRotate) > BoneType.NONE)
                     {
-                        left = Quaternion.RotationMatrix(frame2.CombinedMatrix);
+                        inhereRotate = Quaternion.RotationMatrix(inhereFrame.CombinedMatrix);
                     }
-                    else if (frame2.IKFlag)
+                    else if (inhereFrame.IKFlag)
                     {
-                        left = frame2.IKQuat * frame2.InherehRotation;
+                        inhereRotate = inhereFrame.IKQuat * inhereFrame.InherehRotation;
                     }
                     else
                     {
-                        left = frame2.I_LocalRotate;
+                        inhereRotate = inhereFrame.I_LocalRotate;
                     }
                     if (frame.Bone.InhereRate < 0f)
                     {
-                        left = Quaternion.RotationAxis(-left.Axis, left.Angle);
+                        inhereRotate = Quaternion.RotationAxis(-inhereRotate.Axis, inhereRotate.Angle);
                         inhereRate = -inhereRate;
                     }
                     if (inhereRate > 1f)
                     {
-                        frame.InherehRotation = Quaternion.RotationAxis(left.Axis, left.Angle * inhereRate);
+                        frame.InherehRotation = Quaternion.RotationAxis(inhereRotate.Axis, inhereRotate.Angle * inhereRate);
                     }
                     else if (inhereRate < 1f)
                     {
-                        frame.InherehRotation = Quaternion.Slerp(Quaternion.Identity, left, inhereRate);
+                        frame.InherehRotation = Quaternion.Slerp(Quaternion.Identity, inhereRotate, inhereRate);
                     }
                     else
                     {
-                        frame.InherehRotation = left;
+                        frame.InherehRotation = inhereRotate;
                     }
                 }
                 if ((frame.Bone.BoneFlags & BoneType.InhereXYZ) > BoneType.NONE)
                 {
-                    frame.InhereXYZ = frame2.UserXYZ + frame2.InhereXYZ;
+                    frame.InhereXYZ = inhereFrame.UserXYZ + inhereFrame.InhereXYZ;
                 }
             }
             frame.ParentMatrix = parentMatrix;
@@ -940,11 +940,11 @@ namespace MikuMikuMoving
             frame.Move = parentMove + frame.UserXYZ;
             frame.Move += frame.MorphXYZ;
             frame.I_LocalRotate = frame.IKQuat * frame.InherehRotation;
-            Matrix matrix5 = Matrix.RotationQuaternion(frame.I_LocalRotate);
-            frame.RotationMatrix = matrix5 * parentRotationMatrix;
+            Matrix localRotation = Matrix.RotationQuaternion(frame.I_LocalRotate);
+            frame.RotationMatrix = localRotation * parentRotationMatrix;
             frame.LocalQuaternion = Quaternion.RotationMatrix(frame.RotationMatrix);
             frame.mat_normal = frame.RotationMatrix;
-            frame.CombinedMatrix = (((matrix4 * Matrix.Translation(-frame.Bone.Position)) * matrix5) * Matrix.Translation(((frame.Bone.Position + frame.UserXYZ) + frame.MorphXYZ) + frame.InhereXYZ)) * parentMatrix;
+            frame.CombinedMatrix = (((scaling * Matrix.Translation(-frame.Bone.Position)) * localRotation) * Matrix.Translation(((frame.Bone.Position + frame.UserXYZ) + frame.MorphXYZ) + frame.InhereXYZ)) * parentMatrix;
             if (frame.Bone.IK != null)
             {
                 int index = frame.Bone.IK.IKListIndex;
@@ -1007,12 +1007,12 @@ namespace MikuMikuMoving
 
         public void UpdateIK(PropertyData property)
         {
-            CharacterPropertyData data = property as CharacterPropertyData;
+            CharacterPropertyData prop = property as CharacterPropertyData;
             for (int i = 0; i < this.IKList.Count; i++)
             {
-                if (data.ikEnableList[i])
+                if (prop.ikEnableList[i])
                 {
-                    if ((((this.IKList[i].NextFrame.Frame.RelatedRigidBody < 0) || !RenderPanel.EnablePhysics) || (!this.EnablePhysics || this.DisabledPhysicsFromSize)) || ((!data.physics || (this.RigidBodies[this.IKList[i].NextFrame.Frame.RelatedRigidBody].DynamicsType == DynamicsType.Static)) || this.RigidBodies[this.IKList[i].NextFrame.Frame.RelatedRigidBody].NoRelatedBone))
+                    if ((((this.IKList[i].NextFrame.Frame.RelatedRigidBody < 0) || !RenderPanel.EnablePhysics) || (!this.EnablePhysics || this.DisabledPhysicsFromSize)) || ((!prop.physics || (this.RigidBodies[this.IKList[i].NextFrame.Frame.RelatedRigidBody].DynamicsType == DynamicsType.Static)) || this.RigidBodies[this.IKList[i].NextFrame.Frame.RelatedRigidBody].NoRelatedBone))
                     {
                         this.IKList[i].EndFrame.Frame.IKmat_local = Matrix.RotationQuaternion(this.IKList[i].EndFrame.Frame.UserRotation);
                         this.IKList[i].EndFrame.Frame.IKmat = ((Matrix.Translation(-this.IKList[i].EndFrame.Frame.Bone.Position) * this.IKList[i].EndFrame.Frame.IKmat_local) * Matrix.Translation(this.IKList[i].EndFrame.Frame.Bone.Position));
