@@ -66,10 +66,10 @@ namespace MikuMikuMoving
         {
             if (fR < lower)
             {
-                float num = (2f * lower) - fR;
-                if ((num <= upper) && loopFlag)
+                float mirrored = (2f * lower) - fR;
+                if ((mirrored <= upper) && loopFlag)
                 {
-                    fR = num;
+                    fR = mirrored;
                 }
                 else
                 {
@@ -78,10 +78,10 @@ namespace MikuMikuMoving
             }
             if (fR > upper)
             {
-                float num2 = (2f * upper) - fR;
-                if ((num2 >= lower) && loopFlag)
+                float mirrored = (2f * upper) - fR;
+                if ((mirrored >= lower) && loopFlag)
                 {
-                    fR = num2;
+                    fR = mirrored;
                 }
                 else
                 {
@@ -1027,10 +1027,10 @@ namespace MikuMikuMoving
 
         private bool UpdateIK(PmxIKFrameChild ikframe, PmxFrame target, PmxIKFrameChild endframe, float restrictRadian, int loop, int ikt, int depth)
         {
-            Vector3 left = Vector3.Normalize(ikframe.Frame.Position - endframe.Frame.Position);
-            Vector3 right = Vector3.Normalize(ikframe.Frame.Position - target.Position);
+            Vector3 endDir = Vector3.Normalize(ikframe.Frame.Position - endframe.Frame.Position);
+            Vector3 targetDir = Vector3.Normalize(ikframe.Frame.Position - target.Position);
             ikframe.Frame.IKFlag = true;
-            if (((left - right).LengthSquared() < 1E-07f))
+            if (((endDir - targetDir).LengthSquared() < 1E-07f))
             {
                 if (ikframe.NextFrame != null)
                 {
@@ -1038,205 +1038,205 @@ namespace MikuMikuMoving
                 }
                 return false;
             }
-            Vector3 vector3 = Vector3.Cross(left, right);
+            Vector3 rotationAxis = Vector3.Cross(endDir, targetDir);
             if ((ikframe.Frame.Bone.BoneFlags & BoneType.FixAxis) > BoneType.NONE)
             {
                 Vector3 axis = Vector3.Normalize(Vector3.TransformCoordinate(ikframe.Frame.Bone.Axis, ikframe.Frame.ParentFrame.mat_normal));
-                Matrix matrix = Matrix.LookAtLH(axis, Vector3.Zero, Vector3.UnitY);
-                left = Vector3.TransformNormal(left, matrix);
-                right = Vector3.TransformNormal(right, matrix);
-                left.Z = 0f;
-                right.Z = 0f;
-                if ((left.LengthSquared() > 0.1) && (right.LengthSquared() > 0.1))
+                Matrix lookAt = Matrix.LookAtLH(axis, Vector3.Zero, Vector3.UnitY);
+                endDir = Vector3.TransformNormal(endDir, lookAt);
+                targetDir = Vector3.TransformNormal(targetDir, lookAt);
+                endDir.Z = 0f;
+                targetDir.Z = 0f;
+                if ((endDir.LengthSquared() > 0.1) && (targetDir.LengthSquared() > 0.1))
                 {
-                    left = Vector3.Normalize(left);
-                    right = Vector3.Normalize(right);
-                    if (Vector3.Cross(left, right).Z < 0f)
+                    endDir = Vector3.Normalize(endDir);
+                    targetDir = Vector3.Normalize(targetDir);
+                    if (Vector3.Cross(endDir, targetDir).Z < 0f)
                     {
-                        vector3 = axis;
+                        rotationAxis = axis;
                     }
                     else
                     {
-                        vector3 = -axis;
+                        rotationAxis = -axis;
                     }
                 }
                 else
                 {
-                    vector3 = Vector3.Zero;
-                    left = right;
+                    rotationAxis = Vector3.Zero;
+                    endDir = targetDir;
                 }
             }
             if (ikframe.Link.Restrict && (loop < ikt))
             {
                 if (((((ikframe.Link.Lower.Y == 0f) && (ikframe.Link.Upper.Y == 0f)) && (ikframe.Link.Lower.Z == 0f)) && (ikframe.Link.Upper.Z == 0f)))
                 {
-                    if (((((vector3.X * ikframe.Frame.ParentFrame.mat_normal.M11) + (vector3.Y * ikframe.Frame.ParentFrame.mat_normal.M12)) + (vector3.Z * ikframe.Frame.ParentFrame.mat_normal.M13)) >= 0f))
+                    if (((((rotationAxis.X * ikframe.Frame.ParentFrame.mat_normal.M11) + (rotationAxis.Y * ikframe.Frame.ParentFrame.mat_normal.M12)) + (rotationAxis.Z * ikframe.Frame.ParentFrame.mat_normal.M13)) >= 0f))
                     {
-                        vector3.X = 1f;
+                        rotationAxis.X = 1f;
                     }
                     else
                     {
-                        vector3.X = -1f;
+                        rotationAxis.X = -1f;
                     }
-                    vector3.Y = 0f;
-                    vector3.Z = 0f;
+                    rotationAxis.Y = 0f;
+                    rotationAxis.Z = 0f;
                 }
                 else if (((((ikframe.Link.Lower.X == 0f) && (ikframe.Link.Upper.X == 0f)) && (ikframe.Link.Lower.Z == 0f)) && (ikframe.Link.Upper.Z == 0f)))
                 {
-                    if (((((vector3.X * ikframe.Frame.ParentFrame.mat_normal.M21) + (vector3.Y * ikframe.Frame.ParentFrame.mat_normal.M22)) + (vector3.Z * ikframe.Frame.ParentFrame.mat_normal.M23)) >= 0f))
+                    if (((((rotationAxis.X * ikframe.Frame.ParentFrame.mat_normal.M21) + (rotationAxis.Y * ikframe.Frame.ParentFrame.mat_normal.M22)) + (rotationAxis.Z * ikframe.Frame.ParentFrame.mat_normal.M23)) >= 0f))
                     {
-                        vector3.Y = 1f;
+                        rotationAxis.Y = 1f;
                     }
                     else
                     {
-                        vector3.Y = -1f;
+                        rotationAxis.Y = -1f;
                     }
-                    vector3.X = 0f;
-                    vector3.Z = 0f;
+                    rotationAxis.X = 0f;
+                    rotationAxis.Z = 0f;
                 }
                 else if (((((ikframe.Link.Lower.X == 0f) && (ikframe.Link.Upper.X == 0f)) && (ikframe.Link.Lower.Y == 0f)) && (ikframe.Link.Upper.Y == 0f)))
                 {
-                    if (((((vector3.X * ikframe.Frame.ParentFrame.mat_normal.M31) + (vector3.Y * ikframe.Frame.ParentFrame.mat_normal.M32)) + (vector3.Z * ikframe.Frame.ParentFrame.mat_normal.M33)) >= 0f))
+                    if (((((rotationAxis.X * ikframe.Frame.ParentFrame.mat_normal.M31) + (rotationAxis.Y * ikframe.Frame.ParentFrame.mat_normal.M32)) + (rotationAxis.Z * ikframe.Frame.ParentFrame.mat_normal.M33)) >= 0f))
                     {
-                        vector3.Z = 1f;
+                        rotationAxis.Z = 1f;
                     }
                     else
                     {
-                        vector3.Z = -1f;
+                        rotationAxis.Z = -1f;
                     }
-                    vector3.X = 0f;
-                    vector3.Y = 0f;
+                    rotationAxis.X = 0f;
+                    rotationAxis.Y = 0f;
                 }
                 else
                 {
-                    Vector3 vector2;
-                    vector2.X = ((vector3.X * ikframe.Frame.mat_normal.M11) + (vector3.Y * ikframe.Frame.mat_normal.M12)) + (vector3.Z * ikframe.Frame.mat_normal.M13);
-                    vector2.Y = ((vector3.X * ikframe.Frame.mat_normal.M21) + (vector3.Y * ikframe.Frame.mat_normal.M22)) + (vector3.Z * ikframe.Frame.mat_normal.M23);
-                    vector2.Z = ((vector3.X * ikframe.Frame.mat_normal.M31) + (vector3.Y * ikframe.Frame.mat_normal.M32)) + (vector3.Z * ikframe.Frame.mat_normal.M33);
-                    vector3.X = vector2.X;
-                    vector3.Y = vector2.Y;
-                    vector3.Z = vector2.Z;
-                    vector3 = Vector3.Normalize(vector3);
+                    Vector3 localAxis;
+                    localAxis.X = ((rotationAxis.X * ikframe.Frame.mat_normal.M11) + (rotationAxis.Y * ikframe.Frame.mat_normal.M12)) + (rotationAxis.Z * ikframe.Frame.mat_normal.M13);
+                    localAxis.Y = ((rotationAxis.X * ikframe.Frame.mat_normal.M21) + (rotationAxis.Y * ikframe.Frame.mat_normal.M22)) + (rotationAxis.Z * ikframe.Frame.mat_normal.M23);
+                    localAxis.Z = ((rotationAxis.X * ikframe.Frame.mat_normal.M31) + (rotationAxis.Y * ikframe.Frame.mat_normal.M32)) + (rotationAxis.Z * ikframe.Frame.mat_normal.M33);
+                    rotationAxis.X = localAxis.X;
+                    rotationAxis.Y = localAxis.Y;
+                    rotationAxis.Z = localAxis.Z;
+                    rotationAxis = Vector3.Normalize(rotationAxis);
                 }
             }
             else
             {
-                Vector3 vector;
-                vector.X = ((vector3.X * ikframe.Frame.mat_normal.M11) + (vector3.Y * ikframe.Frame.mat_normal.M12)) + (vector3.Z * ikframe.Frame.mat_normal.M13);
-                vector.Y = ((vector3.X * ikframe.Frame.mat_normal.M21) + (vector3.Y * ikframe.Frame.mat_normal.M22)) + (vector3.Z * ikframe.Frame.mat_normal.M23);
-                vector.Z = ((vector3.X * ikframe.Frame.mat_normal.M31) + (vector3.Y * ikframe.Frame.mat_normal.M32)) + (vector3.Z * ikframe.Frame.mat_normal.M33);
-                vector3.X = vector.X;
-                vector3.Y = vector.Y;
-                vector3.Z = vector.Z;
-                vector3 = Vector3.Normalize(vector3);
+                Vector3 localAxis;
+                localAxis.X = ((rotationAxis.X * ikframe.Frame.mat_normal.M11) + (rotationAxis.Y * ikframe.Frame.mat_normal.M12)) + (rotationAxis.Z * ikframe.Frame.mat_normal.M13);
+                localAxis.Y = ((rotationAxis.X * ikframe.Frame.mat_normal.M21) + (rotationAxis.Y * ikframe.Frame.mat_normal.M22)) + (rotationAxis.Z * ikframe.Frame.mat_normal.M23);
+                localAxis.Z = ((rotationAxis.X * ikframe.Frame.mat_normal.M31) + (rotationAxis.Y * ikframe.Frame.mat_normal.M32)) + (rotationAxis.Z * ikframe.Frame.mat_normal.M33);
+                rotationAxis.X = localAxis.X;
+                rotationAxis.Y = localAxis.Y;
+                rotationAxis.Z = localAxis.Z;
+                rotationAxis = Vector3.Normalize(rotationAxis);
             }
-            float num2 = ((left.X * right.X) + (left.Y * right.Y)) + (left.Z * right.Z);
-            if (num2 > 1f)
+            float dot = ((endDir.X * targetDir.X) + (endDir.Y * targetDir.Y)) + (endDir.Z * targetDir.Z);
+            if (dot > 1f)
             {
-                num2 = 1f;
+                dot = 1f;
             }
-            if (num2 < -1f)
+            if (dot < -1f)
             {
-                num2 = -1f;
+                dot = -1f;
             }
-            float f = (float)(0.5 * Math.Acos(num2));
-            if (f > (restrictRadian * (depth + 1)) * 2f)
+            float halfAngle = (float)(0.5 * Math.Acos(dot));
+            if (halfAngle > (restrictRadian * (depth + 1)) * 2f)
             {
-                f = (restrictRadian * (depth + 1)) * 2f;
+                halfAngle = (restrictRadian * (depth + 1)) * 2f;
             }
-            float num4 = (float)Math.Sin(f);
-            Quaternion quaternion = new Quaternion
+            float sinHalf = (float)Math.Sin(halfAngle);
+            Quaternion stepQuat = new Quaternion
             {
-                X = vector3.X * num4,
-                Y = vector3.Y * num4,
-                Z = vector3.Z * num4,
-                W = (float)Math.Cos(f)
+                X = rotationAxis.X * sinHalf,
+                Y = rotationAxis.Y * sinHalf,
+                Z = rotationAxis.Z * sinHalf,
+                W = (float)Math.Cos(halfAngle)
             };
-            ikframe.Frame.IKQuat = quaternion * ikframe.Frame.IKQuat;
+            ikframe.Frame.IKQuat = stepQuat * ikframe.Frame.IKQuat;
             if (loop == 0)
             {
                 ikframe.Frame.IKQuat *= (ikframe.Frame.UserRotation * ikframe.Frame.MorphRotation) * ikframe.Frame.InherehRotation;
             }
-            Matrix matrix2 = Matrix.RotationQuaternion(ikframe.Frame.IKQuat);
+            Matrix ikRotation = Matrix.RotationQuaternion(ikframe.Frame.IKQuat);
             if (ikframe.Link.Restrict)
             {
-                float num6;
-                float num7;
-                float num8;
+                float angleX;
+                float cosX;
+                float angle;
                 bool loopFlag;
                 if (((ikframe.Link.Lower.X > -1.5707963267948966) && (ikframe.Link.Upper.X < 1.5707963267948966)))
                 {
-                    num6 = (float)Math.Asin(-matrix2.M32);
-                    if (Math.Abs(num6) > FLIMIT)
+                    angleX = (float)Math.Asin(-ikRotation.M32);
+                    if (Math.Abs(angleX) > FLIMIT)
                     {
-                        if (num6 < 0f)
+                        if (angleX < 0f)
                         {
-                            num6 = -1.535889f;
+                            angleX = -1.535889f;
                         }
                         else
                         {
-                            num6 = FLIMIT;
+                            angleX = FLIMIT;
                         }
                     }
-                    num7 = (float)Math.Cos(num6);
-                    num8 = (float)Math.Atan2(matrix2.M31 / num7, matrix2.M33 / num7);
-                    float num10 = (float)Math.Atan2(matrix2.M12 / num7, matrix2.M22 / num7);
+                    cosX = (float)Math.Cos(angleX);
+                    angle = (float)Math.Atan2(ikRotation.M31 / cosX, ikRotation.M33 / cosX);
+                    float z = (float)Math.Atan2(ikRotation.M12 / cosX, ikRotation.M22 / cosX);
                     loopFlag = loop < ikt;
-                    num6 = this.GetUpperLowerRadian(num6, ikframe.Link.Lower.X, ikframe.Link.Upper.X, loopFlag);
-                    num8 = this.GetUpperLowerRadian(num8, ikframe.Link.Lower.Y, ikframe.Link.Upper.Y, loopFlag);
-                    num10 = this.GetUpperLowerRadian(num10, ikframe.Link.Lower.Z, ikframe.Link.Upper.Z, loopFlag);
-                    matrix2 = (Matrix.RotationZ(num10) * Matrix.RotationX(num6)) * Matrix.RotationY(num8);
+                    angleX = this.GetUpperLowerRadian(angleX, ikframe.Link.Lower.X, ikframe.Link.Upper.X, loopFlag);
+                    angle = this.GetUpperLowerRadian(angle, ikframe.Link.Lower.Y, ikframe.Link.Upper.Y, loopFlag);
+                    z = this.GetUpperLowerRadian(z, ikframe.Link.Lower.Z, ikframe.Link.Upper.Z, loopFlag);
+                    ikRotation = (Matrix.RotationZ(z) * Matrix.RotationX(angleX)) * Matrix.RotationY(angle);
                 }
                 else if (((ikframe.Link.Lower.Y > -1.5707963267948966) && (ikframe.Link.Upper.Y < 1.5707963267948966)))
                 {
-                    num8 = (float)Math.Asin(-matrix2.M13);
-                    if (Math.Abs(num8) > FLIMIT)
+                    angle = (float)Math.Asin(-ikRotation.M13);
+                    if (Math.Abs(angle) > FLIMIT)
                     {
-                        if (num8 < 0f)
+                        if (angle < 0f)
                         {
-                            num8 = -1.535889f;
+                            angle = -1.535889f;
                         }
                         else
                         {
-                            num8 = FLIMIT;
+                            angle = FLIMIT;
                         }
                     }
-                    float num11 = (float)Math.Cos(num8);
-                    float a = (float)Math.Atan2(matrix2.M23 / num11, matrix2.M33 / num11);
-                    float num12 = (float)Math.Atan2(matrix2.M12 / num11, matrix2.M11 / num11);
+                    float cos = (float)Math.Cos(angle);
+                    float x = (float)Math.Atan2(ikRotation.M23 / cos, ikRotation.M33 / cos);
+                    float z = (float)Math.Atan2(ikRotation.M12 / cos, ikRotation.M11 / cos);
                     loopFlag = loop < ikt;
-                    a = this.GetUpperLowerRadian(a, ikframe.Link.Lower.X, ikframe.Link.Upper.X, loopFlag);
-                    num8 = this.GetUpperLowerRadian(num8, ikframe.Link.Lower.Y, ikframe.Link.Upper.Y, loopFlag);
-                    num12 = this.GetUpperLowerRadian(num12, ikframe.Link.Lower.Z, ikframe.Link.Upper.Z, loopFlag);
-                    matrix2 = (Matrix.RotationX(a) * Matrix.RotationY(num8)) * Matrix.RotationZ(num12);
+                    x = this.GetUpperLowerRadian(x, ikframe.Link.Lower.X, ikframe.Link.Upper.X, loopFlag);
+                    angle = this.GetUpperLowerRadian(angle, ikframe.Link.Lower.Y, ikframe.Link.Upper.Y, loopFlag);
+                    z = this.GetUpperLowerRadian(z, ikframe.Link.Lower.Z, ikframe.Link.Upper.Z, loopFlag);
+                    ikRotation = (Matrix.RotationX(x) * Matrix.RotationY(angle)) * Matrix.RotationZ(z);
                 }
                 else
                 {
-                    num8 = (float)Math.Asin(-matrix2.M21);
-                    if (Math.Abs(num8) > FLIMIT)
+                    angle = (float)Math.Asin(-ikRotation.M21);
+                    if (Math.Abs(angle) > FLIMIT)
                     {
-                        if (num8 < 0f)
+                        if (angle < 0f)
                         {
-                            num8 = -1.535889f;
+                            angle = -1.535889f;
                         }
                         else
                         {
-                            num8 = FLIMIT;
+                            angle = FLIMIT;
                         }
                     }
-                    float num13 = (float)Math.Cos(num8);
-                    float num14 = (float)Math.Atan2(matrix2.M23 / num13, matrix2.M22 / num13);
-                    float num15 = (float)Math.Atan2(matrix2.M31 / num13, matrix2.M11 / num13);
+                    float cos = (float)Math.Cos(angle);
+                    float x = (float)Math.Atan2(ikRotation.M23 / cos, ikRotation.M22 / cos);
+                    float y = (float)Math.Atan2(ikRotation.M31 / cos, ikRotation.M11 / cos);
                     loopFlag = loop < ikt;
-                    num14 = this.GetUpperLowerRadian(num14, ikframe.Link.Lower.X, ikframe.Link.Upper.X, loopFlag);
-                    num15 = this.GetUpperLowerRadian(num15, ikframe.Link.Lower.Y, ikframe.Link.Upper.Y, loopFlag);
-                    num8 = this.GetUpperLowerRadian(num8, ikframe.Link.Lower.Z, ikframe.Link.Upper.Z, loopFlag);
-                    matrix2 = (Matrix.RotationY(num15) * Matrix.RotationZ(num8)) * Matrix.RotationX(num14);
+                    x = this.GetUpperLowerRadian(x, ikframe.Link.Lower.X, ikframe.Link.Upper.X, loopFlag);
+                    y = this.GetUpperLowerRadian(y, ikframe.Link.Lower.Y, ikframe.Link.Upper.Y, loopFlag);
+                    angle = this.GetUpperLowerRadian(angle, ikframe.Link.Lower.Z, ikframe.Link.Upper.Z, loopFlag);
+                    ikRotation = (Matrix.RotationY(y) * Matrix.RotationZ(angle)) * Matrix.RotationX(x);
                 }
-                ikframe.Frame.IKQuat = Quaternion.RotationMatrix(matrix2);
+                ikframe.Frame.IKQuat = Quaternion.RotationMatrix(ikRotation);
             }
-            ikframe.Frame.IKmat_local = matrix2;
-            ikframe.Frame.IKmat = (Matrix.Translation(-ikframe.Frame.Bone.Position) * matrix2) * Matrix.Translation(((ikframe.Frame.Bone.Position + ikframe.Frame.UserXYZ) + ikframe.Frame.MorphXYZ) + ikframe.Frame.InhereXYZ);
+            ikframe.Frame.IKmat_local = ikRotation;
+            ikframe.Frame.IKmat = (Matrix.Translation(-ikframe.Frame.Bone.Position) * ikRotation) * Matrix.Translation(((ikframe.Frame.Bone.Position + ikframe.Frame.UserXYZ) + ikframe.Frame.MorphXYZ) + ikframe.Frame.InhereXYZ);
             for (PmxIKFrameChild child = ikframe; child.ParentFrame != null; child = child.ParentFrame)
             {
                 if (child.Frame.ParentFrame != null)
