@@ -84,14 +84,14 @@ namespace MikuMikuMoving
                 {
                     index = this.displayFrame.Length - 1;
                 }
-                int num2 = 0;
+                int first = 0;
                 if (this.root)
                 {
-                    num2 = 1;
+                    first = 1;
                 }
                 // When root is set, the loop stops at 1, so index 0 is never swapped and keeps its
                 // place.
-                for (int i = this.displayFrame.Length - 2; i >= num2; i--)
+                for (int i = this.displayFrame.Length - 2; i >= first; i--)
                 {
                     if (((string) this.displayFrameListView.SelectedItems[0].Tag) == this.displayFrame[i].Name)
                     {
@@ -162,17 +162,17 @@ namespace MikuMikuMoving
             if (((this.displayFrameListView.SelectedItems.Count > 0) && (this.displayFrameListView.SelectedItems[0].Tag != null)) && (this.displayFrameListView.SelectedItems[0].Tag is string))
             {
                 int index = -1;
-                int num2 = 0;
+                int first = 0;
                 if (this.root)
                 {
-                    num2 = 1;
+                    first = 1;
                 }
-                if ((this.displayFrameListView.Items.Count > num2) &&
-                    this.displayFrameListView.Items[num2].Selected)
+                if ((this.displayFrameListView.Items.Count > first) &&
+                    this.displayFrameListView.Items[first].Selected)
                 {
-                    index = num2;
+                    index = first;
                 }
-                for (int i = 1 + num2; i < this.displayFrame.Length; i++)
+                for (int i = 1 + first; i < this.displayFrame.Length; i++)
                 {
                     if (((string) this.displayFrameListView.SelectedItems[0].Tag) == this.displayFrame[i].Name)
                     {
@@ -238,8 +238,8 @@ namespace MikuMikuMoving
             this.unassignedList = new List<PmxDisplayFrameItem>();
             // Every bone or morph that no frame references becomes unassigned: bones first, then
             // morphs, each in index order. Indices outside the model's ranges are ignored.
-            bool[] flagArray = new bool[this.Model.Bones.Length];
-            bool[] flagArray2 = new bool[this.Model.modelfile.Morphs.Length];
+            bool[] boneAssigned = new bool[this.Model.Bones.Length];
+            bool[] morphAssigned = new bool[this.Model.modelfile.Morphs.Length];
             for (int k = 0; k < this.displayFrame.Length; k++)
             {
                 for (int m = 0; m < this.displayFrame[k].Items.Count; m++)
@@ -247,33 +247,33 @@ namespace MikuMikuMoving
                     switch (this.displayFrame[k].Items[m].Type)
                     {
                         case FrameItemType.Bone:
-                            if ((this.displayFrame[k].Items[m].Index >= 0) && (this.displayFrame[k].Items[m].Index < flagArray.Length))
+                            if ((this.displayFrame[k].Items[m].Index >= 0) && (this.displayFrame[k].Items[m].Index < boneAssigned.Length))
                             {
-                                flagArray[this.displayFrame[k].Items[m].Index] = true;
+                                boneAssigned[this.displayFrame[k].Items[m].Index] = true;
                             }
                             break;
 
                         case FrameItemType.Morph:
-                            if ((this.displayFrame[k].Items[m].Index >= 0) && (this.displayFrame[k].Items[m].Index < flagArray2.Length))
+                            if ((this.displayFrame[k].Items[m].Index >= 0) && (this.displayFrame[k].Items[m].Index < morphAssigned.Length))
                             {
-                                flagArray2[this.displayFrame[k].Items[m].Index] = true;
+                                morphAssigned[this.displayFrame[k].Items[m].Index] = true;
                             }
                             break;
                     }
                 }
             }
-            for (int n = 0; n < flagArray.Length; n++)
+            for (int n = 0; n < boneAssigned.Length; n++)
             {
-                if (!flagArray[n])
+                if (!boneAssigned[n])
                 {
                     this.unassignedList.Add(new PmxDisplayFrameItem(FrameItemType.Bone, n));
                 }
             }
-            for (int num4 = 0; num4 < flagArray2.Length; num4++)
+            for (int n = 0; n < morphAssigned.Length; n++)
             {
-                if (!flagArray2[num4])
+                if (!morphAssigned[n])
                 {
-                    this.unassignedList.Add(new PmxDisplayFrameItem(FrameItemType.Morph, num4));
+                    this.unassignedList.Add(new PmxDisplayFrameItem(FrameItemType.Morph, n));
                 }
             }
             this.UpdateUnassignedList();
@@ -512,9 +512,9 @@ namespace MikuMikuMoving
             }
             this.UpdateItemList(this.current);
             this.itemListView.Focus();
-            foreach (int num2 in list)
+            foreach (int row in list)
             {
-                this.itemListView.Items[num2].Selected = true;
+                this.itemListView.Items[row].Selected = true;
             }
             if (list.Count > 0)
             {
@@ -618,9 +618,9 @@ namespace MikuMikuMoving
             }
             this.UpdateItemList(this.current);
             this.itemListView.Focus();
-            foreach (int num2 in list)
+            foreach (int row in list)
             {
-                this.itemListView.Items[num2].Selected = true;
+                this.itemListView.Items[row].Selected = true;
             }
             if (list.Count > 0)
             {
