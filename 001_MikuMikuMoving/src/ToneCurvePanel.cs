@@ -179,24 +179,24 @@ namespace MikuMikuMoving
                 {
                     // New X = X at drag start plus horizontal mouse travel. For example, a start
                     // of 40 with the mouse moved 10 pixels right gives 50.
-                    float num2 = this.SelectedControlPoints[i].X - (this.mouseDownPos.X - e.Location.X);
+                    float x = this.SelectedControlPoints[i].X - (this.mouseDownPos.X - e.Location.X);
                     if (i == 0)
                     {
-                        num2 = 0.0f;
+                        x = 0.0f;
                     }
                     else if (i == (this.ControlPoints.Count - 1))
                     {
-                        num2 = 127.0f;
+                        x = 127.0f;
                     }
                     // The value is in flipped space (127 - Y), so dragging the mouse down lowers
                     // the point.
-                    float num = 127.0f - this.SelectedControlPoints[i].Y - ((float)(this.mouseDownPos.Y - e.Location.Y));
+                    float value = 127.0f - this.SelectedControlPoints[i].Y - ((float)(this.mouseDownPos.Y - e.Location.Y));
                     // Only inner points can be marked for removal; endpoints are clamped instead.
                     if ((i > 0) && (i < (this.ControlPoints.Count - 1)))
                     {
                         // Leaving the grid vertically, or reaching or passing a neighbour's X,
                         // marks the point for removal. Moving back into range restores it.
-                        if ((((num < 0.0f) || (num > 127.0f)) || (num2 <= this.ControlPoints[i - 1].X)) || (this.ControlPoints[i + 1].X <= num2))
+                        if ((((value < 0.0f) || (value > 127.0f)) || (x <= this.ControlPoints[i - 1].X)) || (this.ControlPoints[i + 1].X <= x))
                         {
                             if (!this.RemovedControlPoints.Contains(i))
                             {
@@ -208,15 +208,15 @@ namespace MikuMikuMoving
                             this.RemovedControlPoints.Remove(i);
                         }
                     }
-                    else if (num < 0.0f)
+                    else if (value < 0.0f)
                     {
-                        num = 0.0f;
+                        value = 0.0f;
                     }
-                    else if (num > 127.0f)
+                    else if (value > 127.0f)
                     {
-                        num = 127.0f;
+                        value = 127.0f;
                     }
-                    this.ControlPoints[i] = new PointF(num2, 127.0f - num);
+                    this.ControlPoints[i] = new PointF(x, 127.0f - value);
                 }
                 this.UpdateCurve();
                 this.OnValueChanged();
@@ -303,45 +303,45 @@ namespace MikuMikuMoving
                     list.Add(new PointF(this.ControlPoints[i].X * 2.0f, this.ControlPoints[i].Y * 2.0f));
                 }
             }
-            int num = list.Count;
+            int count = list.Count;
             // The last row holds the right-hand side. After the solve, it holds the coefficients,
             // highest power first.
-            double[,] numArray = new double[num + 1, num];
-            for (int i = 0; i < (num - 1); i++)
+            double[,] matrix = new double[count + 1, count];
+            for (int i = 0; i < (count - 1); i++)
             {
-                numArray[i, num - 1] = 0.0;
+                matrix[i, count - 1] = 0.0;
             }
             // The first point is pinned through the constant term only: that column row is 1 and
             // its right-hand side is list[0].Y, which holds at X = 0.
-            numArray[num - 1, num - 1] = 1.0;
-            numArray[num, num - 1] = list[0].Y;
-            for (int i = 0; i < (num - 1); i++)
+            matrix[count - 1, count - 1] = 1.0;
+            matrix[count, count - 1] = list[0].Y;
+            for (int i = 0; i < (count - 1); i++)
             {
-                for (int j = 0; j < num; j++)
+                for (int j = 0; j < count; j++)
                 {
-                    numArray[j, i] = Math.Pow((double)list[i + 1].X, (double)((num - 1) - j));
+                    matrix[j, i] = Math.Pow(list[i + 1].X, (count - 1) - j);
                 }
-                numArray[num, i] = list[i + 1].Y;
+                matrix[count, i] = list[i + 1].Y;
             }
-            if (FilterObject.GaussJordan(numArray, num))
+            if (FilterObject.GaussJordan(matrix, count))
             {
                 PointF tf = new PointF(0f, 0f);
                 for (int k = 0; k < 256; k++)
                 {
-                    double num4 = 0.0;
-                    for (int j = 0; j < num; j++)
+                    double value = 0.0;
+                    for (int j = 0; j < count; j++)
                     {
-                        num4 += Math.Pow((double)k, (double)((num - 1) - j)) * numArray[num, j];
+                        value += Math.Pow(k, (count - 1) - j) * matrix[count, j];
                     }
-                    if (num4 < 0.0)
+                    if (value < 0.0)
                     {
-                        num4 = 0.0;
+                        value = 0.0;
                     }
-                    else if (num4 > 255.0)
+                    else if (value > 255.0)
                     {
-                        num4 = 255.0;
+                        value = 255.0;
                     }
-                    this.Values[k] = (float)num4;
+                    this.Values[k] = (float)value;
                 }
 
                 this.path.Reset();
