@@ -373,19 +373,19 @@ namespace MikuMikuMoving
                 }
                 if (this.filterCheckBox.Checked || this.movingAvgCheckBox.Checked)
                 {
-                    Dictionary<string, Dictionary<int, List<FrameData>>> dictionary3 = new Dictionary<string, Dictionary<int, List<FrameData>>>();
-                    List<FrameData> list2 = new List<FrameData>();
+                    Dictionary<string, Dictionary<int, List<FrameData>>> dictionary = new Dictionary<string, Dictionary<int, List<FrameData>>>();
+                    List<FrameData> list = new List<FrameData>();
                     for (int m = 0; m < weights.Length; m++)
                     {
-                        MorphFrameData data2 = mframerawlist[m].Clone();
-                        data2.weight = weights[m];
-                        list2.Add(data2);
+                        MorphFrameData item = mframerawlist[m].Clone();
+                        item.weight = weights[m];
+                        list.Add(item);
                     }
-                    dictionary3.Add(this.TargetMorph.Name, new Dictionary<int, List<FrameData>>());
-                    dictionary3[this.TargetMorph.Name].Add(0, list2);
+                    dictionary.Add(this.TargetMorph.Name, new Dictionary<int, List<FrameData>>());
+                    dictionary[this.TargetMorph.Name].Add(0, list);
                     // Same write-back as the bone path: cloned keys with new weights pasted under
                     // the morph name.
-                    currentSequence.PasteMotionData(FrameItemType.Morph, dictionary3, false, 0.0);
+                    currentSequence.PasteMotionData(FrameItemType.Morph, dictionary, false, 0.0);
                 }
             }
             base.DialogResult = DialogResult.OK;
