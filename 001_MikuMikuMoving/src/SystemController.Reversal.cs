@@ -257,31 +257,31 @@ namespace MikuMikuMoving
                             string key = "左" + str.Substring(1, str.Length - 1);
                             if (ActiveObject.modelfile.FrameIndexDic.ContainsKey(key))
                             {
-                                int num = ActiveObject.modelfile.FrameIndexDic[key];
+                                int mirrorIndex = ActiveObject.modelfile.FrameIndexDic[key];
                                 MotionData md = ReverseMotionFrameData(((MotionSequence) ActiveObject.CurrentSequence).motionlist[i][j]);
-                                ActiveObject.SetTemporaryMotion(num, j, new MotionData(md.Move, md.Quaternion, true));
+                                ActiveObject.SetTemporaryMotion(mirrorIndex, j, new MotionData(md.Move, md.Quaternion, true));
                                 // The stored entry is read back and marked Dirty after
                                 // SetTemporaryMotion, so the pose is kept as an edited temporary
                                 // motion; MotionData is copied by value, so it must be written
                                 // back into tempmotions.
-                                md = RenderPanel.ActiveModel.tempmotions[num][j];
+                                md = RenderPanel.ActiveModel.tempmotions[mirrorIndex][j];
                                 md.Dirty = true;
-                                RenderPanel.ActiveModel.tempmotions[num][j] = md;
-                                ActiveSequencePanel.SelectBoneTrack(FrameItemType.Bone, num, j);
+                                RenderPanel.ActiveModel.tempmotions[mirrorIndex][j] = md;
+                                ActiveSequencePanel.SelectBoneTrack(FrameItemType.Bone, mirrorIndex, j);
                             }
                         }
                         else if (str.Substring(0, 1) == "左")
                         {
-                            string key2 = "右" + str.Substring(1, str.Length - 1);
-                            if (ActiveObject.modelfile.FrameIndexDic.ContainsKey(key2))
+                            string key = "右" + str.Substring(1, str.Length - 1);
+                            if (ActiveObject.modelfile.FrameIndexDic.ContainsKey(key))
                             {
-                                int num2 = ActiveObject.modelfile.FrameIndexDic[key2];
-                                MotionData md2 = ReverseMotionFrameData(((MotionSequence)ActiveObject.CurrentSequence).motionlist[i][j]);
-                                ActiveObject.SetTemporaryMotion(num2, j, new MotionData(md2.Move, md2.Quaternion, true));
-                                md2 = RenderPanel.ActiveModel.tempmotions[num2][j];
-                                md2.Dirty = true;
-                                RenderPanel.ActiveModel.tempmotions[num2][j] = md2;
-                                ActiveSequencePanel.SelectBoneTrack(FrameItemType.Bone, num2, j);
+                                int mirrorIndex = ActiveObject.modelfile.FrameIndexDic[key];
+                                MotionData md = ReverseMotionFrameData(((MotionSequence)ActiveObject.CurrentSequence).motionlist[i][j]);
+                                ActiveObject.SetTemporaryMotion(mirrorIndex, j, new MotionData(md.Move, md.Quaternion, true));
+                                md = RenderPanel.ActiveModel.tempmotions[mirrorIndex][j];
+                                md.Dirty = true;
+                                RenderPanel.ActiveModel.tempmotions[mirrorIndex][j] = md;
+                                ActiveSequencePanel.SelectBoneTrack(FrameItemType.Bone, mirrorIndex, j);
                             }
                         }
                         else
@@ -295,16 +295,16 @@ namespace MikuMikuMoving
                     }
                     else if (ActiveObject is CameraObject)
                     {
-                        MotionData motionData2 = ((CameraSequence)ActiveObject.CurrentSequence).motionlist[i][j];
+                        MotionData motionData = ((CameraSequence)ActiveObject.CurrentSequence).motionlist[i][j];
                         // For a camera, negating Theta mirrors the current view, and the temporary
                         // motion is rebuilt from that camera state instead of from the stored
                         // frame. Because this runs once for each selected stage, selecting an even
                         // number of stages flips the view back.
                         RenderPanel.camera.Theta = -RenderPanel.camera.Theta;
                         ((CameraObject)ActiveObject).SetTemporaryMotion(i, j, new MotionData(RenderPanel.camera, true));
-                        motionData2 = CameraObject.tempmotions[i][j];
-                        motionData2.Dirty = true;
-                        CameraObject.tempmotions[i][j] = motionData2;
+                        motionData = CameraObject.tempmotions[i][j];
+                        motionData.Dirty = true;
+                        CameraObject.tempmotions[i][j] = motionData;
                         // The view is rebuilt from motionvalues[0] so the rendered camera matches
                         // the sequence values right after the edit.
                         RenderPanel.camera.UpdateView(RenderPanel.CameraObject.CurrentSequence.motionvalues[0].Move, RenderPanel.CameraObject.CurrentSequence.motionvalues[0].Quaternion, RenderPanel.CameraObject.CurrentSequence.motionvalues[0].VectorA, RenderPanel.CameraObject.CurrentSequence.motionvalues[0].ValueA, RenderPanel.CameraObject.CurrentSequence.motionvalues[0].ValueB, Matrix.Identity);
@@ -313,11 +313,11 @@ namespace MikuMikuMoving
                     }
                     else
                     {
-                        MotionData motionData3 = ReverseMotionFrameData(((MotionSequence)ActiveObject.CurrentSequence).motionlist[i][j]);
-                        ActiveObject.SetTemporaryMotion(i, j, new MotionData(motionData3.Move, motionData3.Quaternion, true));
-                        motionData3 = RenderPanel.ActiveModel.tempmotions[i][j];
-                        motionData3.Dirty = true;
-                        RenderPanel.ActiveModel.tempmotions[i][j] = motionData3;
+                        MotionData motionData = ReverseMotionFrameData(((MotionSequence)ActiveObject.CurrentSequence).motionlist[i][j]);
+                        ActiveObject.SetTemporaryMotion(i, j, new MotionData(motionData.Move, motionData.Quaternion, true));
+                        motionData = RenderPanel.ActiveModel.tempmotions[i][j];
+                        motionData.Dirty = true;
+                        RenderPanel.ActiveModel.tempmotions[i][j] = motionData;
                     }
 
                     RenderPanel.UpdateBoneControl();
