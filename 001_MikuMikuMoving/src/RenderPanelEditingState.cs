@@ -123,17 +123,17 @@ namespace MikuMikuMoving
                     {
                         for (int j = 0; j < motionsequence.motionlist[i].Count; j++)
                         {
-                            float flag;
-                            float flag2;
+                            float bspline;
+                            float physics;
                             if (tempmotions[i][j].bSpline)
-                                flag = 1.0f;
+                                bspline = 1.0f;
                             else
-                                flag = 0.0f;
+                                bspline = 0.0f;
                             if (tempmotions[i][j].physics)
-                                flag2 = 1.0f;
+                                physics = 1.0f;
                             else
-                                flag2 = 0.0f;
-                            MotionData mdata = new MotionData(tempmotions[i][j].position, tempmotions[i][j].quaternion, flag, flag2);
+                                physics = 0.0f;
+                            MotionData mdata = new MotionData(tempmotions[i][j].position, tempmotions[i][j].quaternion, bspline, physics);
                             mdata.Dirty = renderpanel.ActiveModel.tempmotions[i][j].Dirty;
                             motionsequence.motionlist[i][j] = mdata;
                         }
@@ -1143,22 +1143,22 @@ namespace MikuMikuMoving
                 Vector3 nearpos = Vector3.Unproject(new Vector3(e.X, e.Y, renderpanel.Device.Viewport.MinZ), 0, 0, renderpanel.Width, renderpanel.Height, renderpanel.Device.Viewport.MinZ, renderpanel.Device.Viewport.MaxZ, mat);
                 Vector3 direction = Vector3.Unproject(new Vector3(e.X, e.Y, renderpanel.Device.Viewport.MaxZ), 0, 0, renderpanel.Width, renderpanel.Height, renderpanel.Device.Viewport.MinZ, renderpanel.Device.Viewport.MaxZ, mat) - nearpos;
 
-                byte[] array = new byte[4];
+                byte[] pixel = new byte[4];
 
                 DataRectangle dr = tempBuf.LockRectangle(LockFlags.ReadOnly);
                 // Seeks to the clicked pixel. Rows are Pitch bytes apart, which can be more than
                 // Width*4, and each pixel is 4 bytes. This assumes the click lies inside the Width
                 // x Height buffer created above.
                 dr.Data.Seek((e.Location.Y * dr.Pitch) + (e.Location.X * 4), System.IO.SeekOrigin.Begin);
-                dr.Data.Read(array, 0, 4);
+                dr.Data.Read(pixel, 0, 4);
                 tempBuf.UnlockRectangle();
 
                 // Decodes the depth the CameraDepthEffect pass wrote into the pixel. In X8R8G8B8
-                // memory order the bytes are B, G, R, X, so array[2] (red) is the coarse part,
+                // memory order the bytes are B, G, R, X, so pixel[2] (red) is the coarse part,
                 // green the next finer part and blue the finest. The result is (R + (G +
                 // B/255)/255)/255, which lies roughly in 0..1. For example, R=128, G=0, B=0 gives
                 // about 0.502.
-                float distanceRatio = (float)(array[2] + ((array[1] + (array[0] / 255.0f)) / 255.0f)) / 255.0f;
+                float distanceRatio = (float)(pixel[2] + ((pixel[1] + (pixel[0] / 255.0f)) / 255.0f)) / 255.0f;
                 // The target was cleared to white, so an empty pixel decodes to (255 +
                 // 256/255)/255, about 1.004. The 0.999 cut-off therefore only lets through pixels
                 // that a model actually drew.
