@@ -37,8 +37,8 @@ namespace MikuMikuMoving
 		    // This is a direct unboxing cast. Passing null throws NullReferenceException, and
 		    // passing any other type throws InvalidCastException. Index does not take part in
 		    // equality.
-		    TexturedNormalVertex obj2 = (TexturedNormalVertex)obj;
-		    return this.Position == obj2.Position && this.Texture == obj2.Texture && this.Normal == obj2.Normal;
+		    TexturedNormalVertex v = (TexturedNormalVertex)obj;
+		    return this.Position == v.Position && this.Texture == v.Texture && this.Normal == v.Normal;
 	    }
 
 	    /// <summary>
