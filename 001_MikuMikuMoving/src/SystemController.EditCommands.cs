@@ -353,9 +353,9 @@ namespace MikuMikuMoving
                 // Only the registered morph stays selected. morph.Index has to be within
                 // morphSelected.
                 python.morphSelected[morph.Index] = true;
-                FrameData item2 = (python.CurrentSequence as MotionSequence).RegistCurrentMorph(morph.Index, markerPanel.MarkerPosition);
+                FrameData frame = (python.CurrentSequence as MotionSequence).RegistCurrentMorph(morph.Index, markerPanel.MarkerPosition);
                 List<FrameData> list = new List<FrameData>();
-                list.Add(item2);
+                list.Add(frame);
                 item.Add(ActiveObject.ID, new Dictionary<FrameItemType, Dictionary<string, Dictionary<int, List<FrameData>>>>());
                 item[ActiveObject.ID].Add(FrameItemType.Morph, new Dictionary<string, Dictionary<int, List<FrameData>>>());
                 item[ActiveObject.ID][FrameItemType.Morph].Add(morph.Name, new Dictionary<int, List<FrameData>>());
