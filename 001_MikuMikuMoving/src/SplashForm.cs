@@ -195,14 +195,14 @@ namespace MikuMikuMoving
             // the form is being closed. After that, _form is null and calls do nothing.
             lock (syncObject)
             {
-                object[] objArray1 = new object[1];
-                objArray1[0] = message;
+                object[] args = new object[1];
+                args[0] = message;
                 if (_form != null)
                 {
                     if (_form.InvokeRequired)
                     {
                         // Invoke blocks the caller until the splash thread has redrawn.
-                        _form.Invoke(new SetMessageInvoke(SetText), objArray1);
+                        _form.Invoke(new SetMessageInvoke(SetText), args);
                     }
                     else
                     {
