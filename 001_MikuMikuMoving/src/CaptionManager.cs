@@ -215,7 +215,7 @@ namespace MikuMikuMoving
 			// oldPositon.
 			this.MouseDownPos = e.Location;
 			this.lastSelectedCaption = null;
-			int num = 0;
+			int hitCount = 0;
 			// Captions that are already selected join the drag set so the whole group moves
 			// together.
 			for (int i = this.CaptionList.Count - 1; i >= 0; i--)
@@ -239,7 +239,7 @@ namespace MikuMikuMoving
 					}
 				}
 			}
-			bool flag = false;
+			bool hitSelected = false;
 			for (int i = this.CaptionList.Count - 1; i >= 0; i--)
 			{
 				if (this.CaptionList[i].Visible && this.CaptionList[i].Control.Contains(e.Location, null))
@@ -248,7 +248,7 @@ namespace MikuMikuMoving
 					// group can be dragged.
 					if (this.CaptionList[i].Selected)
 					{
-						flag = true;
+						hitSelected = true;
 					}
 					else
 					{
@@ -259,13 +259,13 @@ namespace MikuMikuMoving
 					this.CaptionList[i].Control.UpdateImage();
 					this.CaptionList[i].Selected = true;
 					this.lastSelectedCaption = this.CaptionList[i];
-					num++;
+					hitCount++;
 					break;
 				}
 			}
 			// Without modifiers, a click on an unselected caption or on empty space clears every
 			// selection except the hit caption.
-			if ((Control.ModifierKeys & (Keys.Shift | Keys.Control)) == Keys.None && !flag)
+			if ((Control.ModifierKeys & (Keys.Shift | Keys.Control)) == Keys.None && !hitSelected)
 			{
 				for (int i = this.CaptionList.Count - 1; i >= 0; i--)
 				{
@@ -296,7 +296,7 @@ namespace MikuMikuMoving
 			}
 			else
 			{
-				this.Dragging = (num > 0);
+				this.Dragging = (hitCount > 0);
 			}
 			// A single caption gets a full GUI refresh. Other counts, including zero, only report
 			// the number.
@@ -314,7 +314,7 @@ namespace MikuMikuMoving
 
 		public void RangeSelect(RectangleF rect)
 		{
-			bool flag = false;
+			bool changed = false;
 			for (int i = 0; i < this.CaptionList.Count; i++)
 			{
 				// Captions inside the box are added once. Those outside leave the selection unless
@@ -327,7 +327,7 @@ namespace MikuMikuMoving
 						this.CaptionList[i].Control.Moving = true;
 						this.CaptionList[i].Control.oldPositon = this.CaptionList[i].Control.Location;
 						this.CaptionList[i].Selected = true;
-						flag = true;
+						changed = true;
 					}
 					this.lastSelectedCaption = this.CaptionList[i];
 				}
@@ -336,11 +336,11 @@ namespace MikuMikuMoving
 					this.DraggingCaptions.Remove(this.CaptionList[i]);
 					this.CaptionList[i].Control.Moving = false;
 					this.CaptionList[i].Selected = false;
-					flag = true;
+					changed = true;
 				}
 			}
 			// Listeners are told only when the selection actually changed.
-			if (flag)
+			if (changed)
 			{
 				if (this.DraggingCaptions.Count == 1)
 				{
@@ -394,13 +394,13 @@ namespace MikuMikuMoving
 			{
 				if (this.DraggingCaptions == null)
 				{
-					bool flag = false;
+					bool found = false;
 					for (int i = this.CaptionList.Count - 1; i >= 0; i--)
 					{
-						if (this.CaptionList[i].Visible && this.CaptionList[i].Control.Contains(e.Location, null) && !flag)
+						if (this.CaptionList[i].Visible && this.CaptionList[i].Control.Contains(e.Location, null) && !found)
 						{
 							this.CaptionList[i].Control.Moving = true;
-							flag = true;
+							found = true;
 						}
 						else
 						{
