@@ -162,7 +162,6 @@ namespace MikuMikuMoving
                         // because the list has shrunk by one.
                         if (frame == 0 && next == 1 && this.motiondata[j][i][next].frameNumber == 1)
                         {
-                            this.OnRemoveFrameData(this.motiondata[j][i][0], j, i);
                             this.motiondata[j][i].RemoveAt(0);
                             this.OnRemoveFrameData(this.motiondata[j][i][0], j, i);
 

@@ -112,6 +112,25 @@ namespace MikuMikuMoving.Tests
         }
 
         [Fact]
+        public void J43_UndoAfterRemovingColumnZeroBringsTheCameraKeysBack()
+        {
+            p.NewProject();
+            p.Ui(() =>
+            {
+                C.SelectModelObject(C.CameraObject);
+                // the camera row picked, as a click on it does (keys are registered on the picked rows)
+                C.CameraObject.CurrentSequence.SetBoneSelect(0, 0, true);
+                foreach (long f in new long[] { 0, 1, 2 }) { C.markerPanel.MarkerPosition = f; C.RegistFrame(); }
+            });
+            long[] Frames() => p.Ui(() => ((CameraSequence)C.CameraObject.CurrentSequence).motiondata[0][0].Select(k => k.FrameNumber).ToArray());
+            Assert.Equal(new long[] { 0, 1, 2 }, Frames());
+            p.Ui(() => { C.markerPanel.MarkerPosition = 0; Click("removeColumnButtonElement"); });
+            Assert.Equal(new long[] { 0, 1 }, Frames());
+            p.Ui(() => Click("undoBarButtonItem"));
+            Assert.Equal(new long[] { 0, 1, 2 }, Frames());
+        }
+
+        [Fact]
         public void J41_BookmarksPutJumpAndRemoveAll()
         {
             p.NewProject();
