@@ -330,14 +330,17 @@ namespace MikuMikuMoving {
                 fs.Write(buf, 0, 30);
                 DataFile.GetStringByte(buf, modelname, 20);
                 fs.Write(buf, 0, 20);
+                // A key is written when its frame is at or after startframe and its shifted frame
+                // fits the format; each section's count is of these keys.
+                bool Written(long frame) => frame - startframe <= int.MaxValue && frame >= startframe;
                 if (motiondata != null) {
-                    fs.Write(BitConverter.GetBytes((UInt32)(motiondata.Count(d => d.frameNumber - startframe <= int.MaxValue && d.frameNumber >= startframe))), 0, 4);
+                    fs.Write(BitConverter.GetBytes((UInt32)(motiondata.Count(d => Written(d.frameNumber)))), 0, 4);
                     motiondata.ForEach(d => {
                         // Frames before startframe are skipped, and the rest are shifted so that
                         // startframe becomes 0. For example, with startframe 100, frame 120 is
                         // written as 20. A shift above int.MaxValue is also skipped. endframe is
                         // never used for filtering.
-                        if (d.frameNumber - startframe <= int.MaxValue && d.frameNumber >= startframe) {
+                        if (Written(d.frameNumber)) {
                             DataFile.GetStringByte(buf, d.boneName, 15);
                             fs.Write(buf, 0, 15);
                             fs.Write(BitConverter.GetBytes((uint)(d.frameNumber - startframe)), 0, 4);
@@ -430,9 +433,9 @@ namespace MikuMikuMoving {
                 if (morphdata != null) {
                     // Morph records are 15 + 4 + 4 bytes, shifted by startframe in the same way as
                     // motion frames.
-                    fs.Write(BitConverter.GetBytes((int)morphdata.Count(d => d.frameNumber - startframe <= int.MaxValue && d.frameNumber >= startframe)), 0, 4);
+                    fs.Write(BitConverter.GetBytes((int)morphdata.Count(d => Written(d.frameNumber))), 0, 4);
                     morphdata.ForEach(d => {
-                        if (d.frameNumber - startframe <= int.MaxValue && d.frameNumber >= startframe) {
+                        if (Written(d.frameNumber)) {
                             DataFile.GetStringByte(buf, d.boneName, 15);
                             fs.Write(buf, 0, 15);
                             fs.Write(BitConverter.GetBytes((uint)(d.frameNumber - startframe)), 0, 4);
@@ -448,9 +451,9 @@ namespace MikuMikuMoving {
                 bool perspective = false;
                 int propcount = 0;
                 if (cameradata != null) {
-                    fs.Write(BitConverter.GetBytes(cameradata.Count(d => d.frameNumber - startframe <= int.MaxValue && d.frameNumber >= startframe)), 0, 4);
+                    fs.Write(BitConverter.GetBytes(cameradata.Count(d => Written(d.frameNumber))), 0, 4);
                     cameradata.ForEach(d => {
-                        if (d.frameNumber - startframe <= int.MaxValue && d.frameNumber >= startframe) {
+                        if (Written(d.frameNumber)) {
                             fs.Write(BitConverter.GetBytes((uint)(d.frameNumber - startframe)), 0, 4);
                             // Each value here reverses a conversion done in OpenVmdFile: the
                             // radius sign, the X rotation sign and the yaw offset of π.
@@ -509,9 +512,9 @@ namespace MikuMikuMoving {
                     fs.Write(BitConverter.GetBytes(0), 0, 4);
                 }
                 if (lightdata != null) {
-                    fs.Write(BitConverter.GetBytes((uint)lightdata.Count(d => d.frameNumber - startframe <= int.MaxValue && d.frameNumber >= startframe)), 0, 4);
+                    fs.Write(BitConverter.GetBytes((uint)lightdata.Count(d => Written(d.frameNumber))), 0, 4);
                     lightdata.ForEach(d => {
-                        if (d.frameNumber - startframe <= int.MaxValue && d.frameNumber >= startframe) {
+                        if (Written(d.frameNumber)) {
                             fs.Write(BitConverter.GetBytes((uint)(d.frameNumber - startframe)), 0, 4);
                             fs.Write(BitConverter.GetBytes(d.color.Red), 0, 4);
                             fs.Write(BitConverter.GetBytes(d.color.Green), 0, 4);
@@ -529,9 +532,9 @@ namespace MikuMikuMoving {
                 // Writes a zero count for the section that OpenVmdFile skips.
                 fs.Write(BitConverter.GetBytes(0), 0, 4);
                 if (propdata != null) {
-                    fs.Write(BitConverter.GetBytes((int)propdata.Count(d => d.frameNumber - startframe <= int.MaxValue && d.frameNumber >= startframe)), 0, 4);
+                    fs.Write(BitConverter.GetBytes((int)propdata.Count(d => Written(d.frameNumber))), 0, 4);
                     propdata.ForEach(d => {
-                        if (d.frameNumber - startframe <= int.MaxValue && d.frameNumber >= startframe) {
+                        if (Written(d.frameNumber)) {
                             fs.Write(BitConverter.GetBytes((uint)(d.frameNumber - startframe)), 0, 4);
                             fs.Write(BitConverter.GetBytes(d.visible), 0, 1);
                             // The IK names come from iklist by index. iklist must have at least
