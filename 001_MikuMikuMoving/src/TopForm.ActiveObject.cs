@@ -16,6 +16,14 @@ namespace MikuMikuMoving
 {
     partial class TopForm : DevExpress.XtraBars.Ribbon.RibbonForm, IMessageFilter
     {
+        /// <summary>
+        /// An effect colour component in 0..1 as a colour byte: scaled by 255, truncated and
+        /// clamped to 0..255, as Color.FromArgb takes no value outside it.
+        /// </summary>
+        private static int ColorByte(float component)
+        {
+            return (int)Math.Max(0, Math.Min(component * 255, 255f));
+        }
 
         /// <summary>
         /// アクティブオブジェクト変更時のコントロール変更(キー入力用プレビューキーダウン含)
@@ -349,7 +357,7 @@ namespace MikuMikuMoving
                                             // multiplying by 255 and truncating; for example, 0.5
                                             // becomes 127. Components outside 0..1 are
                                             // clamped to 0..255.
-                                            pnl.BackColor = Color.FromArgb(255, Math.Max(0, Math.Min(255, (int)(val.X * 255))), Math.Max(0, Math.Min(255, (int)(val.Y * 255))), Math.Max(0, Math.Min(255, (int)(val.Z * 255))));
+                                            pnl.BackColor = Color.FromArgb(255, ColorByte(val.X), ColorByte(val.Y), ColorByte(val.Z));
                                             pnl.MouseClick += (o, e) =>
                                             {
                                                 using (ColorPickerDialog dlg = new ColorPickerDialog())
@@ -377,7 +385,7 @@ namespace MikuMikuMoving
                                             // W becomes the alpha channel, which is the first
                                             // argument of FromArgb; for example, W = 1.2 gives an
                                             // alpha of 255.
-                                            pnl.BackColor = Color.FromArgb((int)Math.Max(0, Math.Min(val.W * 255, 255)), (int)Math.Max(0, Math.Min(val.X * 255, 255)), (int)Math.Max(0, Math.Min(val.Y * 255, 255)), (int)Math.Max(0, Math.Min(val.Z * 255, 255)));
+                                            pnl.BackColor = Color.FromArgb(ColorByte(val.W), ColorByte(val.X), ColorByte(val.Y), ColorByte(val.Z));
                                             pnl.MouseClick += (o, e) =>
                                             {
                                                 using (ColorPickerDialog dlg = new ColorPickerDialog())

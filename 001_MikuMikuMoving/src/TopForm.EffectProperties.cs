@@ -407,9 +407,9 @@ namespace MikuMikuMoving
                                     // 0.5 gives 127.
                                     vec = new Vector4(paramValue.GetValue<Vector3>(),0);
                                     ((ColorPanel)(effectPropDic[i][0])).BackColor = System.Drawing.Color.FromArgb(
-														    (int)Math.Max(0, Math.Min(255 * vec.X, 255f)),
-														    (int)Math.Max(0, Math.Min(255 * vec.Y, 255f)),
-														    (int)Math.Max(0, Math.Min(255 * vec.Z, 255f)));
+														    ColorByte(vec.X),
+														    ColorByte(vec.Y),
+														    ColorByte(vec.Z));
 
                                     // 255.9999からの四捨五入で256になってしまい、カラーピッカーのコントロールに255を渡し、
                                     // アプリケーションは終了。
@@ -417,10 +417,10 @@ namespace MikuMikuMoving
                                 case ParamValueType.Float4:
                                     vec = paramValue.GetValue<Vector4>();
                                     ((ColorPanel)(effectPropDic[i][0])).BackColor = System.Drawing.Color.FromArgb(
-														    (int)Math.Max(0, Math.Min(255 * vec.W, 255f)),
-														    (int)Math.Max(0, Math.Min(255 * vec.X, 255f)),
-														    (int)Math.Max(0, Math.Min(255 * vec.Y, 255f)),
-														    (int)Math.Max(0, Math.Min(255 * vec.Z, 255f)));
+														    ColorByte(vec.W),
+														    ColorByte(vec.X),
+														    ColorByte(vec.Y),
+														    ColorByte(vec.Z));
                                     break;
                             }
                             break;
