@@ -115,19 +115,16 @@ namespace MikuMikuMoving
 
             for (int x = 0; x < list.Count; x++)
             {
-                if (x < list.Count)
+                for (int i = 0; i < list[x].Count; i++)
                 {
-                    for (int i = 0; i < list[x].Count; i++)
-                    {
-                        d = list[x][i];
+                    d = list[x][i];
 
-                        // Captions are created through CaptionManager. The second loop below finds
-                        // them in Tracks by reference, so it assumes AddCaption places each
-                        // caption into one of these tracks.
-                        caption = controller.CaptionManager.AddCaption(controller.RenderPanel.Device, controller.RenderPanel, d, controller.RenderPanel.Size, new Point(0, 0), true, false);
-                        addedlist.Add(caption);
-                        
-                    }
+                    // Captions are created through CaptionManager. The second loop below finds
+                    // them in Tracks by reference, so it assumes AddCaption places each
+                    // caption into one of these tracks.
+                    caption = controller.CaptionManager.AddCaption(controller.RenderPanel.Device, controller.RenderPanel, d, controller.RenderPanel.Size, new Point(0, 0), true, false);
+                    addedlist.Add(caption);
+                    
                 }
 
             }
