@@ -94,40 +94,28 @@ namespace MikuMikuMoving.Tests
             Assert.Equal(new long[] { 0, 1, 2, 3 }, Frames());
         }
 
+        // The same with light keys and with camera keys registered at 0, 1 and 2.
         [Fact]
-        public void J43_UndoAfterRemovingColumnZeroBringsTheLightKeysBack()
+        public void J43_UndoAfterRemovingColumnZeroBringsTheLightAndCameraKeysBack()
         {
-            p.NewProject();
-            p.Ui(() =>
+            void Check(System.Func<ModelObject> obj, System.Func<long[]> frames)
             {
-                C.SelectModelObject(C.LightObject);
-                foreach (long f in new long[] { 0, 1, 2 }) { C.markerPanel.MarkerPosition = f; C.RegistFrame(); }
-            });
-            long[] Frames() => p.Ui(() => ((LightSequence)C.LightObject.CurrentSequence).motiondata[0][0].Select(k => k.FrameNumber).ToArray());
-            Assert.Equal(new long[] { 0, 1, 2 }, Frames());
-            p.Ui(() => { C.markerPanel.MarkerPosition = 0; Click("removeColumnButtonElement"); });
-            Assert.Equal(new long[] { 0, 1 }, Frames());
-            p.Ui(() => Click("undoBarButtonItem"));
-            Assert.Equal(new long[] { 0, 1, 2 }, Frames());
-        }
-
-        [Fact]
-        public void J43_UndoAfterRemovingColumnZeroBringsTheCameraKeysBack()
-        {
-            p.NewProject();
-            p.Ui(() =>
-            {
-                C.SelectModelObject(C.CameraObject);
-                // the camera row picked, as a click on it does (keys are registered on the picked rows)
-                C.CameraObject.CurrentSequence.SetBoneSelect(0, 0, true);
-                foreach (long f in new long[] { 0, 1, 2 }) { C.markerPanel.MarkerPosition = f; C.RegistFrame(); }
-            });
-            long[] Frames() => p.Ui(() => ((CameraSequence)C.CameraObject.CurrentSequence).motiondata[0][0].Select(k => k.FrameNumber).ToArray());
-            Assert.Equal(new long[] { 0, 1, 2 }, Frames());
-            p.Ui(() => { C.markerPanel.MarkerPosition = 0; Click("removeColumnButtonElement"); });
-            Assert.Equal(new long[] { 0, 1 }, Frames());
-            p.Ui(() => Click("undoBarButtonItem"));
-            Assert.Equal(new long[] { 0, 1, 2 }, Frames());
+                p.NewProject();
+                p.Ui(() =>
+                {
+                    C.SelectModelObject(obj());
+                    // its row picked, as a click on it does (keys are registered on the picked rows)
+                    obj().CurrentSequence.SetBoneSelect(0, 0, true);
+                    foreach (long f in new long[] { 0, 1, 2 }) { C.markerPanel.MarkerPosition = f; C.RegistFrame(); }
+                });
+                Assert.Equal(new long[] { 0, 1, 2 }, frames());
+                p.Ui(() => { C.markerPanel.MarkerPosition = 0; Click("removeColumnButtonElement"); });
+                Assert.Equal(new long[] { 0, 1 }, frames());
+                p.Ui(() => Click("undoBarButtonItem"));
+                Assert.Equal(new long[] { 0, 1, 2 }, frames());
+            }
+            Check(() => C.LightObject, () => p.Ui(() => ((LightSequence)C.LightObject.CurrentSequence).motiondata[0][0].Select(k => k.FrameNumber).ToArray()));
+            Check(() => C.CameraObject, () => p.Ui(() => ((CameraSequence)C.CameraObject.CurrentSequence).motiondata[0][0].Select(k => k.FrameNumber).ToArray()));
         }
 
         [Fact]
