@@ -210,9 +210,9 @@ namespace MikuMikuMoving {
                         }
                     }
 
-                    // This 4-byte count is skipped without reading any records after it.
-                    // SaveVmdFile always writes 0 in this place.
-                    fs.Read(buf, 0, 4);
+                    // The self-shadow records (9 bytes each: frame, mode, distance) are skipped
+                    // after their 4-byte count. SaveVmdFile always writes 0 in this place.
+                    if (fs.Read(buf, 0, 4) > 0) { fs.Seek(BitConverter.ToUInt32(buf, 0) * 9L, System.IO.SeekOrigin.Current); }
 
                     if (fs.Read(buf, 0, 4) > 0) {
                         n = BitConverter.ToUInt32(buf, 0);
