@@ -485,9 +485,9 @@ internal class MotionSequence : MikuMikuMoving.Sequencer, MikuMikuMoving.UndoEnt
               this.stageNames[bidx].Add(null);
               this.motiondata[bidx] = new System.Collections.Generic.List<System.Collections.Generic.List<MikuMikuMoving.MotionFrameData>>();
               this.motiondata[bidx].Add(new System.Collections.Generic.List<MikuMikuMoving.MotionFrameData>());
-              this.motiondata[bidx][0].Add(new MikuMikuMoving.MotionFrameData(this.modelfile.Bones[bidx].Name, 0, 0, SlimDX.Vector3.Zero, SlimDX.Quaternion.Identity, false, true));
+              this.motiondata[bidx][0].Add(new MikuMikuMoving.MotionFrameData("", 0, 0, SlimDX.Vector3.Zero, SlimDX.Quaternion.Identity, false, true));
           }
-          MorphCount = this.modelfile.Morphs.Length;
+          MorphCount = 0;
           this.morphdata = new System.Collections.Generic.List<MikuMikuMoving.MorphFrameData>[this.MorphCount];
           this.morphvalues = new float[this.MorphCount];
           for (int midx = 0; (midx < this.MorphCount); midx = (midx + 1)) {
