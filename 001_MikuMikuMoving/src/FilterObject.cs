@@ -239,8 +239,8 @@ namespace MikuMikuMoving {
 			if ( flist.Count > 0 ) {
 				BTree.Add( this.ID, new Dictionary<FrameItemType, Dictionary<string, Dictionary<Int32, List<FrameData>>>>() );
 				BTree[ this.ID ].Add( this.FrameItemType, new Dictionary<string, Dictionary<Int32, List<FrameData>>>() );
-				BTree[ this.ID ][ this.FrameItemType ].Add( this.modelfile.Bones[ boneIndex ].Name + "_prop", new Dictionary<Int32, List<FrameData>>() );
-				BTree[ this.ID ][ this.FrameItemType ][ this.modelfile.Bones[ boneIndex ].Name + "_prop" ].Add( 0, flist );
+				BTree[ this.ID ][ this.FrameItemType ].Add( this.Name, new Dictionary<Int32, List<FrameData>>() );
+				BTree[ this.ID ][ this.FrameItemType ][ this.Name ].Add( 0, flist );
 
 				return new CopiedData( BTree, flist.Count );
 			}

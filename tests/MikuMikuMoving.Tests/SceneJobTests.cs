@@ -205,6 +205,31 @@ namespace MikuMikuMoving.Tests
         }
 
         [Fact]
+        public void J53_AFilterKeyIsCopiedAndPastedOnTheTimeline()
+        {
+            p.NewProject();
+            Page("cameraPageViewPage", "filterPageViewPage");
+            p.Ui(() => C.markerPanel.MarkerPosition = 5);
+            p.Ui(() => F<CheckEdit>("sepiaCheckBox").Checked = true);
+            Click("registFrameBarButton");
+            var keys = p.Ui(() => C.FilterObject.propSequence.propdatalist);
+            // As a click on the key at 5 on the filter row, with the mouse over the timeline.
+            p.Ui(() => { C.FocusedPanel = FocusPanelType.Sequence; C.ActiveSequencePanel.ClearSelectItems(); keys.Single(k => k.FrameNumber == 5).Selected = true; C.KeyFrameSelected(C.ActiveSequencePanel); });
+            // The filter object's own copy of the selection is filed as the row's copy, which Copy puts on the clipboard.
+            var own = p.Ui(() => C.FilterObject.GetSelectedKeyFrames(0, 0, false).data[C.FilterObject.ID][FrameItemType.FilterProperty]);
+            var row = p.Ui(() => C.ActiveSequencePanel.GetSelectedKeyFrames(false).data[C.FilterObject.ID][FrameItemType.FilterProperty]);
+            Assert.Equal(row.Keys, own.Keys);
+            Assert.Equal(row.Values.Single()[0], own.Values.Single()[0]);
+            Click("copyBarButton");
+            p.Ui(() => C.markerPanel.MarkerPosition = 20);
+            Click("pasteBarButton");
+            Assert.Equal(new long[] { 0, 5, 20 }, p.Ui(() => keys.Select(k => k.FrameNumber).ToArray()));
+            Assert.True(p.Ui(() => (keys[2].FilterType & FilterType.Sepia) != 0));
+            p.Ui(() => F<CheckEdit>("sepiaCheckBox").Checked = false);
+            Page("modelPageViewPage");
+        }
+
+        [Fact]
         public void J54_BackgroundColourButtons()
         {
             p.NewProject();
