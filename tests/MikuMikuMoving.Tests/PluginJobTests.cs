@@ -125,6 +125,26 @@ namespace MikuMikuMoving.Tests
         }
 
         [Fact]
+        public void AudioClipMovedPastAnotherInItsOwnTrackIsHeldOnceBesideIt()
+        {
+            p.NewProject();
+            string dir = TestData.NewFolder();
+            var scene = new MikuMikuMoving.Plugin.Scene(p.Controller);
+            var track = p.Ui(() => scene.AudioTracks[0]);
+            Func<string[]> names = () => p.Ui(() => p.Controller.AudioSequence.Tracks[0].mediaList.Select(m => Path.GetFileName(m.FilePath)).ToArray());
+            Assert.True(p.Ui(() => track.AddAudio(TestData.Wav(dir, 1.0, "a"), 0) && track.AddAudio(TestData.Wav(dir, 1.0, "b"), 60)));
+            // By the track object, then by the track's ID: each time the clip goes past the other one.
+            Assert.True(p.Ui(() => track.Audios[0].Move(track, 100)));
+            Assert.Equal(new[] { "b.wav", "a.wav" }, names());
+            Assert.True(p.Ui(() => track.Audios[1].Move(0, 0)));
+            Assert.Equal(new[] { "a.wav", "b.wav" }, names());
+            // To another track.
+            Assert.True(p.Ui(() => track.Audios[1].Move(1, 0)));
+            Assert.Equal(new[] { "a.wav" }, names());
+            Assert.Equal("b.wav", p.Ui(() => Path.GetFileName(scene.AudioTracks[1].Audios.Single().FileName)));
+        }
+
+        [Fact]
         public void J81_PluginWithItsOwnPanelGetsOneTabAtStart()
         {
             // In the folder when the program is started again as a user starts it (a first start here: the saved and the

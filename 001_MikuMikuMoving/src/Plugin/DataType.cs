@@ -255,7 +255,7 @@
                         movingAudio.StartTime = destTime;
                         DstTrack.mediaList.Add(movingAudio);
                         DstTrack.SortMediaItem();
-                        SrcTrack.mediaList.RemoveAt(AudioID);
+                        SrcTrack.mediaList.Remove(movingAudio);
                         Controller.AudioSequence.Refresh();
                         Controller.audioWavePanel.Refresh();
                         return true;
