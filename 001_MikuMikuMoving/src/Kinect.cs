@@ -418,7 +418,7 @@ namespace MikuMikuMoving
                 I_Leg_R = -1;
             }
 
-            if (Model.modelfile.FrameIndexDic.TryGetValue("左ひざ", out slot))
+            if (Model.modelfile.FrameIndexDic.TryGetValue("右ひざ", out slot))
             {
                 I_Knee_R = slot;
             }
@@ -427,7 +427,7 @@ namespace MikuMikuMoving
                 I_Knee_R = -1;
             }
 
-            if (Model.modelfile.FrameIndexDic.TryGetValue("右ひざ", out slot))
+            if (Model.modelfile.FrameIndexDic.TryGetValue("左ひざ", out slot))
             {
                 I_Knee_L = slot;
             }

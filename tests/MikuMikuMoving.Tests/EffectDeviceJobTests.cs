@@ -272,6 +272,7 @@ namespace MikuMikuMoving.Tests
             System.Threading.Thread.Sleep(4000);
             p.WaitFrames(10);
             Assert.Same(model, p.Ui(() => p.Controller.RenderPanel.kinect.Model));
+            Assert.Equal(p.Ui(() => new[] { model.modelfile.FrameIndexDic["左ひざ"], model.modelfile.FrameIndexDic["右ひざ"] }), p.Ui(() => new[] { p.Controller.RenderPanel.kinect.I_Knee_L, p.Controller.RenderPanel.kinect.I_Knee_R })); // each knee index names that side's knee
             Assert.DoesNotContain(p.Ui(() => model.modelfile.FrameList.Select(f => f.CombinedMatrix.M11).ToList()), float.IsNaN); // the tracked pose is a number
             p.WithDialog(() => Field<BarItem>(p.Window, "startKinectCaptureButtonElement").PerformClick(), "KinectDialog",
                 f =>
