@@ -63,7 +63,7 @@ namespace MikuMikuMoving
 
         public static Color3 DefaultAccessoryAmbient = new Color3(DefaultAmbient.Red * AccessoryAmbientRate, DefaultAmbient.Green * AccessoryAmbientRate, DefaultAmbient.Blue * AccessoryAmbientRate);
 
-        public static float AccessoryAmbientRate = 0.69f;
+        public const float AccessoryAmbientRate = 0.69f;
 
         public Vector3 Position
         {

@@ -133,6 +133,7 @@ namespace MikuMikuMoving.Tests
             p.Ui(() => F<SpinEdit>("lightPosXSpinEditor").Value = 0.5m);
             Assert.Equal(0.25f, p.Ui(() => C.Light.Ambient.Red), 3);
             Assert.Equal(-50f, p.Ui(() => C.Light.Position.X), 3);
+            Assert.Equal(0.6f * 0.69f, p.Ui(() => C.RenderPanel.lightAccessoryAmbient[1].Red), 3); // a light left off keeps the default accessory ambient, the default ambient at the accessory rate
             Page("modelPageViewPage");
         }
 
