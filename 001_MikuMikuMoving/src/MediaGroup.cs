@@ -34,7 +34,6 @@ namespace MikuMikuMoving
             DsUtils.FreeAMMediaType(mType);
             // inset the group to timeline
             DESError.ThrowExceptionForHR(TimeLine.AddGroup(Group));
-            Marshal.ReleaseComObject(Group);
         }
         public int TrackCount { get { return this.Tracks.Count; } }
         public long Length { get { return this.length; } }
