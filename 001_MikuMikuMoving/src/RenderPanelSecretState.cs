@@ -43,6 +43,7 @@ namespace MikuMikuMoving
         public System.Drawing.Size camWindowsize;
 
         private Vector3 oldPosition;
+        private Character character;
 
         public RenderPanelSecretState(System.Windows.Forms.Form _form)
         {
@@ -169,7 +170,7 @@ namespace MikuMikuMoving
 
             if (renderpanel.ActiveModel != null && renderpanel.ActiveModel is Character)
             {
-                Character character = renderpanel.ActiveModel as Character;
+                character = renderpanel.ActiveModel as Character;
                 // Saved so End can put the character back.
                 oldPosition = character.Position;
                 System.Drawing.Point position = renderpanel.PointToScreen(new System.Drawing.Point(0, 0));
@@ -236,9 +237,9 @@ namespace MikuMikuMoving
                 renderpanel.CameraObject.CurrentSequence.motionvalues[0].ValueB,
                 Matrix.Identity);
 
-            if (renderpanel.ActiveModel != null && renderpanel.ActiveModel is Character)
+            if (character != null)
             {
-                renderpanel.ActiveModel.Position = oldPosition;
+                character.Position = oldPosition;
             }
         }
 

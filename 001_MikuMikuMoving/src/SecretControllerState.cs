@@ -23,6 +23,7 @@ namespace MikuMikuMoving
         private List<List<MotionFrameData>>[] oldMotion;
         private List<MorphFrameData>[] oldMorph;
         private List<CharacterPropertyData> oldProperty;
+        private Character managed;
 
         public SecretControllerState()
         {
@@ -57,7 +58,7 @@ namespace MikuMikuMoving
             {
                 if (controller.ActiveObject is Character)
                 {
-                    Character managed = controller.ActiveObject as Character;
+                    managed = controller.ActiveObject as Character;
                     (managed.propSequence.Propdata as CharacterPropertyData).visible = true;
                     MotionSequence motionSequence = managed.CurrentSequence as MotionSequence;
                     CharacterPropertySequence propertySequence = managed.propSequence as CharacterPropertySequence;
@@ -183,31 +184,30 @@ namespace MikuMikuMoving
 
         public override void End(SystemController controller)
         {
-            if (controller.ActiveObject != null)
+            // The data goes back to the character Start swapped it on (none when no character was
+            // active); the rest is restored whatever the active object is now.
+            #region データを復元
+            if (managed != null)
             {
-                if (controller.ActiveObject is Character)
-                {
-                    // Restoring only happens while the active object is still a character.
-                    Character character = controller.ActiveObject as Character;
+                (managed.CurrentSequence as MotionSequence).motiondata = oldMotion;
+                (managed.CurrentSequence as MotionSequence).morphdata = oldMorph;
+                (managed.propSequence as CharacterPropertySequence).propdatalist = oldProperty;
+            }
 
-                    #region データを復元
-                    (character.CurrentSequence as MotionSequence).motiondata = oldMotion;
-                    (character.CurrentSequence as MotionSequence).morphdata = oldMorph;
-                    (character.propSequence as CharacterPropertySequence).propdatalist = oldProperty;
+            controller.ShowBoneMarker(showBoneMarker);
+            controller.PhysicsGround(PhysicsGround);
+            #endregion
+            // The camera and render panel go back to the marker position and the saved
+            // state, then physics is rebuilt from the restored data.
+            controller.CameraObject.Seek(controller.markerPanel.MarkerPosition);
+            controller.RenderPanel.ChangeState(previousRenderPanelState);
+            controller.UpdateMarker();
 
-                    controller.ShowBoneMarker(showBoneMarker);
-                    controller.PhysicsGround(PhysicsGround);
-                    #endregion
-                    // The camera and render panel go back to the marker position and the saved
-                    // state, then physics is rebuilt from the restored data.
-                    controller.CameraObject.Seek(controller.markerPanel.MarkerPosition);
-                    controller.RenderPanel.ChangeState(previousRenderPanelState);
-                    controller.UpdateMarker();
-
-                    character.UpdateBeforePhysics_Absolute(controller.RenderPanel.physics, 0.0, 0, 0);
-                    character.InitializeRigids(true);
-                    character.UpdateBeforePhysics(controller.RenderPanel.physics, true);
-                }
+            if (managed != null)
+            {
+                managed.UpdateBeforePhysics_Absolute(controller.RenderPanel.physics, 0.0, 0, 0);
+                managed.InitializeRigids(true);
+                managed.UpdateBeforePhysics(controller.RenderPanel.physics, true);
             }
 
             // Closing ends ShowDialog as hiding does; under Mono only closing enables the main window again.

@@ -169,6 +169,18 @@ namespace MikuMikuMoving.Tests
             Assert.True(played);
             Assert.True(p.Ui(() => p.Window.Enabled)); // the playback's end enabled the main window again
             Assert.IsType<NormalControllerState>(p.Ui(() => C.MainState));
+            // Played again with an accessory selected while the motion plays: the end still puts back the panel state, the bone marker and the character's own motion and place.
+            File.WriteAllText(Path.Combine(dir, "tri.x"), "xof 0302txt 0064\nMesh {\n 3;\n 0.0;0.0;0.0;,\n 1.0;0.0;0.0;,\n 0.0;1.0;0.0;;\n 1;\n 3;0,1,2;;\n}\n");
+            Accessory acc = p.Ui(() => C.OpenAccessoryFile(p.Window, Path.Combine(dir, "tri.x")));
+            p.Ui(() => C.SelectModelObject(c));
+            var state = p.Ui(() => C.RenderPanel.state); var motion = p.Ui(() => ((MotionSequence)c.CurrentSequence).motiondata); var place = p.Ui(() => c.Position);
+            Xdo("keydown shift"); p.WaitFrames(5);
+            try { Drive(p, () => C.PreviewKeyDown(p.Window, Keys.F8 | Keys.Shift, true), ("SecretForm", f => C.SelectModelObject(acc))); }
+            finally { Xdo("keyup shift"); }
+            Assert.Same(state, p.Ui(() => C.RenderPanel.state));
+            Assert.True(p.Ui(() => C.RenderPanel.IsDrawBone));
+            Assert.Same(motion, p.Ui(() => ((MotionSequence)c.CurrentSequence).motiondata));
+            Assert.Equal(place, p.Ui(() => c.Position));
             using (var s = File.OpenRead(Path.Combine(Application.StartupPath, "System", "Secret.mvd")))
                 Assert.True(p.Ui(() => MvdFile.LoadMvdFile(s, c, 0, false, out string _, out float _)));
         }
