@@ -82,13 +82,13 @@ namespace MikuMikuMoving
         /// </summary>
         public static void GetTheta(Matrix mat,out Vector3 radian)
         {
-            if (mat.M32 == 1)
+            if (mat.M32 == -1)
             {
                 radian.X = RadiansOf90Degrees;
                 radian.Y = 0;
                 radian.Z = (float)Math.Atan2(mat.M13, mat.M11);
             }
-            else if (mat.M32 == -1)
+            else if (mat.M32 == 1)
             {
                 radian.X = -RadiansOf90Degrees;
                 radian.Y = 0;
