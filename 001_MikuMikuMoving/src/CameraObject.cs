@@ -440,7 +440,8 @@ namespace MikuMikuMoving
 			foreach(var cp in vmddata.CameraPropertyData)
 			{
 				cp.ModelID = ID;
-				// Property frames are used exactly as read, with no offset or scaling.
+				// Property frames are scaled and offset as the camera frames are.
+				cp.frameNumber = startframe + (long)(cp.frameNumber * rate);
 				int ind = Sequencer.GetSameFrameIndex(propSequence.propdatalist,cp.frameNumber);
 				if(ind >= 0)
 				{
