@@ -18,18 +18,18 @@ namespace MikuMikuMoving
             // A pivot of exactly ±1 is the gimbal-lock case, where only the sum or difference of
             // two angles is defined. Values a rounding step short of ±1 take the general branch
             // instead.
-            if (mat.M21 == 1)
+            if (mat.M32 == 1)
             {
                 thetaX = RadiansOf90Degrees;
             }
-            else if (mat.M21 == -1)
+            else if (mat.M32 == -1)
             {
                 thetaX = -RadiansOf90Degrees;
             }
             else
             {
-                // The lock test reads M21 but the angle comes from M32. A rounding error that
-                // pushes M32 past ±1 makes Asin return NaN, which the next check turns into 0.
+                // A rounding error that pushes M32 past ±1 makes Asin return NaN, which the next
+                // check turns into 0.
                 thetaX = (float)Math.Asin(mat.M32);
             }
             if (float.IsNaN(thetaX))
@@ -40,11 +40,11 @@ namespace MikuMikuMoving
         public static float GetThetaY(Matrix mat)
         {
             // When locked, the Y angle is folded into Z and reported as 0.
-            if (mat.M21 == 1)
+            if (mat.M32 == 1)
             {
                 return 0;
             }
-            else if (mat.M21 == -1)
+            else if (mat.M32 == -1)
             {
                 return 0;
             }
@@ -57,15 +57,15 @@ namespace MikuMikuMoving
         public static float GetThetaZ(Matrix mat)
         {
             float a;
-            if (mat.M21 == 1)
+            if (mat.M32 == 1)
             {
-                // Here M21 is exactly ±1, so this is atan2(∓1, M11). For example, M11 = 0 gives
-                // -π/2 when M21 = 1.
-                a = (float)Math.Atan2(-mat.M21, mat.M11);
+                // With Y reported as 0, Z takes the whole turn left in the first column. For
+                // example, M21 = -1 and M11 = 0 give -π/2.
+                a = (float)Math.Atan2(mat.M21, mat.M11);
             }
-            else if (mat.M21 == -1)
+            else if (mat.M32 == -1)
             {
-                a = (float)Math.Atan2(-mat.M21, mat.M11);
+                a = (float)Math.Atan2(mat.M21, mat.M11);
             }
             else
             {
