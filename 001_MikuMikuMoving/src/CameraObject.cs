@@ -699,7 +699,7 @@ namespace MikuMikuMoving
                     int flag = 0;
                     if (mat.TextureIndex >= 0)
                     {
-                        effect.SetTexture(data.ObjectTexture, modelfile.Textures[mat.TextureIndex]);
+                        effect.SetTexture(data.ObjectTexture, CameraMesh.Textures[mat.TextureIndex]);
                         flag += 4;
                     }
                     if (mat.SphereMode != SphereType.Disable && mat.SphereTextureIndex >= 0)
@@ -708,7 +708,7 @@ namespace MikuMikuMoving
                             effect.SetValue(data.spadd, true);
                         else if (mat.SphereMode == SphereType.Multiple)
                             effect.SetValue(data.spadd, false);
-                        effect.SetTexture(data.ObjectSphereMap, modelfile.Textures[mat.SphereTextureIndex]);
+                        effect.SetTexture(data.ObjectSphereMap, CameraMesh.Textures[mat.SphereTextureIndex]);
                         flag += 2;
                     }
 
