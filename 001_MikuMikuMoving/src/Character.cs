@@ -1389,12 +1389,12 @@ namespace MikuMikuMoving
                             }
                             else if (!MaterialEffects[i].propSequence.Propdata.visible)
                             {
-                                MaterialEffects[i].EntireEffect.Render(this, i, disableMat, 0, 
-                                    MME_MMDPass.Zplot, renderdata, currentSurface);
+                                DefaultDepthBuffer(renderdata, effect, TechniqueIndex, drawnormal, light, disableMat, i);
                             }
                             else
                             {
-                                DefaultDepthBuffer(renderdata, effect, TechniqueIndex, drawnormal, light, disableMat, i);
+                                MaterialEffects[i].EntireEffect.Render(this, i, disableMat, 0, 
+                                    MME_MMDPass.Zplot, renderdata, currentSurface);
                             }
                         }
                         else

@@ -157,6 +157,16 @@ namespace MikuMikuMoving.Tests
             });
             Assert.Same(eff, p.Ui(() => model.EntireEffectObject));
             Assert.Same(eff, p.Ui(() => model.MaterialEffects[0]));
+            // Hidden, the effect draws the model in no pass, the self-shadow depth map included: its matrix stays unset.
+            var fx = p.Ui(() => eff.EntireEffect.Effect);
+            var wvp = fx.GetParameter(null, "WorldViewProj");
+            if (!p.Ui(() => p.Controller.RenderPanel.SelfShadow)) Click("selfshadowToggleButtonElement");
+            p.Ui(() => p.Controller.SelectModelObject(eff.ID));
+            p.Ui(() => Field<DevExpress.XtraEditors.CheckEdit>(p.Window, "effPropVisibleCheckBox").Checked = false);
+            p.WaitFrames(3);
+            p.Ui(() => fx.SetValue(wvp, new SlimDX.Matrix()));
+            p.WaitFrames(3);
+            Assert.Equal(new SlimDX.Matrix(), p.Ui(() => fx.GetValue<SlimDX.Matrix>(wvp)));
         }
 
         [Fact]
