@@ -1965,7 +1965,7 @@ namespace MikuMikuMoving
 
                                 position = 
                                     new Vector4(Vector3.TransformCoordinate(vert.Position - vert.SDEF_C, rotMatrix) * propSequence.Propdata.scale + pos, 1f);
-                                normal = new Vector4(Vector3.TransformCoordinate(position2, rotMatrix) + pos, 1f);
+                                normal = new Vector4(Vector3.TransformCoordinate(position2 - vert.SDEF_C, rotMatrix) * propSequence.Propdata.scale + pos, 1f);
                                 break;
                         }
                         // Z is negated to convert the Direct3D left-handed coordinates to the

@@ -243,6 +243,24 @@ namespace MikuMikuMoving.Tests
             p.Ui(() => bar.PerformClick());
             answer.Wait();
             Assert.Equal(dir, p.Ui(() => p.Controller.settings.RecentExportFolders.Last()));
+            // The same model with SDEF vertices (bones 0 and 1, centre and both references at (0, 1, 0)). The stand-in
+            // exporter writes no file, so its mesh is built as the export builds it: the normals stay (0, 0, -1), Z flipped.
+            string sdef = TestData.Pmx(TestData.NewFolder());
+            byte[] b = File.ReadAllBytes(sdef);
+            using (var w = new BinaryWriter(File.Create(sdef)))
+            {
+                w.Write(b, 0, 57);
+                foreach (var q in new[] { new[] { 0f, 0 }, new[] { 1f, 0 }, new[] { 0f, 1 } })
+                {
+                    foreach (float f in new[] { q[0], q[1], 0, 0, 0, -1, q[0], q[1] }) w.Write(f);
+                    w.Write((byte)3); w.Write(0); w.Write(1); w.Write(0.5f);
+                    foreach (float f in new[] { 0f, 1, 0, 0, 1, 0, 0, 1, 0, 1 }) w.Write(f);
+                }
+                w.Write(b, 180, b.Length - 180);
+            }
+            var model = (Character)p.OpenModel(sdef);
+            var mesh = p.Ui(() => { model.InitializeExportFile(); return (FbxLib.Mesh)model.ExportFbx(new FbxLib.Scene(null, "s")).NodeAttribute; });
+            Assert.All(((FbxLib.LayerElementNormal)mesh.Elements[0]).GetDirectArray().Items, n => Assert.Equal(new SlimDX.Vector4(0, 0, 1, 0), n));
         }
 
         [Fact]
