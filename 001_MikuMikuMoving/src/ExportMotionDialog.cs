@@ -301,9 +301,9 @@ namespace MikuMikuMoving
                         for (int i = 0; i < motionseq.morphdata.Length; ++i)
                         { fullmorphdata[i] = new List<MorphFrameData>(); }
 
-                        // Frames before 0 are skipped. Output frames are shifted so the range
-                        // starts at 0; for example, a range of 100..130 is written as frames
-                        // 0..30.
+                        // Frames before 0 are skipped. SaveVmdFile shifts the output frames so
+                        // the range starts at 0; for example, a range of 100..130 is written as
+                        // frames 0..30.
                         for (long frame = firstFrame; frame <= lastFrame; frame++)
                         {
                             if (frame >= 0)
@@ -318,7 +318,7 @@ namespace MikuMikuMoving
                                     // against the PmxBone indices collected above.
                                     if (selectedPmxBoneList.ContainsKey(stage))
                                     {
-                                        MotionFrameData mfdata = new MotionFrameData(ch.Bones[stage].Name, 0, frame - firstFrame, motionseq.motionvalues[stage].Move, motionseq.motionvalues[stage].Quaternion, false, true);
+                                        MotionFrameData mfdata = new MotionFrameData(ch.Bones[stage].Name, 0, frame, motionseq.motionvalues[stage].Move, motionseq.motionvalues[stage].Quaternion, false, true);
                                         fullsequencedata[stage].Add(mfdata);
                                     }
                                 }
@@ -326,7 +326,7 @@ namespace MikuMikuMoving
                                 {
                                     if (selectedPmxMorphList.ContainsKey(stage))
                                     {
-                                        MorphFrameData mfdata = new MorphFrameData(ch.modelfile.Morphs[stage].Name, frame - firstFrame, motionseq.morphvalues[stage]);
+                                        MorphFrameData mfdata = new MorphFrameData(ch.modelfile.Morphs[stage].Name, frame, motionseq.morphvalues[stage]);
                                         fullmorphdata[stage].Add(mfdata);
                                     }
                                 }
@@ -366,8 +366,8 @@ namespace MikuMikuMoving
                             slct_motionDataList.Clear();
                             for (int index = 0; index < motionseq.motiondata[stage][0].Count; index++)
                             {
-                                // The range test uses the original frame numbers. These keyframes
-                                // are not shifted by firstFrame as they are in baking mode.
+                                // The range test uses the original frame numbers. As in baking mode,
+                                // SaveVmdFile shifts these keyframes by firstFrame.
                                 if (selectedPmxBoneList.ContainsKey(stage) && motionseq.motiondata[stage][0][index].frameNumber >= firstFrame && motionseq.motiondata[stage][0][index].frameNumber <= lastFrame)
                                 {
                                     // The name is written into the sequence's own keyframe object,

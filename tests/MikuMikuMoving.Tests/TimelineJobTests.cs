@@ -238,6 +238,33 @@ namespace MikuMikuMoving.Tests
             Assert.Equal(new long[] { 2 }, back.MorphData["あ"].Select(k => k.FrameNumber).ToArray());
         }
 
+        // The range typed from a later start, at a key frame rate (as the settings or the project file set it): keys count from the start.
+        [Fact]
+        public void J44_ExportMotionFromALaterStartOrAtAnotherFrameRateKeepsTheKeyFrames()
+        {
+            VmdData Out(float fps, bool bake, int start)
+            {
+                string dir = TestData.NewFolder(), path = System.IO.Path.Combine(dir, "out.vmd");
+                Load(dir);
+                p.Ui(() => SystemController.FPS = fps);
+                try
+                {
+                    Export("exportVmdButtonElement", "ExportMotionDialog", path, f =>
+                    {
+                        Field<DevExpress.XtraEditors.RadioGroup>(f, "motionFileTypeRadioGroup").SelectedIndex = 1;
+                        Field<DevExpress.XtraEditors.CheckEdit>(f, "integrateCheckBox").Checked = bake;
+                        Field<DevExpress.XtraEditors.RadioGroup>(f, "keyframeRangeRadioGroup").SelectedIndex = 1;
+                        Field<DevExpress.XtraEditors.SpinEdit>(f, "startSpinEditor").Value = start;
+                        Field<DevExpress.XtraEditors.SpinEdit>(f, "endSpinEditor").Value = 10;
+                    });
+                }
+                finally { p.Ui(() => SystemController.FPS = 30); }
+                return VmdFile.OpenVmdFile(path);
+            }
+            // Baked 3..10: a key of センター on each frame, written as 0..7.
+            Assert.Equal(Enumerable.Range(0, 8).Select(i => (long)i), Out(30, true, 3).MotionData["センター"].Select(k => k.FrameNumber).ToArray());
+        }
+
         [Fact]
         public void J45_ExportThePoseToVpdAndReadItBack()
         {
