@@ -427,6 +427,9 @@ namespace MikuMikuMoving
                         // without the frame-range filter used for bones and morphs.
                         exportCharacterProperyDataList = ch.propSequence.propdatalist;
                     }
+                    // The keys above are in 30 fps frames, so the start frame is rescaled the same way.
+                    if (SystemController.FPS != 30)
+                        firstFrame = (int)Math.Round(firstFrame * (30f / (Single)SystemController.FPS), MidpointRounding.ToEven);
                     VmdFile.SaveVmdFile(this.outputFileTextBox.Text, ch.modelfile.ModelName,
                     firstFrame, lastFrame, exportMotionDataList, exportMorphDataList, null, null, null, exportCharacterProperyDataList, ch.modelfile.IKList);
                 }

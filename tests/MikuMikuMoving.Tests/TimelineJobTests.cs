@@ -263,6 +263,8 @@ namespace MikuMikuMoving.Tests
             }
             // Baked 3..10: a key of センター on each frame, written as 0..7.
             Assert.Equal(Enumerable.Range(0, 8).Select(i => (long)i), Out(30, true, 3).MotionData["センター"].Select(k => k.FrameNumber).ToArray());
+            // At 15 from 4: the key of あ at 5 is frame 10 of 30, written as 10 - 8.
+            Assert.Equal(new long[] { 2 }, Out(15, false, 4).MorphData["あ"].Select(k => k.FrameNumber).ToArray());
         }
 
         [Fact]
