@@ -423,9 +423,12 @@ namespace MikuMikuMoving
                     List<CharacterPropertyData> exportCharacterProperyDataList = null;
                     if (isPropertySelected)
                     {
-                        // If the property track is checked, its whole data list is passed on,
-                        // without the frame-range filter used for bones and morphs.
-                        exportCharacterProperyDataList = ch.propSequence.propdatalist;
+                        // If the property track is checked, a copy of its whole data list is passed
+                        // on, without the frame-range filter used for bones and morphs.
+                        exportCharacterProperyDataList = new List<CharacterPropertyData>(ch.propSequence.propdatalist);
+                        // If we're not using 30fps, we're modifying frame numbers.
+                        if (SystemController.FPS != 30)
+                            Sequencer.MultiplyTimeline(exportCharacterProperyDataList, 30f / (Single)SystemController.FPS);
                     }
                     // The keys above are in 30 fps frames, so the start frame is rescaled the same way.
                     if (SystemController.FPS != 30)

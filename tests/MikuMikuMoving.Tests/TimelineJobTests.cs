@@ -242,10 +242,16 @@ namespace MikuMikuMoving.Tests
         [Fact]
         public void J44_ExportMotionFromALaterStartOrAtAnotherFrameRateKeepsTheKeyFrames()
         {
-            VmdData Out(float fps, bool bake, int start)
+            VmdData Out(float fps, bool bake, int start, bool hideAt10 = false)
             {
                 string dir = TestData.NewFolder(), path = System.IO.Path.Combine(dir, "out.vmd");
                 Load(dir);
+                if (hideAt10) p.Ui(() =>
+                {
+                    C.markerPanel.MarkerPosition = 10;
+                    Field<DevExpress.XtraEditors.CheckEdit>(p.Window, "modelVisibleCheckBox").Checked = false;
+                    Field<Button>(p.Window, "charPropRegistButton").PerformClick();
+                });
                 p.Ui(() => SystemController.FPS = fps);
                 try
                 {
@@ -265,6 +271,8 @@ namespace MikuMikuMoving.Tests
             Assert.Equal(Enumerable.Range(0, 8).Select(i => (long)i), Out(30, true, 3).MotionData["センター"].Select(k => k.FrameNumber).ToArray());
             // At 15 from 4: the key of あ at 5 is frame 10 of 30, written as 10 - 8.
             Assert.Equal(new long[] { 2 }, Out(15, false, 4).MorphData["あ"].Select(k => k.FrameNumber).ToArray());
+            // At 60: the display key registered at 10 is frame 5 of 30.
+            Assert.Equal(new uint[] { 0, 5 }, Out(60, false, 0, true).PropertyData.Select(k => k.frameNumber).ToArray());
         }
 
         [Fact]
